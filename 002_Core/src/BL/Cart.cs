@@ -1,0 +1,53 @@
+using System;
+using Core.BL.Managers;
+using fastJSON;
+
+namespace Core.BL
+{
+	[Serializable]
+	public class Cart : CommonCart
+	{
+		public CartManager.CartCheckoutCompletedEventArgs.ActionStatus LastCheckoutCompletedStatus { get; set; }
+
+		[Serializable]
+		public class CartItem : CommonCartItem
+		{
+			#region Статус начала события
+
+			protected EventBettingStatus bettingStatus;
+
+			public EventBettingStatus BettingStatus
+			{
+				get { return bettingStatus; }
+				set
+				{
+					// Setting the same status again raises no notification.
+					if (bettingStatus == value)
+						return;
+
+					bettingStatus = value;
+					if (IsRaiseItemChangesEnabled)
+						RaisePropertyChanged("BettingStatus");
+				}
+			}
+
+			/// <summary>
+			/// A pre-match item is blocked once its event has gone live or its start date has
+			/// changed, so the player has to review it first.
+			/// </summary>
+			public override bool CanItemCheckout()
+			{
+				return base.CanItemCheckout() && BettingStatus == EventBettingStatus.Ok;
+			}
+
+			public enum EventBettingStatus
+			{
+				Ok,
+				EventIsAlreadyLive,
+				DateChanged
+			}
+
+			#endregion
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using Core.BL;
+using System.Collections.Generic;
+
+namespace Core.DL
+{
+	/// <summary>
+	/// Result of an API call. Json, CompressedJson and ExtrasToParse are not set by either
+	/// constructor and stay null until assigned.
+	/// </summary>
+	public class ApiCallCompletedEventArgs : BaseApiCallCompletedEventArgs
+	{
+		string json;
+		byte[] compressedJson;
+		List<long> extrasToParse;
+		APIActionCodes apiAction;
+
+		public string Json { get { return json; } set { json = value; } }
+		public byte[] CompressedJson { get { return compressedJson; } set { compressedJson = value; } }
+		public List<long> ExtrasToParse { get { return extrasToParse; } set { extrasToParse = value; } }
+		public APIActionCodes ApiAction { get { return apiAction; } set { apiAction = value; } }
+
+		public ApiCallCompletedEventArgs(Dictionary<string, object> reply,
+											string url,
+											APIActionCodes apiAction = APIActionCodes.NoAction) : base(null)
+		{
+			Reply = reply;
+			ApiAction = apiAction;
+			Url = url;
+		}
+
+		/// <summary>
+		/// Error form: Reply and Url are left unset; only the action is recorded.
+		/// </summary>
+		public ApiCallCompletedEventArgs(CallError error, APIActionCodes apiAction = APIActionCodes.NoAction) : base(error)
+		{
+			ApiAction = apiAction;
+		}
+	}
+
+}

@@ -1,0 +1,81 @@
+namespace Core.DL
+{
+    using System;
+
+    using Core.BL;
+
+    [Serializable]
+    public class CallError
+    {
+        public enum ErrorTypes : int
+        {
+            Unknown = 0,
+            Network = 1,
+            Parse = 2,
+            API = 3,
+            BL = 4,
+            Cardreader = 5,
+            TerminalServer = 6,
+            Translation = 7
+        }
+
+        public long Code { get; set; }
+
+        public string Message { get; set; }
+
+        public ErrorTypes ErrorType { get; set; }
+
+        public string ErrorReport { get; set; }
+
+        /// <summary>
+        /// ErrorReport is filled only when a URL is given; the exceptions below skip logging and
+        /// user notification.
+        /// </summary>
+        public CallError(ErrorTypes etType, long iCode, string Url, string sMessage, string tcua = null, string tch = null)
+        {
+            Code = iCode;
+
+            Message = sMessage;
+
+            ErrorType = etType;
+
+            if (!string.IsNullOrEmpty(Url))
+                ErrorReport = string.Format("{0}-{1}", Url, this);
+
+            // Явные исключения
+            if (ErrorType == ErrorTypes.API && Code == 566) // Неактуальный датасорс
+                return;
+            if (ErrorType == ErrorTypes.BL && Code == 5) // отмена операции
+                return;
+            if (ErrorType == ErrorTypes.API && Code == 2) // нет сети
+                return;
+
+            ProcessNotification(Url, Message);
+        }
+
+        /// <summary>
+        /// An empty or null message is dropped, so nothing is logged or queued for the user.
+        /// </summary>
+        public static void ProcessNotification(string Url, string Message)
+        {
+            if (string.IsNullOrEmpty(Message))
+                return;
+
+            Logging.Error(Message);
+            BaseApiCallCompletedEventArgs.AddNotifications(new[] { new PayloadErrorReport(Url, Message) });
+        }
+
+        public static event EventHandler ProcessNotificationEvent = delegate { };
+
+        /// <summary>
+        /// Messageless errors render as type and code only, for example "API-566".
+        /// </summary>
+        public override string ToString()
+        {
+            if (Message != null)
+                return string.Format("{0}-{1}. {2}", ErrorType, Code, Message);
+            else
+                return string.Format("{0}-{1}", ErrorType, Code);
+        }
+    }
+}

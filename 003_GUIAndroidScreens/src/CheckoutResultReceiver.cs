@@ -1,0 +1,104 @@
+using System;
+using Android.App;
+using Android.Content;
+using Core;
+using Core.BL.Managers;
+using Core.DL;
+
+namespace GUIAndroid.Screens
+{
+	[BroadcastReceiver]
+	public class CheckoutResultReceiver : BroadcastReceiver
+	{
+		public delegate void CheckoutCompletedEventHandler(bool result, string message, CommonCheckoutedItems items);
+
+		public delegate void CheckoutProgressChangedEventHandler(CommonCheckoutedItems checkoutedItems, CartManager.CheckoutProgress progress);
+
+		public delegate void ErrorEventHandler(string title, string details, CallError error);
+
+		public delegate void CartRepaintEventHandler();
+
+		private CheckoutCompletedEventHandler _checkoutCompleted;
+		private CheckoutProgressChangedEventHandler _checkoutProgressChanged;
+		private ErrorEventHandler _error;
+		private CartRepaintEventHandler _cartRepainted;
+
+		public CheckoutResultReceiver()
+		{
+			_checkoutCompleted = delegate { };
+			_checkoutProgressChanged = delegate { };
+			_error = delegate { };
+			_cartRepainted = delegate { };
+		}
+
+		public event CheckoutCompletedEventHandler CheckoutCompleted
+		{
+			add { _checkoutCompleted += value; }
+			remove { _checkoutCompleted -= value; }
+		}
+
+		public event CheckoutProgressChangedEventHandler CheckoutProgressChanged
+		{
+			add { _checkoutProgressChanged += value; }
+			remove { _checkoutProgressChanged -= value; }
+		}
+
+		public event ErrorEventHandler Error
+		{
+			add { _error += value; }
+			remove { _error -= value; }
+		}
+
+		public event CartRepaintEventHandler CartRepaintNeeded
+		{
+			add { _cartRepainted += value; }
+			remove { _cartRepainted -= value; }
+		}
+
+		public override void OnReceive(Context context, Intent intent)
+		{
+			var notificationId = intent.GetIntExtra("notification_id", 0);
+			while (notificationId > 0)
+			{
+				var manager = (NotificationManager) context.GetSystemService(Context.NotificationService);
+				manager.Cancel(notificationId);
+				break;
+			}
+			if (intent.Action == ActionBroadcast.CHECKOUT_COMPLETED
+				|| intent.Action == ActionBroadcast.CHECKOUT_CANCELLED
+				|| intent.Action == ActionBroadcast.CONFIRMATION_REQUEST)
+			{
+				var result = intent.GetBooleanExtra("result", false);
+				var message = intent.GetStringExtra("message");
+				CommonCheckoutedItems items = null;
+				var itemsData = intent.GetByteArrayExtra("items");
+				if (itemsData != null)
+					items = Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(itemsData);
+				_checkoutCompleted(result, message, items);
+				return;
+			}
+			if (intent.Action == ActionBroadcast.CHECKOUT_MODULE_COMPLETED
+				|| intent.Action == ActionBroadcast.CHECKOUT_PROGRESS_CHANGED
+				|| intent.Action == ActionBroadcast.CHECKOUT_MODULE_STARTED)
+			{
+				var checkoutedItems = Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(intent.GetByteArrayExtra("items"));
+				var checkoutProgress = Serializer.BinaryDeserializeObject<CartManager.CheckoutProgress>(intent.GetByteArrayExtra("items_progress"));
+				_checkoutProgressChanged(checkoutedItems, checkoutProgress);
+				return;
+			}
+			if (intent.Action == ActionBroadcast.ERROR_WHILE_CHECKOUT)
+			{
+				var title = intent.GetStringExtra("error_title");
+				var details = intent.GetStringExtra("error_details");
+				CallError error = null;
+				var errorData = intent.GetByteArrayExtra("error");
+				if (errorData != null)
+					error = Serializer.BinaryDeserializeObject<CallError>(errorData);
+				_error(title, details, error);
+				return;
+			}
+			if (intent.Action == ActionBroadcast.CART_SIZE_CHANGED)
+				_cartRepainted();
+		}
+	}
+}
