@@ -4,7 +4,7 @@ namespace GUIAndroid
 {
 	public partial class Resource
 	{
-		public class Id
+		public partial class Id
 		{
 			
 			// aapt resource value: 0x7f0b01ea

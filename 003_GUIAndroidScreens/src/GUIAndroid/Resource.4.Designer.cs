@@ -4,7 +4,7 @@ namespace GUIAndroid
 {
 	public partial class Resource
 	{
-		public class Layout
+		public partial class Layout
 		{
 			public const int abc_action_bar_title_item = 2130903040;
 			public const int abc_action_bar_up_container = 2130903041;
@@ -235,7 +235,7 @@ namespace GUIAndroid
 			}
 		}
 		
-		public class Menu
+		public partial class Menu
 		{
 			public const int Authorization = 2131755008;
 			public const int Bets = 2131755009;

@@ -3,7 +3,7 @@
 namespace GUIAndroid {
 	public partial class Resource {
 		
-		public class String {
+		public partial class String {
 			
 			// aapt resource value: 0x7f07007f
 			public const int Account = 2131165311;
