@@ -1658,1642 +1658,1645 @@ namespace GUIAndroid
 			public const int ButtonStat = 2131427968;
 			
 			// aapt resource value: 0x7f0b0281
-			public const int ChampionshipSelector = 2131427969;
+			public const int ChampionshipEventCount = 2131427969;
 			
 			// aapt resource value: 0x7f0b0282
-			public const int CoefficientShowing = 2131427970;
+			public const int ChampionshipSelector = 2131427970;
 			
 			// aapt resource value: 0x7f0b0283
-			public const int Coefficient_TextView = 2131427971;
+			public const int CoefficientShowing = 2131427971;
 			
 			// aapt resource value: 0x7f0b0284
-			public const int CollapseAllMenuItem = 2131427972;
+			public const int Coefficient_TextView = 2131427972;
 			
 			// aapt resource value: 0x7f0b0285
-			public const int CommonAddAccAndContinue = 2131427973;
+			public const int CollapseAllMenuItem = 2131427973;
 			
 			// aapt resource value: 0x7f0b0286
-			public const int CommonErrorLabel = 2131427974;
+			public const int CommonAddAccAndContinue = 2131427974;
 			
 			// aapt resource value: 0x7f0b0287
-			public const int CommonWithdrawFormContainer = 2131427975;
+			public const int CommonErrorLabel = 2131427975;
 			
 			// aapt resource value: 0x7f0b0288
-			public const int CommonWithdrawFormTextView = 2131427976;
+			public const int CommonWithdrawFormContainer = 2131427976;
 			
 			// aapt resource value: 0x7f0b0289
-			public const int Date = 2131427977;
+			public const int CommonWithdrawFormTextView = 2131427977;
 			
 			// aapt resource value: 0x7f0b028a
-			public const int DateTextView = 2131427978;
+			public const int Date = 2131427978;
 			
 			// aapt resource value: 0x7f0b028b
-			public const int EdMessage = 2131427979;
+			public const int DateTextView = 2131427979;
 			
 			// aapt resource value: 0x7f0b028c
-			public const int EdName = 2131427980;
+			public const int EdMessage = 2131427980;
 			
 			// aapt resource value: 0x7f0b028d
-			public const int Event_Label_TextView = 2131427981;
+			public const int EdName = 2131427981;
 			
 			// aapt resource value: 0x7f0b028e
-			public const int EventsList = 2131427982;
+			public const int Event_Label_TextView = 2131427982;
 			
 			// aapt resource value: 0x7f0b028f
-			public const int EventsRefreshMenuItem = 2131427983;
+			public const int EventsList = 2131427983;
 			
 			// aapt resource value: 0x7f0b0290
-			public const int ExpandAllMenuItem = 2131427984;
+			public const int EventsRefreshMenuItem = 2131427984;
 			
 			// aapt resource value: 0x7f0b0291
-			public const int ExpandableList = 2131427985;
+			public const int ExpandAllMenuItem = 2131427985;
 			
 			// aapt resource value: 0x7f0b0292
-			public const int ExpressB = 2131427986;
+			public const int ExpandableList = 2131427986;
 			
 			// aapt resource value: 0x7f0b0293
-			public const int ExtraScoreTextView = 2131427987;
+			public const int ExpressB = 2131427987;
 			
 			// aapt resource value: 0x7f0b0294
-			public const int FilterItem = 2131427988;
+			public const int ExtraScoreTextView = 2131427988;
 			
 			// aapt resource value: 0x7f0b0295
-			public const int FragmentContent = 2131427989;
+			public const int FilterItem = 2131427989;
 			
 			// aapt resource value: 0x7f0b0296
-			public const int GeneralWarningOKButton = 2131427990;
+			public const int FragmentContent = 2131427990;
 			
 			// aapt resource value: 0x7f0b0297
-			public const int Header = 2131427991;
+			public const int GeneralWarningOKButton = 2131427991;
 			
 			// aapt resource value: 0x7f0b0298
-			public const int Helpdesk_OnlineMessage_Message = 2131427992;
+			public const int Header = 2131427992;
 			
 			// aapt resource value: 0x7f0b0299
-			public const int Helpdesk_OnlineMessage_Time = 2131427993;
+			public const int Helpdesk_OnlineMessage_Message = 2131427993;
 			
 			// aapt resource value: 0x7f0b029a
-			public const int HourMinuteText = 2131427994;
+			public const int Helpdesk_OnlineMessage_Time = 2131427994;
 			
 			// aapt resource value: 0x7f0b029b
-			public const int ImageViewShort = 2131427995;
+			public const int HourMinuteText = 2131427995;
 			
 			// aapt resource value: 0x7f0b029c
-			public const int ItemCountImage = 2131427996;
+			public const int ImageViewShort = 2131427996;
 			
 			// aapt resource value: 0x7f0b029d
-			public const int ItemCountText = 2131427997;
+			public const int ItemCountImage = 2131427997;
 			
 			// aapt resource value: 0x7f0b029e
-			public const int ListSeparator = 2131427998;
+			public const int ItemCountText = 2131427998;
 			
 			// aapt resource value: 0x7f0b029f
-			public const int ListView = 2131427999;
+			public const int ListSeparator = 2131427999;
 			
 			// aapt resource value: 0x7f0b02a0
-			public const int ListViewPrizeDistribution = 2131428000;
+			public const int ListView = 2131428000;
 			
 			// aapt resource value: 0x7f0b02a1
-			public const int LiveCart = 2131428001;
+			public const int ListViewPrizeDistribution = 2131428001;
 			
 			// aapt resource value: 0x7f0b02a2
-			public const int MainFrame = 2131428002;
+			public const int LiveCart = 2131428002;
 			
 			// aapt resource value: 0x7f0b02a3
-			public const int MainLayout = 2131428003;
+			public const int MainFrame = 2131428003;
 			
 			// aapt resource value: 0x7f0b02a4
-			public const int MatchNameText = 2131428004;
+			public const int MainLayout = 2131428004;
 			
 			// aapt resource value: 0x7f0b02a5
-			public const int MenuItemCartClear = 2131428005;
+			public const int MatchNameText = 2131428005;
 			
 			// aapt resource value: 0x7f0b02a6
-			public const int Name = 2131428006;
+			public const int MenuItemCartClear = 2131428006;
 			
 			// aapt resource value: 0x7f0b02a7
-			public const int NameTextView = 2131428007;
+			public const int Name = 2131428007;
 			
 			// aapt resource value: 0x7f0b02a8
-			public const int NextDayButton = 2131428008;
+			public const int NameTextView = 2131428008;
 			
 			// aapt resource value: 0x7f0b02a9
-			public const int NumberText = 2131428009;
+			public const int NextDayButton = 2131428009;
 			
 			// aapt resource value: 0x7f0b02aa
-			public const int PaginationView = 2131428010;
+			public const int NumberText = 2131428010;
 			
 			// aapt resource value: 0x7f0b02ab
-			public const int PreviousDayButton = 2131428011;
+			public const int PaginationView = 2131428011;
 			
 			// aapt resource value: 0x7f0b02ac
-			public const int PromoStateShowing = 2131428012;
+			public const int PreviousDayButton = 2131428012;
 			
 			// aapt resource value: 0x7f0b02ad
-			public const int RefreshItem = 2131428013;
+			public const int PromoStateShowing = 2131428013;
 			
 			// aapt resource value: 0x7f0b02ae
-			public const int RefreshListMenuItem = 2131428014;
+			public const int RefreshItem = 2131428014;
 			
 			// aapt resource value: 0x7f0b02af
-			public const int Refresh_Button = 2131428015;
+			public const int RefreshListMenuItem = 2131428015;
 			
 			// aapt resource value: 0x7f0b02b0
-			public const int Refresher = 2131428016;
+			public const int Refresh_Button = 2131428016;
 			
 			// aapt resource value: 0x7f0b02b1
-			public const int ResultLayout = 2131428017;
+			public const int Refresher = 2131428017;
 			
 			// aapt resource value: 0x7f0b02b2
-			public const int ResultText = 2131428018;
+			public const int ResultLayout = 2131428018;
 			
 			// aapt resource value: 0x7f0b02b3
-			public const int ResultValueText = 2131428019;
+			public const int ResultText = 2131428019;
 			
 			// aapt resource value: 0x7f0b02b4
-			public const int ScoreTextView = 2131428020;
+			public const int ResultValueText = 2131428020;
 			
 			// aapt resource value: 0x7f0b02b5
-			public const int SelectDateButton = 2131428021;
+			public const int ScoreTextView = 2131428021;
 			
 			// aapt resource value: 0x7f0b02b6
-			public const int SelectionAmountLabel_TextView = 2131428022;
+			public const int SelectDateButton = 2131428022;
 			
 			// aapt resource value: 0x7f0b02b7
-			public const int SelectionName_TextView = 2131428023;
+			public const int SelectionAmountLabel_TextView = 2131428023;
 			
 			// aapt resource value: 0x7f0b02b8
-			public const int SelectionState_TextView = 2131428024;
+			public const int SelectionName_TextView = 2131428024;
 			
 			// aapt resource value: 0x7f0b02b9
-			public const int SlidingMenuBalanceSum = 2131428025;
+			public const int SelectionState_TextView = 2131428025;
 			
 			// aapt resource value: 0x7f0b02ba
-			public const int SlidingMenuClientLogin = 2131428026;
+			public const int SlidingMenuBalanceSum = 2131428026;
 			
 			// aapt resource value: 0x7f0b02bb
-			public const int SlidingMenuTitleText = 2131428027;
+			public const int SlidingMenuClientLogin = 2131428027;
 			
 			// aapt resource value: 0x7f0b02bc
-			public const int SportTypeImage = 2131428028;
+			public const int SlidingMenuTitleText = 2131428028;
 			
 			// aapt resource value: 0x7f0b02bd
-			public const int SportTypeList = 2131428029;
+			public const int SportTypeImage = 2131428029;
 			
 			// aapt resource value: 0x7f0b02be
-			public const int SportTypeName = 2131428030;
+			public const int SportTypeList = 2131428030;
 			
 			// aapt resource value: 0x7f0b02bf
-			public const int Subheader = 2131428031;
+			public const int SportTypeName = 2131428031;
 			
 			// aapt resource value: 0x7f0b02c0
-			public const int Symbol_TextView = 2131428032;
+			public const int Subheader = 2131428032;
 			
 			// aapt resource value: 0x7f0b02c1
-			public const int TTText = 2131428033;
+			public const int Symbol_TextView = 2131428033;
 			
 			// aapt resource value: 0x7f0b02c2
-			public const int TextAmount = 2131428034;
+			public const int TTText = 2131428034;
 			
 			// aapt resource value: 0x7f0b02c3
-			public const int TextView01 = 2131428035;
+			public const int TextAmount = 2131428035;
 			
 			// aapt resource value: 0x7f0b02c4
-			public const int Time = 2131428036;
+			public const int TextView01 = 2131428036;
 			
 			// aapt resource value: 0x7f0b02c5
-			public const int TimeText = 2131428037;
+			public const int Time = 2131428037;
 			
 			// aapt resource value: 0x7f0b02c6
-			public const int TimeTextView = 2131428038;
+			public const int TimeText = 2131428038;
 			
 			// aapt resource value: 0x7f0b02c7
-			public const int Title = 2131428039;
+			public const int TimeTextView = 2131428039;
 			
 			// aapt resource value: 0x7f0b02c8
-			public const int VipTag = 2131428040;
+			public const int Title = 2131428040;
 			
 			// aapt resource value: 0x7f0b02c9
-			public const int VipTag2 = 2131428041;
+			public const int VipTag = 2131428041;
 			
 			// aapt resource value: 0x7f0b02ca
-			public const int actionRefresh = 2131428042;
+			public const int VipTag2 = 2131428042;
 			
 			// aapt resource value: 0x7f0b02cb
-			public const int action_autoupdate = 2131428043;
+			public const int actionRefresh = 2131428043;
 			
 			// aapt resource value: 0x7f0b02cc
-			public const int action_bet_cart_t = 2131428044;
+			public const int action_autoupdate = 2131428044;
 			
 			// aapt resource value: 0x7f0b02cd
-			public const int action_cancel = 2131428045;
+			public const int action_bet_cart_t = 2131428045;
 			
 			// aapt resource value: 0x7f0b02ce
-			public const int action_cart = 2131428046;
+			public const int action_cancel = 2131428046;
 			
 			// aapt resource value: 0x7f0b02cf
-			public const int action_collapse = 2131428047;
+			public const int action_cart = 2131428047;
 			
 			// aapt resource value: 0x7f0b02d0
-			public const int action_expand = 2131428048;
+			public const int action_collapse = 2131428048;
 			
 			// aapt resource value: 0x7f0b02d1
-			public const int action_expand_scores = 2131428049;
+			public const int action_expand = 2131428049;
 			
 			// aapt resource value: 0x7f0b02d2
-			public const int action_filter = 2131428050;
+			public const int action_expand_scores = 2131428050;
 			
 			// aapt resource value: 0x7f0b02d3
-			public const int action_filter_scores = 2131428051;
+			public const int action_filter = 2131428051;
 			
 			// aapt resource value: 0x7f0b02d4
-			public const int action_newmessage = 2131428052;
+			public const int action_filter_scores = 2131428052;
 			
 			// aapt resource value: 0x7f0b02d5
-			public const int action_refresh = 2131428053;
+			public const int action_newmessage = 2131428053;
 			
 			// aapt resource value: 0x7f0b02d6
-			public const int action_refresh_scores = 2131428054;
+			public const int action_refresh = 2131428054;
 			
 			// aapt resource value: 0x7f0b02d7
-			public const int action_select_sports_scores = 2131428055;
+			public const int action_refresh_scores = 2131428055;
 			
 			// aapt resource value: 0x7f0b02d8
-			public const int action_settings = 2131428056;
+			public const int action_select_sports_scores = 2131428056;
 			
 			// aapt resource value: 0x7f0b02d9
-			public const int actionbar = 2131428057;
+			public const int action_settings = 2131428057;
 			
 			// aapt resource value: 0x7f0b02da
-			public const int activity_current_bets_items__current_account_info_container = 2131428058;
+			public const int actionbar = 2131428058;
 			
 			// aapt resource value: 0x7f0b02db
-			public const int activity_current_toto_items__bottom_header_icon = 2131428059;
+			public const int activity_current_bets_items__current_account_info_container = 2131428059;
 			
 			// aapt resource value: 0x7f0b02dc
-			public const int activity_current_toto_items__btn_checkout = 2131428060;
+			public const int activity_current_toto_items__bottom_header_icon = 2131428060;
 			
 			// aapt resource value: 0x7f0b02dd
-			public const int activity_current_toto_items__recycler_view = 2131428061;
+			public const int activity_current_toto_items__btn_checkout = 2131428061;
 			
 			// aapt resource value: 0x7f0b02de
-			public const int activity_current_toto_items__toto_bets_count_value = 2131428062;
+			public const int activity_current_toto_items__recycler_view = 2131428062;
 			
 			// aapt resource value: 0x7f0b02df
-			public const int activity_current_toto_items__toto_caption = 2131428063;
+			public const int activity_current_toto_items__toto_bets_count_value = 2131428063;
 			
 			// aapt resource value: 0x7f0b02e0
-			public const int activity_current_toto_items__toto_min_bet_value = 2131428064;
+			public const int activity_current_toto_items__toto_caption = 2131428064;
 			
 			// aapt resource value: 0x7f0b02e1
-			public const int activity_current_toto_items__toto_pool_value = 2131428065;
+			public const int activity_current_toto_items__toto_min_bet_value = 2131428065;
 			
 			// aapt resource value: 0x7f0b02e2
-			public const int activity_current_toto_items__toto_pot_value = 2131428066;
+			public const int activity_current_toto_items__toto_pool_value = 2131428066;
 			
 			// aapt resource value: 0x7f0b02e3
-			public const int activity_current_toto_items__toto_time = 2131428067;
+			public const int activity_current_toto_items__toto_pot_value = 2131428067;
 			
 			// aapt resource value: 0x7f0b02e4
-			public const int addEvent = 2131428068;
+			public const int activity_current_toto_items__toto_time = 2131428068;
 			
 			// aapt resource value: 0x7f0b02e5
-			public const int aliveDownloadTextView = 2131428069;
+			public const int addEvent = 2131428069;
 			
 			// aapt resource value: 0x7f0b02e6
-			public const int amountText = 2131428070;
+			public const int aliveDownloadTextView = 2131428070;
 			
 			// aapt resource value: 0x7f0b02e7
-			public const int appExitMenuItem = 2131428071;
+			public const int amountText = 2131428071;
 			
 			// aapt resource value: 0x7f0b02e8
-			public const int available_date_date = 2131428072;
+			public const int appExitMenuItem = 2131428072;
 			
 			// aapt resource value: 0x7f0b02e9
-			public const int available_date_numberOfPassengers = 2131428073;
+			public const int available_date_date = 2131428073;
 			
 			// aapt resource value: 0x7f0b02ea
-			public const int awayTeamsListView = 2131428074;
+			public const int available_date_numberOfPassengers = 2131428074;
 			
 			// aapt resource value: 0x7f0b02eb
-			public const int bannedInfoWebView = 2131428075;
+			public const int awayTeamsListView = 2131428075;
 			
 			// aapt resource value: 0x7f0b02ec
-			public const int beginDateFilterList = 2131428076;
+			public const int bannedInfoWebView = 2131428076;
 			
 			// aapt resource value: 0x7f0b02ed
-			public const int bell_background = 2131428077;
+			public const int beginDateFilterList = 2131428077;
 			
 			// aapt resource value: 0x7f0b02ee
-			public const int betTypeItemCheckBox = 2131428078;
+			public const int bell_background = 2131428078;
 			
 			// aapt resource value: 0x7f0b02ef
-			public const int betTypeItemCountTextView = 2131428079;
+			public const int betTypeItemCheckBox = 2131428079;
 			
 			// aapt resource value: 0x7f0b02f0
-			public const int betTypeTitleTextView = 2131428080;
+			public const int betTypeItemCountTextView = 2131428080;
 			
 			// aapt resource value: 0x7f0b02f1
-			public const int betTypesList = 2131428081;
+			public const int betTypeTitleTextView = 2131428081;
 			
 			// aapt resource value: 0x7f0b02f2
-			public const int betsChampionshipsList = 2131428082;
+			public const int betTypesList = 2131428082;
 			
 			// aapt resource value: 0x7f0b02f3
-			public const int betsHistory_pagination = 2131428083;
+			public const int betsChampionshipsList = 2131428083;
 			
 			// aapt resource value: 0x7f0b02f4
-			public const int bgImage = 2131428084;
+			public const int betsHistory_pagination = 2131428084;
 			
 			// aapt resource value: 0x7f0b02f5
-			public const int bottom_pagination = 2131428085;
+			public const int bgImage = 2131428085;
 			
 			// aapt resource value: 0x7f0b02f6
-			public const int bti_coupon_info_repeat = 2131428086;
+			public const int bottom_pagination = 2131428086;
 			
 			// aapt resource value: 0x7f0b02f7
-			public const int btnCancel = 2131428087;
+			public const int bti_coupon_info_repeat = 2131428087;
 			
 			// aapt resource value: 0x7f0b02f8
-			public const int btnDelete = 2131428088;
+			public const int btnCancel = 2131428088;
 			
 			// aapt resource value: 0x7f0b02f9
-			public const int btnGo = 2131428089;
+			public const int btnDelete = 2131428089;
 			
 			// aapt resource value: 0x7f0b02fa
-			public const int btnItemCheckbox = 2131428090;
+			public const int btnGo = 2131428090;
 			
 			// aapt resource value: 0x7f0b02fb
-			public const int btnLogin = 2131428091;
+			public const int btnItemCheckbox = 2131428091;
 			
 			// aapt resource value: 0x7f0b02fc
-			public const int btnNextDay = 2131428092;
+			public const int btnLogin = 2131428092;
 			
 			// aapt resource value: 0x7f0b02fd
-			public const int btnPrevDay = 2131428093;
+			public const int btnNextDay = 2131428093;
 			
 			// aapt resource value: 0x7f0b02fe
-			public const int btn_cart = 2131428094;
+			public const int btnPrevDay = 2131428094;
 			
 			// aapt resource value: 0x7f0b02ff
-			public const int btn_checkout = 2131428095;
+			public const int btn_cart = 2131428095;
 			
 			// aapt resource value: 0x7f0b0300
-			public const int btn_details = 2131428096;
+			public const int btn_checkout = 2131428096;
 			
 			// aapt resource value: 0x7f0b0301
-			public const int btn_end = 2131428097;
+			public const int btn_details = 2131428097;
 			
 			// aapt resource value: 0x7f0b0302
-			public const int btn_refresh_register = 2131428098;
+			public const int btn_end = 2131428098;
 			
 			// aapt resource value: 0x7f0b0303
-			public const int btn_withdraw = 2131428099;
+			public const int btn_refresh_register = 2131428099;
 			
 			// aapt resource value: 0x7f0b0304
-			public const int buttonAddSlip = 2131428100;
+			public const int btn_withdraw = 2131428100;
 			
 			// aapt resource value: 0x7f0b0305
-			public const int buttonContinue = 2131428101;
+			public const int buttonAddSlip = 2131428101;
 			
 			// aapt resource value: 0x7f0b0306
-			public const int buttonDelete = 2131428102;
+			public const int buttonContinue = 2131428102;
 			
 			// aapt resource value: 0x7f0b0307
-			public const int buttonOk = 2131428103;
+			public const int buttonDelete = 2131428103;
 			
 			// aapt resource value: 0x7f0b0308
-			public const int buttonSendToCashier = 2131428104;
+			public const int buttonOk = 2131428104;
 			
 			// aapt resource value: 0x7f0b0309
-			public const int button_create_paypass = 2131428105;
+			public const int buttonSendToCashier = 2131428105;
 			
 			// aapt resource value: 0x7f0b030a
-			public const int button_reset_paypass = 2131428106;
+			public const int button_create_paypass = 2131428106;
 			
 			// aapt resource value: 0x7f0b030b
-			public const int cancelBtn = 2131428107;
+			public const int button_reset_paypass = 2131428107;
 			
 			// aapt resource value: 0x7f0b030c
-			public const int cancelButton = 2131428108;
+			public const int cancelBtn = 2131428108;
 			
 			// aapt resource value: 0x7f0b030d
-			public const int cartBadge = 2131428109;
+			public const int cancelButton = 2131428109;
 			
 			// aapt resource value: 0x7f0b030e
-			public const int cartIcon = 2131428110;
+			public const int cartBadge = 2131428110;
 			
 			// aapt resource value: 0x7f0b030f
-			public const int cartMenuItem = 2131428111;
+			public const int cartIcon = 2131428111;
 			
 			// aapt resource value: 0x7f0b0310
-			public const int cart_line_caption = 2131428112;
+			public const int cartMenuItem = 2131428112;
 			
 			// aapt resource value: 0x7f0b0311
-			public const int cart_line_counter = 2131428113;
+			public const int cart_line_caption = 2131428113;
 			
 			// aapt resource value: 0x7f0b0312
-			public const int cart_live_caption = 2131428114;
+			public const int cart_line_counter = 2131428114;
 			
 			// aapt resource value: 0x7f0b0313
-			public const int cart_live_counter = 2131428115;
+			public const int cart_live_caption = 2131428115;
 			
 			// aapt resource value: 0x7f0b0314
-			public const int cbMemorySettings = 2131428116;
+			public const int cart_live_counter = 2131428116;
 			
 			// aapt resource value: 0x7f0b0315
-			public const int cbSessionOnly = 2131428117;
+			public const int cbMemorySettings = 2131428117;
 			
 			// aapt resource value: 0x7f0b0316
-			public const int cbt_coupon_bets_count = 2131428118;
+			public const int cbSessionOnly = 2131428118;
 			
 			// aapt resource value: 0x7f0b0317
-			public const int cbt_coupon_name = 2131428119;
+			public const int cbt_coupon_bets_count = 2131428119;
 			
 			// aapt resource value: 0x7f0b0318
-			public const int cbt_distribution_event_count = 2131428120;
+			public const int cbt_coupon_name = 2131428120;
 			
 			// aapt resource value: 0x7f0b0319
-			public const int cbt_prize_fund = 2131428121;
+			public const int cbt_distribution_event_count = 2131428121;
 			
 			// aapt resource value: 0x7f0b031a
-			public const int cbt_time_and_date = 2131428122;
+			public const int cbt_prize_fund = 2131428122;
 			
 			// aapt resource value: 0x7f0b031b
-			public const int champName = 2131428123;
+			public const int cbt_time_and_date = 2131428123;
 			
 			// aapt resource value: 0x7f0b031c
-			public const int champOrSportMarker = 2131428124;
+			public const int champName = 2131428124;
 			
 			// aapt resource value: 0x7f0b031d
-			public const int championships_cart_flat = 2131428125;
+			public const int champOrSportMarker = 2131428125;
 			
 			// aapt resource value: 0x7f0b031e
-			public const int championships_collapse_all_menu_item = 2131428126;
+			public const int championships_cart_flat = 2131428126;
 			
 			// aapt resource value: 0x7f0b031f
-			public const int championships_deselect_all_menu_item = 2131428127;
+			public const int championships_collapse_all_menu_item = 2131428127;
 			
 			// aapt resource value: 0x7f0b0320
-			public const int championships_refresh_menu_item = 2131428128;
+			public const int championships_deselect_all_menu_item = 2131428128;
 			
 			// aapt resource value: 0x7f0b0321
-			public const int championships_select_all_menu_item = 2131428129;
+			public const int championships_refresh_menu_item = 2131428129;
 			
 			// aapt resource value: 0x7f0b0322
-			public const int championships_uncollapse_all_menu_item = 2131428130;
+			public const int championships_select_all_menu_item = 2131428130;
 			
 			// aapt resource value: 0x7f0b0323
-			public const int clear_cart = 2131428131;
+			public const int championships_uncollapse_all_menu_item = 2131428131;
 			
 			// aapt resource value: 0x7f0b0324
-			public const int closeBtn = 2131428132;
+			public const int clear_cart = 2131428132;
 			
 			// aapt resource value: 0x7f0b0325
-			public const int coefficientCell = 2131428133;
+			public const int closeBtn = 2131428133;
 			
 			// aapt resource value: 0x7f0b0326
-			public const int coefficientHeaderCell = 2131428134;
+			public const int coefficientCell = 2131428134;
 			
 			// aapt resource value: 0x7f0b0327
-			public const int coefficientName = 2131428135;
+			public const int coefficientHeaderCell = 2131428135;
 			
 			// aapt resource value: 0x7f0b0328
-			public const int coefficientText = 2131428136;
+			public const int coefficientName = 2131428136;
 			
 			// aapt resource value: 0x7f0b0329
-			public const int collapseExpandedChampsButton = 2131428137;
+			public const int coefficientText = 2131428137;
 			
 			// aapt resource value: 0x7f0b032a
-			public const int collapseGroups = 2131428138;
+			public const int collapseExpandedChampsButton = 2131428138;
 			
 			// aapt resource value: 0x7f0b032b
-			public const int comission_table_row = 2131428139;
+			public const int collapseGroups = 2131428139;
 			
 			// aapt resource value: 0x7f0b032c
-			public const int commission_table_row_text = 2131428140;
+			public const int comission_table_row = 2131428140;
 			
 			// aapt resource value: 0x7f0b032d
-			public const int completed_bets_entities_list = 2131428141;
+			public const int commission_table_row_text = 2131428141;
 			
 			// aapt resource value: 0x7f0b032e
-			public const int completed_bets_toto_info = 2131428142;
+			public const int completed_bets_entities_list = 2131428142;
 			
 			// aapt resource value: 0x7f0b032f
-			public const int completed_coupons_button = 2131428143;
+			public const int completed_bets_toto_info = 2131428143;
 			
 			// aapt resource value: 0x7f0b0330
-			public const int containerName = 2131428144;
+			public const int completed_coupons_button = 2131428144;
 			
 			// aapt resource value: 0x7f0b0331
-			public const int container_login = 2131428145;
+			public const int containerName = 2131428145;
 			
 			// aapt resource value: 0x7f0b0332
-			public const int container_logout = 2131428146;
+			public const int container_login = 2131428146;
 			
 			// aapt resource value: 0x7f0b0333
-			public const int conteneurActivity = 2131428147;
+			public const int container_logout = 2131428147;
 			
 			// aapt resource value: 0x7f0b0334
-			public const int contentFrame = 2131428148;
+			public const int conteneurActivity = 2131428148;
 			
 			// aapt resource value: 0x7f0b0335
-			public const int content_frame = 2131428149;
+			public const int contentFrame = 2131428149;
 			
 			// aapt resource value: 0x7f0b0336
-			public const int countTextView = 2131428150;
+			public const int content_frame = 2131428150;
 			
 			// aapt resource value: 0x7f0b0337
-			public const int ctb_bet_number = 2131428151;
+			public const int countTextView = 2131428151;
 			
 			// aapt resource value: 0x7f0b0338
-			public const int ctb_bet_result_1 = 2131428152;
+			public const int ctb_bet_number = 2131428152;
 			
 			// aapt resource value: 0x7f0b0339
-			public const int ctb_bet_result_2 = 2131428153;
+			public const int ctb_bet_result_1 = 2131428153;
 			
 			// aapt resource value: 0x7f0b033a
-			public const int ctb_bet_result_x = 2131428154;
+			public const int ctb_bet_result_2 = 2131428154;
 			
 			// aapt resource value: 0x7f0b033b
-			public const int ctb_distribution_bets_in_row = 2131428155;
+			public const int ctb_bet_result_x = 2131428155;
 			
 			// aapt resource value: 0x7f0b033c
-			public const int ctb_distribution_earnings = 2131428156;
+			public const int ctb_distribution_bets_in_row = 2131428156;
 			
 			// aapt resource value: 0x7f0b033d
-			public const int ctb_event_common_sport = 2131428157;
+			public const int ctb_distribution_earnings = 2131428157;
 			
 			// aapt resource value: 0x7f0b033e
-			public const int ctb_event_common_title = 2131428158;
+			public const int ctb_event_common_sport = 2131428158;
 			
 			// aapt resource value: 0x7f0b033f
-			public const int ctb_event_result = 2131428159;
+			public const int ctb_event_common_title = 2131428159;
 			
 			// aapt resource value: 0x7f0b0340
-			public const int current_bets_list = 2131428160;
+			public const int ctb_event_result = 2131428160;
 			
 			// aapt resource value: 0x7f0b0341
-			public const int date = 2131428161;
+			public const int current_bets_list = 2131428161;
 			
 			// aapt resource value: 0x7f0b0342
-			public const int deselectAllEvents = 2131428162;
+			public const int date = 2131428162;
 			
 			// aapt resource value: 0x7f0b0343
-			public const int deselectType = 2131428163;
+			public const int deselectAllEvents = 2131428163;
 			
 			// aapt resource value: 0x7f0b0344
-			public const int draw_checkbox = 2131428164;
+			public const int deselectType = 2131428164;
 			
 			// aapt resource value: 0x7f0b0345
-			public const int draw_checkbox_percent = 2131428165;
+			public const int draw_checkbox = 2131428165;
 			
 			// aapt resource value: 0x7f0b0346
-			public const int drawerLayout1 = 2131428166;
+			public const int draw_checkbox_percent = 2131428166;
 			
 			// aapt resource value: 0x7f0b0347
-			public const int edit_Sum = 2131428167;
+			public const int drawerLayout1 = 2131428167;
 			
 			// aapt resource value: 0x7f0b0348
-			public const int edtEmailOrPhone = 2131428168;
+			public const int edit_Sum = 2131428168;
 			
 			// aapt resource value: 0x7f0b0349
-			public const int edtPassword = 2131428169;
+			public const int edtEmailOrPhone = 2131428169;
 			
 			// aapt resource value: 0x7f0b034a
-			public const int emptyText = 2131428170;
+			public const int edtPassword = 2131428170;
 			
 			// aapt resource value: 0x7f0b034b
-			public const int empty_list_button = 2131428171;
+			public const int emptyText = 2131428171;
 			
 			// aapt resource value: 0x7f0b034c
-			public const int empty_list_text = 2131428172;
+			public const int empty_list_button = 2131428172;
 			
 			// aapt resource value: 0x7f0b034d
-			public const int error = 2131428173;
+			public const int empty_list_text = 2131428173;
 			
 			// aapt resource value: 0x7f0b034e
-			public const int error_message = 2131428174;
+			public const int error = 2131428174;
 			
 			// aapt resource value: 0x7f0b034f
-			public const int etExpressSum = 2131428175;
+			public const int error_message = 2131428175;
 			
 			// aapt resource value: 0x7f0b0350
-			public const int et_single_sum = 2131428176;
+			public const int etExpressSum = 2131428176;
 			
 			// aapt resource value: 0x7f0b0351
-			public const int eventName = 2131428177;
+			public const int et_single_sum = 2131428177;
 			
 			// aapt resource value: 0x7f0b0352
-			public const int eventTitle = 2131428178;
+			public const int eventName = 2131428178;
 			
 			// aapt resource value: 0x7f0b0353
-			public const int eventWidgetTimeTextValue = 2131428179;
+			public const int eventTitle = 2131428179;
 			
 			// aapt resource value: 0x7f0b0354
-			public const int eventWidgetTitleAwayTextValue = 2131428180;
+			public const int eventWidgetTimeTextValue = 2131428180;
 			
 			// aapt resource value: 0x7f0b0355
-			public const int eventWidgetTitleGameAdditionalLayout = 2131428181;
+			public const int eventWidgetTitleAwayTextValue = 2131428181;
 			
 			// aapt resource value: 0x7f0b0356
-			public const int eventWidgetTitleGameAdditionalText = 2131428182;
+			public const int eventWidgetTitleGameAdditionalLayout = 2131428182;
 			
 			// aapt resource value: 0x7f0b0357
-			public const int eventWidgetTitleGameSubValue = 2131428183;
+			public const int eventWidgetTitleGameAdditionalText = 2131428183;
 			
 			// aapt resource value: 0x7f0b0358
-			public const int eventWidgetTitleGameTimeTextValue = 2131428184;
+			public const int eventWidgetTitleGameSubValue = 2131428184;
 			
 			// aapt resource value: 0x7f0b0359
-			public const int eventWidgetTitleHomeTextValue = 2131428185;
+			public const int eventWidgetTitleGameTimeTextValue = 2131428185;
 			
 			// aapt resource value: 0x7f0b035a
-			public const int eventWidgetTitleLiveTextValue = 2131428186;
+			public const int eventWidgetTitleHomeTextValue = 2131428186;
 			
 			// aapt resource value: 0x7f0b035b
-			public const int eventWidgetTitleScoreIntermediateText = 2131428187;
+			public const int eventWidgetTitleLiveTextValue = 2131428187;
 			
 			// aapt resource value: 0x7f0b035c
-			public const int eventWidgetTitleScoreOtherText = 2131428188;
+			public const int eventWidgetTitleScoreIntermediateText = 2131428188;
 			
 			// aapt resource value: 0x7f0b035d
-			public const int eventWidgetTitleScoreText = 2131428189;
+			public const int eventWidgetTitleScoreOtherText = 2131428189;
 			
 			// aapt resource value: 0x7f0b035e
-			public const int eventWidgetTitleScoreZeroGameText = 2131428190;
+			public const int eventWidgetTitleScoreText = 2131428190;
 			
 			// aapt resource value: 0x7f0b035f
-			public const int event_date = 2131428191;
+			public const int eventWidgetTitleScoreZeroGameText = 2131428191;
 			
 			// aapt resource value: 0x7f0b0360
-			public const int event_name = 2131428192;
+			public const int event_date = 2131428192;
 			
 			// aapt resource value: 0x7f0b0361
-			public const int event_number = 2131428193;
+			public const int event_name = 2131428193;
 			
 			// aapt resource value: 0x7f0b0362
-			public const int eventsScoreResultItemAll = 2131428194;
+			public const int event_number = 2131428194;
 			
 			// aapt resource value: 0x7f0b0363
-			public const int expandCollapsedChampsButton = 2131428195;
+			public const int eventsScoreResultItemAll = 2131428195;
 			
 			// aapt resource value: 0x7f0b0364
-			public const int expandGroups = 2131428196;
+			public const int expandCollapsedChampsButton = 2131428196;
 			
 			// aapt resource value: 0x7f0b0365
-			public const int expandableList = 2131428197;
+			public const int expandGroups = 2131428197;
 			
 			// aapt resource value: 0x7f0b0366
-			public const int ff = 2131428198;
+			public const int expandableList = 2131428198;
 			
 			// aapt resource value: 0x7f0b0367
-			public const int filterBetTypesCancelButton = 2131428199;
+			public const int ff = 2131428199;
 			
 			// aapt resource value: 0x7f0b0368
-			public const int filterBetTypesOKButton = 2131428200;
+			public const int filterBetTypesCancelButton = 2131428200;
 			
 			// aapt resource value: 0x7f0b0369
-			public const int filterSportTypesDeselect = 2131428201;
+			public const int filterBetTypesOKButton = 2131428201;
 			
 			// aapt resource value: 0x7f0b036a
-			public const int filterSportTypesList = 2131428202;
+			public const int filterSportTypesDeselect = 2131428202;
 			
 			// aapt resource value: 0x7f0b036b
-			public const int filterSportTypesSelect = 2131428203;
+			public const int filterSportTypesList = 2131428203;
 			
 			// aapt resource value: 0x7f0b036c
-			public const int first_checkbox = 2131428204;
+			public const int filterSportTypesSelect = 2131428204;
 			
 			// aapt resource value: 0x7f0b036d
-			public const int first_checkbox_percent = 2131428205;
+			public const int first_checkbox = 2131428205;
 			
 			// aapt resource value: 0x7f0b036e
-			public const int floatingActionButtonNext = 2131428206;
+			public const int first_checkbox_percent = 2131428206;
 			
 			// aapt resource value: 0x7f0b036f
-			public const int floatingActionButtonPrev = 2131428207;
+			public const int floatingActionButtonNext = 2131428207;
 			
 			// aapt resource value: 0x7f0b0370
-			public const int form_item_captcha_image = 2131428208;
+			public const int floatingActionButtonPrev = 2131428208;
 			
 			// aapt resource value: 0x7f0b0371
-			public const int form_item_captcha_refresh = 2131428209;
+			public const int form_item_captcha_image = 2131428209;
 			
 			// aapt resource value: 0x7f0b0372
-			public const int form_item_edit_text = 2131428210;
+			public const int form_item_captcha_refresh = 2131428210;
 			
 			// aapt resource value: 0x7f0b0373
-			public const int form_item_edit_text_input_currency = 2131428211;
+			public const int form_item_edit_text = 2131428211;
 			
 			// aapt resource value: 0x7f0b0374
-			public const int form_item_edit_text_input_minimal = 2131428212;
+			public const int form_item_edit_text_input_currency = 2131428212;
 			
 			// aapt resource value: 0x7f0b0375
-			public const int form_item_label = 2131428213;
+			public const int form_item_edit_text_input_minimal = 2131428213;
 			
 			// aapt resource value: 0x7f0b0376
-			public const int form_spinner = 2131428214;
+			public const int form_item_label = 2131428214;
 			
 			// aapt resource value: 0x7f0b0377
-			public const int fragment_checkout_bottom__edit_text = 2131428215;
+			public const int form_spinner = 2131428215;
 			
 			// aapt resource value: 0x7f0b0378
-			public const int generalError = 2131428216;
+			public const int fragment_checkout_bottom__edit_text = 2131428216;
 			
 			// aapt resource value: 0x7f0b0379
-			public const int goWindowButton = 2131428217;
+			public const int generalError = 2131428217;
 			
 			// aapt resource value: 0x7f0b037a
-			public const int headerText = 2131428218;
+			public const int goWindowButton = 2131428218;
 			
 			// aapt resource value: 0x7f0b037b
-			public const int helpMenuItem = 2131428219;
+			public const int headerText = 2131428219;
 			
 			// aapt resource value: 0x7f0b037c
-			public const int hint = 2131428220;
+			public const int helpMenuItem = 2131428220;
 			
 			// aapt resource value: 0x7f0b037d
-			public const int homeScreenMenuItem = 2131428221;
+			public const int hint = 2131428221;
 			
 			// aapt resource value: 0x7f0b037e
-			public const int ibCart = 2131428222;
+			public const int homeScreenMenuItem = 2131428222;
 			
 			// aapt resource value: 0x7f0b037f
-			public const int iconImageView = 2131428223;
+			public const int ibCart = 2131428223;
 			
 			// aapt resource value: 0x7f0b0380
-			public const int idText = 2131428224;
+			public const int iconImageView = 2131428224;
 			
 			// aapt resource value: 0x7f0b0381
-			public const int imageButtonOnlyExpanded = 2131428225;
+			public const int idText = 2131428225;
 			
 			// aapt resource value: 0x7f0b0382
-			public const int imageButtonOnlyFinished = 2131428226;
+			public const int imageButtonOnlyExpanded = 2131428226;
 			
 			// aapt resource value: 0x7f0b0383
-			public const int imageCheckbox = 2131428227;
+			public const int imageButtonOnlyFinished = 2131428227;
 			
 			// aapt resource value: 0x7f0b0384
-			public const int imageIcon = 2131428228;
+			public const int imageCheckbox = 2131428228;
 			
 			// aapt resource value: 0x7f0b0385
-			public const int imageOnlyOrdinar = 2131428229;
+			public const int imageIcon = 2131428229;
 			
 			// aapt resource value: 0x7f0b0386
-			public const int imageSportOnEventScreen = 2131428230;
+			public const int imageOnlyOrdinar = 2131428230;
 			
 			// aapt resource value: 0x7f0b0387
-			public const int imgDelete = 2131428231;
+			public const int imageSportOnEventScreen = 2131428231;
 			
 			// aapt resource value: 0x7f0b0388
-			public const int imgNavDrawerIcon = 2131428232;
+			public const int imgDelete = 2131428232;
 			
 			// aapt resource value: 0x7f0b0389
-			public const int imgSportType = 2131428233;
+			public const int imgNavDrawerIcon = 2131428233;
 			
 			// aapt resource value: 0x7f0b038a
-			public const int imgv_refresh = 2131428234;
+			public const int imgSportType = 2131428234;
 			
 			// aapt resource value: 0x7f0b038b
-			public const int infoWarning = 2131428235;
+			public const int imgv_refresh = 2131428235;
 			
 			// aapt resource value: 0x7f0b038c
-			public const int inner_container = 2131428236;
+			public const int infoWarning = 2131428236;
 			
 			// aapt resource value: 0x7f0b038d
-			public const int item_rb = 2131428237;
+			public const int inner_container = 2131428237;
 			
 			// aapt resource value: 0x7f0b038e
-			public const int ivCartIcon = 2131428238;
+			public const int item_rb = 2131428238;
 			
 			// aapt resource value: 0x7f0b038f
-			public const int iv_icon = 2131428239;
+			public const int ivCartIcon = 2131428239;
 			
 			// aapt resource value: 0x7f0b0390
-			public const int labelCoupon = 2131428240;
+			public const int iv_icon = 2131428240;
 			
 			// aapt resource value: 0x7f0b0391
-			public const int layout_cart_line = 2131428241;
+			public const int labelCoupon = 2131428241;
 			
 			// aapt resource value: 0x7f0b0392
-			public const int layout_cart_live = 2131428242;
+			public const int layout_cart_line = 2131428242;
 			
 			// aapt resource value: 0x7f0b0393
-			public const int layout_content = 2131428243;
+			public const int layout_cart_live = 2131428243;
 			
 			// aapt resource value: 0x7f0b0394
-			public const int layout_menu_line = 2131428244;
+			public const int layout_content = 2131428244;
 			
 			// aapt resource value: 0x7f0b0395
-			public const int layout_menu_line_scores = 2131428245;
+			public const int layout_menu_line = 2131428245;
 			
 			// aapt resource value: 0x7f0b0396
-			public const int layout_menu_live = 2131428246;
+			public const int layout_menu_line_scores = 2131428246;
 			
 			// aapt resource value: 0x7f0b0397
-			public const int layout_menu_live_calendar = 2131428247;
+			public const int layout_menu_live = 2131428247;
 			
 			// aapt resource value: 0x7f0b0398
-			public const int layout_menu_live_scores = 2131428248;
+			public const int layout_menu_live_calendar = 2131428248;
 			
 			// aapt resource value: 0x7f0b0399
-			public const int layout_menu_toto = 2131428249;
+			public const int layout_menu_live_scores = 2131428249;
 			
 			// aapt resource value: 0x7f0b039a
-			public const int layout_network_error = 2131428250;
+			public const int layout_menu_toto = 2131428250;
 			
 			// aapt resource value: 0x7f0b039b
-			public const int lblCartCount = 2131428251;
+			public const int layout_network_error = 2131428251;
 			
 			// aapt resource value: 0x7f0b039c
-			public const int lblListHeader = 2131428252;
+			public const int lblCartCount = 2131428252;
 			
 			// aapt resource value: 0x7f0b039d
-			public const int lblListSportTypeHeader = 2131428253;
+			public const int lblListHeader = 2131428253;
 			
 			// aapt resource value: 0x7f0b039e
-			public const int lblWelcome = 2131428254;
+			public const int lblListSportTypeHeader = 2131428254;
 			
 			// aapt resource value: 0x7f0b039f
-			public const int linLayOnlyExpanded = 2131428255;
+			public const int lblWelcome = 2131428255;
 			
 			// aapt resource value: 0x7f0b03a0
-			public const int linLayOnlyFinished = 2131428256;
+			public const int linLayOnlyExpanded = 2131428256;
 			
 			// aapt resource value: 0x7f0b03a1
-			public const int linear_layout_gone = 2131428257;
+			public const int linLayOnlyFinished = 2131428257;
 			
 			// aapt resource value: 0x7f0b03a2
-			public const int listViewCart = 2131428258;
+			public const int linear_layout_gone = 2131428258;
 			
 			// aapt resource value: 0x7f0b03a3
-			public const int listViewMenu = 2131428259;
+			public const int listViewCart = 2131428259;
 			
 			// aapt resource value: 0x7f0b03a4
-			public const int livescoresSportsEventsList = 2131428260;
+			public const int listViewMenu = 2131428260;
 			
 			// aapt resource value: 0x7f0b03a5
-			public const int llBottomMenuContainer = 2131428261;
+			public const int livescoresSportsEventsList = 2131428261;
 			
 			// aapt resource value: 0x7f0b03a6
-			public const int ll_checkouted_coefficient_value = 2131428262;
+			public const int llBottomMenuContainer = 2131428262;
 			
 			// aapt resource value: 0x7f0b03a7
-			public const int ll_checkouted_counter_group = 2131428263;
+			public const int ll_checkouted_coefficient_value = 2131428263;
 			
 			// aapt resource value: 0x7f0b03a8
-			public const int ll_checkouted_sum_value = 2131428264;
+			public const int ll_checkouted_counter_group = 2131428264;
 			
 			// aapt resource value: 0x7f0b03a9
-			public const int ll_language = 2131428265;
+			public const int ll_checkouted_sum_value = 2131428265;
 			
 			// aapt resource value: 0x7f0b03aa
-			public const int ll_single_sum_container = 2131428266;
+			public const int ll_language = 2131428266;
 			
 			// aapt resource value: 0x7f0b03ab
-			public const int ll_version = 2131428267;
+			public const int ll_single_sum_container = 2131428267;
 			
 			// aapt resource value: 0x7f0b03ac
-			public const int loading_layout = 2131428268;
+			public const int ll_version = 2131428268;
 			
 			// aapt resource value: 0x7f0b03ad
-			public const int lvChampionships = 2131428269;
+			public const int loading_layout = 2131428269;
 			
 			// aapt resource value: 0x7f0b03ae
-			public const int lvLiveChooser = 2131428270;
+			public const int lvChampionships = 2131428270;
 			
 			// aapt resource value: 0x7f0b03af
-			public const int lvLiveExpress = 2131428271;
+			public const int lvLiveChooser = 2131428271;
 			
 			// aapt resource value: 0x7f0b03b0
-			public const int lvOperations = 2131428272;
+			public const int lvLiveExpress = 2131428272;
 			
 			// aapt resource value: 0x7f0b03b1
-			public const int lvPager = 2131428273;
+			public const int lvOperations = 2131428273;
 			
 			// aapt resource value: 0x7f0b03b2
-			public const int lvSingle = 2131428274;
+			public const int lvPager = 2131428274;
 			
 			// aapt resource value: 0x7f0b03b3
-			public const int lvSportTypes = 2131428275;
+			public const int lvSingle = 2131428275;
 			
 			// aapt resource value: 0x7f0b03b4
-			public const int lv_cart_checkouted_items = 2131428276;
+			public const int lvSportTypes = 2131428276;
 			
 			// aapt resource value: 0x7f0b03b5
-			public const int mWebView = 2131428277;
+			public const int lv_cart_checkouted_items = 2131428277;
 			
 			// aapt resource value: 0x7f0b03b6
-			public const int mainFragmentPageHolder = 2131428278;
+			public const int mWebView = 2131428278;
 			
 			// aapt resource value: 0x7f0b03b7
-			public const int menuItemCartRefresh = 2131428279;
+			public const int mainFragmentPageHolder = 2131428279;
 			
 			// aapt resource value: 0x7f0b03b8
-			public const int menuRefresh = 2131428280;
+			public const int menuItemCartRefresh = 2131428280;
 			
 			// aapt resource value: 0x7f0b03b9
-			public const int menu_bets_activity_refresh = 2131428281;
+			public const int menuRefresh = 2131428281;
 			
 			// aapt resource value: 0x7f0b03ba
-			public const int menu_bets_activity_show_drawer = 2131428282;
+			public const int menu_bets_activity_refresh = 2131428282;
 			
 			// aapt resource value: 0x7f0b03bb
-			public const int menu_bets_activity_show_filter = 2131428283;
+			public const int menu_bets_activity_show_drawer = 2131428283;
 			
 			// aapt resource value: 0x7f0b03bc
-			public const int menu_counter = 2131428284;
+			public const int menu_bets_activity_show_filter = 2131428284;
 			
 			// aapt resource value: 0x7f0b03bd
-			public const int menu_item_caption = 2131428285;
+			public const int menu_counter = 2131428285;
 			
 			// aapt resource value: 0x7f0b03be
-			public const int menu_item_counter = 2131428286;
+			public const int menu_item_caption = 2131428286;
 			
 			// aapt resource value: 0x7f0b03bf
-			public const int menu_item_live_label = 2131428287;
+			public const int menu_item_counter = 2131428287;
 			
 			// aapt resource value: 0x7f0b03c0
-			public const int menu_item_submenu_toggle_button = 2131428288;
+			public const int menu_item_live_label = 2131428288;
 			
 			// aapt resource value: 0x7f0b03c1
-			public const int menu_refresh = 2131428289;
+			public const int menu_item_submenu_toggle_button = 2131428289;
 			
 			// aapt resource value: 0x7f0b03c2
-			public const int menu_subitem_button = 2131428290;
+			public const int menu_refresh = 2131428290;
 			
 			// aapt resource value: 0x7f0b03c3
-			public const int menu_subitem_caption = 2131428291;
+			public const int menu_subitem_button = 2131428291;
 			
 			// aapt resource value: 0x7f0b03c4
-			public const int menu_update = 2131428292;
+			public const int menu_subitem_caption = 2131428292;
 			
 			// aapt resource value: 0x7f0b03c5
-			public const int messageContainer = 2131428293;
+			public const int menu_update = 2131428293;
 			
 			// aapt resource value: 0x7f0b03c6
-			public const int miCart = 2131428294;
+			public const int messageContainer = 2131428294;
 			
 			// aapt resource value: 0x7f0b03c7
-			public const int miDeselectAll = 2131428295;
+			public const int miCart = 2131428295;
 			
 			// aapt resource value: 0x7f0b03c8
-			public const int miRefresh = 2131428296;
+			public const int miDeselectAll = 2131428296;
 			
 			// aapt resource value: 0x7f0b03c9
-			public const int miSelectAll = 2131428297;
+			public const int miRefresh = 2131428297;
 			
 			// aapt resource value: 0x7f0b03ca
-			public const int miSelectAllItems = 2131428298;
+			public const int miSelectAll = 2131428298;
 			
 			// aapt resource value: 0x7f0b03cb
-			public const int mi_update_update = 2131428299;
+			public const int miSelectAllItems = 2131428299;
 			
 			// aapt resource value: 0x7f0b03cc
-			public const int mnuCollapseAll = 2131428300;
+			public const int mi_update_update = 2131428300;
 			
 			// aapt resource value: 0x7f0b03cd
-			public const int mnuExpandAll = 2131428301;
+			public const int mnuCollapseAll = 2131428301;
 			
 			// aapt resource value: 0x7f0b03ce
-			public const int mnuFilterByDate = 2131428302;
+			public const int mnuExpandAll = 2131428302;
 			
 			// aapt resource value: 0x7f0b03cf
-			public const int monthPicker = 2131428303;
+			public const int mnuFilterByDate = 2131428303;
 			
 			// aapt resource value: 0x7f0b03d0
-			public const int myRecyclerView = 2131428304;
+			public const int monthPicker = 2131428304;
 			
 			// aapt resource value: 0x7f0b03d1
-			public const int name = 2131428305;
+			public const int myRecyclerView = 2131428305;
 			
 			// aapt resource value: 0x7f0b03d2
-			public const int notificationItemDateText = 2131428306;
+			public const int name = 2131428306;
 			
 			// aapt resource value: 0x7f0b03d3
-			public const int notificationItemMessageText = 2131428307;
+			public const int notificationItemDateText = 2131428307;
 			
 			// aapt resource value: 0x7f0b03d4
-			public const int notificationItemReadButton = 2131428308;
+			public const int notificationItemMessageText = 2131428308;
 			
 			// aapt resource value: 0x7f0b03d5
-			public const int notificationItemTitleText = 2131428309;
+			public const int notificationItemReadButton = 2131428309;
 			
 			// aapt resource value: 0x7f0b03d6
-			public const int notificationsListView = 2131428310;
+			public const int notificationItemTitleText = 2131428310;
 			
 			// aapt resource value: 0x7f0b03d7
-			public const int odinarsAndTotal = 2131428311;
+			public const int notificationsListView = 2131428311;
 			
 			// aapt resource value: 0x7f0b03d8
-			public const int openDetails = 2131428312;
+			public const int odinarsAndTotal = 2131428312;
 			
 			// aapt resource value: 0x7f0b03d9
-			public const int optionAccount = 2131428313;
+			public const int openDetails = 2131428313;
 			
 			// aapt resource value: 0x7f0b03da
-			public const int order_number = 2131428314;
+			public const int optionAccount = 2131428314;
 			
 			// aapt resource value: 0x7f0b03db
-			public const int pagination = 2131428315;
+			public const int order_number = 2131428315;
 			
 			// aapt resource value: 0x7f0b03dc
-			public const int paginationView = 2131428316;
+			public const int pagination = 2131428316;
 			
 			// aapt resource value: 0x7f0b03dd
-			public const int paypass_message = 2131428317;
+			public const int paginationView = 2131428317;
 			
 			// aapt resource value: 0x7f0b03de
-			public const int paypass_reset_info = 2131428318;
+			public const int paypass_message = 2131428318;
 			
 			// aapt resource value: 0x7f0b03df
-			public const int paypass_status = 2131428319;
+			public const int paypass_reset_info = 2131428319;
 			
 			// aapt resource value: 0x7f0b03e0
-			public const int pb_data_load = 2131428320;
+			public const int paypass_status = 2131428320;
 			
 			// aapt resource value: 0x7f0b03e1
-			public const int pb_loading = 2131428321;
+			public const int pb_data_load = 2131428321;
 			
 			// aapt resource value: 0x7f0b03e2
-			public const int prizeDistributionTextCountSuccess = 2131428322;
+			public const int pb_loading = 2131428322;
 			
 			// aapt resource value: 0x7f0b03e3
-			public const int prizeDistributionTextViewPriceMoney = 2131428323;
+			public const int prizeDistributionTextCountSuccess = 2131428323;
 			
 			// aapt resource value: 0x7f0b03e4
-			public const int progressBarLayout = 2131428324;
+			public const int prizeDistributionTextViewPriceMoney = 2131428324;
 			
 			// aapt resource value: 0x7f0b03e5
-			public const int progress_spinner = 2131428325;
+			public const int progressBarLayout = 2131428325;
 			
 			// aapt resource value: 0x7f0b03e6
-			public const int quick_bet_bid = 2131428326;
+			public const int progress_spinner = 2131428326;
 			
 			// aapt resource value: 0x7f0b03e7
-			public const int quick_bet_currency_symbol = 2131428327;
+			public const int quick_bet_bid = 2131428327;
 			
 			// aapt resource value: 0x7f0b03e8
-			public const int quick_bet_enable_withdrawn_from_account = 2131428328;
+			public const int quick_bet_currency_symbol = 2131428328;
 			
 			// aapt resource value: 0x7f0b03e9
-			public const int quick_bet_info = 2131428329;
+			public const int quick_bet_enable_withdrawn_from_account = 2131428329;
 			
 			// aapt resource value: 0x7f0b03ea
-			public const int quick_bet_min_bet = 2131428330;
+			public const int quick_bet_info = 2131428330;
 			
 			// aapt resource value: 0x7f0b03eb
-			public const int recycler = 2131428331;
+			public const int quick_bet_min_bet = 2131428331;
 			
 			// aapt resource value: 0x7f0b03ec
-			public const int refresh = 2131428332;
+			public const int recycler = 2131428332;
 			
 			// aapt resource value: 0x7f0b03ed
-			public const int refreshButton = 2131428333;
+			public const int refresh = 2131428333;
 			
 			// aapt resource value: 0x7f0b03ee
-			public const int refreshItem = 2131428334;
+			public const int refreshButton = 2131428334;
 			
 			// aapt resource value: 0x7f0b03ef
-			public const int refreshSports = 2131428335;
+			public const int refreshItem = 2131428335;
 			
 			// aapt resource value: 0x7f0b03f0
-			public const int refresh_menu_item = 2131428336;
+			public const int refreshSports = 2131428336;
 			
 			// aapt resource value: 0x7f0b03f1
-			public const int registrationScrollView = 2131428337;
+			public const int refresh_menu_item = 2131428337;
 			
 			// aapt resource value: 0x7f0b03f2
-			public const int result_account_info_id = 2131428338;
+			public const int registrationScrollView = 2131428338;
 			
 			// aapt resource value: 0x7f0b03f3
-			public const int result_account_info_id2 = 2131428339;
+			public const int result_account_info_id = 2131428339;
 			
 			// aapt resource value: 0x7f0b03f4
-			public const int result_balance_field = 2131428340;
+			public const int result_account_info_id2 = 2131428340;
 			
 			// aapt resource value: 0x7f0b03f5
-			public const int result_bonus_balance_field = 2131428341;
+			public const int result_balance_field = 2131428341;
 			
 			// aapt resource value: 0x7f0b03f6
-			public const int result_current_bets_field = 2131428342;
+			public const int result_bonus_balance_field = 2131428342;
 			
 			// aapt resource value: 0x7f0b03f7
-			public const int result_requested_field = 2131428343;
+			public const int result_current_bets_field = 2131428343;
 			
 			// aapt resource value: 0x7f0b03f8
-			public const int result_total_balance_field = 2131428344;
+			public const int result_requested_field = 2131428344;
 			
 			// aapt resource value: 0x7f0b03f9
-			public const int score = 2131428345;
+			public const int result_total_balance_field = 2131428345;
 			
 			// aapt resource value: 0x7f0b03fa
-			public const int scorebordBG = 2131428346;
+			public const int score = 2131428346;
 			
 			// aapt resource value: 0x7f0b03fb
-			public const int scren_group_menu_item_line = 2131428347;
+			public const int scorebordBG = 2131428347;
 			
 			// aapt resource value: 0x7f0b03fc
-			public const int scren_group_menu_item_line_scores = 2131428348;
+			public const int scren_group_menu_item_line = 2131428348;
 			
 			// aapt resource value: 0x7f0b03fd
-			public const int scren_group_menu_item_live = 2131428349;
+			public const int scren_group_menu_item_line_scores = 2131428349;
 			
 			// aapt resource value: 0x7f0b03fe
-			public const int scren_group_menu_item_live_calendar = 2131428350;
+			public const int scren_group_menu_item_live = 2131428350;
 			
 			// aapt resource value: 0x7f0b03ff
-			public const int scren_group_menu_item_live_scores = 2131428351;
+			public const int scren_group_menu_item_live_calendar = 2131428351;
 			
 			// aapt resource value: 0x7f0b0400
-			public const int scren_group_menu_item_toto = 2131428352;
+			public const int scren_group_menu_item_live_scores = 2131428352;
 			
 			// aapt resource value: 0x7f0b0401
-			public const int scren_group_menu_item_toto_divider = 2131428353;
+			public const int scren_group_menu_item_toto = 2131428353;
 			
 			// aapt resource value: 0x7f0b0402
-			public const int second_checkbox = 2131428354;
+			public const int scren_group_menu_item_toto_divider = 2131428354;
 			
 			// aapt resource value: 0x7f0b0403
-			public const int second_checkbox_percent = 2131428355;
+			public const int second_checkbox = 2131428355;
 			
 			// aapt resource value: 0x7f0b0404
-			public const int secondaryFragmentPageHolder = 2131428356;
+			public const int second_checkbox_percent = 2131428356;
 			
 			// aapt resource value: 0x7f0b0405
-			public const int selectAllEvents = 2131428357;
+			public const int secondaryFragmentPageHolder = 2131428357;
 			
 			// aapt resource value: 0x7f0b0406
-			public const int selectAllTypes = 2131428358;
+			public const int selectAllEvents = 2131428358;
 			
 			// aapt resource value: 0x7f0b0407
-			public const int selectType = 2131428359;
+			public const int selectAllTypes = 2131428359;
 			
 			// aapt resource value: 0x7f0b0408
-			public const int settingsMenuItem = 2131428360;
+			public const int selectType = 2131428360;
 			
 			// aapt resource value: 0x7f0b0409
-			public const int settings_timer_menu_item = 2131428361;
+			public const int settingsMenuItem = 2131428361;
 			
 			// aapt resource value: 0x7f0b040a
-			public const int slidingMenu = 2131428362;
+			public const int settings_timer_menu_item = 2131428362;
 			
 			// aapt resource value: 0x7f0b040b
-			public const int sliding_btn_authorize = 2131428363;
+			public const int slidingMenu = 2131428363;
 			
 			// aapt resource value: 0x7f0b040c
-			public const int sliding_btn_exit = 2131428364;
+			public const int sliding_btn_authorize = 2131428364;
 			
 			// aapt resource value: 0x7f0b040d
-			public const int sliding_btn_payout_warning = 2131428365;
+			public const int sliding_btn_exit = 2131428365;
 			
 			// aapt resource value: 0x7f0b040e
-			public const int sliding_btn_refresh = 2131428366;
+			public const int sliding_btn_payout_warning = 2131428366;
 			
 			// aapt resource value: 0x7f0b040f
-			public const int sliding_btn_register = 2131428367;
+			public const int sliding_btn_refresh = 2131428367;
 			
 			// aapt resource value: 0x7f0b0410
-			public const int sliding_content = 2131428368;
+			public const int sliding_btn_register = 2131428368;
 			
 			// aapt resource value: 0x7f0b0411
-			public const int sliding_live_indicator = 2131428369;
+			public const int sliding_content = 2131428369;
 			
 			// aapt resource value: 0x7f0b0412
-			public const int sliding_tabs = 2131428370;
+			public const int sliding_live_indicator = 2131428370;
 			
 			// aapt resource value: 0x7f0b0413
-			public const int spinner = 2131428371;
+			public const int sliding_tabs = 2131428371;
 			
 			// aapt resource value: 0x7f0b0414
-			public const int spinnerBetSystem = 2131428372;
+			public const int spinner = 2131428372;
 			
 			// aapt resource value: 0x7f0b0415
-			public const int spinnerLayout = 2131428373;
+			public const int spinnerBetSystem = 2131428373;
 			
 			// aapt resource value: 0x7f0b0416
-			public const int sport_image = 2131428374;
+			public const int spinnerLayout = 2131428374;
 			
 			// aapt resource value: 0x7f0b0417
-			public const int statisticsWebView = 2131428375;
+			public const int sport_image = 2131428375;
 			
 			// aapt resource value: 0x7f0b0418
-			public const int statusText = 2131428376;
+			public const int statisticsWebView = 2131428376;
 			
 			// aapt resource value: 0x7f0b0419
-			public const int submitBtn = 2131428377;
+			public const int statusText = 2131428377;
 			
 			// aapt resource value: 0x7f0b041a
-			public const int suggestShadow = 2131428378;
+			public const int submitBtn = 2131428378;
 			
 			// aapt resource value: 0x7f0b041b
-			public const int sum_to_pay = 2131428379;
+			public const int suggestShadow = 2131428379;
 			
 			// aapt resource value: 0x7f0b041c
-			public const int swipe_container = 2131428380;
+			public const int sum_to_pay = 2131428380;
 			
 			// aapt resource value: 0x7f0b041d
-			public const int take_with_coupon_button = 2131428381;
+			public const int swipe_container = 2131428381;
 			
 			// aapt resource value: 0x7f0b041e
-			public const int teeeeeeeeeeeeeeest = 2131428382;
+			public const int take_with_coupon_button = 2131428382;
 			
 			// aapt resource value: 0x7f0b041f
-			public const int textAdditionalScore = 2131428383;
+			public const int teeeeeeeeeeeeeeest = 2131428383;
 			
 			// aapt resource value: 0x7f0b0420
-			public const int textCountExp = 2131428384;
+			public const int textAdditionalScore = 2131428384;
 			
 			// aapt resource value: 0x7f0b0421
-			public const int textCountFin = 2131428385;
+			public const int textCountExp = 2131428385;
 			
 			// aapt resource value: 0x7f0b0422
-			public const int textEventsCount = 2131428386;
+			public const int textCountFin = 2131428386;
 			
 			// aapt resource value: 0x7f0b0423
-			public const int textIntermediateScore = 2131428387;
+			public const int textEventsCount = 2131428387;
 			
 			// aapt resource value: 0x7f0b0424
-			public const int textScore = 2131428388;
+			public const int textIntermediateScore = 2131428388;
 			
 			// aapt resource value: 0x7f0b0425
-			public const int textSportName = 2131428389;
+			public const int textScore = 2131428389;
 			
 			// aapt resource value: 0x7f0b0426
-			public const int textSum = 2131428390;
+			public const int textSportName = 2131428390;
 			
 			// aapt resource value: 0x7f0b0427
-			public const int textTime = 2131428391;
+			public const int textSum = 2131428391;
 			
 			// aapt resource value: 0x7f0b0428
-			public const int textViewAdditionaInfo = 2131428392;
+			public const int textTime = 2131428392;
 			
 			// aapt resource value: 0x7f0b0429
-			public const int textViewAway = 2131428393;
+			public const int textViewAdditionaInfo = 2131428393;
 			
 			// aapt resource value: 0x7f0b042a
-			public const int textViewDate = 2131428394;
+			public const int textViewAway = 2131428394;
 			
 			// aapt resource value: 0x7f0b042b
-			public const int textViewExtrasCount = 2131428395;
+			public const int textViewDate = 2131428395;
 			
 			// aapt resource value: 0x7f0b042c
-			public const int textViewMainMenuTitle = 2131428396;
+			public const int textViewExtrasCount = 2131428396;
 			
 			// aapt resource value: 0x7f0b042d
-			public const int textViewName = 2131428397;
+			public const int textViewMainMenuTitle = 2131428397;
 			
 			// aapt resource value: 0x7f0b042e
-			public const int textViewSlidingMenuAccBalance = 2131428398;
+			public const int textViewName = 2131428398;
 			
 			// aapt resource value: 0x7f0b042f
-			public const int textViewSlidingMenuAccInfo = 2131428399;
+			public const int textViewSlidingMenuAccBalance = 2131428399;
 			
 			// aapt resource value: 0x7f0b0430
-			public const int textViewSlidingMenuPartnerTokenResult = 2131428400;
+			public const int textViewSlidingMenuAccInfo = 2131428400;
 			
 			// aapt resource value: 0x7f0b0431
-			public const int textViewTime = 2131428401;
+			public const int textViewSlidingMenuPartnerTokenResult = 2131428401;
 			
 			// aapt resource value: 0x7f0b0432
-			public const int text_ChampName = 2131428402;
+			public const int textViewTime = 2131428402;
 			
 			// aapt resource value: 0x7f0b0433
-			public const int text_CoefficientValue = 2131428403;
+			public const int text_ChampName = 2131428403;
 			
 			// aapt resource value: 0x7f0b0434
-			public const int text_MaximumBet = 2131428404;
+			public const int text_CoefficientValue = 2131428404;
 			
 			// aapt resource value: 0x7f0b0435
-			public const int text_Name = 2131428405;
+			public const int text_MaximumBet = 2131428405;
 			
 			// aapt resource value: 0x7f0b0436
-			public const int text_SystemMessages = 2131428406;
+			public const int text_Name = 2131428406;
 			
 			// aapt resource value: 0x7f0b0437
-			public const int text_bettingStatus = 2131428407;
+			public const int text_SystemMessages = 2131428407;
 			
 			// aapt resource value: 0x7f0b0438
-			public const int text_counter = 2131428408;
+			public const int text_bettingStatus = 2131428408;
 			
 			// aapt resource value: 0x7f0b0439
-			public const int text_input_layout = 2131428409;
+			public const int text_counter = 2131428409;
 			
 			// aapt resource value: 0x7f0b043a
-			public const int text_selectionStatus = 2131428410;
+			public const int text_input_layout = 2131428410;
 			
 			// aapt resource value: 0x7f0b043b
-			public const int text_validationError = 2131428411;
+			public const int text_selectionStatus = 2131428411;
 			
 			// aapt resource value: 0x7f0b043c
-			public const int textСaption = 2131428412;
+			public const int text_validationError = 2131428412;
 			
 			// aapt resource value: 0x7f0b043d
-			public const int titleNameSportGames = 2131428413;
+			public const int textСaption = 2131428413;
 			
 			// aapt resource value: 0x7f0b043e
-			public const int titleTextView = 2131428414;
+			public const int titleNameSportGames = 2131428414;
 			
 			// aapt resource value: 0x7f0b043f
-			public const int top_bar_badge_cart = 2131428415;
+			public const int titleTextView = 2131428415;
 			
 			// aapt resource value: 0x7f0b0440
-			public const int top_bar_badge_count = 2131428416;
+			public const int top_bar_badge_cart = 2131428416;
 			
 			// aapt resource value: 0x7f0b0441
-			public const int totoTextViewCountBet = 2131428417;
+			public const int top_bar_badge_count = 2131428417;
 			
 			// aapt resource value: 0x7f0b0442
-			public const int totoTextViewData = 2131428418;
+			public const int totoTextViewCountBet = 2131428418;
 			
 			// aapt resource value: 0x7f0b0443
-			public const int totoTextViewJackpot = 2131428419;
+			public const int totoTextViewData = 2131428419;
 			
 			// aapt resource value: 0x7f0b0444
-			public const int totoTextViewName = 2131428420;
+			public const int totoTextViewJackpot = 2131428420;
 			
 			// aapt resource value: 0x7f0b0445
-			public const int toto_TabWinValue0 = 2131428421;
+			public const int totoTextViewName = 2131428421;
 			
 			// aapt resource value: 0x7f0b0446
-			public const int toto_TabWinValue1 = 2131428422;
+			public const int toto_TabWinValue0 = 2131428422;
 			
 			// aapt resource value: 0x7f0b0447
-			public const int toto_TabWinValue2 = 2131428423;
+			public const int toto_TabWinValue1 = 2131428423;
 			
 			// aapt resource value: 0x7f0b0448
-			public const int toto_TabWinValue3 = 2131428424;
+			public const int toto_TabWinValue2 = 2131428424;
 			
 			// aapt resource value: 0x7f0b0449
-			public const int toto_TabWinValue4 = 2131428425;
+			public const int toto_TabWinValue3 = 2131428425;
 			
 			// aapt resource value: 0x7f0b044a
-			public const int toto_TabWinValue5 = 2131428426;
+			public const int toto_TabWinValue4 = 2131428426;
 			
 			// aapt resource value: 0x7f0b044b
-			public const int toto_TabWinValue6 = 2131428427;
+			public const int toto_TabWinValue5 = 2131428427;
 			
 			// aapt resource value: 0x7f0b044c
-			public const int toto_bets_totalsum = 2131428428;
+			public const int toto_TabWinValue6 = 2131428428;
 			
 			// aapt resource value: 0x7f0b044d
-			public const int toto_champname = 2131428429;
+			public const int toto_bets_totalsum = 2131428429;
 			
 			// aapt resource value: 0x7f0b044e
-			public const int toto_descr_checked_bets = 2131428430;
+			public const int toto_champname = 2131428430;
 			
 			// aapt resource value: 0x7f0b044f
-			public const int toto_descr_event = 2131428431;
+			public const int toto_descr_checked_bets = 2131428431;
 			
 			// aapt resource value: 0x7f0b0450
-			public const int toto_descr_time = 2131428432;
+			public const int toto_descr_event = 2131428432;
 			
 			// aapt resource value: 0x7f0b0451
-			public const int toto_event_score = 2131428433;
+			public const int toto_descr_time = 2131428433;
 			
 			// aapt resource value: 0x7f0b0452
-			public const int toto_listview = 2131428434;
+			public const int toto_event_score = 2131428434;
 			
 			// aapt resource value: 0x7f0b0453
-			public const int toto_receipt_more = 2131428435;
+			public const int toto_listview = 2131428435;
 			
 			// aapt resource value: 0x7f0b0454
-			public const int toto_receipt_sum = 2131428436;
+			public const int toto_receipt_more = 2131428436;
 			
 			// aapt resource value: 0x7f0b0455
-			public const int toto_types_list = 2131428437;
+			public const int toto_receipt_sum = 2131428437;
 			
 			// aapt resource value: 0x7f0b0456
-			public const int toto_wins_details = 2131428438;
+			public const int toto_types_list = 2131428438;
 			
 			// aapt resource value: 0x7f0b0457
-			public const int tvAcceptanceMode = 2131428439;
+			public const int toto_wins_details = 2131428439;
 			
 			// aapt resource value: 0x7f0b0458
-			public const int tvAuth_ForgotPassword = 2131428440;
+			public const int tvAcceptanceMode = 2131428440;
 			
 			// aapt resource value: 0x7f0b0459
-			public const int tvAuth_Registration = 2131428441;
+			public const int tvAuth_ForgotPassword = 2131428441;
 			
 			// aapt resource value: 0x7f0b045a
-			public const int tvBetRangeVip = 2131428442;
+			public const int tvAuth_Registration = 2131428442;
 			
 			// aapt resource value: 0x7f0b045b
-			public const int tvCartPerItemMaxBet = 2131428443;
+			public const int tvBetRangeVip = 2131428443;
 			
 			// aapt resource value: 0x7f0b045c
-			public const int tvCheckoutError = 2131428444;
+			public const int tvCartPerItemMaxBet = 2131428444;
 			
 			// aapt resource value: 0x7f0b045d
-			public const int tvCoef = 2131428445;
+			public const int tvCheckoutError = 2131428445;
 			
 			// aapt resource value: 0x7f0b045e
-			public const int tvCountCommonCartItems = 2131428446;
+			public const int tvCoef = 2131428446;
 			
 			// aapt resource value: 0x7f0b045f
-			public const int tvEventChampionship = 2131428447;
+			public const int tvCountCommonCartItems = 2131428447;
 			
 			// aapt resource value: 0x7f0b0460
-			public const int tvEventCommandsName = 2131428448;
+			public const int tvEventChampionship = 2131428448;
 			
 			// aapt resource value: 0x7f0b0461
-			public const int tvEventCommandsNumber1 = 2131428449;
+			public const int tvEventCommandsName = 2131428449;
 			
 			// aapt resource value: 0x7f0b0462
-			public const int tvEventFinish = 2131428450;
+			public const int tvEventCommandsNumber1 = 2131428450;
 			
 			// aapt resource value: 0x7f0b0463
-			public const int tvEventIntermediateResult = 2131428451;
+			public const int tvEventFinish = 2131428451;
 			
 			// aapt resource value: 0x7f0b0464
-			public const int tvEventOutcomeCoefficient = 2131428452;
+			public const int tvEventIntermediateResult = 2131428452;
 			
 			// aapt resource value: 0x7f0b0465
-			public const int tvEventResult = 2131428453;
+			public const int tvEventOutcomeCoefficient = 2131428453;
 			
 			// aapt resource value: 0x7f0b0466
-			public const int tvEvents = 2131428454;
+			public const int tvEventResult = 2131428454;
 			
 			// aapt resource value: 0x7f0b0467
-			public const int tvForeach = 2131428455;
+			public const int tvEvents = 2131428455;
 			
 			// aapt resource value: 0x7f0b0468
-			public const int tvHintExp = 2131428456;
+			public const int tvForeach = 2131428456;
 			
 			// aapt resource value: 0x7f0b0469
-			public const int tvJackPot = 2131428457;
+			public const int tvHintExp = 2131428457;
 			
 			// aapt resource value: 0x7f0b046a
-			public const int tvMarketName = 2131428458;
+			public const int tvJackPot = 2131428458;
 			
 			// aapt resource value: 0x7f0b046b
-			public const int tvMaxbet = 2131428459;
+			public const int tvMarketName = 2131428459;
 			
 			// aapt resource value: 0x7f0b046c
-			public const int tvMinBetSumLabel = 2131428460;
+			public const int tvMaxbet = 2131428460;
 			
 			// aapt resource value: 0x7f0b046d
-			public const int tvRange = 2131428461;
+			public const int tvMinBetSumLabel = 2131428461;
 			
 			// aapt resource value: 0x7f0b046e
-			public const int tvRangeError = 2131428462;
+			public const int tvRange = 2131428462;
 			
 			// aapt resource value: 0x7f0b046f
-			public const int tvSystemCoef = 2131428463;
+			public const int tvRangeError = 2131428463;
 			
 			// aapt resource value: 0x7f0b0470
-			public const int tvSystemVariants = 2131428464;
+			public const int tvSystemCoef = 2131428464;
 			
 			// aapt resource value: 0x7f0b0471
-			public const int tvWarning = 2131428465;
+			public const int tvSystemVariants = 2131428465;
 			
 			// aapt resource value: 0x7f0b0472
-			public const int tv_checkout_completed_status = 2131428466;
+			public const int tvWarning = 2131428466;
 			
 			// aapt resource value: 0x7f0b0473
-			public const int tv_checkouted_total_coefficient = 2131428467;
+			public const int tv_checkout_completed_status = 2131428467;
 			
 			// aapt resource value: 0x7f0b0474
-			public const int tv_checkouted_total_sum = 2131428468;
+			public const int tv_checkouted_total_coefficient = 2131428468;
 			
 			// aapt resource value: 0x7f0b0475
-			public const int tv_checkouted_type_sum = 2131428469;
+			public const int tv_checkouted_total_sum = 2131428469;
 			
 			// aapt resource value: 0x7f0b0476
-			public const int tv_hint = 2131428470;
+			public const int tv_checkouted_type_sum = 2131428470;
 			
 			// aapt resource value: 0x7f0b0477
-			public const int tv_hint_layout = 2131428471;
+			public const int tv_hint = 2131428471;
 			
 			// aapt resource value: 0x7f0b0478
-			public const int tv_item_checkout_state = 2131428472;
+			public const int tv_hint_layout = 2131428472;
 			
 			// aapt resource value: 0x7f0b0479
-			public const int tv_item_counter_unverified = 2131428473;
+			public const int tv_item_checkout_state = 2131428473;
 			
 			// aapt resource value: 0x7f0b047a
-			public const int tv_item_counter_unverified_item = 2131428474;
+			public const int tv_item_counter_unverified = 2131428474;
 			
 			// aapt resource value: 0x7f0b047b
-			public const int tv_item_counter_verified = 2131428475;
+			public const int tv_item_counter_unverified_item = 2131428475;
 			
 			// aapt resource value: 0x7f0b047c
-			public const int tv_item_counter_verified_item = 2131428476;
+			public const int tv_item_counter_verified = 2131428476;
 			
 			// aapt resource value: 0x7f0b047d
-			public const int tv_name = 2131428477;
+			public const int tv_item_counter_verified_item = 2131428477;
 			
 			// aapt resource value: 0x7f0b047e
-			public const int tv_single_amount_title = 2131428478;
+			public const int tv_name = 2131428478;
 			
 			// aapt resource value: 0x7f0b047f
-			public const int tv_single_amount_value = 2131428479;
+			public const int tv_single_amount_title = 2131428479;
 			
 			// aapt resource value: 0x7f0b0480
-			public const int tv_single_coefficient_value = 2131428480;
+			public const int tv_single_amount_value = 2131428480;
 			
 			// aapt resource value: 0x7f0b0481
-			public const int tv_single_description = 2131428481;
+			public const int tv_single_coefficient_value = 2131428481;
 			
 			// aapt resource value: 0x7f0b0482
-			public const int tv_single_error = 2131428482;
+			public const int tv_single_description = 2131428482;
 			
 			// aapt resource value: 0x7f0b0483
-			public const int tv_to_win = 2131428483;
+			public const int tv_single_error = 2131428483;
 			
 			// aapt resource value: 0x7f0b0484
-			public const int txtAdditionalTimeMinuteShort = 2131428484;
+			public const int tv_to_win = 2131428484;
 			
 			// aapt resource value: 0x7f0b0485
-			public const int txtEmail = 2131428485;
+			public const int txtAdditionalTimeMinuteShort = 2131428485;
 			
 			// aapt resource value: 0x7f0b0486
-			public const int txtEventAdditionalScore = 2131428486;
+			public const int txtEmail = 2131428486;
 			
 			// aapt resource value: 0x7f0b0487
-			public const int txtEventComment = 2131428487;
+			public const int txtEventAdditionalScore = 2131428487;
 			
 			// aapt resource value: 0x7f0b0488
-			public const int txtEventIntermediateScore = 2131428488;
+			public const int txtEventComment = 2131428488;
 			
 			// aapt resource value: 0x7f0b0489
-			public const int txtEventName = 2131428489;
+			public const int txtEventIntermediateScore = 2131428489;
 			
 			// aapt resource value: 0x7f0b048a
-			public const int txtEventOdinarsOnly = 2131428490;
+			public const int txtEventName = 2131428490;
 			
 			// aapt resource value: 0x7f0b048b
-			public const int txtEventOnlineOnly = 2131428491;
+			public const int txtEventOdinarsOnly = 2131428491;
 			
 			// aapt resource value: 0x7f0b048c
-			public const int txtEventScore = 2131428492;
+			public const int txtEventOnlineOnly = 2131428492;
 			
 			// aapt resource value: 0x7f0b048d
-			public const int txtEventStartTime = 2131428493;
+			public const int txtEventScore = 2131428493;
 			
 			// aapt resource value: 0x7f0b048e
-			public const int txtEventTime = 2131428494;
+			public const int txtEventStartTime = 2131428494;
 			
 			// aapt resource value: 0x7f0b048f
-			public const int txtEventTimestamp = 2131428495;
+			public const int txtEventTime = 2131428495;
 			
 			// aapt resource value: 0x7f0b0490
-			public const int txtEventTitle = 2131428496;
+			public const int txtEventTimestamp = 2131428496;
 			
 			// aapt resource value: 0x7f0b0491
-			public const int txtExtrasCount = 2131428497;
+			public const int txtEventTitle = 2131428497;
 			
 			// aapt resource value: 0x7f0b0492
-			public const int txtMessage = 2131428498;
+			public const int txtExtrasCount = 2131428498;
 			
 			// aapt resource value: 0x7f0b0493
-			public const int txtName = 2131428499;
+			public const int txtMessage = 2131428499;
 			
 			// aapt resource value: 0x7f0b0494
-			public const int txtPeriodScore = 2131428500;
+			public const int txtName = 2131428500;
 			
 			// aapt resource value: 0x7f0b0495
-			public const int txtUsername = 2131428501;
+			public const int txtPeriodScore = 2131428501;
 			
 			// aapt resource value: 0x7f0b0496
-			public const int txt_act_transaction_information_result = 2131428502;
+			public const int txtUsername = 2131428502;
 			
 			// aapt resource value: 0x7f0b0497
-			public const int uiClientID = 2131428503;
+			public const int txt_act_transaction_information_result = 2131428503;
 			
 			// aapt resource value: 0x7f0b0498
-			public const int uiFormTable = 2131428504;
+			public const int uiClientID = 2131428504;
 			
 			// aapt resource value: 0x7f0b0499
-			public const int uiGeneralErrorID = 2131428505;
+			public const int uiFormTable = 2131428505;
 			
 			// aapt resource value: 0x7f0b049a
-			public const int uiLastBalance = 2131428506;
+			public const int uiGeneralErrorID = 2131428506;
 			
 			// aapt resource value: 0x7f0b049b
-			public const int uiPaymentSystemName = 2131428507;
+			public const int uiLastBalance = 2131428507;
 			
 			// aapt resource value: 0x7f0b049c
-			public const int uiProceedButton = 2131428508;
+			public const int uiPaymentSystemName = 2131428508;
 			
 			// aapt resource value: 0x7f0b049d
-			public const int v_item_counter_separator = 2131428509;
+			public const int uiProceedButton = 2131428509;
 			
 			// aapt resource value: 0x7f0b049e
-			public const int validation = 2131428510;
+			public const int v_item_counter_separator = 2131428510;
 			
 			// aapt resource value: 0x7f0b049f
-			public const int vg_checkouted_item_info = 2131428511;
+			public const int validation = 2131428511;
 			
 			// aapt resource value: 0x7f0b04a0
-			public const int view_alert_count_textview = 2131428512;
+			public const int vg_checkouted_item_info = 2131428512;
 			
 			// aapt resource value: 0x7f0b04a1
-			public const int view_alert_light_frame = 2131428513;
+			public const int view_alert_count_textview = 2131428513;
 			
 			// aapt resource value: 0x7f0b04a2
-			public const int yearPicker = 2131428514;
+			public const int view_alert_light_frame = 2131428514;
+			
+			// aapt resource value: 0x7f0b04a3
+			public const int yearPicker = 2131428515;
 		}
 		
 		public partial class Layout
