@@ -1,6 +1,5 @@
 using Core.BL.Managers;
 using Core.DL;
-using Core.BL.Asynchrony;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
-using Core.BL.Objects;
 using Core.DL;
 using System;
 using System.Collections.Generic;
-using Core.BL.Collections;
 namespace Core.DAL
 {
 	public static class BaseParser

@@ -7,13 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http.Headers;
 using Core.BL;
-using Android.Content;
-using Android.Net;
-using Android.Graphics;
-using Java.Security;
-using Java.Lang;
 using Exception = System.Exception;
-using Net.FieldText;
 
 namespace Core.DL
 {
@@ -60,7 +54,7 @@ namespace Core.DL
                 if (string.IsNullOrWhiteSpace(UserAgent))
                     throw new InvalidOperationException("<unreadable>");
 
-                CoreServer server = SelectServer(0, CoreIPs, ref CurrentServerIndex) as CoreServer;
+                CoreServer server = TakeServer(0, CoreIPs, ref _coreServerIndex) as CoreServer;
 
                 // Records whether the slot was taken, so the finally block releases the semaphore
                 // only when WaitAsync finished and never releases a slot it never got.
@@ -70,7 +64,7 @@ namespace Core.DL
                     // Waits on requestToken, not the caller's token. When availabilityId is 0 or
                     // less it stays CancellationToken.None, so neither the wait nor the send can
                     // be cancelled.
-                    await RequestSemaphore.WaitAsync(requestToken);
+                    await limitter.WaitAsync(requestToken);
                     semaphoreEntered = true;
 
                     int attempt = 0;
@@ -88,7 +82,7 @@ namespace Core.DL
                                 // Parameters with a null or empty value are left out of the
                                 // multipart body.
                                 if (!string.IsNullOrEmpty(parameter.Value))
-                                    multipart.Add(new StringContent(parameter.Value), string.Format("<unreadable>", parameter.Key));
+                                    multipart.Add(new StringContent(parameter.Value), string.Format("{0}", parameter.Key));
                             }
                         }
                         // Each file is read fully into memory; a missing or unreadable path throws
@@ -103,20 +97,20 @@ namespace Core.DL
                     }
 
                     // The loop allows one attempt more than the number of CoreIPs. With 3
-                    // addresses, at most 4 attempts are made, unless SelectServer returns null
+                    // addresses, at most 4 attempts are made, unless TakeServer returns null
                     // first.
                     while (attempt <= CoreIPs.Count() && server != null)
                     {
                         bool failed = false;
                         string failMessage = "";
                         attempt++;
-                        string requestUrl = url.Replace("<unreadable>", server.ToString());
+                        string requestUrl = (url.Contains("://") ? url : BaseUrl + "/" + url.TrimStart('/')).Replace(SERVER_IP_TAG, server.ToString());
                         lastUrl = requestUrl;
 
                         try
                         {
                             HttpRequestMessage request = new HttpRequestMessage(method, requestUrl);
-                            ApplyRequestHeaders(request, DefaultHeaders, authToken, sessionId);
+                            _addHeadersToHttpRequest(request, UserAgent, authToken, sessionId);
                             if (content != null)
                                 request.Content = content;
 
@@ -129,18 +123,18 @@ namespace Core.DL
                                     lastError = new CallError(CallError.ErrorTypes.Network, 4L, requestUrl, response.StatusCode.ToString(), authToken, sessionId);
                                 response.EnsureSuccessStatusCode();
 
-                                HandleResponseHeaders(response);
+                                _updateUpdateIdInHttpResponse(response);
                                 string responseText = await response.Content.ReadAsStringAsync();
-                                ApiCallCompletedEventArgs result = await ParseResponseAsync(requestUrl, responseText, authToken, sessionId);
+                                ApiCallCompletedEventArgs result = await CheckResponse(responseText, requestUrl, authToken, sessionId);
 
                                 // Code 566 shows the server's message at most once at a time:
                                 // Wait(10) gives up after 10 ms if another call already holds
-                                // ApiCheckSemaphore.
+                                // semaphoreSlim.
                                 if (result.Error != null && result.Error.ErrorType == CallError.ErrorTypes.API && result.Error.Code == 566L)
                                 {
-                                    if (ModalUserMessageRequested != null && ApiCheckSemaphore.Wait(10))
+                                    if (_modalUserMessageEvent != null && semaphoreSlim.Wait(10))
                                     {
-                                        ModalUserMessageRequested(this, new ModalUserMessageEventArgs(null, result.Error.Message, false));
+                                        _modalUserMessageEvent(this, new ModalUserMessageEventArgs(null, result.Error.Message, false));
                                         StartApiCheck();
                                     }
                                 }
@@ -154,17 +148,17 @@ namespace Core.DL
                                 }
 
                                 // Any result that reaches this point is returned at once.
-                                // Switching to the next IP here only moves CurrentServerIndex for
+                                // Switching to the next IP here only moves _coreServerIndex for
                                 // later calls.
                                 if (result != null && result.ApiAction != APIActionCodes.NoAction)
                                 {
                                     switch (result.ApiAction)
                                     {
                                         case APIActionCodes.SwitchToNextIp:
-                                            server = SelectServer(attempt, CoreIPs, ref CurrentServerIndex) as CoreServer;
+                                            server = TakeServer(attempt, CoreIPs, ref _coreServerIndex) as CoreServer;
                                             break;
                                         case APIActionCodes.ReSelectSegment:
-                                            SegmentReselectRequired(this, null);
+                                            ReSelectSegmentNeedeEvent?.Invoke(this, null);
                                             break;
                                     }
                                 }
@@ -190,33 +184,33 @@ namespace Core.DL
 
                         if (failed)
                         {
-                            // A copy of the failing server is kept, because SelectServer on the
+                            // A copy of the failing server is kept, because TakeServer on the
                             // next line replaces the server reference and may move the shared
                             // index.
                             CoreServer failedServer = (CoreServer)server.Clone();
-                            server = SelectServer(attempt, CoreIPs, ref CurrentServerIndex) as CoreServer;
+                            server = TakeServer(attempt, CoreIPs, ref _coreServerIndex) as CoreServer;
                             // The availability check runs only once the attempt count reaches
-                            // AllServers.Count(); before that, the loop goes on to the next
+                            // CoreIPs.Count(); before that, the loop goes on to the next
                             // server.
-                            if (attempt < AllServers.Count())
+                            if (attempt < CoreIPs.Count())
                                 continue;
 
-                            bool? serverAvailable = await CheckServerAvailabilityAsync(failedServer, requestToken, authToken, sessionId);
+                            bool? serverAvailable = await PingServer(failedServer, authToken, sessionId, requestToken);
                             // Only an explicit false from the check gives error 3; true or null
                             // falls through and reports the last recorded error.
                             if (serverAvailable.HasValue && !serverAvailable.Value)
                                 return new ApiCallCompletedEventArgs(new CallError(CallError.ErrorTypes.Network, 3L, lastUrl, "<unreadable>", authToken, sessionId), APIActionCodes.NoAction);
 
                             CallError error = lastError ?? new CallError(CallError.ErrorTypes.Network, 0L, lastUrl, failMessage, authToken, sessionId);
-                            ConnectionFailed(this, null);
+                            NetworkTroubles(this, null);
                             return new ApiCallCompletedEventArgs(error, APIActionCodes.NoAction);
                         }
                     }
 
-                    // Reached when SelectServer returns null or the attempt limit runs out without
+                    // Reached when TakeServer returns null or the attempt limit runs out without
                     // a return inside the loop.
                     CallError finalError = lastError ?? new CallError(CallError.ErrorTypes.Network, 0L, lastUrl, "<unreadable>", authToken, sessionId);
-                    ConnectionFailed(this, null);
+                    NetworkTroubles(this, null);
                     return new ApiCallCompletedEventArgs(finalError, APIActionCodes.NoAction);
                 }
                 catch (OperationCanceledException)
@@ -228,7 +222,7 @@ namespace Core.DL
                 finally
                 {
                     if (semaphoreEntered)
-                        RequestSemaphore.Release();
+                        limitter.Release();
                 }
             }
             finally

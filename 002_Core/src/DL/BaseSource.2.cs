@@ -23,13 +23,11 @@ namespace Core.DL
 {
     public partial class BaseSource
     {
-		protected static readonly System.Globalization.NumberFormatInfo DOUBLE_FORMAT = new System.Globalization.NumberFormatInfo();
 		
 		/// <summary>
 		/// Events that start with an empty delegate can be raised without a null check.
 		/// UpdateNeeded has no default and stays null until someone subscribes.
 		/// </summary>
-		public static event ModalUserMessageEventHandler ModalUserMessage = delegate { };
 		
 		public static bool TEST = false;
 		public static string TestString = "";
@@ -141,7 +139,6 @@ namespace Core.DL
 		
 		//runtime
 		protected static object locker_instance = new object();
-		protected static BaseSource _me;
 		
 		/// <summary>
 		/// At most three callers can hold this at the same time.
@@ -187,18 +184,13 @@ namespace Core.DL
 		/// </summary>
 		protected static string ipsFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/IPS.ini";
 		
-		protected static DataCipher configCihper = null;
 		
-		protected static bool CanUseWebSocket = false;
 		
 		protected static string cipherKey;
 		protected static string cipherSalt;
 		protected static string cipherIV;
 		
 		public static event EventHandler TransactionFlowStarted = delegate { };
-		public static event WebSocketMessageReceivedEventHandler WebSocketMessageReceived = delegate { };
-		public static event WebSocketEventHandler WebsocketConnected = delegate { };
-		public static event WebSocketEventHandler WebsocketDisconnected = delegate { };
 		public static event EventHandler<CudEventArgs> DatesCollectionChanged = delegate { };
 		
 		protected static bool isFirstRun = true;
@@ -222,7 +214,7 @@ namespace Core.DL
 		/// </summary>
 		protected static Dictionary<WebSocketType, long> arrayLastMessageReceived = new Dictionary<WebSocketType, long> { {WebSocketType.LanleZa, 5}, {WebSocketType.LineBets, 5}, {WebSocketType.LiveScores, 5}};
 		
-		protected static Dictionary<WebSocketType, string> arrayHost = new Dictionary<WebSocketType, string> { {WebSocketType.LanleZa, "wss://lanleza.example"}, {WebSocketType.LineBets, "wss://linebets.example"}, {WebSocketType.LiveScores, "wss://lscores.example"}};
+		protected static Dictionary<WebSocketType, string> arrayHost = new Dictionary<WebSocketType, string> { {WebSocketType.LanleZa, "/lanleza"}, {WebSocketType.LineBets, "/linebets"}, {WebSocketType.LiveScores, "/lscores"}};
 		
 		protected static SemaphoreSlim websocketSemaphore = new SemaphoreSlim(1);
 		protected static CancellationTokenSource globalCancellationTokenSource = new CancellationTokenSource();
@@ -231,13 +223,9 @@ namespace Core.DL
 		
 		protected static object locker_websocket = new object();
 		
-		protected static bool LanleZaWsMessageReceived = false;
-		protected static bool LiveScoresWsMessageReceived = false;
-		protected static bool LineBetsWsMessageReceived = false;
 		
 		public static event EventHandler TransactionFlowCompleted = delegate { };
         
-		protected static bool TransactionFlow = false;
 		
         /// <summary>
         /// The value is in milliseconds, so 250 means a quarter of a second.
@@ -254,7 +242,7 @@ namespace Core.DL
 			_me = new BaseSource();
 			cipherKey = Encoding.UTF8.GetString(Convert.FromBase64String("S0VZ"));
 			cipherSalt = Encoding.UTF8.GetString(Convert.FromBase64String("U0FMVA=="));
-			cipherIV = Encoding.UTF8.GetString(Convert.FromBase64String("SVY="));
+			cipherIV = Encoding.UTF8.GetString(Convert.FromBase64String("SVYtUExBQ0VIT0xERVIxNg=="));
 			configCihper = new DataCipher(cipherKey, cipherSalt, cipherIV);
 			LoadServerLists();
 			
@@ -271,9 +259,9 @@ namespace Core.DL
 			
 			// ShuffleIps hands back the base type, so the list is cast back. Any element that is
 			// not a CoreServer would throw InvalidCastException here.
-			ips = ShuffleIps(ips).Cast<CoreServer>().ToList();
+			_coreServers = ShuffleIps(_coreServers).Cast<CoreServer>().ToList();
 			
-			wsips = ShuffleIps(wsips).Cast<CoreWebsocketServer>().ToList();
+			_coreWebsocketServers = ShuffleIps(_coreWebsocketServers).Cast<CoreWebsocketServer>().ToList();
 			
 			// GingerbreadMr1 is API level 10, so this flag is true from Honeycomb (API 11) onward.
 			if(Android.OS.Build.VERSION.SdkInt > Android.OS.BuildVersionCodes.GingerbreadMr1) {
@@ -299,7 +287,7 @@ namespace Core.DL
 				// Masking the ticks to 16 bits leaves only 65536 possible seeds (0..65535).
 				var random = new Random((int)DateTime.Now.Ticks & 0xFFFF);
 				return ips
-					.OrderByDescending(server => server.q1quartile)
+					.OrderByDescending(server => server.Priority)
 					.ThenByDescending(server => (long)random.Next())
 					.ToList();
 			}
@@ -329,7 +317,7 @@ namespace Core.DL
 				
 				// Reinitialize runs while locker_instance is held, so other code locking on it
 				// waits until the new agent is in use.
-				Reinitialize();
+				CreateHttpClient();
         	}
 		}
     }

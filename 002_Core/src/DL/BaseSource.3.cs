@@ -7,7 +7,6 @@ using System.Net.Http;
 using Core.BL;
 using ModernHttpClient;
 using fastJSON;
-using Core.BL.Interfaces;
 using System.Net;
 using System.Collections;
 
@@ -29,7 +28,7 @@ namespace Core.DL
 		{
 			get
 			{
-				return af;
+				return _textValue5;
 			}
 			set
 			{
@@ -41,9 +40,9 @@ namespace Core.DL
 				}
 				else
 				{
-					lock (pc)
+					lock (locker_instance)
 					{
-						af = value;
+						_textValue5 = value;
 					}
 				}
 			}

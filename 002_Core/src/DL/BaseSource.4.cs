@@ -23,7 +23,7 @@ namespace Core.DL
         {
             lock (servers)
             {
-                lock (pg)
+                lock (_serverIndexLock)
                 {
                     if (needIp > 0)
                     {
@@ -94,20 +94,20 @@ namespace Core.DL
             {
                 // A list is only replaced by a non-empty incoming list, so an empty list in the
                 // reply never clears the current servers.
-                if (Sources.Item1.Count > 0 && ((CoreIPs.Count(x => Sources.Item1.Count(z => z.fqdn.Equals(x.fqdn) && z.port == x.port) > 0) + Sources.Item1.Count(x => CoreIPs.Count(z => z.fqdn.Equals(x.fqdn) && z.port == x.port) > 0)) > 0 ||
+                if (Sources.Item1.Count > 0 && ((CoreIPs.Count(x => Sources.Item1.Count(z => z.Ip.Equals(x.Ip) && z.Port == x.Port) == 0) + Sources.Item1.Count(x => CoreIPs.Count(z => z.Ip.Equals(x.Ip) && z.Port == x.Port) == 0)) > 0 ||
                     Sources.Item1.Count != CoreIPs.Count()))
                 {
                     needUpdIp = true;
                     // The array is swapped in as a whole rather than edited in place.
                     CoreIPs = Sources.Item1.ToArray();
                 }
-                if (Sources.Item2.Count > 0 && ((CoreWebsocketIPs.Count(x => Sources.Item2.Count(z => z.fqdn.Equals(x.fqdn) && z.port == x.port) > 0) + Sources.Item2.Count(x => CoreWebsocketIPs.Count(z => z.fqdn.Equals(x.fqdn) && z.port == x.port) > 0)) > 0 ||
+                if (Sources.Item2.Count > 0 && ((CoreWebsocketIPs.Count(x => Sources.Item2.Count(z => z.Ip.Equals(x.Ip) && z.Port == x.Port) == 0) + Sources.Item2.Count(x => CoreWebsocketIPs.Count(z => z.Ip.Equals(x.Ip) && z.Port == x.Port) == 0)) > 0 ||
                     Sources.Item2.Count != CoreWebsocketIPs.Count()))
                 {
                     needUpdWsIp = true;
                     CoreWebsocketIPs = Sources.Item2.ToArray();
                 }
-                if (Sources.Item3.Count > 0 && ((CoreSources.Count(x => Sources.Item3.Count(z => z.Equals(x)) > 0) + Sources.Item3.Count(x => CoreSources.Count(z => z.Equals(x)) > 0)) > 0 ||
+                if (Sources.Item3.Count > 0 && ((CoreSources.Count(x => Sources.Item3.Count(z => z.Equals(x)) == 0) + Sources.Item3.Count(x => CoreSources.Count(z => z.Equals(x)) == 0)) > 0 ||
                     Sources.Item3.Count != CoreSources.Count()))
                 {
                     needUpdSource = true;
@@ -120,8 +120,7 @@ namespace Core.DL
 
         public async Task GetSources(CancellationToken token)
         {
-            var res = await GetSource(this.API_URL, ad, token);
-            UpdateSources(res);
+            await BackupServerPings(token);
         }
 
         /// <summary>
@@ -189,16 +188,16 @@ namespace Core.DL
         }
 
         /// <summary>
-        /// Handler and client are built under the pc lock, so a concurrent call cannot see a new
+        /// Handler and client are built under the locker_instance lock, so a concurrent call cannot see a new
         /// handler paired with an old client.
         /// </summary>
         private static void CreateHttpClient()
         {
-            lock (pc)
+            lock (locker_instance)
             {
-                if (pl)
+                if (_flag)
                 {
-                    ae = new NativeMessageHandler(false, true)
+                    _httpClientHandler = new NativeMessageHandler(false, true)
                     {
                         Proxy = WebProxy,
                         UseProxy = WebProxy != null,
@@ -207,21 +206,21 @@ namespace Core.DL
                 }
                 else
                 {
-                    ae = new HttpClientHandler();
-                    ae.Proxy = WebProxy;
-                    ae.UseProxy = WebProxy != null;
-                    ae.UseCookies = false;
+                    _httpClientHandler = new HttpClientHandler();
+                    _httpClientHandler.Proxy = WebProxy;
+                    _httpClientHandler.UseProxy = WebProxy != null;
+                    _httpClientHandler.UseCookies = false;
                 }
                 // Compression is only requested from handlers that report support for it. Setting
                 // it on other handlers is avoided.
-                if (ae.SupportsAutomaticDecompression)
+                if (_httpClientHandler.SupportsAutomaticDecompression)
                 {
-                    ae.AutomaticDecompression = System.Net.DecompressionMethods.GZip |
+                    _httpClientHandler.AutomaticDecompression = System.Net.DecompressionMethods.GZip |
                                                 System.Net.DecompressionMethods.Deflate;
                 }
-                ad = new HttpClient(ae);
-                k(ad);
-                l(ad);
+                _httpClient = new HttpClient(_httpClientHandler);
+                _initializeHttpClient(_httpClient);
+                _configureHttpClient(_httpClient);
             }
         }
 
@@ -234,12 +233,12 @@ namespace Core.DL
             ApiCallCompletedEventArgs result;
             try
             {
-                var task = await ApiGate.Instance.TryToCall(url, Key);
+                var task = await GetApiRequestTask(url, CancellationToken.None);
                 result = task;
             }
             catch (Exception tr)
             {
-                result = new ApiCallCompletedEventArgs(null, null, new CallError(CallError.ErrorTypes.Unknown, 3L, url, tr.Message, Message, Parameter), 0);
+                result = new ApiCallCompletedEventArgs(new CallError(CallError.ErrorTypes.Unknown, 3L, url, tr.Message, Message, Parameter), 0);
             }
             return result;
         }

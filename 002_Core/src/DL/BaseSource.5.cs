@@ -19,11 +19,11 @@ namespace Core.DL
 		{
 			set
 			{
-				aj = value;
+				_isTerm = value;
 			}
 			get
 			{
-				return aj;
+				return _isTerm;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Core.DL
 		/// </summary>
 		public static bool IsLanleZaWsRestoring
 		{
-			get { return ap; }
+			get { return _webSocketFlag1; }
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace Core.DL
 		/// </summary>
 		public static bool IsLiveScoresWsRestoring
 		{
-			get { return ar; }
+			get { return _webSocketFlag3; }
 		}
 
 		/// <summary>
@@ -50,7 +50,7 @@ namespace Core.DL
 		/// </summary>
 		public static bool IsOfflineBetsWsRestoring
 		{
-			get { return aq; }
+			get { return _webSocketFlag2; }
 		}
 
 		/// <summary>
@@ -76,7 +76,7 @@ namespace Core.DL
 		/// </summary>
 		private static void _restartWebSocketTimer(object sender, EventArgs e)
 		{
-			pj = 0;
+			failuredWebsocketConnectionsCount = 0;
 			WebSocketType SocketType = WebSocketType.Unknown;
 
 			// Reference comparison against each stored instance decides which timer to restart. A
@@ -85,27 +85,27 @@ namespace Core.DL
 			if (sender == (object)LanleZaWebSocketInstance)
 			{
 				SocketType = WebSocketType.LanleZa;
-				am.Stop();
-				am.Start();
+				_timer1.Stop();
+				_timer1.Start();
 			}
 			else if (sender == (object)LiveScoresWebSocketInstance)
 			{
 				SocketType = WebSocketType.LiveScores;
-				an.Stop();
-				an.Start();
+				_timer2.Stop();
+				_timer2.Start();
 			}
 			else if (sender == (object)LineBetsWebSocketInstance)
 				SocketType = WebSocketType.LineBets;
 
-			// The counter is reset to 5 only for types that already have an entry. A missing key
+			// The counter is reset to 5 only for types that already have _timer2 entry. A missing key
 			// is not added.
 			if (SocketType != WebSocketType.Unknown)
 			{
-				if (ao.ContainsKey(SocketType))
-					ao[SocketType] = 5;
+				if (arrayLastMessageReceived.ContainsKey(SocketType))
+					arrayLastMessageReceived[SocketType] = 5;
 			}
 
-			ac(sender, SocketType);
+			WebSocketConnectionSetEvent?.Invoke(sender, SocketType);
 		}
 		#endregion Websocket restore logic
 
@@ -194,25 +194,25 @@ namespace Core.DL
 		/// </summary>
 		private static string _getWebSocketUrl(WebSocketType SocketType, long[] EventIds, long[] SportIds)
 		{
-			// A type with no registered path yields an address with no path, only host and the
+			// A type with no registered path yields _timer2 address with no path, only host and the
 			// optional segments.
-			string path = @as.ContainsKey(SocketType) ? @as[SocketType] : "";
+			string path = arrayHost.ContainsKey(SocketType) ? arrayHost[SocketType] : "";
 
 			// The server is chosen once under the lock so concurrent callers don't each pick one.
 			// Once set it is reused until cleared elsewhere, and the index is reset to 0 before
 			// the pick.
-			lock (pi)
+			lock (_websocketLock)
 			{
-				if (ph == null)
+				if (_currentWebsocketServer == null)
 				{
-					pj = 0;
-					ph = (CoreWebsocketServer)e(pj, CoreWebsocketIPs, ref pf);
+					failuredWebsocketConnectionsCount = 0;
+					_currentWebsocketServer = (CoreWebsocketServer)TakeServer(failuredWebsocketConnectionsCount, CoreWebsocketIPs, ref _coreWebsocketServerIndex);
 				}
 			}
 
 			string url = string.Format("{0}://{1}{2}",
-				!string.IsNullOrEmpty(ph.Scheme) ? ph.Scheme : ph.DefaultScheme,
-				ph.ToString(),
+				!string.IsNullOrEmpty(_currentWebsocketServer.Scheme) ? _currentWebsocketServer.Scheme : _currentWebsocketServer.DefaultScheme,
+				_currentWebsocketServer.ToString(),
 				path);
 
 			// A language id of 0 means no language segment is added to the address.
@@ -247,7 +247,7 @@ namespace Core.DL
 
 		private static void _initializeHttpClient(HttpClient HttpClient)
 		{
-			lock (pc)
+			lock (locker_instance)
 			{
 			}
 		}
@@ -257,7 +257,7 @@ namespace Core.DL
 		/// </summary>
 		private static void _configureHttpClient(HttpClient httpClient)
 		{
-			lock (pc)
+			lock (locker_instance)
 			{
 				// Requests that run longer than 25 seconds are cancelled by HttpClient with a
 				// TaskCanceledException.
@@ -276,7 +276,7 @@ namespace Core.DL
 
 				// Client family
 				httpClient.DefaultRequestHeaders.Remove("fami-client");
-				// Remove before Add is needed because Add appends another value to an existing
+				// Remove before Add is needed because Add appends another value to _timer2 existing
 				// header rather than replacing it.
 				httpClient.DefaultRequestHeaders.Add("fami-client", ClientFamily);
 
@@ -285,7 +285,7 @@ namespace Core.DL
 				httpClient.DefaultRequestHeaders.Add("fami-client-version", ClientVersion);
 
 				// Segment
-				_configureSegmentHeader(ad);
+				_configureSegmentHeader(_httpClient);
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace Core.DL
 		/// </summary>
 		private static void _configureSegmentHeader(HttpClient httpClient)
 		{
-			lock (pc)
+			lock (locker_instance)
 			{
 				httpClient.DefaultRequestHeaders.Remove("fami-segment");
 				// Throws if there is no active segment. The header is read again on every call, so
@@ -310,7 +310,7 @@ namespace Core.DL
 		{
 			// The token is captured only while none is stored. Once it is set, later responses
 			// never replace it until it is cleared elsewhere.
-			if (string.IsNullOrWhiteSpace(af))
+			if (string.IsNullOrWhiteSpace(_textValue5))
 			{
 				IEnumerable<string> newCudId;
 				if (httpResponse.Headers.TryGetValues("x-f-cud", out newCudId))
@@ -322,8 +322,8 @@ namespace Core.DL
 							// Keeps only the part before the first ';', so the stored value still
 							// begins with "new_id=". A later header entry that also starts with
 							// "new_id=" overwrites it and raises the event again.
-							af = newCudIdValue.Split(';').First();
-							ag(this, new CudEventArgs(af));
+							_textValue5 = newCudIdValue.Split(';').First();
+							CudValueReceived?.Invoke(this, new CudEventArgs(_textValue5));
 						}
 					}
 				}
@@ -349,7 +349,7 @@ namespace Core.DL
 		/// </summary>
 		public string GetModifyDateParam(long ModifyDate, bool IsFirst = false)
 		{
-			// Zero means no date, so an empty string is returned. Negative values are still
+			// Zero means no date, so _timer2 empty string is returned. Negative values are still
 			// emitted.
 			if (ModifyDate != 0)
 				return string.Format(IsFirst ? "?ref-date={0}" : "&ref-date={0}", ModifyDate);

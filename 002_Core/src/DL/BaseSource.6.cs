@@ -1,7 +1,6 @@
 using Android.OS;
 using System;
 using System.Net.Http;
-using Android.Content;
 using System.Net.Http.Headers;
 using System.Collections.Generic;
 using System.IO;
@@ -14,13 +13,8 @@ using WebSocket4Net;
 using Timer = System.Timers.Timer;
 using System.Security.Principal;
 using ModernHttpClient;
-using Java.Lang;
 using System.Timers;
-using Java.Util;
-using Android.Provider;
-using Android.Text;
 using fastJSON;
-using Org.W3c.Dom;
 
 namespace Core.DL
 {
@@ -51,17 +45,17 @@ namespace Core.DL
                 // instance. That socket's handlers are detached only if it is still open.
                 CloseWebSocket(SocketType);
 
-                lock (Locker)
+                lock (_websocketLock)
                 {
-                    // The first server is picked only once, under Locker, because
+                    // The first server is picked only once, under _websocketLock, because
                     // websocketReconnectAsync changes the same server fields.
-                    if (CurrentWebSocketServer == null)
+                    if (_currentWebsocketServer == null)
                     {
-                        CurrentServerIndex = 0;
-                        CurrentWebSocketServer = CoreWebsocketIPs[CurrentServerIndex];
+                        _coreWebsocketServerIndex = 0;
+                        _currentWebsocketServer = CoreWebsocketIPs[_coreWebsocketServerIndex];
                         // This counts how many more switches are allowed before going back to the
                         // start. With 3 addresses it is 2.
-                        AvailableServersCount = CoreWebsocketIPs.Length - 1;
+                        _websocketIndex = CoreWebsocketIPs.Length - 1;
                     }
                 }
                 switch (SocketType)
@@ -71,27 +65,27 @@ namespace Core.DL
                         break;
                     case WebSocketType.LanleZa:                                                   
                         LanleZaWebSocketInstance = CurrentWebSocketType = new WebSocket(
-                            wsgenWebSocketUrl(SocketType, EventIds, SportIds),
+                            _getWebSocketUrl(SocketType, EventIds, SportIds),
                             "",
                             null,
                             null,
-                            CoreServerToken);
+                            UserAgent);
                         break;
                     case WebSocketType.LineBets:
                         LineBetsWebSocketInstance = CurrentWebSocketType = new WebSocket(
-                            wsgenWebSocketUrl(SocketType, EventIds, SportIds),
+                            _getWebSocketUrl(SocketType, EventIds, SportIds),
                             "",
                             null,
                             null,
-                            CoreServerToken);
+                            UserAgent);
                         break;
                     case WebSocketType.LiveScores:
                         LiveScoresWebSocketInstance = CurrentWebSocketType = new WebSocket(
-                            wsgenWebSocketUrl(SocketType, EventIds, SportIds),
+                            _getWebSocketUrl(SocketType, EventIds, SportIds),
                             "",
                             null,
                             null,
-                            CoreServerToken);
+                            UserAgent);
                         break;
                     default:
                         CurrentWebSocketType = null;
@@ -101,8 +95,8 @@ namespace Core.DL
                 if (CurrentWebSocketType == null)
                     return true;
                 
-                CurrentWebSocketType.Opened += new EventHandler(ws_Opened);
-                CurrentWebSocketType.Error += new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(ws_Error);
+                CurrentWebSocketType.Opened += new EventHandler(_restartWebSocketTimer);
+                CurrentWebSocketType.Error += new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(_me.OnConnectionFailure);
                 CurrentWebSocketType.Closed += new EventHandler(ws_Closed);        
                 CurrentWebSocketType.MessageReceived += ws_MessageReceived;    
                 CurrentWebSocketType.EnableAutoSendPing = true;
@@ -114,13 +108,13 @@ namespace Core.DL
                 // still lets its timer elapse. LineBets has no timer of its own here.
                 if (SocketType == WebSocketType.LanleZa)
                 {
-                    ResponseTimer.Stop();
-                    ResponseTimer.Start();
+                    _timer1.Stop();
+                    _timer1.Start();
                 }
                 else if (SocketType == WebSocketType.LiveScores)
                 {
-                    LiveScoresTimer.Stop();
-                    LiveScoresTimer.Start();
+                    _timer2.Stop();
+                    _timer2.Start();
                 }
                 return true;
             }
@@ -148,9 +142,9 @@ namespace Core.DL
                 // The timer is stopped before the null and state checks, so it is stopped even
                 // when there is no open socket.
                 if (_socketType == WebSocketType.LanleZa)
-                    ResponseTimer.Stop();
+                    _timer1.Stop();
                 else if (_socketType == WebSocketType.LiveScores)
-                    LiveScoresTimer.Stop();
+                    _timer2.Stop();
 
                 if (CurrentWebSocketType == null)
                     return;
@@ -158,8 +152,8 @@ namespace Core.DL
                     return;
                 // A new delegate for the same static method compares equal, so this removes the
                 // handler that was added earlier.
-                CurrentWebSocketType.Opened -= new EventHandler(ws_Opened);
-                CurrentWebSocketType.Error -= new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(ws_Error);
+                CurrentWebSocketType.Opened -= new EventHandler(_restartWebSocketTimer);
+                CurrentWebSocketType.Error -= new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(_me.OnConnectionFailure);
                 CurrentWebSocketType.Closed -= new EventHandler(ws_Closed);
                 CurrentWebSocketType.MessageReceived -= ws_MessageReceived;
                 CurrentWebSocketType.Close();
@@ -194,17 +188,19 @@ namespace Core.DL
             else
                 return;
 
+            WebSocketMessageReceivedEvent?.Invoke(sender, await CheckWebsocketEnvelope(((MessageReceivedEventArgs)e).Message, WType));
+
             switch (WType)
             {
-                // LanleZa and LineBets both land here and restart ResponseTimer, so traffic on
+                // LanleZa and LineBets both land here and restart _timer1, so traffic on
                 // either one keeps the lanleza watchdog alive.
                 default:
-                    ResponseTimer.Stop();
-                    ResponseTimer.Start();
+                    _timer1.Stop();
+                    _timer1.Start();
                     return;
                 case WebSocketType.LiveScores:
-                    LiveScoresTimer.Stop();
-                    LiveScoresTimer.Start();
+                    _timer2.Stop();
+                    _timer2.Start();
                     return;
             }
  
@@ -214,22 +210,22 @@ namespace Core.DL
         #region Additional.
         private static Task websocketReconnectAsync(WebSocket ws)
         {
-            lock (Locker)
+            lock (_websocketLock)
             {
-                if (AvailableServersCount > 0)
+                if (_websocketIndex > 0)
                 {
                     // The current index is used and then advanced. Right after the first setup at
                     // index 0, this picks server 0 again and moves the index to 1.
-                    CurrentWebSocketServer = CoreWebsocketIPs[CurrentServerIndex++];
-                    AvailableServersCount--;
+                    _currentWebsocketServer = CoreWebsocketIPs[_coreWebsocketServerIndex++];
+                    _websocketIndex--;
                 }
                 else
                 {
                     // Once no switches are left, rotation starts again from the first address with
                     // a full count.
-                    CurrentServerIndex = 0;
-                    CurrentWebSocketServer = CoreWebsocketIPs[CurrentServerIndex];
-                    AvailableServersCount = CoreWebsocketIPs.Length - 1;
+                    _coreWebsocketServerIndex = 0;
+                    _currentWebsocketServer = CoreWebsocketIPs[_coreWebsocketServerIndex];
+                    _websocketIndex = CoreWebsocketIPs.Length - 1;
                 }
             }
 
@@ -265,10 +261,10 @@ namespace Core.DL
 
         #region Basic Source.
         public async Task<ApiCallCompletedEventArgs> GetApiRequestTask(string sUrl, CancellationToken ExternalToken, 
-                                                string tcua = null, string tch = null, int RequestType = 0, bool forced = false)
+                                                string tcua = null, string tch = null, int type = 0, bool forced = false)
         {
             // forced is not passed on, so it has no effect on the request.
-            return await SendApiRequestTask(sUrl, ExternalToken, HttpMethod.Get, tcua, tch, RequestType);
+            return await ExecuteApiCallAsync(sUrl, ExternalToken, HttpMethod.Get, tcua, tch, type, null, null);
         }
 
         public async Task<ApiCallCompletedEventArgs> PostApiRequestTask(string sUrl, List<KeyValuePair<string, string>> postData,  CancellationToken ExternalToken, List<string> files = null,
@@ -276,7 +272,7 @@ namespace Core.DL
         {           
             // The form fields and file list are passed through as given. Null files is allowed by
             // the default.
-            return await SendApiRequestTask(sUrl, ExternalToken, HttpMethod.Post, tcua, tch, RequestType, postData, files);
+            return await ExecuteApiCallAsync(sUrl, ExternalToken, HttpMethod.Post, tcua, tch, RequestType, postData, files);
         }
         #endregion
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Core.BL;
-using Core.BL.Abstract;
 using Core.CoreUtils;
 using Core.Properties;
 
@@ -24,7 +23,7 @@ namespace Core.DL
 				set {
 					// Only the setter takes webSocketsStateLocker, so a read can run during a
 					// write from another thread.
-					lock (webSocketsStateLocker)
+					lock (_webSocketStateLock)
 						this._message = value;
 				}
 
@@ -57,7 +56,7 @@ namespace Core.DL
 
 				// Sources is filled when the args are built, so a decrypt or parse failure throws
 				// from this constructor, even if Error is set.
-				Sources = g (configCihper.Decrypt (EncSources));
+				Sources = ParseSources (configCihper.Decrypt (EncSources));
 			}
 		}
 
@@ -66,7 +65,7 @@ namespace Core.DL
 		/// the server lists from resources. Run it once only: a second pass would decrypt values
 		/// that are already plain text.
 		/// </summary>
-		static void y ()
+		static void LoadServerLists ()
 		{
 			var props = typeof(BaseSource)
 				.GetFields (System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public)
@@ -83,9 +82,9 @@ namespace Core.DL
 				field.SetValue (null, decryptedFieldValue);
 			}
 
-			ay = new List<string> { configCihper.Decrypt (Resources.configIP) };
+			_coreSources = new List<string> { configCihper.Decrypt (Resources.configIP) };
 
-			az = new List<CoreServer> {
+			_coreServers = new List<CoreServer> {
 				/*ip1*/
 				new CoreServer (configCihper.Decrypt (Resources.configCoreIP1), null, null, 1, 0),
 				/*ip2*/
@@ -94,7 +93,7 @@ namespace Core.DL
 				new CoreServer (configCihper.Decrypt (Resources.configCoreIP3), null, null, 1, 0)
 			};
 
-			ba = new List<CoreWebsocketServer> {
+			_coreWebsocketServers = new List<CoreWebsocketServer> {
 				/*wsip1*/
 				new CoreWebsocketServer (configCihper.Decrypt (Resources.configCoreWebsocketIP1), null, null, 1, 0),
 				/*wsip2*/

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using fastJSON;
 using ModernHttpClient;
 using WebSocket4Net;
-using Android.Content;
 using Android.OS;
 using Core.BL.Managers;
 
@@ -51,7 +50,7 @@ namespace Core.DL
 				if (!success)
 				{
 					HttpClientHandler handler = null;
-					if (UseNativeMessageHandler)
+					if (_flag)
 						handler = new NativeMessageHandler(false, true, null) { Proxy = WebProxy, UseProxy = WebProxy != null, UseCookies = false };
 					else
 						handler = new HttpClientHandler { Proxy = WebProxy, UseProxy = WebProxy != null, UseCookies = false };
@@ -93,7 +92,7 @@ namespace Core.DL
 				// Listeners are notified once, after all merging, and only if an update reported a
 				// change.
 				if (sourcesUpdated)
-					SourceChanged(null, null);
+					SourcesSyncronized?.Invoke(null, null);
 			}
 			catch (Exception)
 			{
@@ -112,19 +111,19 @@ namespace Core.DL
 		{
 			HttpResponseMessage response = null;
 
-			if (Client == null)
-				InitializeClient();
+			if (_httpClient == null)
+				CreateHttpClient();
 			if (string.IsNullOrWhiteSpace(UserAgent))
 				throw new InvalidOperationException("Can't call any API methods without User-Agent being set.");
 			string url = ANDROID_API_REF + API_METHOD_PING_HOST.Replace("{TRIES}", coreServer.ToString());
 			try
 			{
 				var nativeRequest = new HttpRequestMessage(HttpMethod.Get, url);
-				AddHttpRequestMetadata(nativeRequest, UserAgent, protocolVersion, contentLocation);
-				response = await Client.SendAsync(nativeRequest, cancellationToken);
+				_addHeadersToHttpRequest(nativeRequest, UserAgent, protocolVersion, contentLocation);
+				response = await _httpClient.SendAsync(nativeRequest, cancellationToken);
 				response.EnsureSuccessStatusCode();
 
-				ProcessResponse(response);
+				_updateUpdateIdInHttpResponse(response);
 
 				string result = await response.Content.ReadAsStringAsync();
 				return result == "test";
@@ -164,7 +163,7 @@ namespace Core.DL
 				content = response.Content;
 
 				string result = await content.ReadAsStringAsync();
-				return ProcessSourcesResult(configCihper.Decrypt(result));
+				return ParseSources(configCihper.Decrypt(result));
 			}
 			catch (Exception)
 			{

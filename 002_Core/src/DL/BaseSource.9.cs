@@ -53,9 +53,9 @@ namespace Core.DL
 					var callError = new CallError(CallError.ErrorTypes.API, code, apiCommandName, message, request, cookies);
 					// Server code 600 raises UsingProblemChanged before the error result is
 					// returned.
-					if ((BaseSource.UsingProblemChanged != null) && (code == 600))
+					if ((BaseSource.UpdateNeeded != null) && (code == 600))
 					{
-						BaseSource.UsingProblemChanged(null, null);
+						BaseSource.UpdateNeeded(null, null);
 					}
 					return new ApiCallCompletedEventArgs(callError, apiAction);
 				}
@@ -107,11 +107,11 @@ namespace Core.DL
 			}
 			finally
 			{
-				if (BaseSource.ChangingUnauthorizedStatus != null)
+				if (BaseSource._modalUserMessageEvent != null)
 				{
-					BaseSource.ChangingUnauthorizedStatus(this, new ModalUserMessageEventArgs(null, null, true));
+					BaseSource._modalUserMessageEvent(this, new ModalUserMessageEventArgs(null, null, true));
 				}
-				PingLock.Release();
+				semaphoreSlim.Release();
 			}
 		}
 		public async static Task<WebSocketMessageRawDataReceivedEventArgs> CheckWebsocketEnvelope(string str, WebSocketType wsType)
@@ -143,7 +143,7 @@ namespace Core.DL
 		{
 			if (CanUseWebSocket)
 			{
-				ConnectionOpened(sender, CreateConnectionEventArgs(sender));
+				WebSocketConnectionSetEvent?.Invoke(sender, getWebSocketType(sender));
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace Core.DL
 			{
 				++failuredWebsocketConnectionsCount;
 				// Each failure raises the count passed to Init, which picks the next data channel.
-				CoreWebsocketDataChannel = (CoreWebsocketServer)Init(failuredWebsocketConnectionsCount, CoreWebsocketIPs, ref CoreWebsocketDataChannelUrls);
+				_currentWebsocketServer = (CoreWebsocketServer)TakeServer(failuredWebsocketConnectionsCount, CoreWebsocketIPs, ref _coreWebsocketServerIndex);
 			}
 		}
 	}

@@ -38,19 +38,17 @@ namespace Core.DL
 
 		protected bool IsAvailable;
 
-		public static bool TEST;
 
-		protected static string TestString;
 
 		private const int MAX_ATTEMPTS = 3;
 
-		private static readonly object _proxyLock;
+		private static readonly object _proxyLock = new object();
 		private static System.Threading.SemaphoreSlim _sourcesSemaphore;
 		private static int _coreServerIndex;
 		private static int _coreWebsocketServerIndex;
-		private static object _serverIndexLock;
+		private static object _serverIndexLock = new object();
 		private static CoreWebsocketServer _currentWebsocketServer;
-		private static object _websocketLock;
+		private static object _websocketLock = new object();
 		private static int _websocketIndex;
 		private static bool _sourcesChecked;
 
@@ -84,8 +82,8 @@ namespace Core.DL
 		private static string _textValue6;
 		private const long SHORT_INTERVAL = 5L;
 		private const long LONG_INTERVAL = 40L;
-		private static System.Timers.Timer _timer1;
-		private static System.Timers.Timer _timer2;
+		private static System.Timers.Timer _timer1 = new System.Timers.Timer(LONG_INTERVAL * 1000);
+		private static System.Timers.Timer _timer2 = new System.Timers.Timer(SHORT_INTERVAL * 1000);
 
 		public static WebSocket4Net.WebSocket LanleZaWebSocketInstance;
 		public static WebSocket4Net.WebSocket LineBetsWebSocketInstance;
@@ -99,7 +97,7 @@ namespace Core.DL
 		private static System.Threading.SemaphoreSlim _webSocketSemaphore;
 		private static System.Threading.CancellationTokenSource _webSocketCancellation;
 		private static long _webSocketCounter;
-		private static object _webSocketStateLock;
+		private static object _webSocketStateLock = new object();
 
 		public static bool LanleZaWsMessageReceived;
 		public static bool LiveScoresWsMessageReceived;
@@ -108,19 +106,6 @@ namespace Core.DL
 		private static System.EventHandler _eventHandler5;
 
 		public static bool TransactionFlow;
-		public static int MaxReceivedMessageSize;
-		public static int MaxBufferSize;
-		public static System.TimeSpan ReceiveTimeout;
-		public static System.TimeSpan SendTimeout;
-		public static int MaxBufferPoolSize;
-		public static int MaxDepth;
-		public static int MaxStringContentLength;
-		public static int MaxArrayLength;
-		public static int MaxBytesPerRead;
-		public static int MaxNameTableCharCount;
-		public static System.TimeSpan OperationTimeout;
-		public static bool RecreateChannel;
-		public static int ChannelIsFreeCheckTimeout;
 
 		private static List<string> _coreSources;
 		private static List<CoreServer> _coreServers;
@@ -129,74 +114,6 @@ namespace Core.DL
 		private const string EMPTY_TEXT_1 = null;
 		private const string EMPTY_TEXT_2 = null;
 
-		public static string API_METHOD_RESET_PAYPASS;
-		public static string API_METHOD_GET_PAYPASS;
-		public static string API_METHOD_CHECK_PAYPASS_STATUS;
-		public static string API_METHOD_GET_ADDITIONAL_MENU_PAGE;
-		public static string API_METHOD_GET_ADDITIONAL_MENU_CONTENT;
-		public static string API_METHOD_GET_OPERATIONS;
-		public static string API_METHOD_GET_WITHDRAWALS;
-		public static string API_METHOD_GET_CURRENT_BETS;
-		public static string API_METHOD_GET_CALCULATED_BETS;
-		public static string API_METHOD_CANCEL_WITHDRAWAL;
-		public static string API_METHOD_RENEW_TOKEN;
-		public static string API_METHOD_GET_ACCOUNT_INFO;
-		public static string API_METHOD_GET_ACCOUNT_DETAILS;
-		public static string API_METHOD_GET_ACCOUNT_DOC_DETAILS;
-		public static string API_METHOD_CHECK_VIDEO_TRANSLATION_AVAILABILITY;
-		public static string API_METHOD_CHECK_VIDEO_TRANSLATION_STATE;
-		public static string API_METHOD_LIVE_SPORT_TYPES;
-		public static string API_METHOD_LIVE_EVENTS;
-		public static string API_METHOD_LIVE_EVENTS_DETAILED;
-		public static string API_METHOD_LIVE_EXTRAS;
-		public static string API_METHOD_LIVE_FUTURE_EVENTS_LIST;
-		public static string API_METHOD_TOTO_BETS_LIST;
-		public static string API_METHOD_TOTO_CHECKOUT;
-		public static string API_METHOD_TOTO_WIN_BETS;
-		public static string API_METHOD_TOTO_BETS;
-		public static string API_METHOD_TOTOS_ARCHIVE_LIST;
-		public static string API_METHOD_TOTOS_CURRENT_LIST;
-		public static string API_METHOD_ADD_LIVECART_ITEM;
-		public static string API_METHOD_REMOVE_LIVECART_ITEM;
-		public static string API_METHOD_CLEAR_LIVECART;
-		public static string API_METHOD_MAKE_QUICK_BET;
-		public static string API_METHOD_CHECKOUT_CART;
-		public static string API_METHOD_CHECKOUT_LIVECART;
-		public static string API_METHOD_LIST_LIVECART;
-		public static string API_METHOD_REMOVE_CART_ITEM;
-		public static string API_METHOD_CLEAR_CART;
-		public static string API_METHOD_ADD_CART_ITEM;
-		public static string API_METHOD_LIST_CART_ITEMS;
-		public static string API_METHOD_CHECKLIST_CART;
-		public static string API_METHOD_GET_LIVECART_ITEM_SYMBOLS;
-		public static string API_METHOD_GET_NOTIFICATIONS;
-		public static string API_METHOD_MARK_NOTIFICATION_READED;
-		public static string API_METHOD_GET_SCORES;
-		public static string API_METHOD_GET_LIVESCORES;
-		public static string API_METHOD_GET_EVENT_STATS;
-		public static string API_METHOD_GET_EVENT_STATS_PAGE;
-		public static string API_METHOD_GET_TOURNAMENT_GRID;
-		public static string API_METHOD_GET_SERVER_TIME;
-		public static string API_METHOD_GET_TOKEN;
-		public static string API_METHOD_GET_USER_SETTINGS;
-		public static string API_METHOD_GET_UPDATE_INFO;
-		public static string API_METHOD_OFFLINE_SPORT_TYPES;
-		public static string API_METHOD_OFFLINE_CHAMPIONSHIPS;
-		public static string API_METHOD_OFFLINE_EVENTS_DETAILED;
-		public static string API_METHOD_OFFLINE_EXTRAS;
-		public static string API_METHOD_GET_CART_ITEM_SYMBOLS;
-		public static string API_METHOD_GET_AVAILABLE_WITHDRAW_SYSTEMS;
-		public static string API_METHOD_GET_AVAILABLE_DEPOSIT_SYSTEMS;
-		public static string API_METHOD_GET_WITHDRAW_PAYMENT_FORM;
-		public static string API_METHOD_GET_DEPOSIT_PAYMENT_FORM;
-		public static string API_METHOD_MAKE_WITHDRAW;
-		public static string API_METHOD_MAKE_DEPOSIT;
-		public static string API_METHOD_UPDATE_USER_SETTINGS;
-		public static string API_METHOD_GET_SEGMENTS;
-		public static string API_METHOD_GET_OFFLINE_CHECKOUT_STATUS;
-		public static string API_METHOD_GET_LIVE_CHECKOUT_STATUS;
-		public static string API_METHOD_GET_SOURCES;
-		public static string API_METHOD_REFRESH_CAPTURE;
 
 		/// <summary>
 		///  Returns the only instance of the class

@@ -19,6 +19,7 @@ namespace Core.DL
 
 		public virtual long DefaultPort { get { return 443; } } 
 		public virtual string DefaultScheme { get { return "https"; } } 
+		public string Url { get { return String.Format("{0}://{1}", String.IsNullOrEmpty(Scheme) ? DefaultScheme : Scheme, ToString()); } }
 
 		public CommonCoreServer(CommonCoreServer server)
 		{

@@ -1,0 +1,4 @@
+namespace Core.DL
+{
+	public delegate void ModalUserMessageEventHandler(object sender, ModalUserMessageEventArgs args);
+}

@@ -1,0 +1,13 @@
+namespace Core.DL
+{
+	/// <summary>
+	/// The WebSocket channels: live bets, line (pre-match) bets, live scores.
+	/// </summary>
+	public enum WebSocketType
+	{
+		Unknown = 0,
+		LanleZa = 1,
+		LineBets = 2,
+		LiveScores = 3
+	}
+}
