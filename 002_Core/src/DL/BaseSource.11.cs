@@ -17,6 +17,9 @@ namespace Core.DL
 		/// </summary>
 		protected const string ANDROID_API_REF = "";
 		protected const string BaseUrlWithoutLangIso3 = "";
+		protected const string SERVER_ADDRESS = "";
+		protected const string API_METHODS_DIRECTORY = "";
+		protected const string API_BASE_URL = "";
 
 		/// <summary>
 		/// Address of the server check that PingServer asks; {TRIES} is replaced by the server's host:port.

@@ -97,7 +97,7 @@ namespace Core.DL
 			else if (sender == (object)LineBetsWebSocketInstance)
 				SocketType = WebSocketType.LineBets;
 
-			// The counter is reset to 5 only for types that already have _timer2 entry. A missing key
+			// The counter is reset to 5 only for types that already have an entry. A missing key
 			// is not added.
 			if (SocketType != WebSocketType.Unknown)
 			{
@@ -194,7 +194,7 @@ namespace Core.DL
 		/// </summary>
 		private static string _getWebSocketUrl(WebSocketType SocketType, long[] EventIds, long[] SportIds)
 		{
-			// A type with no registered path yields _timer2 address with no path, only host and the
+			// A type with no registered path yields an address with no path, only host and the
 			// optional segments.
 			string path = arrayHost.ContainsKey(SocketType) ? arrayHost[SocketType] : "";
 
@@ -276,7 +276,7 @@ namespace Core.DL
 
 				// Client family
 				httpClient.DefaultRequestHeaders.Remove("fami-client");
-				// Remove before Add is needed because Add appends another value to _timer2 existing
+				// Remove before Add is needed because Add appends another value to an existing
 				// header rather than replacing it.
 				httpClient.DefaultRequestHeaders.Add("fami-client", ClientFamily);
 
@@ -349,7 +349,7 @@ namespace Core.DL
 		/// </summary>
 		public string GetModifyDateParam(long ModifyDate, bool IsFirst = false)
 		{
-			// Zero means no date, so _timer2 empty string is returned. Negative values are still
+			// Zero means no date, so an empty string is returned. Negative values are still
 			// emitted.
 			if (ModifyDate != 0)
 				return string.Format(IsFirst ? "?ref-date={0}" : "&ref-date={0}", ModifyDate);
