@@ -45,6 +45,7 @@ namespace Android.App
 		internal static ReceiverRegistry Broadcasts = new();
 		internal static readonly Dictionary<Type, Service> Services = new();
 		internal static bool Crashed;
+		internal static int BusyWorkers;
 
 		internal static Looper Main => Looper.MainLooper;
 

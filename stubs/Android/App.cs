@@ -389,8 +389,10 @@ namespace Android.App
 					}
 					next = pending.Dequeue();
 				}
+				Interlocked.Increment(ref ActivityThread.BusyWorkers);
 				try { OnHandleIntent(next); }
 				catch (Exception e) { ActivityThread.Post(() => ActivityThread.ReportUncaught(e)); }
+				finally { Interlocked.Decrement(ref ActivityThread.BusyWorkers); }
 			}
 		}
 

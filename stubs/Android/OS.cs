@@ -39,6 +39,9 @@ namespace Android.OS
 
 		internal bool IsCurrentThread => Thread.CurrentThread == thread;
 
+		/// <summary>When the looper last ran something (elapsed-realtime ms).</summary>
+		internal long LastActivity { get; private set; }
+
 		/// <summary>Starts a new main looper (the previous one, if any, is quit).</summary>
 		internal static Looper PrepareMainLooper()
 		{
@@ -150,6 +153,7 @@ namespace Android.OS
 				{
 					lock (gate)
 					{
+						LastActivity = Now;
 						running = false;
 						Monitor.PulseAll(gate);
 					}

@@ -80,6 +80,7 @@ namespace Android.Support.V4.View
 		public virtual ICharSequence GetPageTitleFormatted(int position) => null;
 		public virtual void StartUpdate(ViewGroup container) { }
 		public virtual void FinishUpdate(ViewGroup container) { }
+		public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
 		public virtual int GetItemPosition(Java.Lang.Object @object) => -1;
 		public virtual void NotifyDataSetChanged() => Changed?.Invoke();
 	}
@@ -123,9 +124,11 @@ namespace Android.Support.V4.View
 			adapter.StartUpdate(this);
 			for (int i = pages.Count; i < adapter.Count; i++)
 				pages.Add(adapter.InstantiateItem(this, i));
-			adapter.FinishUpdate(this);
 			if (current >= adapter.Count)
 				current = System.Math.Max(0, adapter.Count - 1);
+			if (current < pages.Count)
+				adapter.SetPrimaryItem(this, current, pages[current]);
+			adapter.FinishUpdate(this);
 		}
 
 		public int CurrentItem
@@ -139,6 +142,8 @@ namespace Android.Support.V4.View
 			if (adapter == null || item < 0 || item >= adapter.Count || item == current)
 				return;
 			current = item;
+			if (current < pages.Count)
+				adapter.SetPrimaryItem(this, current, pages[current]);
 			PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
 		}
 

@@ -35,12 +35,12 @@ namespace Android.Support.V4.App
 
 		internal override void CreateFragmentMenus(IMenu menu)
 		{
-			foreach (var f in SupportFragmentManager.Active.Where(f => f.HasOptionsMenu && !f.IsHidden && f.View != null))
+			foreach (var f in SupportFragmentManager.Active.Where(f => f.HasOptionsMenu && f.MenuVisible && !f.IsHidden && f.View != null))
 				f.OnCreateOptionsMenu(menu, MenuInflater);
 		}
 
 		internal override bool FragmentsOptionsItemSelected(IMenuItem item) =>
-			SupportFragmentManager.Active.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList().Any(f => f.OnOptionsItemSelected(item));
+			SupportFragmentManager.Active.Where(f => f.HasOptionsMenu && f.MenuVisible && !f.IsHidden).ToList().Any(f => f.OnOptionsItemSelected(item));
 
 		public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
 	}
@@ -56,6 +56,7 @@ namespace Android.Support.V4.App
 		internal string TagName;
 		internal bool Hidden;
 		internal int BackStackNesting;
+		internal bool MenuVisible = true;
 		bool hasOptionsMenu;
 
 		public Fragment() { }
@@ -573,6 +574,7 @@ namespace Android.Support.V4.App
 	{
 		readonly FragmentManager manager;
 		FragmentTransaction current;
+		Fragment primary;
 
 		protected FragmentPagerAdapter(FragmentManager fm) { manager = fm; }
 
@@ -589,6 +591,8 @@ namespace Android.Support.V4.App
 				fragment = GetItem(position);
 				(current ??= manager.BeginTransaction()).Add(container.Id, fragment, tag);
 			}
+			if (fragment != primary)
+				fragment.MenuVisible = false;
 			return fragment;
 		}
 
@@ -600,6 +604,20 @@ namespace Android.Support.V4.App
 		}
 
 		public override bool IsViewFromObject(View view, Java.Lang.Object @object) => (@object as Fragment)?.View == view;
+
+		/// <summary>Only the current page's fragment adds to the options menu.</summary>
+		public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
+		{
+			var fragment = @object as Fragment;
+			if (fragment == primary)
+				return;
+			if (primary != null)
+				primary.MenuVisible = false;
+			if (fragment != null)
+				fragment.MenuVisible = true;
+			primary = fragment;
+			fragment?.Host?.InvalidateOptionsMenu();
+		}
 	}
 
 	public class NotificationCompat : Java.Lang.Object

@@ -1076,6 +1076,13 @@ namespace Android.Widget
 			SetSelection(position);
 			return true;
 		}
+
+		internal override IEnumerable<string> ShownState()
+		{
+			foreach (var s in base.ShownState())
+				yield return s;
+			yield return "selected " + selected;
+		}
 	}
 
 	public class Spinner : AbsSpinner
