@@ -207,7 +207,7 @@ namespace Android.OS
 	public enum BuildVersionCodes
 	{
 		Base = 1, Donut = 4, Eclair = 5, Froyo = 8, Gingerbread = 9, Honeycomb = 11, HoneycombMr1 = 12, HoneycombMr2 = 13,
-		IceCreamSandwich = 14, JellyBean = 16, Kitkat = 19, Lollipop = 21, M = 23, N = 24,
+		GingerbreadMr1 = 10, IceCreamSandwich = 14, JellyBean = 16, Kitkat = 19, Lollipop = 21, M = 23, N = 24,
 	}
 
 	/// <summary>What the stand-in device reports about itself.</summary>

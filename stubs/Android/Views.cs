@@ -736,7 +736,8 @@ namespace Android.Views
 
 		public void Inflate(int menuRes, IMenu menu)
 		{
-			var file = ResourceTable.FileOf(menuRes, "menu")
+			// As Android reads it: the XML of the resource, whatever folder it is in (a menu kept under layout works too).
+			var file = ResourceTable.FileOf(menuRes, ResourceTable.NameOf(menuRes)?.type ?? "menu")
 				?? throw new Resources.NotFoundException($"menu {ResourceTable.Placeholder(menuRes, "menu")} has no file in Resources/menu");
 			AddItems(XDocument.Load(file).Root, (Menu)menu, 0);
 		}
