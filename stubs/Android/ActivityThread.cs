@@ -331,9 +331,19 @@ namespace Android.App
 		}
 
 		/// <summary>The back key: the top dialog is cancelled when it may be, else the top activity handles it.</summary>
+		/// <summary>The dialogs on screen: those of the top activity (a covered activity's dialogs are behind it).</summary>
+		internal static List<Dialog> ShownDialogs
+		{
+			get
+			{
+				var top = Top;
+				return Dialogs.Where(d => d.Owner == null || d.Owner == top).ToList();
+			}
+		}
+
 		internal static void Back()
 		{
-			var dialog = Dialogs.LastOrDefault();
+			var dialog = ShownDialogs.LastOrDefault();
 			if (dialog != null)
 			{
 				dialog.OnBackPressed();

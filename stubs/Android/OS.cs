@@ -77,8 +77,8 @@ namespace Android.OS
 				queue.RemoveAll(q => q.token != null && ReferenceEquals(q.token, token));
 		}
 
-		/// <summary>Runs the action on this looper and waits for it; rethrows what it threw.</summary>
-		internal void Send(Action action)
+		/// <summary>Runs the action on this looper and waits for it (at most timeoutMillis); rethrows what it threw.</summary>
+		internal void Send(Action action, int timeoutMillis = Timeout.Infinite)
 		{
 			if (IsCurrentThread)
 			{
@@ -93,10 +93,15 @@ namespace Android.OS
 				catch (Exception e) { error = e; }
 				finally { done.Set(); }
 			});
+			var limit = Now + (timeoutMillis < 0 ? long.MaxValue / 2 : timeoutMillis);
 			while (!done.Wait(100))
+			{
 				lock (gate)
 					if (quit)
 						throw new InvalidOperationException("the main looper has quit");
+				if (Now > limit)
+					throw new TimeoutException("the app is not responding: its UI thread has been busy for " + timeoutMillis / 1000 + " s");
+			}
 			if (error != null)
 				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
 		}

@@ -128,11 +128,13 @@ namespace Device
 		static bool IsQuoted(string s) => s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"';
 		static string Unquote(string s) => IsQuoted(s) ? s.Substring(1, s.Length - 2) : s.Replace("\"", "");
 
+		const int AnrMillis = 20000;
+
 		static string OnUi(Func<string> f)
 		{
 			var main = ActivityThread.Main ?? throw new InvalidOperationException("the app is not running");
 			string r = null;
-			main.Send(() => r = f());
+			main.Send(() => r = f(), AnrMillis);
 			return r;
 		}
 
@@ -180,7 +182,7 @@ namespace Device
 		/// <summary>What takes touches now: the top dialog when one is open, else the activity and the toasts' views.</summary>
 		static IEnumerable<View> Roots()
 		{
-			var dialog = ActivityThread.Dialogs.LastOrDefault();
+			var dialog = ActivityThread.ShownDialogs.LastOrDefault();
 			if (dialog != null)
 				return new View[] { dialog.Content };
 			var roots = new List<View>();
@@ -316,7 +318,7 @@ namespace Device
 			var activity = ActivityThread.Top;
 			if (activity == null)
 				return "no activity";
-			if (ActivityThread.Dialogs.Count > 0)
+			if (ActivityThread.ShownDialogs.Count > 0)
 				return "a dialog is open";
 			if (target == "home" || target == "android:home")
 			{
@@ -398,7 +400,8 @@ namespace Device
 			if (ActivityThread.Main == null)
 				return "(the app is not running)\n";
 			string text = null;
-			ActivityThread.Main.Send(() => text = Render());
+			try { ActivityThread.Main.Send(() => text = Render(), AnrMillis); }
+			catch (TimeoutException e) { return "!! " + e.Message + "\n"; }
 			return text;
 		}
 
@@ -434,7 +437,7 @@ namespace Device
 				if (menu != null && menu.Count > 0)
 					sb.AppendLine("menu: " + string.Join(" | ", menu.Select(MenuText)));
 			}
-			foreach (var d in ActivityThread.Dialogs.ToList())
+			foreach (var d in ActivityThread.ShownDialogs)
 			{
 				sb.AppendLine("-- " + d.GetType().Name + (d.Title != null ? " \"" + Escape(d.Title) + "\"" : ""));
 				foreach (var child in d.Content.ShownChildren)

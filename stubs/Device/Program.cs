@@ -23,7 +23,8 @@ try
 }
 catch (Exception e)
 {
-	screen.WriteLine("!! the app did not start: " + e);
+	screen.WriteLine("!! the app did not start: " + e.Message);
+	Console.Error.WriteLine(e);
 	return 1;
 }
 screen.Write(phone.Screen());
