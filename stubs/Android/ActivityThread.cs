@@ -151,8 +151,13 @@ namespace Android.App
 			lock (Errors)
 				Errors.Add(e);
 			Console.Error.WriteLine("E/AndroidRuntime: " + e);
-			if (!AndroidEnvironment.Raise(e))
-				Crashed = true;
+			if (AndroidEnvironment.Raise(e))
+				return;
+			// Not handled: the process dies, and with it every activity, window and service (no callbacks run).
+			Crashed = true;
+			Stack.Clear();
+			Dialogs.Clear();
+			Services.Clear();
 		}
 
 		internal static Activity Top

@@ -1081,7 +1081,7 @@ namespace Android.Widget
 		{
 			foreach (var s in base.ShownState())
 				yield return s;
-			yield return "selected " + selected;
+			yield return "selected item " + selected;
 		}
 	}
 

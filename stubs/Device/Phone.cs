@@ -130,11 +130,21 @@ namespace Device
 
 		const int AnrMillis = 20000;
 
+		sealed class DeviceException : Exception
+		{
+			public DeviceException(string message) : base(message) { }
+		}
+
 		static string OnUi(Func<string> f)
 		{
-			var main = ActivityThread.Main ?? throw new InvalidOperationException("the app is not running");
+			var main = ActivityThread.Main ?? throw new DeviceException("the app is not running");
 			string r = null;
-			main.Send(() => r = f(), AnrMillis);
+			main.Send(() =>
+			{
+				// What the app's handlers throw is the app's uncaught exception, as on a device.
+				try { r = f(); }
+				catch (Exception e) when (!(e is DeviceException)) { ActivityThread.ReportUncaught(e); }
+			}, AnrMillis);
 			return r;
 		}
 
