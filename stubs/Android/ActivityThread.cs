@@ -254,6 +254,9 @@ namespace Android.App
 			activity.Attach(intent, caller, requestCode, attr);
 			Stack.Add(activity);
 			activity.PerformCreate(null);
+			// Finish() called in OnCreate: the activity goes straight to OnDestroy (the posted finish does it).
+			if (activity.IsFinishing)
+				return;
 			activity.PerformStart();
 			activity.PerformResume();
 			StopCovered();
