@@ -229,6 +229,12 @@ namespace Core.BL
 			
 		public long uid{ get; set;}
 
+		/// <summary>
+		/// Per document (keyed as in the upload list): its fields, such as "Status", which becomes "Uploaded" once the
+		/// upload went through.
+		/// </summary>
+		public Dictionary<string, Dictionary<string, string>> Documents { get; protected set; } = new Dictionary<string, Dictionary<string, string>>();
+
 		public string DocTitle
 		{
 			get

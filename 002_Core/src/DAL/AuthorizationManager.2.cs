@@ -8,7 +8,6 @@ using Core.CoreUtils;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
-using Common;
 using Managers = Core.BL.Managers;
 #endregion
 
@@ -99,29 +98,12 @@ namespace Core.DAL
 
 
         /// <summary>
-        /// The result of the shared parse helper carries either the token and details or a
-        /// CallError; callers check the error instead of catching exceptions.
+        /// The result carries either the token and details or a CallError; callers check the error instead of
+        /// catching exceptions.
         /// </summary>
         public static async Task<Managers.AuthorizationManager.GetTokenCompletedEventArgs> GetTokenTaskAsync(CancellationToken token, string sLogin, string sPassword, string sDeviceId, int lastShowAuthFrameCode = 0)
         {
-            Dictionary<string, object> arguments = new Dictionary<string, object>();
-            arguments.Add("langIso3", Locale.CurrentLangIso3);
-            arguments.Add("login", sLogin);
-            arguments.Add("password", sPassword);
-            arguments.Add("deviceId", sDeviceId);
-            // Zero means "not shown" and leaves the argument out of the request entirely.
-            if (lastShowAuthFrameCode != 0)
-            {
-                arguments.Add("lastShowAuthFrameCode", lastShowAuthFrameCode);
-            }
-
-            var result = await ApiCommunicator.CallAPITaskAsync(
-                "GetToken",
-                token,
-                arguments);
-            // A new instance is needed only because the parse methods are instance members; it
-            // holds no state between calls.
-            return PaymentSystemsManager.CommonMakeOperationParse<Managers.AuthorizationManager.GetTokenCompletedEventArgs>(result, new AuthorizationManager().ParseGetToken);
+            return await _me.GetTokenAsync(token, sLogin, sPassword, sDeviceId, lastShowAuthFrameCode);
         }
 
         /// <summary>
@@ -139,7 +121,7 @@ namespace Core.DAL
                 if (e.Error == null)
                 {
                     // token and balance
-                    authToken = ParseToken(e.Reply);
+                    authToken = ParseAuthTokenDictionary(e.Reply);
 
                     // details
                     if (BaseParser.HasOptionalAttribute(e.Reply, "Details", typeof(Dictionary<string, object>), "GetToken"))
@@ -153,26 +135,7 @@ namespace Core.DAL
                         // already holds the new details.
                         Managers.AuthorizationManager.accountInfo = accountInfo;
 
-                        // checking that cart received
-                        if (BaseParser.HasOptionalAttribute(detailsSection, "CartInit", typeof(Dictionary<string, object>), "Details"))
-                        {
-                            // Only "Cart" and "LivecartCart" are read from CartInit; a missing key
-                            // yields a null section passed to the cart parsers rather than failing
-                            // here.
-                            var cartInitSection = detailsSection["CartInit"] as Dictionary<string, object>;
-                            // A null parsed cart leaves the previously stored cart untouched, so a
-                            // partial CartInit never clears the user's saved slip.
-                            Cart cart = CartManager.ParseCartListItemsCompleted(new ApiCallCompletedEventArgs(cartInitSection["Cart"] as Dictionary<string, object>, e.Url, APIActionCodes.NoAction)).Reply;
-                            if (cart != null)
-                            {
-                                Managers.CartManager.cart = cart;
-                            }
-                            LiveCart liveCart = CartManager.ParseLiveCartListItemsCompleted(new ApiCallCompletedEventArgs(cartInitSection["LivecartCart"] as Dictionary<string, object>, e.Url, APIActionCodes.NoAction)).Reply;
-                            if (liveCart != null)
-                            {
-                                Managers.CartManager.liveCart = liveCart;
-                            }
-                        }
+                        ParseCartInit(detailsSection, e);
                     }
 
                     // general settings
@@ -195,28 +158,17 @@ namespace Core.DAL
 
         public static async Task<Managers.AuthorizationManager.RenewTokenCompletedEventArgs> RenewTokenTaskAsync(CancellationToken token, string sOldToken)
         {
-            var result = await ApiCommunicator.CallAPITaskAsync(
-                "RenewToken",
-                token,
-                new Dictionary<string, object>(){ { "tokenSeed", sOldToken } });
-
-            return PaymentSystemsManager.CommonMakeOperationParse<Managers.AuthorizationManager.RenewTokenCompletedEventArgs>(result, new AuthorizationManager().ParseRenewToken);
+            return await _me.RenewTokenAsync(token, sOldToken);
         }
 
         public static async Task<Managers.AuthorizationManager.RenewTokenWithInfoCompletedEventArgs> RenewTokenWithInfoTaskAsync(CancellationToken token, string sOldToken, string LangIso3)
         {
-            var result = await ApiCommunicator.CallAPITaskAsync(
-                ApiRequestFactory.RenewTokenWithInfo(sOldToken, LangIso3),
-                token);
-            return PaymentSystemsManager.CommonMakeOperationParse<Managers.AuthorizationManager.RenewTokenWithInfoCompletedEventArgs>(result, new AuthorizationManager().ParseRenewTokenWithInfo);
+            return await _me.RenewTokenWithInfoAsync(token, sOldToken, LangIso3);
         }
 
         public static async Task<Managers.AuthorizationManager.GetAccountInfoCompletedEventArgs> GetAccountInfoTaskAsync(CancellationToken token, string sOldToken, string LangIso3, bool forced = false)
         {
-            var result = await ApiCommunicator.CallAPITaskAsync(
-                ApiRequestFactory.GetAccountInfo(sOldToken, LangIso3, forced),
-                token);
-            return PaymentSystemsManager.CommonMakeOperationParse<Managers.AuthorizationManager.GetAccountInfoCompletedEventArgs>(result, new AuthorizationManager().ParseGetAccountInfo);
+            return await _me.GetAccountInfoAsync(token, sOldToken, LangIso3, forced);
         }
 
         /// <summary>
@@ -231,7 +183,7 @@ namespace Core.DAL
                 if (e.Error == null)
                 {
                     // new token and balance
-                    authToken = ParseToken(e.Reply);
+                    authToken = ParseAuthTokenDictionary(e.Reply);
                 }
             }
             catch (Exception ex)
@@ -257,25 +209,11 @@ namespace Core.DAL
                 if (e.Error == null)
                 {
                     // new token and balance
-                    authToken = ParseToken(e.Reply);
+                    authToken = ParseAuthTokenDictionary(e.Reply);
                     // The "Details" label only names the section for error messages; the
                     // dictionary read is the reply itself.
                     accountInfo = ParseAccountInfo(e.Reply, "Details");
-                    // checking that cart received
-                    if (BaseParser.HasOptionalAttribute(e.Reply, "CartInit", typeof(Dictionary<string, object>), "Details"))
-                    {
-                        var cartInitSection = e.Reply["CartInit"] as Dictionary<string, object>;
-                        Cart cart = CartManager.ParseCartListItemsCompleted(new ApiCallCompletedEventArgs(cartInitSection["Cart"] as Dictionary<string, object>, e.Url, APIActionCodes.NoAction)).Reply;
-                        if (cart != null)
-                        {
-                            Managers.CartManager.cart = cart;
-                        }
-                        LiveCart liveCart = CartManager.ParseLiveCartListItemsCompleted(new ApiCallCompletedEventArgs(cartInitSection["LivecartCart"] as Dictionary<string, object>, e.Url, APIActionCodes.NoAction)).Reply;
-                        if (liveCart != null)
-                        {
-                            Managers.CartManager.liveCart = liveCart;
-                        }
-                    }
+                    ParseCartInit(e.Reply, e);
                 }
             }
             catch (Exception ex)

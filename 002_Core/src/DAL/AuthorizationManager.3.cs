@@ -5,10 +5,11 @@ using Core.BL.Managers;
 using Core.DL;
 using System.Globalization;
 using fastJSON;
+using static Core.DAL.BaseParser;
 
 namespace Core.DAL
 {
-    public partial class AuthorizationManager : BaseParser
+    public partial class AuthorizationManager
     {
         #region Parsers
 

@@ -31,7 +31,7 @@ namespace Core.DAL
             // completion and a cancelled token does not stop it.
             ApiCallCompletedEventArgs args =
                 await
-                AuthorizationManager._me.ri.CheckTranslationProcess(ct, token, batchId, transactionId, (int)xStatus, error, operationName, errorID);
+                AuthorizationManager._me._source.CheckTranslationProcess(ct, token, batchId, transactionId, (int)xStatus, error, operationName, errorID);
             return AuthorizationManager._me.ParseCheckTranslationProcessCompleted(args);
         }
 
@@ -46,7 +46,7 @@ namespace Core.DAL
                                                                                                  long transactionId, string errorID)
         {
             ApiCallCompletedEventArgs args =
-                await AuthorizationManager._me.ri.CheckTranslationAvailable(ct, token, batchId, transactionId, errorID);
+                await AuthorizationManager._me._source.CheckTranslationAvailable(ct, token, batchId, transactionId, errorID);
             return AuthorizationManager._me.ParseCheckTranslationAvailableCompleted(args);
         }
 
@@ -54,7 +54,7 @@ namespace Core.DAL
                                                                             string errorID)
         {
             ApiCallCompletedEventArgs args =
-                await AuthorizationManager._me.ri.GetChangePinFormTask(ct, id, token, errorID);
+                await AuthorizationManager._me._source.GetChangePinFormTask(ct, id, token, errorID);
             // Both form requests share PaymentSystemsManager's parser, so a change to that parser
             // affects the change-PIN and registration forms alike.
             return PaymentSystemsManager.ParseCommonFormCompleted(args);
@@ -64,13 +64,13 @@ namespace Core.DAL
         {
             // errorID is accepted but not passed to GetRegistrationFormTask, unlike the other
             // calls here; only the token-free form request is made.
-            ApiCallCompletedEventArgs args = await AuthorizationManager._me.ri.GetRegistrationFormTask(ct);
+            ApiCallCompletedEventArgs args = await AuthorizationManager._me._source.GetRegistrationFormTask(ct);
             return PaymentSystemsManager.ParseCommonFormCompleted(args);
         }
 
         public async Task<GetAccountDocsDetailsCompletedEventArgs> GetAccountDocsDetails(CancellationToken ct, string token, string errorID)
         {
-            ApiCallCompletedEventArgs args = await AuthorizationManager._me.ri.GetAccountDocsDetailsTask(ct, token, errorID);
+            ApiCallCompletedEventArgs args = await AuthorizationManager._me._source.GetAccountDocsDetailsTask(ct, token, errorID);
             return AuthorizationManager._me.ParseGetAccountDocsDetailsCompleted(args);
         }
 
@@ -81,7 +81,7 @@ namespace Core.DAL
         public async Task<SendAccountDetailsCompletedEventArgs> SendAccountDetails(CancellationToken ct, string token, AccountDetails details, string Docs, string errorID)
         {
             ApiCallCompletedEventArgs apiCallCompletedEventArgs =
-                await AuthorizationManager._me.ri.SendAccountDetailsTask(ct, token, details, Docs, errorID);
+                await AuthorizationManager._me._source.SendAccountDetailsTask(ct, token, details, Docs, errorID);
             return AuthorizationManager._me.ParseSendAccountDetailsCompleted(apiCallCompletedEventArgs);
         }
     }

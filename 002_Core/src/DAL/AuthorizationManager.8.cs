@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using Core.BL;
 using Core.DAL;
 using Core.DL;
-using Core.Common.Collections;
-using Core.Common.Configuration;
-using Core.Common.Diagnostics;
-using Core.Common.Socials;
 using System.Threading.Tasks;
 using System.Threading;
 
@@ -26,7 +22,7 @@ namespace Core.DAL
             // Hands the service reply straight to ParseSendAccountDetailsCompleted, so the call
             // returns only after the service task completes; a cancelled or faulted service task
             // surfaces here as an exception rather than as parsed event args.
-            return this.ParseSendAccountDetailsCompleted(await _me.ri.SendAccountDetailsTask(
+            return this.ParseSendAccountDetailsCompleted(await _me._source.SendAccountDetailsTask(
                                     cancellationToken,
                                     sessionToken,
                                     accountDetails,
@@ -46,7 +42,7 @@ namespace Core.DAL
             string latitude,
             string longitude)
         {
-            return this.ParseSendAccountDocsDetailsCompleted(await _me.ri.SendAccountDocsDetailsTask(
+            return this.ParseSendAccountDocsDetailsCompleted(await _me._source.SendAccountDocsDetailsTask(
                                     cancellationToken,
                                     sessionToken,
                                     accountDocsDetails,
@@ -68,7 +64,7 @@ namespace Core.DAL
             AccountDetails accountDetails, 
             string accountOption)
         {
-            return this.ParseSendAccountDetailsCompleted(await _me.ri.SendAccountDetailsTask(
+            return this.ParseSendAccountDetailsCompleted(await _me._source.SendAccountDetailsTask(
                                     cancellationToken,
                                     sessionToken,
                                     latitude,

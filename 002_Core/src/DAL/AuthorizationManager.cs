@@ -9,7 +9,7 @@ namespace Core.DAL
     /// <summary>
     /// Менеджер авторизации
     /// </summary>
-    public class AuthorizationManager
+    public partial class AuthorizationManager
     {
         /// <summary>
         /// Объект для осуществления запросов к API
@@ -44,7 +44,7 @@ namespace Core.DAL
         {
             try
             {
-                var reply = await _me._source.ResetPaypassTaskAsync(token,authToken, langIso3);
+                var reply = await _me._source.ResetPaypassTask(token,authToken, langIso3);
                 // A failed, cancelled or error-carrying reply is turned into an exception so the
                 // single catch builds the result. Every failure, network ones included, is
                 // reported as a Parse error, with this object's hash code and an empty URL.
@@ -70,7 +70,7 @@ namespace Core.DAL
         {
             try
             {
-                var reply = await _me._source.GetPaypassTaskAsync(token,authToken, langIso3);
+                var reply = await _me._source.GetPaypassTask(token,authToken, langIso3);
                 if (!reply.Success || reply.Error != null || reply.IsCanceled)
                     throw new Exception("Error while executing task", (reply.Error == null) ? null : reply.Error.Exception);
                 return _me.ParseGetPaypassReply(reply);
@@ -91,7 +91,7 @@ namespace Core.DAL
         {
             try
             {
-                var reply = await _me._source.CheckPaypassStatusTaskAsync(token,authToken, langIso3);
+                var reply = await _me._source.CheckPaypassStatusTask(token,authToken, langIso3);
                 if (!reply.Success || reply.Error != null || reply.IsCanceled)
                     throw new Exception("Error while executing task", (reply.Error == null) ? null : reply.Error.Exception);
                 return _me.ParseCheckPaypassStatusReply(reply);
@@ -114,7 +114,7 @@ namespace Core.DAL
         {
             try
             {
-                var reply=await _me._source.GetAdditionalMenuContentTaskAsync(token,langIso3);
+                var reply=await _me._source.GetAdditionalMenuContentTask(token,langIso3);
                 if(!reply.Success||reply.Error!=null||reply.IsCanceled)
                     throw new Exception("Error while executing task", (reply.Error == null) ? null : reply.Error.Exception);
                 return _me.ParseAdditionalMenuContentReply(reply);
@@ -137,7 +137,7 @@ namespace Core.DAL
         {
             try
             {
-                var reply = await _me._source.GetAdditionalMenuPageTaskAsync(token,param, langIso3);
+                var reply = await _me._source.GetAdditionaMenuPageTask(token,param, langIso3);
                 if (!reply.Success || reply.Error != null || reply.IsCanceled)
                     throw new Exception("Error while executing task", (reply.Error == null) ? null : reply.Error.Exception);
                 return _me.ParseAdditionalMenuPageReply(reply);

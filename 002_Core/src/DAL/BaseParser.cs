@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 namespace Core.DAL
 {
-	public static class BaseParser
+	public static partial class BaseParser
 	{
 		private static bool IsNumericType(Type type)
 		{
@@ -14,7 +14,7 @@ namespace Core.DAL
 		/// Throws unless jsonValue is a dictionary holding jsonKey with a non-null value; a key
 		/// present with a null value counts as missing.
 		/// </summary>
-		public static void CheckAttribute(object jsonValue, string jsonKey, Type expectedType, string nodeDescription)
+		public static void CheckAttribute(object jsonValue, string jsonKey, Type expectedType, string nodeDescription = null)
 		{
 			if ((jsonValue as Dictionary<string, object>) == null)
 			{
@@ -54,7 +54,7 @@ namespace Core.DAL
 		/// Returns false for a null node, a missing key or a null value; throws when the node is
 		/// not a dictionary or the value type fails the same check as CheckAttribute.
 		/// </summary>
-		public static bool HasOptionalAttribute(object jsonValue, string jsonKey, Type expectedType, string nodeDescription)
+		public static bool HasOptionalAttribute(object jsonValue, string jsonKey, Type expectedType, string nodeDescription = null)
 		{
 			if (jsonValue != null)
 			{

@@ -229,7 +229,7 @@ namespace Core.DAL
         {
             // The server call runs first, and its result, including any transport error, is then
             // turned into the update result.
-            ApiCallCompletedEventArgs args = await SettingsManager._me._api.UpdateSettingsTaskAsync(token, accessToken, json);
+            ApiCallCompletedEventArgs args = await SettingsManager._me._api.UpdateUserSettingsTask(token, accessToken, json);
             return SettingsManager._me.ParseUpdateResult(args);
         }
 
@@ -247,7 +247,7 @@ namespace Core.DAL
         {
             // The md value is passed to the source as the date of the last settings update the
             // client holds.
-            ApiCallCompletedEventArgs args = await SettingsManager._me._api.GetSettingsTaskAsync(token, md, accessToken);
+            ApiCallCompletedEventArgs args = await SettingsManager._me._api.GetUserSettingsTask(token, md, accessToken);
             // The parsed settings are the shared current instance, or null on failure. Check
             // args-derived errors instead of assuming a fresh object.
             return SettingsManager._me.ParseGeneralSettingsResult(args);

@@ -19,6 +19,16 @@ namespace Core.DL
 		public List<long> ExtrasToParse { get { return extrasToParse; } set { extrasToParse = value; } }
 		public APIActionCodes ApiAction { get { return apiAction; } set { apiAction = value; } }
 
+		/// <summary>
+		/// The call gave a reply (no error).
+		/// </summary>
+		public bool Success { get { return Error == null; } }
+
+		/// <summary>
+		/// The call was cancelled: the send loop reports a cancellation as BL error 5.
+		/// </summary>
+		public bool IsCanceled { get { return Error != null && Error.ErrorType == CallError.ErrorTypes.BL && Error.Code == 5L; } }
+
 		public ApiCallCompletedEventArgs(Dictionary<string, object> reply,
 											string url,
 											APIActionCodes apiAction = APIActionCodes.NoAction) : base(null)

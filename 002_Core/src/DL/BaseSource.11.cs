@@ -22,6 +22,16 @@ namespace Core.DL
 		protected const string API_BASE_URL = "";
 
 		/// <summary>
+		/// Account methods that AuthorizationSource names and no piece declares; {0} is the token, {1} the account's upl.
+		/// (API_METHOD_RENEW_TOKEN, _GET_ACCOUNT_DETAILS and _GET_ACCOUNT_DOC_DETAILS carry their {0}/{1} for the same
+		/// reason: AuthorizationSource formats the token into them.)
+		/// </summary>
+		protected static string API_METHOD_GET_REGISTRATION_FORM = "getRegistrationForm";
+		protected static string API_METHOD_GET_CHANGE_PIN_FORM = "getChangePinForm?sToken={0}";
+		protected static string API_METHOD_SET_ACCOUNT_DETAILS = "setAccountDetails?sToken={0}";
+		protected static string API_METHOD_UPLOAD_ACCOUNT_DOC_DETAILS = "uploadAccountDocumentsDetails?sToken={0}&upl={1}";
+
+		/// <summary>
 		/// Address of the server check that PingServer asks; {TRIES} is replaced by the server's host:port.
 		/// </summary>
 		protected static readonly string API_METHOD_PING_HOST = SERVER_CHECK_URL.Replace(SERVER_IP_TAG, "{TRIES}");

@@ -75,8 +75,8 @@ namespace Core.DL
 		
 		protected static string API_METHOD_GET_LIVE_CHECKOUT_STATUS = "getLivecartCheckoutStatus";
 		protected static string API_METHOD_GET_ACCOUNT_INFO = "getAccountInfoEx";
-		protected static string API_METHOD_GET_ACCOUNT_DETAILS = "getAccountDetails";
-		protected static string API_METHOD_GET_ACCOUNT_DOC_DETAILS = "getAccountDocumentsDetails";
+		protected static string API_METHOD_GET_ACCOUNT_DETAILS = "getAccountDetails?sToken={0}";
+		protected static string API_METHOD_GET_ACCOUNT_DOC_DETAILS = "getAccountDocumentsDetails?sToken={0}&upl={1}";
 		protected static string API_METHOD_CHECK_VIDEO_TRANSLATION_AVAILABILITY = "isVideoTranslationAvailable";
 		protected static string API_METHOD_CHECK_VIDEO_TRANSLATION_STATE = "checkVideoTranslationState";
 		protected static string API_METHOD_LIVE_SPORT_TYPES = "getSportTypesWithLiveEvents";
@@ -96,7 +96,7 @@ namespace Core.DL
 		protected static string API_METHOD_GET_CALCULATED_BETS = "ggetCalculatedBetViews";
 		protected static string API_METHOD_CANCEL_WITHDRAWAL = "cancelWithdrawal";
 		
-		protected static string API_METHOD_RENEW_TOKEN = "renewToken";
+		protected static string API_METHOD_RENEW_TOKEN = "renewToken?sToken={0}";
 
 		protected static string API_METHOD_GET_USER_SETTINGS = "getUserSettings";
 		protected static string API_METHOD_GET_UPDATE_INFO = "getUpdateInfo";

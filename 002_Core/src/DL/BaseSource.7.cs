@@ -5,6 +5,7 @@ using System.Linq;
 using Core.BL;
 using Core.CoreUtils;
 using Core.Properties;
+using Resources = Core.Properties.Resources;
 
 namespace Core.DL
 {

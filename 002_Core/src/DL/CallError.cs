@@ -16,7 +16,22 @@ namespace Core.DL
             BL = 4,
             Cardreader = 5,
             TerminalServer = 6,
-            Translation = 7
+            Translation = 7,
+            /// <summary>
+            /// Errors the server reports in its reply (CheckResponse makes them API errors); the BL and the app
+            /// name this kind FromService, Server or User.
+            /// </summary>
+            FromService = API,
+            Server = API,
+            User = API
+        }
+
+        /// <summary>
+        /// Codes that parsers give their own errors.
+        /// </summary>
+        public static class ServerErrorCodes
+        {
+            public const long StatusOk = 0;
         }
 
         public long Code { get; set; }
@@ -28,10 +43,15 @@ namespace Core.DL
         public string ErrorReport { get; set; }
 
         /// <summary>
+        /// The exception behind the error, where one is kept; none of the constructors sets it.
+        /// </summary>
+        public Exception Exception { get; set; }
+
+        /// <summary>
         /// ErrorReport is filled only when a URL is given; the exceptions below skip logging and
         /// user notification.
         /// </summary>
-        public CallError(ErrorTypes etType, long iCode, string Url, string sMessage, string tcua = null, string tch = null)
+        public CallError(ErrorTypes etType, long iCode = 0, string Url = null, string sMessage = null, string tcua = null, string tch = null)
         {
             Code = iCode;
 

@@ -33,7 +33,11 @@ namespace Core.DL
 			AndroidCash = 7,
 			AppleCash = 8,
 			DesktopBelarus = 9,
-			AndroidBelarus = 10
+			AndroidBelarus = 10,
+			/// <summary>
+			/// The app (GUIAndroid) names its own type Gui: the Android client.
+			/// </summary>
+			Gui = Android
 		}
 	}
 }

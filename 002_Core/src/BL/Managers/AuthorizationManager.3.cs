@@ -128,6 +128,14 @@ namespace Core.BL.Managers
         public class CheckTranslationAvailableCompletedEventArgs : BaseApiCallCompletedEventArgs
         {
             /// <summary>
+            /// Code of the BL error given without a call when nobody is signed in.
+            /// </summary>
+            public enum ErrorCodes
+            {
+                NotAuthorized
+            }
+
+            /// <summary>
             /// UNKNOWN is the default value (0), so a result built without a parsed type reads as
             /// UNKNOWN.
             /// </summary>
@@ -269,6 +277,15 @@ namespace Core.BL.Managers
         public class RenewTokenCompletedEventArgs : BaseApiCallCompletedEventArgs
         {
             /// <summary>
+            /// Codes of the BL errors given without a call: no token (0), an expired one (1).
+            /// </summary>
+            public enum ErrorCodes
+            {
+                NotAuthorized,
+                Other
+            }
+
+            /// <summary>
             /// Обновленный токен
             /// </summary>
             public AuthorizationManager.AuthToken Reply;
@@ -328,6 +345,14 @@ namespace Core.BL.Managers
         public class GetAccountDocsDetailsCompletedEventArgs : BaseApiCallCompletedEventArgs
         {
             /// <summary>
+            /// Code of the BL error given without a call when nobody is signed in.
+            /// </summary>
+            public enum ErrorCodes
+            {
+                K00
+            }
+
+            /// <summary>
             /// Обновленный Информация об аккаунте
             /// </summary>
             public AccountDocsDetails Reply;
@@ -377,7 +402,11 @@ namespace Core.BL.Managers
                 /// <summary>
                 /// Успешный результат
                 /// </summary>
-                Ok
+                Ok,
+                /// <summary>
+                /// The reply carried no result code.
+                /// </summary>
+                Unknown
             }
             
             public SendAccountDetailsCompletedEventArgs(StatusEnum Status, Dictionary<string, string> Errors, CallError error) : base(error)
@@ -700,9 +729,9 @@ namespace Core.BL.Managers
             }
             else
             {
-                // The account id comes from the cached accountInfo rather than from the arguments,
-                // so accountInfo must be loaded before this is called.
-                AuthorizationManager.SendAccountDocsDetailsCompletedEventArgs sendAccountDetailsCompletedEventArg = await Core.DAL.AuthorizationManager.SendAccountDocsDetailsTaskAsync(token, accountDocsDetails, AuthorizationManager.accountInfo.AccountId, AuthorizationManager.AuthorizationToken, lst, psw, LangIso3);
+                // The source takes the account's upl from the cached accountInfo rather than from the
+                // arguments, so accountInfo must be loaded before this is called.
+                AuthorizationManager.SendAccountDocsDetailsCompletedEventArgs sendAccountDetailsCompletedEventArg = await Core.DAL.AuthorizationManager.SendAccountDocsDetailsTaskAsync(token, AuthorizationManager.AuthorizationToken, accountDocsDetails, lst, psw, LangIso3);
                 e = sendAccountDetailsCompletedEventArg;
                 if (e.Error == null)
                 {
@@ -758,34 +787,6 @@ namespace Core.BL.Managers
                 checkTokenCompletedEventArg = new AuthorizationManager.CheckTokenCompletedEventArgs(new AuthorizationManager.AuthToken(null, new DateTime(0L), null), new CallError(CallError.ErrorTypes.BL, 0, null, null, null, null));
             }
             return checkTokenCompletedEventArg;
-        }
-
-        public async static Task<AuthorizationManager.GetPaypassCompletedEventArgs> GetPaypassTaskAsync(CancellationToken token)
-        {
-            AuthorizationManager.GetPaypassCompletedEventArgs getPaypassCompletedEventArg;
-            // Same guard as the reset call: an unauthorized session gets status NA, a null message
-            // and a BL error with code 0, with no server call.
-            if (AuthorizationManager.IsAuthorized)
-            {
-                AuthorizationManager.GetPaypassCompletedEventArgs getPaypassCompletedEventArg1 = await Core.DAL.AuthorizationManager.GetPaypassTaskAsync(token, AuthorizationManager.AuthorizationToken, LanguageMapper.CurrentLanguage);
-                AuthorizationManager.GetPaypassCompletedEventArgs getPaypassCompletedEventArg2 = getPaypassCompletedEventArg1;
-                if (getPaypassCompletedEventArg2.Error != null)
-                {
-                    AuthorizationManager.CheckAuthorizationError(getPaypassCompletedEventArg2.Error);
-                }
-                else
-                {
-                    // On success the received message replaces the cached paypass message. On
-                    // error the cache is kept and CheckAuthorizationError handles the error.
-                    AuthorizationManager.accountInfo.Paypass.Message = getPaypassCompletedEventArg2.Message;
-                }
-                getPaypassCompletedEventArg = getPaypassCompletedEventArg1;
-            }
-            else
-            {
-                getPaypassCompletedEventArg = new AuthorizationManager.GetPaypassCompletedEventArgs(AuthorizationManager.PaypassStatus.NA, null, new CallError(CallError.ErrorTypes.BL, 0, null, null, null, null));
-            }
-            return getPaypassCompletedEventArg;
         }
     }
 }

@@ -24,18 +24,18 @@ namespace Core.BL.Managers
 					if (result.Error == null)
 					{
 						// Authorization state must be read before the token is replaced, so that
-						// SessionGuidNotify(true) fires only on the change from unauthorized to
+						// AuthorizationChanged(true) fires only on the change from unauthorized to
 						// authorized.
 						bool flag = AuthorizationManager.authToken.IsAuthorized;
 						AuthorizationManager.authToken = result.Token;
 						AuthorizationManager.accountInfo = result.Info;
 						if (!flag)
 						{
-							AuthorizationManager.SessionGuidNotify(true);
+							AuthorizationManager.AuthorizationChanged(true);
 						}
 						// Listeners hear of the account on every successful renewal, even when the
 						// session was already authorized.
-						AuthorizationManager.AccountUpdatedNotify(AuthorizationManager.accountInfo);
+						AuthorizationManager.AccountInfoChanged(AuthorizationManager.accountInfo);
 					}
 					resultArgs = result;
 				}
@@ -65,9 +65,9 @@ namespace Core.BL.Managers
 				AuthorizationManager.accountInfo = result.Info;
 				if (!flag)
 				{
-					AuthorizationManager.SessionGuidNotify(true);
+					AuthorizationManager.AuthorizationChanged(true);
 				}
-				AuthorizationManager.AccountUpdatedNotify(AuthorizationManager.accountInfo);
+				AuthorizationManager.AccountInfoChanged(AuthorizationManager.accountInfo);
 			}
 			return result;
 		}

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.DL;
-using Com.Welsalio.Cart.Model;
 using Encoding = System.Text.Encoding;
 
 namespace Core.BL.Managers
@@ -23,7 +22,7 @@ namespace Core.BL.Managers
 			if(e.Error == null )
 			{
 				authToken = e.Reply;
-				AuthorizationStateChanged(true);
+				AuthorizationChanged(true);
 			}
 			else if(!suppressLogoutOnTokenError)
 				Logout();

@@ -39,7 +39,7 @@ namespace Core.BL.Managers
                 // stays silent.
                 authToken = result.Reply;
                 if (!wasAuthorized)
-                    acn(true);
+                    AuthorizationChanged(true);
             }
 
             // The server result is returned as is, errors included, so callers inspect Error
@@ -58,7 +58,7 @@ namespace Core.BL.Managers
                 var wasAuthorized = authToken.IsAuthorized;
                 authToken = result.Reply;
                 if (!wasAuthorized)
-                    acn(true);
+                    AuthorizationChanged(true);
             }
 
             return result;
@@ -86,12 +86,6 @@ namespace Core.BL.Managers
             return result;
         }
 
-        public static async Task<PaymentSystemsManager.CommonGetFormCompletedEventArgs> GetRegistrationFormTaskAsync(CancellationToken ct)
-        {
-            // Sign-up form loading needs no session, so there is no authorization check here.
-            var result = await Core.DAL.AuthorizationManager.GetRegistrationFormTaskAsync(ct);
-            return result;
-        }
         /// <summary>
         /// Асинхронный метод для получения деталей реквизитов
         /// </summary>

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Core.DAL;
 using Core.DL;
-using Core.Utils;
 using fastJSON;
 
 namespace Core.BL.Managers
@@ -14,33 +13,27 @@ namespace Core.BL.Managers
     {
         #region Internal types definitions
 
-        public enum AuthorizationModeEnum
-        {
-            NONE,
-            CARD,
-            LOGIN
-        }
-
+        /// <summary>
+        /// The parsers and the app name some states under a second name: unknown (a reply that could not be read)
+        /// is NA, Required is CreateNeeded, OnReset is ResetPending, NotCreated is PasswordNotSet.
+        /// </summary>
         public enum PaypassStatus
         {
             NA,
             CreateNeeded,
             ResetPending,
             ResetCompleted,
-            PasswordNotSet
+            PasswordNotSet,
+            Accepted,
+            Active,
+            New,
+            Rejected,
+            Temporary,
+            unknown = NA,
+            Required = CreateNeeded,
+            OnReset = ResetPending,
+            NotCreated = PasswordNotSet
         }
-
-        #endregion
-
-        #region Events
-
-        public delegate void AuthTokenChangedEventHandler(string NewToken);
-
-        public delegate void AuthStateChangedHandler(bool isAuthorized);
-
-        public delegate void AccountInfoChangedHandler(AccountInfo accountInfo);
-
-        public delegate void AccountDetailsChangedHandler(AccountDetails accountDetails);
 
         #endregion
 

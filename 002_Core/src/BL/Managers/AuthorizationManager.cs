@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using Core.DL;
 using System.Linq;
 using System.Threading;
-using Core.BL.Net.Requests;
-using Core.ST;
 
 namespace Core.BL.Managers
 {
@@ -88,7 +86,7 @@ namespace Core.BL.Managers
 		/// <summary>
 		/// Edges of authorization mode for the little enum :)
 		/// </summary>
-		public enum AuthorizationModeEnum { NONE = 0, BY_EMAIL = 100, BY_CARD_DIGITS = 200 }
+		public enum AuthorizationModeEnum { NONE = 0, BY_EMAIL = 100, BY_CARD_DIGITS = 200, CARD = BY_CARD_DIGITS, LOGIN = BY_EMAIL }
 
 		/// <summary>
 		/// Гет, сет данных по режиму авторизации
@@ -199,29 +197,5 @@ namespace Core.BL.Managers
 		}
 
 		#endregion Logic
-
-		#region calls
-		/// <summary>
-		/// Настроить новым вызовом GetPaypass:
-		/// </summary>
-		/// <param name="token">Token.</param>
-		public static async Task<ResetPaypassCompletedEventArgs> ResetPaypassTaskAsync (System.Threading.CancellationToken token)
-		{
-			// Completes with a default-constructed result on the thread pool; the cancellation
-			// token only prevents the task from starting.
-			return await Task<AuthorizationManager.ResetPaypassCompletedEventArgs>.Factory.StartNew(() => new ResetPaypassCompletedEventArgs(),token,TaskCreationOptions.None,TaskScheduler.Default);
-		}
-
-		/// <summary>
-		/// Настроить новым вызовом GetPaypass:
-		/// </summary>
-		/// <param name="token">Token.</param>
-		public static async Task<GetPaypassCompletedEventArgs> GetPaypassTaskAsync (System.Threading.CancellationToken token)
-		{
-			// Same pattern as ResetPaypassTaskAsync: a default-constructed result, cancellable
-			// only before the task starts.
-			return await Task<AuthorizationManager.GetPaypassCompletedEventArgs>.Factory.StartNew(() => new GetPaypassCompletedEventArgs(),token,TaskCreationOptions.None,TaskScheduler.Default);
-		}
-		#endregion //calls
 	}
 }

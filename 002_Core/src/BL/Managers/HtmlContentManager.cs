@@ -21,7 +21,7 @@ namespace Core.BL.Managers
         /// </summary>
         public async static Task<GetHtmlContentCompletedEventArgs> GetHtmlContentTaskAsync(CancellationToken token, string contentId)
         {
-            return await Core.DAL.HtmlContentManager.GetHtmlContent(token, contentId, LanguageMapper.CurrentLanguage);
+            return await Core.DAL.HtmlContentManager.GetContentAsync(token, contentId, LanguageMapper.CurrentLanguage);
         }
         #endregion
 

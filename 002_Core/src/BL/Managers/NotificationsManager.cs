@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.DL;
-using Core.Utils;
 
 namespace Core.BL.Managers
 {

@@ -23,12 +23,48 @@ namespace Core.BL.Managers
         public delegate void DownloadProgressChangedEventHandler(long total, long completed);
         public delegate void StateChangedEventHandler(UpdateDownloader.StateEnum state, string Message);
 
+        /// <summary>
+        /// The app names the same three results in its own words: no update (No, NO_UPDATE, Unavailable), an
+        /// update that may wait (Available, APK_UPDATE), an update required before going on (Required, Forcibly).
+        /// MLDPI_UPDATE is an update of the app's data that the menu shows like an app update.
+        /// </summary>
         public enum UpdateAvailabilityEnum
         {
             None,
             Minor,
-            Major
+            Major,
+            MLDPI_UPDATE,
+            No = None,
+            NO_UPDATE = None,
+            Unavailable = None,
+            Available = Minor,
+            APK_UPDATE = Minor,
+            Required = Major,
+            Forcibly = Major
         }
+
+        /// <summary>
+        /// Action of the intent that asks the start screen to update the app.
+        /// </summary>
+        public const string UPDATE_INTENT = "UPDATE_APP";
+
+        /// <summary>
+        /// Extra of that intent: false starts the download without asking first (the start screen's
+        /// USER_DECLINED_MINOR extra).
+        /// </summary>
+        public const string UPDATE_NO_UI_EXTRA_NAME = "USER_DECLINED_MINOR";
+
+        /// <summary>
+        /// Broadcast of a finished update check.
+        /// </summary>
+        public const string UPDATES_CHECKED = "UPDATES_CHECKED";
+
+        /// <summary>
+        /// Local settings where the update check keeps the latest and the minimal supported version code
+        /// (the periodic service writes them under these names).
+        /// </summary>
+        public const string KEY_VERSION_CODE = "LATEST_VERSION";
+        public const string KEY_MINIMAL_SUPPORTED_VERSION_CODE = "MINIMAL_VERSION";
 
         private static object sync_obj = new object();
         private static UpdateDownloader updateDownloader;
@@ -155,7 +191,7 @@ namespace Core.BL.Managers
         /// <returns></returns>
         public static async Task<GetUpdateInfoCompletedEventArgs> GetUpdateInfoTaskAsync(System.Threading.CancellationToken token, Core.DL.UpdateSource.AppType AppType, string LangIso3)
         {
-            return await Core.DAL.UpdateManager.GetUpdateTaskAsync(token, AppType, LangIso3);
+            return await Core.DAL.UpdateManager.GetUpdateInfoTaskAsync(token, AppType, LangIso3);
         }
         #endregion
 
@@ -192,7 +228,16 @@ namespace Core.BL.Managers
                 /// <summary>
                 /// Загрузка завершена
                 /// </summary>
-                DownloadCompleted
+                DownloadCompleted,
+
+                /// <summary>
+                /// The app's names of the same states.
+                /// </summary>
+                None = Idle,
+                Started = Downloading,
+                Failed = DownloadError,
+                DonePartly = DownloadCanceled,
+                DoneFully = DownloadCompleted
 
             };
 
