@@ -46,11 +46,13 @@ namespace Server
 	{
 		readonly HttpContext context;
 		readonly IFormCollection form;
+		readonly Dictionary<string, string> pathQuery;
 
-		public ApiRequest(HttpContext context, string method, IFormCollection form)
+		public ApiRequest(HttpContext context, string method, IFormCollection form, Dictionary<string, string> pathQuery = null)
 		{
 			this.context = context;
 			this.form = form;
+			this.pathQuery = pathQuery;
 			Method = method;
 		}
 
@@ -59,9 +61,14 @@ namespace Server
 		/// <summary>The port the call came in on.</summary>
 		public int LocalPort { get { return context.Connection.LocalPort; } }
 
+		/// <summary>
+		/// A query parameter: after the '?', or written straight after the method's name (see Api.Dispatch).
+		/// </summary>
 		public string Query(string name)
 		{
-			return context.Request.Query.TryGetValue(name, out var value) ? value.ToString() : null;
+			if (context.Request.Query.TryGetValue(name, out var value))
+				return value.ToString();
+			return pathQuery != null && pathQuery.TryGetValue(name, out var inPath) ? inPath : null;
 		}
 
 		public string Form(string name)
@@ -115,6 +122,7 @@ namespace Server
 			if (body is string text)
 			{
 				context.Response.ContentType = "text/plain; charset=utf-8";
+				context.Response.ContentLength = System.Text.Encoding.UTF8.GetByteCount(text);
 				return context.Response.WriteAsync(text);
 			}
 			context.Response.ContentType = "application/json; charset=utf-8";
@@ -174,6 +182,8 @@ namespace Server
 		internal void MapTo(WebApplication app)
 		{
 			app.Map("/api/v1/{**method}", Dispatch);
+			// Some sources write the method straight after BaseUrl, without '/': /api/v1getNotifications.
+			app.Map("/api/v1{method}", Dispatch);
 			foreach (string channel in channels)
 				app.Map("/" + channel + "/{**path}", context => Accept(context, channel));
 		}
@@ -183,11 +193,40 @@ namespace Server
 			string method = (string)context.Request.RouteValues["method"] ?? "";
 			bool post = HttpMethods.IsPost(context.Request.Method);
 			IFormCollection form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
+			Dictionary<string, Func<ApiRequest, Reply>> handlers = post ? posts : gets;
 			Func<ApiRequest, Reply> handler;
-			Reply reply = (post ? posts : gets).TryGetValue(method, out handler)
-				? handler(new ApiRequest(context, method, form))
+			Dictionary<string, string> pathQuery = null;
+			if (!handlers.TryGetValue(method, out handler))
+			{
+				// Many sources write query parameters straight after the method's name, without '?'
+				// (resetPaypasssToken=...&lng-id=2): the longest method the path starts with takes the call, and
+				// the rest of the path is read as its query.
+				string known = handlers.Keys.Where(m => method.StartsWith(m) && method.IndexOf('=', m.Length) >= 0)
+					.OrderByDescending(m => m.Length).FirstOrDefault();
+				if (known != null)
+				{
+					handler = handlers[known];
+					pathQuery = ParseQuery(method.Substring(known.Length));
+					method = known;
+				}
+			}
+			Reply reply = handler != null
+				? handler(new ApiRequest(context, method, form, pathQuery))
 				: Reply.Error(404, "No such method: " + context.Request.Method + " " + method);
 			await reply.Write(context);
+		}
+
+		static Dictionary<string, string> ParseQuery(string text)
+		{
+			var query = new Dictionary<string, string>();
+			foreach (string pair in text.TrimStart('?', '&').Split('&', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int equals = pair.IndexOf('=');
+				string name = equals < 0 ? pair : pair.Substring(0, equals);
+				if (!query.ContainsKey(name))
+					query.Add(name, equals < 0 ? "" : Uri.UnescapeDataString(pair.Substring(equals + 1)));
+			}
+			return query;
 		}
 
 		async Task Accept(HttpContext context, string channel)

@@ -72,7 +72,7 @@ namespace Core.DAL
                     enumerator.Dispose();
                 }
                 args.Segments = list;
-                if (BaseParser.HasOptionalAttribute(reply.Reply, "Description", typeof(List<object>)))
+                if (BaseParser.HasOptionalAttribute(reply.Reply, "Description", typeof(string)))
                 {
                     args.Description = Convert.ToString(reply.Reply["Description"]);
                 }
