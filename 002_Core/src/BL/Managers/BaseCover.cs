@@ -15,9 +15,9 @@ namespace Core.BL.Managers
     public class BaseCover<T>
     {
         #region Convenient propeties
-        [SQLite.PrimaryKey]
+        [SQLite.PrimaryKey, SQLite.AutoIncrement]
         public int Id { get; set; }
-        public byte[] PackedBinaryData { get; protected set; }
+        public byte[] PackedBinaryData { get; set; }
         #endregion
 
         #region GetCover, SetCover
