@@ -16,6 +16,11 @@ namespace Core.BL.Managers
 
     public static LocalSettings localSettings = new LocalSettings();
 
+    /// <summary>
+    /// The setting that turns real-time updates (the WebSocket channels) on: the server's use_websocket.
+    /// </summary>
+    public const string RT_UPDATING_ENABLED = "use_websocket";
+
     static GeneralSettings currentUserSettings;
 
     public static GeneralSettings CurrentUserSettings
