@@ -4,11 +4,8 @@ using Core.DL;
 using System.Linq;
 using Core.DAL;
 using Core.MD;
-using Core.Data.Parser;
-using Core.Communications.WebSockets;
 using System.Threading.Tasks;
 using System.Threading;
-using Core.Communications.REST;
 using System.Net.Http;
 
 namespace Core.
@@ -22,7 +19,7 @@ BL.Managers
 		/// Starting with an empty handler means the event can be raised even when nobody has
 		/// subscribed.
 		/// </summary>
-		public static event DAL.BetsManager.WebSocketMessageReceivedEventHandler WebSocketMessageReceivedEvent = delegate { };
+		public static event WebSocketMessageReceivedEventHandler WebSocketMessageReceivedEvent = delegate { };
 		static BetsManager()
 		{
 			// The static constructor runs once, so this class hooks the data-layer socket event
@@ -63,12 +60,12 @@ BL.Managers
 
 				// A reference is an unnamed sibling with a type other than None and a non-zero
 				// archival identifier. Named siblings are never chosen.
-				var reference = coefficients.Where(c => c != null && c.CoefficientType != BetCoefficient.ValueType.None && c.ArchivalIdentifier.HasValue && c.ArchivalIdentifier.Value != 0 && string.IsNullOrWhiteSpace(c.Name)).FirstOrDefault();
+				var reference = coefficients.Where(c => c != null && c.CoefficientType != BetCoefficient.ValueType.Common && c.IdBet.HasValue && c.IdBet.Value != 0 && string.IsNullOrWhiteSpace(c.Name)).FirstOrDefault();
 
 				if (reference != null)
 				{
 					var refType = reference.CoefficientType;
-					if (refType == BetCoefficient.ValueType.Plus)
+					if (refType == BetCoefficient.ValueType.Fora)
 					{
 						// For a Plus reference, the coefficient's own name (added first) is
 						// replaced by the reference's name and value.

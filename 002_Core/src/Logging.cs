@@ -11,6 +11,27 @@ namespace Core
 		{
 			Trace.WriteLine(message, "Error");
 		}
+
+		/// <summary>
+		/// An error with the details it concerns, written after the message.
+		/// </summary>
+		public static void Error(string message, params object[] details)
+		{
+			Error(message + ": " + string.Join(", ", details));
+		}
+
+		public static void Warn(string message)
+		{
+			Trace.WriteLine(message, "Warning");
+		}
+
+		/// <summary>
+		/// An item a parser read from the reply of url.
+		/// </summary>
+		public static void ReceiveMessageFromServer(object item, string url)
+		{
+			Trace.WriteLine(url + ": " + item, "Received");
+		}
 	}
 
 	/// <summary>

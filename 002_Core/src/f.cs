@@ -9,4 +9,22 @@ public static class f
 	{
 		return "#" + key;
 	}
+
+	/// <summary>
+	/// The same for the accessors that name their strings instead of numbering them.
+	/// </summary>
+	public static string a(string key)
+	{
+		return "#" + key;
+	}
+
+	// Named accessors (DAL/BetsManager.5.cs).
+	public static string point_id { get { return a("point_id"); } }
+	public static string parent_id { get { return a("parent_id"); } }
+	public static string value { get { return a("value"); } }
+	public static string dbXml { get { return a("dbXml"); } }
+	public static string x { get { return a("x"); } }
+	public static string sport_type_name { get { return a("sport_type_name"); } }
+	public static string g_Text { get { return a("g_Text"); } }
+	public static string root_default_text { get { return a("root_default_text"); } }
 }

@@ -9,7 +9,7 @@ namespace Core.BL
     /// and the snapshot flag. Subclasses supply how changes are applied.
     /// </summary>
     [Serializable]
-    public class BasePayloadCompletedEventArgs<T> : BaseApiCallCompletedEventArgs
+    public partial class BasePayloadCompletedEventArgs<T> : BaseApiCallCompletedEventArgs
     {
 
         protected bool isSnapshot = false;
@@ -37,6 +37,22 @@ namespace Core.BL
             HttpModifyDate = timestamp;
         }
 
+
+        public TimeSpan ElapsedWebCallTime { get; set; }
+
+        public TimeSpan ElapsedParsingTime { get; set; }
+
+        /// <summary>
+        /// The result of a DAL list call (BetsParseResult): its items, timings and exception, whose error becomes the
+        /// result's error.
+        /// </summary>
+        public BasePayloadCompletedEventArgs(Dictionary<Int64, T> reply, TimeSpan elapsedWebCallTime, TimeSpan elapsedParsingTime, Exception exception = null)
+            : base(Core.DAL.BetsParseException.ErrorOf(exception))
+        {
+            this.NewOrModifiedItems = reply;
+            this.ElapsedWebCallTime = elapsedWebCallTime;
+            this.ElapsedParsingTime = elapsedParsingTime;
+        }
 
         public bool IsSnapshot
         {
@@ -77,13 +93,6 @@ namespace Core.BL
         {
             get;
             set;
-        }
-
-        /// <summary>
-        /// Does nothing here; subclasses override it to merge modifyInfo into their own data.
-        /// </summary>
-        public virtual async Task ApplyChanges(BasePayloadCompletedEventArgs<T> modifyInfo, BL.Transactions.CommonCart Cart = null, bool GcCollect = false)
-        {
         }
 
         public virtual async Task ApplyWebSocketChanges(Managers.BetsManager.WebSocketMessageReceivedEventArgs WebSocketMessage) {}

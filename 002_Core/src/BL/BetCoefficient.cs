@@ -54,7 +54,12 @@ namespace Core.BL
             Common = -1,
             Fora = 0,
             Total = 1,
-            Team = 2
+            Team = 2,
+            // The names the app uses.
+            OutCome = Common,
+            HandicapValues = Fora,
+            UnderOver = Total,
+            InPercent = 3
         }
 
         public enum ChangeDirection

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Android.Content;
 using System.Net.Http;
-using Android.Util;
 using System.Threading.Tasks;
 using Core.DL;
 using Core.BL.Managers;
@@ -56,7 +54,7 @@ namespace Core.BL
                         Console.WriteLine(_ex.StackTrace);
                         ResetSocketState();
                         HttpModifyDate = 0;
-                        RequestChanges();
+                        TryRequestSnapshotIfNecessary();
                     }
                 }
                 );
@@ -79,46 +77,34 @@ namespace Core.BL
                         // is requested; a counter of zero means no message has been applied yet,
                         // so the first message is never treated as a gap.
                         if (this.WebSocketCurrentMessageCounter > 0 && acd.WebSocketMessageArgs.Counter > this.WebSocketCurrentMessageCounter + 1)
-                        { ResetSocketState(); RequestChanges(); return; }
+                        { ResetSocketState(); TryRequestSnapshotIfNecessary(); return; }
                         ApplyWebSocketMessage(acd);
                         this.WebSocketCurrentMessageCounter = acd.WebSocketMessageArgs.Counter;
                         // With no HTTP snapshot yet, or one not newer than the socket data, the
                         // socket changes have nothing reliable to land on and a fresh snapshot is
                         // requested before anything is published.
-                        if (this.HttpModifyDate <= 0) { RequestChanges(); return; }
-                        if (this.HttpModifyDate <= this.SocketModifyDate) { RequestChanges(); return; }
-                        NotifyItemsChanged();
+                        if (this.HttpModifyDate <= 0) { TryRequestSnapshotIfNecessary(); return; }
+                        if (this.HttpModifyDate <= this.SocketModifyDate) { TryRequestSnapshotIfNecessary(); return; }
+                        UpdateEventDateCollection();
 
-                        switch (acd.WebSocketMessageArgs.MessageType)
-                        {
-                            case WebSocketMessageRawDataReceivedEventArgs.WebSocketMessageType.Coeffs:
-                                switch (acd.WebSocketMessageArgs.SocketType)
-                                {
-                                    case WebSocketType.LanleZa:
-                                        // Live feed odds go to the live slip and pre-match odds to
-                                        // the regular slip; other message types leave the slips
-                                        // alone.
-                                        await CartManager.ApplyChangesToTheCart(CartManager.liveCart, this.NewOrModifiedItems);
-                                        break;
-                                    case WebSocketType.LineBets:
-                                        await CartManager.ApplyChangesToTheCart(CartManager.cart, this.NewOrModifiedItems);
-                                        break;
-                                }
-                                break;
-
-                        }
+                        ApplyChangesToTheCarts(acd);
                     }
                     catch (Exception _ex)
                     {
                         Console.WriteLine(_ex.StackTrace);
                         ResetSocketState();
                         HttpModifyDate = 0;
-                        RequestChanges();
+                        TryRequestSnapshotIfNecessary();
                     }
                     finally { _sl.Release(); }
                 }
                 );
         }
+
+        /// <summary>
+        /// Brings the carts in line with the coefficients of a message (Entities.Cart.cs).
+        /// </summary>
+        partial void ApplyChangesToTheCarts(Managers.BetsManager.WebSocketMessageReceivedEventArgs acd);
 
         public delegate void GetChangesNeededEventHandler(long ModifyDate);
         public delegate void NamesSynchronisedEventHandler(Dictionary<long, SportType> args, object sender);

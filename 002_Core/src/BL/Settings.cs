@@ -4,10 +4,15 @@ namespace Core.BL
     using System.Runtime.CompilerServices;
 
     /// <summary>
-    /// No members yet; the constructor only allows plain instantiation.
+    /// Settings shared by Core; the constructor only allows plain instantiation.
     /// </summary>
     public class Settings
     {
+        /// <summary>
+        /// Put between the symbols of a toto bet line (BetsManager.GetTotoBetsCompletedEventArgs.BetItemData).
+        /// </summary>
+        public static string Separator = ", ";
+
         public Settings()
         {
         }

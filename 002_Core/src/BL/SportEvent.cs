@@ -21,14 +21,23 @@ namespace Core.BL
         {
             Hidden = 0,
             Calculatable = 1,
-            Fixed = 2
+            Fixed = 2,
+            // The names the app uses.
+            None = Hidden,
+            Clock = Calculatable,
+            Minutes = Fixed,
+            Counting = 3,
+            NoCounting = 4
         }
 
         public enum CurrentGivesStatusEnum
         {
             None = 0,
             Ht = 1,
-            At = 2
+            At = 2,
+            // The names the app uses.
+            Home = Ht,
+            Away = At
         }
 
         public enum EventBettingStatus
@@ -36,7 +45,15 @@ namespace Core.BL
             Active = 0,
             Suspended = 1,
             WaitingForEventPause = 2,
-            Finished = 3
+            Finished = 3,
+            // The names the app uses.
+            Available = Active,
+            Paused = Suspended,
+            Ended = Finished,
+            Closed = 4,
+            Disabled = 5,
+            OnlyAsTipsAvailable = 6,
+            PreMatch = 7
         }
 
         /// <summary>
@@ -107,6 +124,11 @@ namespace Core.BL
         public long? ShowVideo { get; set; }
 
         public bool IsExistsInOfflineEvents { get; set; }
+
+        /// <summary>
+        /// Marks an event that a merge drops from its championship.
+        /// </summary>
+        public bool IsOutdated { get; set; }
 
         public string IntermediateScoresFormated
         {

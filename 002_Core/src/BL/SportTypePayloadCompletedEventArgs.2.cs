@@ -7,7 +7,7 @@ namespace Core.BL {
     /// </summary> 
     public partial class SportTypePayloadCompletedEventArgs : BasePayloadCompletedEventArgs<SportType> {
         void TryRequestSnapshotIfNecessary() {
-            if (yg == null) return;
+            if (GetChangesNeededEvent == null) return;
             try {
                 // With no earlier request the gap is TimeSpan.MaxValue, so the first call always
                 // passes the three-second check; later calls fire only when more than three
@@ -19,53 +19,10 @@ namespace Core.BL {
                     // The timestamp is set before the callback runs, so a throwing callback still
                     // blocks retries for the next three seconds.
                     LastSnapshotRequested = DateTime.Now;
-                    yg(this.HttpModifyDate);
+                    GetChangesNeededEvent(this.HttpModifyDate);
                 }
             } catch (Exception ex) {
                 Logging.Error(ex.Message);
-            }
-        }
-
-        public override async System.Threading.Tasks.Task ApplyWebSocketChanges(Managers.BetsManager.WebSocketMessageReceivedEventArgs WebSocketMessage) {
-
-            try {
-                // The whole payload is applied under the base lock, so readers never see a
-                // half-applied batch.
-                lock (base.InnerLockObject) {
-                    try {
-                        foreach (DataMember item in WebSocketMessage.Payload) {
-                            try {
-                                switch (item.Type) {
-                                    case IXROTIA.IXROTIA_Protocols.ChangeTypeValues.Insert: {
-                                            // The first Insert only sets SelfID when it is unset
-                                            // or zero; later inserts leave it unchanged.
-                                            if (!SelfID.HasValue || SelfID == 0) SelfID = (int)item.GetProp("Id", null);
-                                            break;
-                                        }
-                                    case IXROTIA.IXROTIA_Protocols.ChangeTypeValues.Full: {
-                                            this.currentTemaplate = item;
-                                            break;
-                                        }
-                                    default: {
-                                            Logging.Error("unknown changed operation name : " + item.Type);
-                                            break;
-                                        }
-                                }
-                            } catch (Exception ex) {
-                                throw new ArgumentException("" + ex.Message, ex);
-                            }
-                        }
-                        // Unknown event ids are cleared after every applied message, even one that
-                        // brought no Full template.
-                        UnknownEventsIds.Clear();
-
-                    } catch (Exception ex1) {
-                        throw new ArgumentException("" + ex1.Message, ex1);
-                    }
-                }
-            } catch (Exception ex2) {
-                throw new ArgumentException("" + ex2.Message, ex2);
-            } finally {
             }
         }
 

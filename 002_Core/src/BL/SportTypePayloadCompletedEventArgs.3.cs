@@ -200,13 +200,13 @@ namespace Core.BL
                 }
                 // The flag is checked again under the lock so that a change between the two checks
                 // does not start a task.
-                if (_tasksProcessing)
+                if (d_)
                 {
                     lock (UnknownEventsIds)
                     {
-                        if (_tasksProcessing)
+                        if (d_)
                         {
-                            UnknownEventNamesProccessTask = new Task(CheckAndUpdateUnknownCoeffs);
+                            UnknownEventNamesProccessTask = new Task(SynchroniseUnknownEventNames);
                             UnknownEventNamesProccessTask.Start();
                         }
                     }
@@ -272,7 +272,7 @@ namespace Core.BL
                 Console.WriteLine(ex.StackTrace);
                 ResetSocketState();
                 HttpModifyDate = 0;
-                ProcessFetchStateChange();
+                TryRequestSnapshotIfNecessary();
             }
         }
 

@@ -19,7 +19,7 @@ namespace Core.BL
 		{
 			// The empty delegate means there is always a subscriber to invoke, even before any
 			// handler is attached.
-			yh = delegate { };
+			NamesSynchronisedEvent = delegate { };
 			// Both semaphores start with a count of 1, so each admits one holder at a time.
 			SnapshotRequestingLock = new SemaphoreSlim(1);
 			_sl = new SemaphoreSlim(1);
@@ -126,7 +126,7 @@ namespace Core.BL
 		{
 			// Sports changes from the socket pass true here, so the list update can tell them
 			// apart from snapshot data.
-			this.AddNewOrUpdateSportList( sports, fromWebSocket);
+			this.ProcessSportsDictionary( sports, fromWebSocket);
 
 		}
 
@@ -193,7 +193,7 @@ namespace Core.BL
 					if(this.IsLive)
 					{
 						tnarray = this.UnknownEventsIds.ToArray();
-						t = BetsManager.GetLiveEventsTaskAsync( CancellationToken.None, arrayOfEventIds:tnarray, languageShortName:LanguageMapper.CurrentLanguage);
+						t = BetsManager.GetLiveEventsTaskAsync( CancellationToken.None, tnarray, LanguageMapper.CurrentLanguage);
 						// The wait blocks the calling thread until the request finishes. Failures
 						// inside the task surface as an exception, which is logged below and
 						// counted as an attempt.
@@ -232,8 +232,8 @@ namespace Core.BL
 								Событие-делегат, которое является аналогом call-back-а. Служит для того
 								, чтобы при получении имён, обновить их
 							*/
-							if (yh != null)
-								yh( result.Reply, this);
+							if (NamesSynchronisedEvent != null)
+								NamesSynchronisedEvent( result.Reply, this);
 						}
 					}
 				}

@@ -92,55 +92,14 @@ namespace Core.BL
 
         #region ApplyChanges
 
-        public override async Task ApplyChanges(BasePayloadCompletedEventArgs<SportType> modifyInfo, CommonCart Cart = null,
-			bool GcCollect = false)
-        {
-            // The merge runs on a background task, and callers awaiting it resume only after the
-            // base merge has finished.
-            await Task.Factory.StartNew(() =>
-            {
-                var TempExceptionItemaction = new ExceptionItemaction(Content: "ApplyChanges");
-
-                try
-                {
-                    if (NewOrModifiedItems.Any())
-                    {
-                        // Only the count of distinct start dates is compared, so a change that
-                        // swaps one date for another while keeping the count leaves
-                        // EventDatesCollection unchanged.
-                        if (NewOrModifiedItems.SelectMany(item => item.Value.Championships).SelectMany(
-                            championship => championship.SportEvents)
-                            .Select(item => item.StartTime)
-                            .Distinct()
-                            .OrderBy(item => item)
-                            .ToList().Count != EventDatesCollection.Count)
-                            UpdateEventDateCollection();
-                    }
-
-                    // The base merge runs after the date check, so the dates are computed from
-                    // NewOrModifiedItems as they stood before this merge.
-                    base.ApplyChanges(modifyInfo, Cart, GcCollect).GetAwaiter().GetResult();
-                }
-                catch (Exception ex)
-                {
-                    TempExceptionItemaction.AddInformation(Content: "SportTypePayloadCompletedEventArgs.ApplyChanges",
-                        exception: ex);
-                }
-
-                // Failures are logged as a warning and never rethrown, so the returned task
-                // completes normally even when the merge failed.
-                if (TempExceptionItemaction.Exceptions?.Any() ?? false) Logger.Warn(TempExceptionItemaction);
-            });
-        }
-
 		#region Events
 		public void UpdateEventDateCollection()
 		{
 			// With no items the previous list is kept, yet the event below still fires with it.
 			if (NewOrModifiedItems != null && NewOrModifiedItems.Count > 0)
-				EventDatesCollection = NewOrModifiedItems.Values.SelectMany(item => item.Championships)
-					.SelectMany(championship => championship.SportEvents)
-					.Select(item => item.StartTime)
+				EventDatesCollection = NewOrModifiedItems.Values.SelectMany(item => item.Championships.Values)
+					.SelectMany(championship => championship.Events.Values)
+					.Select(item => item.BeginTime)
 					.Distinct()
 					.OrderBy(item => item)
 					.ToList();
@@ -168,8 +127,8 @@ namespace Core.BL
 				{
 					// Names are synchronised only after the base merge succeeds; if it throws,
 					// Sync is skipped and the failure is only logged.
-					base.ApplyNames(Names).GetAwaiter().GetResult();
-					NamesSynchronisedEventArgs.GetInstance().Sync();
+					ApplyNewValuesToTheCart(Names).GetAwaiter().GetResult();
+					NamesSynchronisedEvent?.Invoke(Names, this);
 				}
 
 				catch (Exception e)
@@ -201,7 +160,7 @@ namespace Core.BL
 				// An empty buffer reports 0 instead of letting Min throw on an empty sequence.
 				if (WebSocketBuffer.Count < 1) return 0;
 
-				return WebSocketBuffer.Min(item => item.MSGId);
+				return WebSocketBuffer.Min(item => item.WebSocketMessageArgs.Counter);
 
 			}
 		}
@@ -211,7 +170,7 @@ namespace Core.BL
 			{
 				// An empty buffer reports 0 instead of letting Max throw on an empty sequence.
 				if (WebSocketBuffer.Count < 1) return 0;
-				return WebSocketBuffer.Max(item => item.MSGId);
+				return WebSocketBuffer.Max(item => item.WebSocketMessageArgs.Counter);
 			}
 		}
 
@@ -256,9 +215,9 @@ namespace Core.BL
 		/// </summary>
 		private void CreateEventHandlers()
 		{
-			MergeSports = MergeEventInSport;
-			MergeMains = MergeInMains;
-			MergeExtras = MergeInExtras;
+			MergeSports = MergeSportsInternal;
+			MergeMains = MergeMainsInternal;
+			MergeExtras = MergeExtrasInternal;
 		}
 		#endregion
 	}

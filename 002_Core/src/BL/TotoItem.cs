@@ -45,6 +45,9 @@ namespace Core.BL
             Calculated = 0,
             NonCalculated = 1,
             Intermediate = 2,
+            // The names the app uses.
+            Pool = Calculated,
+            Guaranteed = NonCalculated
         }
 
         private DateTime date;

@@ -2,7 +2,6 @@ namespace Core.BL
 {
 	using System;
 	using fastJSON;
-	using Core.BL.Managers.RequestManager;
 
 	[Serializable]
 	public class VisualGroup

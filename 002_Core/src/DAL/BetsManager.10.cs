@@ -9,7 +9,7 @@ namespace Core.DAL
 {
 	public partial class BetsManager
 	{
-		public async Task<Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs> GetSports(ApiCallCompletedEventArgs Args)
+		public async Task<Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs> GetSports(BaseApiCallCompletedEventArgs Args)
 		{
 			Dictionary<long, SportType> Sports = null;
 			// The outer await unwraps the Task<Task> that StartNew returns for an async lambda;
@@ -184,7 +184,7 @@ namespace Core.DAL
 												{
 													if (BaseParser.HasOptionalAttribute(EventKeyValue.Value, "groups", typeof(Dictionary<string, object>), EventCheckParam))
 													{
-														await ParseCommonExtrasLine(Event.MainCoefficients, (EventKeyValue.Value as Dictionary<string, object>)["groups"] as Dictionary<string, object>, EventCheckParam, Event, Args);
+														await a((EventKeyValue.Value as Dictionary<string, object>)["groups"] as Dictionary<string, object>, EventCheckParam, Event, Event.MainCoefficients, Args);
 													}
 												}
 												// Rebuilding the dictionary after ordering by Order
@@ -199,7 +199,7 @@ namespace Core.DAL
 												{
 													if (BaseParser.HasOptionalAttribute(EventKeyValue.Value, "markets", typeof(Dictionary<string, object>), EventCheckParam))
 													{
-														await ParseCommonExtrasLine(Event.ExtraCoefficients, (EventKeyValue.Value as Dictionary<string, object>)["markets"] as Dictionary<string, object>, EventCheckParam, Event, Args);
+														await a((EventKeyValue.Value as Dictionary<string, object>)["markets"] as Dictionary<string, object>, EventCheckParam, Event, Event.ExtraCoefficients, Args);
 													}
 												}
 												// The extra odds are reordered the same way as the
@@ -252,7 +252,7 @@ namespace Core.DAL
 					Sports = null;
 				}
 			});
-			return new Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs(Args, Sports);
+			return new Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs(Sports, Args.Error);
 		}
 	}
 }

@@ -169,15 +169,14 @@ namespace Core.DAL
 
                                                 var fe = new Dictionary<long, GroupsContainer>();
                                                 await
-                                                    ParseCommonExtrasLine(fe,
-                                                        (w.Value as Dictionary<string, object>)["extras"] as
-                                                            Dictionary<string, object>, onloc, ad, tv);
+                                                    a((w.Value as Dictionary<string, object>)["extras"] as
+                                                            Dictionary<string, object>, onloc, ad, fe, tv);
 
                                                 // Groups are ordered by Sequence and re-keyed by
                                                 // ingoingId; a duplicate ingoingId throws here and
                                                 // drops only this event.
-                                                fe = fe.Values.OrderBy(wl => wl.Sequence)
-                                                    .ToDictionary(sch => sch.ingoingId);
+                                                fe = fe.Values.OrderBy(wl => wl.Order)
+                                                    .ToDictionary(sch => sch.Id);
 
                                                 // The event entry is keyed by the "id" attribute,
                                                 // not by the event's dictionary key; a duplicate id

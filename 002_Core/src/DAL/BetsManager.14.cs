@@ -22,7 +22,7 @@ namespace Core.DAL {
 				if (apiCallCompletedEventArgs.Error == null)
 				{
 					sportTypesDictionary = new Dictionary<long, Core.BL.SportType>();
-					Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs getSportsCompletedEventArgs = await this.GetSportsAsync(apiCallCompletedEventArgs, isSnapshot);
+					Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs getSportsCompletedEventArgs = await this.GetSports(apiCallCompletedEventArgs);
 					if (getSportsCompletedEventArgs.Error != null)
 					{
 						// Writes the sports error onto the call args so it becomes the error of
@@ -81,7 +81,7 @@ namespace Core.DAL {
 				if (apiCallCompletedEventArgs.Error == null)
 				{
 					sportTypesDictionary = new Dictionary<long, Core.BL.SportType>();
-					Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs getSportsCompletedEventArgs = await this.GetSportsByIdsAsync(apiCallCompletedEventArgs, sportTypeIds);
+					Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs getSportsCompletedEventArgs = await this.GetSports(apiCallCompletedEventArgs);
 					if (getSportsCompletedEventArgs.Error != null)
 					{
 						apiCallCompletedEventArgs.Error = getSportsCompletedEventArgs.Error;

@@ -260,7 +260,7 @@ public partial class BetsManager
             }
         });
 
-        return new Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs(status, message, 0, e.Error);
+        return new Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs(status, message, e.Error);
     }
 }
 }

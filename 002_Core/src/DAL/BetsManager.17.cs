@@ -7,49 +7,6 @@ namespace Core.DAL
 {
 	public partial class BetsManager
 	{
-		private partial struct an : global::System.Runtime.CompilerServices.IAsyncStateMachine {
-			void global::System.Runtime.CompilerServices.IAsyncStateMachine.MoveNext() {
-				global::Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs result;
-				try {
-					global::System.Runtime.CompilerServices.TaskAwaiter awaiter;
-					if (a != 0) {
-						d = new am ();
-						d.ue = c;
-						d.b = global::Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs.Status.GeneralError;
-						d.c = "";
-						// The status starts as GeneralError with an empty message, so the event
-						// args report a failure unless d.a replaces them.
-						awaiter = global::System.Threading.Tasks.Task.Factory.StartNew (new global::System.Action (d.a)).GetAwaiter ();
-						if (!awaiter.IsCompleted) {
-							a = 0;
-							e = awaiter;
-							b.AwaitUnsafeOnCompleted (ref awaiter, ref this);
-							return;
-						}
-					} else {
-						awaiter = e;
-						e = default(global::System.Runtime.CompilerServices.TaskAwaiter);
-						a = -1;
-					}
-					awaiter.GetResult ();
-					awaiter = default(global::System.Runtime.CompilerServices.TaskAwaiter);
-					// Built only after the background action has finished, so it reads the final
-					// values of d.b and d.c.
-					result = new global::Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs (d.b, d.c, d.ue.Error);
-				} catch (global::System.Exception exception) {
-					a = -2;
-					b.SetException (exception);
-					return;
-				}
-				a = -2;
-				b.SetResult (result);
-			}
-			[global::System.Diagnostics.DebuggerHiddenAttribute]
-			void global::System.Runtime.CompilerServices.IAsyncStateMachine.SetStateMachine(global::System.Runtime.CompilerServices.IAsyncStateMachine stateMachine) {
-				b.SetStateMachine (stateMachine);
-			}
-		}
-
 		/// <summary>
 		/// Holds the inputs captured for one background fill of a GroupsContainer from raw row
 		/// data; Fill runs on a task-pool thread.
@@ -111,16 +68,16 @@ namespace Core.DAL
 							global::f.a(22492),
 							key.ToString ()
 						}) : key.ToString (), name, order, parentId, orderPriority, null);
-						if (BetsManager._me.sa.ContainsKey (groupTypeId)) {
-							List<global::Core.BL.BetsGroup> groups = BetsManager._me.sa[groupTypeId].FillByData (key, (pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32486)] as global::System.Collections.Generic.Dictionary<string, object>);
+						if (BetsManager._me.Templates.ContainsKey (groupTypeId)) {
+							List<global::Core.BL.BetsGroup> groups = BetsManager._me.Templates[groupTypeId].FillByData (key, (pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32486)] as global::System.Collections.Generic.Dictionary<string, object>);
 							try {
 								// The visual group list keyed by the container's great-grandparent
 								// Id wins when it is non-empty; otherwise the list stored under
 								// key 0 is used.
-								if (BetsManager._me.sa[container.Id].VisualGroupsDictionary.ContainsKey (container.Parent.Parent.Parent.Id) && BetsManager._me.sa[container.Id].VisualGroupsDictionary[container.Parent.Parent.Parent.Id].Count > 0) {
-									container.VisualGroupIdsList = BetsManager._me.sa[container.Id].VisualGroupsDictionary[container.Parent.Parent.Parent.Id];
+								if (BetsManager._me.Templates[container.Id].VisualGroupsDictionary.ContainsKey (container.Parent.Parent.Parent.Id) && BetsManager._me.Templates[container.Id].VisualGroupsDictionary[container.Parent.Parent.Parent.Id].Count > 0) {
+									container.VisualGroupIdsList = BetsManager._me.Templates[container.Id].VisualGroupsDictionary[container.Parent.Parent.Parent.Id];
 								} else {
-									container.VisualGroupIdsList = BetsManager._me.sa[container.Id].VisualGroupsDictionary[0L];
+									container.VisualGroupIdsList = BetsManager._me.Templates[container.Id].VisualGroupsDictionary[0L];
 								}
 							} catch (global::System.Exception) {
 								System.Collections.Generic.List<long> defaultVisualGroups = new System.Collections.Generic.List<long> ();
@@ -163,7 +120,7 @@ namespace Core.DAL
 				if (container.Rows.Values.Count ((global::Core.BL.SportEvent.GroupsRow r) => r.LocalOrder < 0) + container.Rows.Values.Count ((global::Core.BL.SportEvent.GroupsRow r) => r.Order < 0) < 1) {
 					// ToDictionary rebuilds the dictionary so that enumeration follows the sorted
 					// sequence, and the renumbering loop below depends on that order.
-					container.Rows = container.Rows.Values.OrderBy ((global::Core.BL.SportEvent.GroupsRow r) => r.Order).ThenBy ((global::Core.BL.SportEvent.GroupsRow r) => r.OrderPriority).ThenBy ((global::Core.BL.SportEvent.GroupsRow r) => r.LocalOrder).ToDictionary ((global::Core.BL.SportEvent.GroupsRow r) => r.Id);
+					container.Rows = container.Rows.Values.OrderBy ((global::Core.BL.SportEvent.GroupsRow r) => r.Order).ThenBy ((global::Core.BL.SportEvent.GroupsRow r) => r.NumPer).ThenBy ((global::Core.BL.SportEvent.GroupsRow r) => r.LocalOrder).ToDictionary ((global::Core.BL.SportEvent.GroupsRow r) => r.Id);
 				} else {
 					container.Rows = container.Rows.Values.OrderBy ((global::Core.BL.SportEvent.GroupsRow r) => r.LocalOrder).ThenBy ((global::Core.BL.SportEvent.GroupsRow r) => r.Name).ToDictionary ((global::Core.BL.SportEvent.GroupsRow r) => r.Id);
 				}
@@ -251,34 +208,6 @@ namespace Core.DAL
 			{
 			}
 			
-			[global::System.Runtime.CompilerServices.AsyncStateMachineAttribute (typeof(global::Core.DAL.BetsManager.aq.he))]
-			internal global::System.Threading.Tasks.Task a()
-			{
-				// Standard async entry: the state starts at -1 and the builder runs the first
-				// MoveNext synchronously before the Task is returned.
-				global::Core.DAL.BetsManager.aq.he stateMachine = default(global::Core.DAL.BetsManager.aq.he);
-				stateMachine.c = this;
-				stateMachine.b = global::System.Runtime.CompilerServices.AsyncTaskMethodBuilder.Create ();
-				stateMachine.a = -1;
-				global::System.Runtime.CompilerServices.AsyncTaskMethodBuilder builder = stateMachine.b;
-				builder.Start<global::Core.DAL.BetsManager.aq.he> (ref stateMachine);
-				return stateMachine.b.Task;
-			}
-			
-			[global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto)]
-			private partial struct he : global::System.Runtime.CompilerServices.IAsyncStateMachine {
-				public int a;
-				public global::System.Runtime.CompilerServices.AsyncTaskMethodBuilder b;
-				public global::Core.DAL.BetsManager.aq c;
-				
-				private string d;
-				private global::Core.BL.SportEvent.GroupsContainer e;
-				private long f;
-				private global::System.Collections.Generic.KeyValuePair<string, object> g;
-				private global::System.Collections.Generic.Dictionary<string, object>.Enumerator h;
-				private global::System.Collections.Generic.Dictionary<string, object>.Enumerator i;
-				private global::System.Runtime.CompilerServices.TaskAwaiter j;
-			}
 		}
 	}
 }

@@ -83,7 +83,7 @@ namespace Core.DAL
 				// The dictionary is rebuilt sorted by LevelId and then Title, and the numbering
 				// below follows this new order.
 				this.d = (from x in this.d.Values
-				orderby x.LevelId, x.Title
+				orderby x.Order, x.Name
 				select x).ToDictionary((Core.BL.SportEvent.GroupsContainer k) => k.Id);
                 // LocalOrder starts at zero, so three sorted groups get 0, 1 and 2.
                 int num = 0;
@@ -99,7 +99,7 @@ namespace Core.DAL
 		public async Task<Core.BL.Managers.BetsManager.GetFutureLiveEventsCompletedEventArgs> d (
 		ApiCallCompletedEventArgs args)
 		{
-			Dictionary<long, SportType> sports = await this.h (args);
+			Dictionary<long, SportType> sports = (await this.GetSports (args)).Reply;
 			// The call's error is passed on next to whatever sports were parsed.
 			return new Core.BL.Managers.BetsManager.GetFutureLiveEventsCompletedEventArgs (sports, args.Error);
 		}

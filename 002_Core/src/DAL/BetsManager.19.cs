@@ -1,11 +1,5 @@
 using Core.BL;
 using Core.DL;
-using Core.DL.DTO;
-using Core.DL.DTO.Payments;
-using Core.LocalizationRepository;
-using Core.Utils;
-using Core.Utils.Encryption;
-using Core.Utils.JSON;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,14 +18,14 @@ namespace Core.DAL
 		{
 			ApiCallCompletedEventArgs args = await BetsManager._me.src.GetLiveSportsTask(cancellationToken, scopeMarker);
 
-			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetLiveSportsTaskCallback(args);
+			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetSports(args);
 			return result;
 		}
 		public static async Task<Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs> GetOfflineSportsAsync(CancellationToken cancellationToken, string scopeMarker)
 		{
 			ApiCallCompletedEventArgs args = await BetsManager._me.src.GetOfflineSportsTask(cancellationToken, scopeMarker);
 
-			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetOfflineSportsTaskCallback(args);
+			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetSports(args);
 			return result;
 		}
 		/// <summary>
@@ -41,7 +35,7 @@ namespace Core.DAL
 		{
 			ApiCallCompletedEventArgs args = await BetsManager._me.src.GetOfflineChampionshipsTask(cancellationToken, champIds, scopeMarker);
 
-			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetOfflineChampTaskCallback(args);
+			Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await BetsManager._me.GetSports(args);
 			return result;
 		}
 	}

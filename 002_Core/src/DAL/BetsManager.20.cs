@@ -19,7 +19,7 @@ namespace Core.DAL
 			// The reply is post-processed before conversion, so the conversion step sees the
 			// result only after z has finished with it.
 			await z(prefixLink, result);
-			return await _me.m(result, null);
+			return await _me.GetSports(result);
 		}
 
 		public async Task<GetSportsCompletedEventArgs> SendOfflineGetSportsBySport(CancellationToken cancellationToken, long[] sportIds, bool isEmbedded = false, string prefixLink="")
@@ -27,7 +27,7 @@ namespace Core.DAL
 			ApiCallCompletedEventArgs result = await _me.src.GetOfflineEventsBySportTask(cancellationToken, sportIds, isEmbedded, prefixLink);
 			// Same ordering as the championship variant: post-process first, then convert.
 			await z(prefixLink, result);
-			return await _me.m(result, null);
+			return await _me.GetSports(result);
 		}
 	}
 }

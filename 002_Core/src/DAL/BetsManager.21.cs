@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Core.DL;
 using Core.BL;
 using Core.BL.Managers;
-using Core.Utils;
 
 namespace Core.DAL
 {
@@ -20,7 +19,7 @@ namespace Core.DAL
         {
             ApiCallCompletedEventArgs apiCallCompletedEventArgs = await _me.src.GetOfflineEventsTask(cancellationToken, baseBet);
             await z(baseBet, apiCallCompletedEventArgs);
-            BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await _me.m(apiCallCompletedEventArgs, null);
+            BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await _me.GetSports(apiCallCompletedEventArgs);
             return result;
         }
 
@@ -28,7 +27,7 @@ namespace Core.DAL
         {
             ApiCallCompletedEventArgs apiCallCompletedEventArgs = await _me.src.GetLiveEventsBySportTask(cancellationToken, categories, baseBet);
             await z(baseBet, apiCallCompletedEventArgs);
-            SportTypePayloadCompletedEventArgs result = await _me.ParsePayloadLiveEventsDetailed(apiCallCompletedEventArgs, true);
+            SportTypePayloadCompletedEventArgs result = await _me.SportTypePayloadAsync(apiCallCompletedEventArgs, true);
             return result;
         }
 
@@ -44,30 +43,13 @@ namespace Core.DAL
                 await z(baseBet, apiCallCompletedEventArgs);
                 // A snapshot is always parsed as a full payload (true), whatever latestUpdateID
                 // was passed in.
-                SportTypePayloadCompletedEventArgs ba = await _me.ParsePayloadLiveEventsDetailed(apiCallCompletedEventArgs, true);
+                SportTypePayloadCompletedEventArgs ba = await _me.SportTypePayloadAsync(apiCallCompletedEventArgs, true);
                 return ba;
             }
             await z(baseBet, apiCallCompletedEventArgs);
             // Only a request made with update ID 0 counts as a full payload. A nonzero ID yields a
             // delta, which is parsed as incremental.
-            return await _me.ParsePayloadLiveEventsDetailed(apiCallCompletedEventArgs, latestUpdateID == 0L);
-        }
-
-        public static async Task<BL.Managers.BetsManager.GetSportsCompletedEventArgs> GetLiveSports(CancellationToken cancellationToken, long[] categories, string baseBet)
-        {
-            ApiCallCompletedEventArgs apiCallCompletedEventArgs = await _me.src.GetOfflineEventsTask(cancellationToken, baseBet);
-            // When a snapshot is required, the offline response is replaced by a live-events
-            // response for the categories, and only that response is parsed.
-            if (BaseParser.IsSnapshotRequestNedded(apiCallCompletedEventArgs))
-            {
-                await _me.src.GetLiveEventsBySportTask(cancellationToken, categories, 0L, baseBet);
-                await BL.Managers.PaymentSystemsManager.t();
-                // Only the result of this second call is kept. The result of the first call is
-                // discarded.
-                apiCallCompletedEventArgs = await _me.src.GetLiveEventsBySportTask(cancellationToken, categories, 0L, baseBet);
-            }
-            BL.Managers.BetsManager.GetSportsCompletedEventArgs result = await _me.m(apiCallCompletedEventArgs, null);
-            return result;
+            return await _me.SportTypePayloadAsync(apiCallCompletedEventArgs, latestUpdateID == 0L);
         }
 
     }

@@ -20,8 +20,8 @@ namespace Core.DAL
             var operation = await _me.src.GetOfflineExtrasTask(ctoken, sportsIds, eventId);
             // The response is checked before parsing, so a failed operation never reaches the
             // parser.
-            await CheckOperationAsync(eventId, operation);
-            return await _me.ParseOfflineExtras(operation);
+            await z(eventId, operation);
+            return await _me.GetExtras(operation);
         }
 
         /// <summary>
@@ -37,13 +37,13 @@ namespace Core.DAL
             if (BaseParser.IsSnapshotRequestNedded(operation))
             {
                 operation = await _me.src.GetOfflineEventsWithExtrasTask(ctoken, sportsIds, 0, eventId);
-                await CheckOperationAsync(eventId, operation);
-                return await _me.ParseOfflineEventsWithExtras(operation, true, sportsIds);
+                await z(eventId, operation);
+                return await _me.SportTypePayloadAsync(operation, sportsIds, true);
             }
 
-            await CheckOperationAsync(eventId, operation);
+            await z(eventId, operation);
             // reqId 0 already asked for everything, so that answer is treated as a snapshot too.
-            return await _me.ParseOfflineEventsWithExtras(operation, reqId == 0, sportsIds);
+            return await _me.SportTypePayloadAsync(operation, sportsIds, reqId == 0);
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace Core.DAL
             if (BaseParser.IsSnapshotRequestNedded(operation))
             {
                 operation = await _me.src.GetOfflineEventsWithExtrasByEventTask(ctoken, sportsIds, 0, eventId);
-                await CheckOperationAsync(eventId, operation);
-                return await _me.ParseOfflineEventsWithExtras(operation, true, null);
+                await z(eventId, operation);
+                return await _me.SportTypePayloadAsync(operation, null, true);
             }
 
-            await CheckOperationAsync(eventId, operation);
-            return await _me.ParseOfflineEventsWithExtras(operation, reqId == 0, null);
+            await z(eventId, operation);
+            return await _me.SportTypePayloadAsync(operation, null, reqId == 0);
         }
     }
 }

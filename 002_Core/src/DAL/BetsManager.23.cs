@@ -21,18 +21,18 @@ namespace Core.DAL
             ApiCallCompletedEventArgs src = await BetsManager._me.src.GetLiveExtrasTask(cancellationToken, lang, timeZoneOffset);
             // Awaited rather than started in parallel, so wrapping never sees the reply before
             // preparation completes.
-            await BetsManager.prepareSports(timeZoneOffset, src);
-            return BetsManager._me.wrapGetSportsEvent(src);
+            await BetsManager.z(timeZoneOffset, src);
+            return await BetsManager._me.GetSports(src);
         }
 
         public static async Task<Core.BL.Managers.BetsManager.GetFutureLiveEventsCompletedEventArgs> GetFutureLiveEventsTask(CancellationToken cancellationToken, bool useIds, DateTime startFrom, string timeZoneOffset)
         {
-            return await BetsManager._me.wrapGetFutureLiveEvents(await BetsManager._me.src.GetFutureLiveEventsTask(cancellationToken, useIds, startFrom, timeZoneOffset));
+            return await BetsManager._me.d(await BetsManager._me.src.GetFutureLiveEventsTask(cancellationToken, useIds, startFrom, timeZoneOffset));
         }
 
         public static async Task<Core.BL.Managers.BetsManager.GetTotoListCompletedEventArgs> GetTotoListTask(CancellationToken cancellationToken, bool useIds, long timezoneOffset, long lang, string xClientSessionId)
         {
-            return await BetsManager._me.wrapGetTotoList(await BetsManager._me.src.GetTotoListTask(cancellationToken, useIds, timezoneOffset, lang, xClientSessionId));
+            return await BetsManager._me.GetTotoList(await BetsManager._me.src.GetTotoListTask(cancellationToken, useIds, timezoneOffset, lang, xClientSessionId));
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Core.DAL
         /// </summary>
         public static async Task<Core.BL.Managers.BetsManager.GetTotoListCompletedEventArgs> GetTotoBetsListTask(CancellationToken cancellationToken, long lngProgramId, string lang, string xClientSessionId)
         {
-            return await BetsManager._me.wrapGetTotoBetsList(await BetsManager._me.src.GetTotoBetsListTask(cancellationToken, lngProgramId, lang, xClientSessionId));
+            return await BetsManager._me.GetTotoListAsync(await BetsManager._me.src.GetTotoBetsListTask(cancellationToken, lngProgramId, lang, xClientSessionId));
         }
     }
 }

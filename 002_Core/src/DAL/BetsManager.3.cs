@@ -15,19 +15,19 @@ namespace Core.DAL
 		/// </summary>
 		private static bool is_task_free {
 			get {
-				if (sc == null || sc.IsCompleted) {
+				if (TemplatesAddedWaiter == null || TemplatesAddedWaiter.IsCompleted) {
 					return true;
 				}
-				if (sc.Status == TaskStatus.WaitingToRun || sc.Status == TaskStatus.Running) {
+				if (TemplatesAddedWaiter.Status == TaskStatus.WaitingToRun || TemplatesAddedWaiter.Status == TaskStatus.Running) {
 					return false;
 				}
-				return sc.Status != TaskStatus.WaitingForActivation;
+				return TemplatesAddedWaiter.Status != TaskStatus.WaitingForActivation;
 			}
 		}
 
 		private static bool check_lang (string lang, DL.ApiCallCompletedEventArgs e)
 		{
-			bool ret = _me.sa.Count < 1 || _me.sb != lang;
+			bool ret = _me.Templates.Count < 1 || _me._curGetBetTemplates != lang;
 
 			if (!BaseParser.HasOptionalAttribute (e.Reply, "ntime", typeof(long), "gets")) {
 				return ret;

@@ -3,9 +3,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Core.BL;
 using WebSocket4Net;
-using Core.BL.SportEvent;
+using static Core.BL.SportEvent;
 using Core.BL.Managers;
-using Core.BL.Requests;
 
 namespace Core.DAL
 {
@@ -29,10 +28,10 @@ namespace Core.DAL
             {
                 // TrySet is used instead of Set so a second callback invocation is ignored rather
                 // than throwing InvalidOperationException on an already completed source.
-                if (args.IsSuccessful)
+                if (args.Error == null)
                     tcs.TrySetResult(args);
                 else
-                    tcs.TrySetException(args.Error);
+                    tcs.TrySetException(new BetsParseException(args.Error));
 
             }, eventId, LangIso3);
 
@@ -57,10 +56,10 @@ namespace Core.DAL
             BetsManager.BeginGetEventsWithExtras(true, token, delegate(object sender,
                 BasePayloadCompletedEventArgs<SportType> args)
             {
-                if (args.IsSuccessful)
+                if (args.Error == null)
                     tcs.TrySetResult(args);
                 else
-                    tcs.TrySetException(args.Error);
+                    tcs.TrySetException(new BetsParseException(args.Error));
 
             }, eventId, timeStamp, LangIso3);
 
@@ -83,10 +82,10 @@ namespace Core.DAL
             BetsManager.BeginGetEventsWithExtrasByEventsId(true, token, delegate(object sender,
                 BasePayloadCompletedEventArgs<SportType> args)
             {
-                if (args.IsSuccessful)
+                if (args.Error == null)
                     tcs.TrySetResult(args);
                 else
-                    tcs.TrySetException(args.Error);
+                    tcs.TrySetException(new BetsParseException(args.Error));
 
             }, eventId, timeStamp, LangIso3);
 
@@ -112,10 +111,10 @@ namespace Core.DAL
             BetsManager.BeginGetExtras(typeId, false, token, delegate(object sender,
                 Core.BL.Managers.BetsManager.GetSportsCompletedEventArgs args)
             {
-                if (args.IsSuccessful)
+                if (args.Error == null)
                     tcs.TrySetResult(args);
                 else
-                    tcs.TrySetException(args.Error);
+                    tcs.TrySetException(new BetsParseException(args.Error));
 
             }, new long[] { eventId }, LangIso3);
 
@@ -139,10 +138,10 @@ namespace Core.DAL
             BetsManager.BeginGetFutureLiveEvents(typeId, ShowEventsAfterDate, date, LangIso3, token,
                 delegate(object sender, Core.BL.Managers.BetsManager.GetFutureLiveEventsCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
                     
                 });
             return await tcs.Task;
@@ -162,10 +161,10 @@ namespace Core.DAL
             BetsManager.BeginGetTotoList(cached, minAmount, maxAmount, LangIso3, token,
                 delegate(object sender, Core.BL.Managers.BetsManager.GetTotoListCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
 
                 });
             return await tcs.Task;
@@ -187,10 +186,10 @@ namespace Core.DAL
             BetsManager.BeginGetTotoList(minAmount, langIso3, session, token,
                 delegate(object sender, Core.BL.Managers.BetsManager.GetTotoListCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
 
                 });
             return await tcs.Task;
@@ -212,10 +211,10 @@ namespace Core.DAL
             BetsManager.BeginTotoCheckout(amount, totalCoeff, eventsId, typesId, betTypes, betGroups,
                 selections, LangIso3, session, token, delegate(object sender, Core.BL.Managers.BetsManager.TotoCheckoutCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
 
                 });
             return await tcs.Task;
@@ -237,10 +236,10 @@ namespace Core.DAL
             BetsManager.BeginGetTotoBets(type, status, limit, skip, session, token,
                 delegate(object sender, Core.BL.Managers.BetsManager.GetTotoBetsCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
                 });
             return await tcs.Task;
         }
@@ -260,10 +259,10 @@ namespace Core.DAL
             BetsManager.BeginGetTotoWinBets(type, month, year, session, token,
                 delegate(object sender, Core.BL.Managers.BetsManager.GetTotoWinBetsCompletedEventArgs args)
                 {
-                    if (args.IsSuccessful)
+                    if (args.Error == null)
                         tcs.TrySetResult(args);
                     else
-                        tcs.TrySetException(args.Error);
+                        tcs.TrySetException(new BetsParseException(args.Error));
                 });
             return await tcs.Task;
         }

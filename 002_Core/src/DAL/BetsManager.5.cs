@@ -6,7 +6,6 @@ using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
 using fastJSON;
-using f = WebSocketWrapper.DebugProtection.ApplicationProtection_STRINGS;
 using BetsManagerEvents = Core.BL.Managers.BetsManager;
 
 namespace Core.DAL
@@ -71,7 +70,7 @@ namespace Core.DAL
 							SportEvent sportEvent = new SportEvent(eventId, f.g_Text, null, champ);
 
 							string cacheKey = string.Format(f.root_default_text, keyValuePair.Key);
-							await BetsManager._me.ParseCommonExtrasLine(containers, keyValuePair.Value as Dictionary<string, object>, cacheKey, sportEvent, tn);
+							await BetsManager._me.a(keyValuePair.Value as Dictionary<string, object>, cacheKey, sportEvent, containers, tn);
 
 							// Rebuilding the dictionary in Order sequence relies on enumeration
 							// order following insertion order; ToDictionary throws if two
@@ -96,7 +95,7 @@ namespace Core.DAL
 							SportEvent sportEvent = new SportEvent(eventId, f.g_Text, null, champ);
 
 							string cacheKey = string.Format(f.root_default_text, keyValuePair.Key);
-							await BetsManager._me.ParseCommonExtrasLine(containers, keyValuePair.Value as Dictionary<string, object>, cacheKey, sportEvent, tn);
+							await BetsManager._me.a(keyValuePair.Value as Dictionary<string, object>, cacheKey, sportEvent, containers, tn);
 
 							containers = containers.Values.OrderBy(s => s.Order).ToDictionary(s => s.Id);
 

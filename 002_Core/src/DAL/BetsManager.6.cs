@@ -22,7 +22,7 @@ namespace Core.DAL
                 switch (pParams.MessageType)
                 {
                     case WebSocketMessageRawDataReceivedEventArgs.WebSocketMessageType.Events:
-                        result = await ProcessWebSocketMessageRawDataEvents(pParams);
+                        result = await BetsManager._me.GetSportsAndStuff(pParams);
                         break;
                     case WebSocketMessageRawDataReceivedEventArgs.WebSocketMessageType.Coeffs:
                         result = await ProcessWebSocketMessageRawDataCoeffs(pParams);
@@ -30,12 +30,12 @@ namespace Core.DAL
                 }
                 // For a message type not handled above, result stays null and listeners receive
                 // null.
-                WebSocketMessageReceived(result);
+                WebSocketMessageReceivedEvent(result);
             }
             else
             {
                 // A transport error goes to listeners with no data, only the error.
-                WebSocketMessageReceived(new Core.BL.Managers.BetsManager.WebSocketMessageReceivedEventArgs(null, null, pParams.Error));
+                WebSocketMessageReceivedEvent(new Core.BL.Managers.BetsManager.WebSocketMessageReceivedEventArgs(null, null, pParams.Error));
             }
         }
 
@@ -48,7 +48,7 @@ namespace Core.DAL
                 // the others reach listeners with a null list.
                 if (BaseParser.HasOptionalAttribute(pParams.Reply, ReplyDataTokenName, typeof(Dictionary<string, object>), ".Csvr"))
                 {
-                    toReply = (await BetsManager._me.ProcessGetSportsReply(pParams, false)).Reply;
+                    toReply = (await BetsManager._me.GetSports(pParams)).Reply;
                 }
             }
             catch (Exception ex)

@@ -12,16 +12,6 @@ namespace Core.DAL
     public partial class BetsManager
     {
 
-	    //////////////////////////////////////////////////////////
-        // GetSports
-        //////////////////////////////////////////////////////////
-
-        public async Task<GetSportsCompletedEventArgs> GetSports(ApiCallCompletedEventArgs e)
-        {
-            Dictionary<long, SportType> sportIndex = await GetSportsFromJSON(e);
-            return new GetSportsCompletedEventArgs(sportIndex, e.Error);
-        }
-
         //////////////////////////////////////////////////////////
         // GetBetTemplates
         //////////////////////////////////////////////////////////
@@ -201,7 +191,7 @@ namespace Core.DAL
             // previous language's set stays in use.
             if (reply.Error == null)
             {
-                _me._templates = await GetBetTemplates(reply);
+                _me.Templates = await GetBetTemplates(reply);
                 // The marker is set only after the templates have been stored, so it never names a
                 // set that was not loaded.
                 _me._curGetBetTemplates = cur;

@@ -645,7 +645,7 @@ namespace Core.DAL
 
 			var taska = task.GetAwaiter ();
 			if (taska.IsCompleted == false)
-				await taska;
+				await task;
 
 			return taska.GetResult();
 		}

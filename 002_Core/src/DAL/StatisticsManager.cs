@@ -67,7 +67,7 @@ namespace Core.DAL
 
         internal static async Task<Core.BL.Managers.StatisticsManager.GetStatisticCompletedEventArgs> GetTournamentState3(CancellationToken cancellationToken, Dictionary<string, string> initParams, string statTournamentName)
         {
-            ApiCallCompletedEventArgs e = await _me.ds.GetTournamentState3(cancellationToken, initParams, tournamentState3ReqData.LineId, statTournamentName);
+            ApiCallCompletedEventArgs e = await _me.ds.GetEventStatPage(cancellationToken, initParams, tournamentState3ReqData.LineId, statTournamentName);
             return _me.Parse(e, tournamentState3ReqData);
         }
 

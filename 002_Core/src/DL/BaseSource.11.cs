@@ -32,6 +32,13 @@ namespace Core.DL
 		protected static string API_METHOD_UPLOAD_ACCOUNT_DOC_DETAILS = "uploadAccountDocumentsDetails?sToken={0}&upl={1}";
 
 		/// <summary>
+		/// Query of the scores requests (ScoresSource): without the details of the events, and for the scores of a date
+		/// the date ({0}, written with TEXT_DATE_FORMAT); the live scores leave {0} as it is.
+		/// </summary>
+		protected const string API_METHOD_PARAMS_OMIT_DETAILS = "?omit_details=1&date={0}";
+		protected const string TEXT_DATE_FORMAT = "yyyy-MM-dd";
+
+		/// <summary>
 		/// Address of the server check that PingServer asks; {TRIES} is replaced by the server's host:port.
 		/// </summary>
 		protected static readonly string API_METHOD_PING_HOST = SERVER_CHECK_URL.Replace(SERVER_IP_TAG, "{TRIES}");

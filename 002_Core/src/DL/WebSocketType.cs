@@ -8,6 +8,10 @@ namespace Core.DL
 		Unknown = 0,
 		LanleZa = 1,
 		LineBets = 2,
-		LiveScores = 3
+		LiveScores = 3,
+		// The names the app uses: the live events tree is the live bets channel.
+		LiveTree = LanleZa,
+		LiveBetBadges = 4,
+		Snapshot = 5
 	}
 }

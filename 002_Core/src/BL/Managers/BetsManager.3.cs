@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 
 using Core.DL;
 using Core.BL;
-using Core.BL.Exceptions;
-using Core.BL.Entities;
 
 
 namespace Core.BL.Managers
@@ -561,7 +559,16 @@ namespace Core.BL.Managers
                 SumUnderflow = 5,
                 GuestAccount = 6,
                 BelCurrencyIsNotAvailable = 7,
-                BetsAreUnawailable = 21
+                BetsAreUnawailable = 21,
+                // The names the app uses.
+                Success = OK,
+                NotEnoughPayment = BalanceExeeded,
+                TotoIsFinished = BettingStoped,
+                BetsCountError = BetsCountLessThan14,
+                SetMinMaxSumError = SumUnderflow,
+                SelectTypesError = 8,
+                SetSelectionsError = 9,
+                TotoAlreadyHaveThisBet = 10
 
             }
             #endregion
@@ -667,6 +674,22 @@ namespace Core.BL.Managers
             {
                 this.Reply = reply;
             }
+
+            public TimeSpan ElapsedWebCallTime { get; set; }
+
+            public TimeSpan ElapsedParsingTime { get; set; }
+
+            /// <summary>
+            /// The result of a DAL list call (BetsParseResult): its sports, timings and exception, whose error becomes
+            /// the result's error.
+            /// </summary>
+            public GetSportsCompletedEventArgs(Dictionary<long, SportType> reply, TimeSpan elapsedWebCallTime, TimeSpan elapsedParsingTime, Exception exception = null)
+                : base(Core.DAL.BetsParseException.ErrorOf(exception))
+            {
+                this.Reply = reply;
+                this.ElapsedWebCallTime = elapsedWebCallTime;
+                this.ElapsedParsingTime = elapsedParsingTime;
+            }
         }
 
 
@@ -683,6 +706,21 @@ namespace Core.BL.Managers
                 : base(error)
             {
                 this.Reply = reply;
+            }
+
+            public TimeSpan ElapsedWebCallTime { get; set; }
+
+            public TimeSpan ElapsedParsingTime { get; set; }
+
+            /// <summary>
+            /// The result of a DAL list call (BetsParseResult), as for GetSportsCompletedEventArgs.
+            /// </summary>
+            public GetExtrasCompletedEventArgs(Dictionary<long, Dictionary<long, SportEvent.GroupsContainer>> reply, TimeSpan elapsedWebCallTime, TimeSpan elapsedParsingTime, Exception exception = null)
+                : base(Core.DAL.BetsParseException.ErrorOf(exception))
+            {
+                this.Reply = reply;
+                this.ElapsedWebCallTime = elapsedWebCallTime;
+                this.ElapsedParsingTime = elapsedParsingTime;
             }
         }
 

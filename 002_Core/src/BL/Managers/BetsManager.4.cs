@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Core.DAL;
 using Core.DL;
-using Core.Events.EL;
-using Core.Events.EL.JSON;
-using Core.Events.EL.Shortcut;
 using fastJSON;
 
 namespace Core.BL.Managers

@@ -15,34 +15,7 @@ namespace Core.BL.Managers
         /// </summary>
         public static async Task<SportTypePayloadCompletedEventArgs> GetLiveEventsBySportTaskAsync(this CancellationToken cancelToken, long[] sids, string lng)
         {
-            return await Core.DAL.BetsManager.GetLiveEventsBySportTaskAsync(cancelToken, sids, lng);
-        }
-
-        public static async Task<BasePayloadCompletedEventArgs<SportType>> GetOfflineEventsWithExtrasTaskAsync(this CancellationToken cancelToken, long[] sids, long eventId, string lng)
-        {
-            return await Core.DAL.BetsManager.GetOfflineEventsWithExtrasTaskAsync(cancelToken, sids, eventId, lng);
-        }
-
-        public static async Task<GetSportsCompletedEventArgs> GetOfflineEventsTaskAsync(this CancellationToken cancelToken, string lng)
-        {
-            return await Core.DAL.BetsManager.GetOfflineEventsTaskAsync(cancelToken, lng);
-        }
-
-        /// <summary>
-        /// The parameter is named dt here, but it is passed in the DAL's event position. Keep the
-        /// argument order the same as the DAL signature.
-        /// </summary>
-        public static async Task<BasePayloadCompletedEventArgs<SportType>> GetOfflineEventsWithExtrasByEventTaskAsync(this CancellationToken cancelToken, long[] sids, long dt, string lng)
-        {
-            return await Core.DAL.BetsManager.GetOfflineEventsWithExtrasByEventTaskAsync(cancelToken, sids, dt, lng);
-        }
-
-        /// <summary>
-        /// chids are championship ids, not the sport ids that the other calls take.
-        /// </summary>
-        public static async Task<GetExtrasCompletedEventArgs> GetOfflineExtrasTaskAsync(this CancellationToken cancelToken, long[] chids, string lng)
-        {
-            return await Core.DAL.BetsManager.GetOfflineExtrasTaskAsync(cancelToken, chids, lng);
+            return await Core.DAL.BetsManager.GetLiveEventsBySport(cancelToken, sids, lng);
         }
 
         #endregion

@@ -14,11 +14,11 @@ namespace Core.BL.Managers
         /// same-named Core.DAL.BetsManager method. Awaiting here means the caller receives the data
         /// layer's result or exception as is, and cancelling ct cancels the data-layer request.
         /// </summary>
-        public static async Task<SportTypePayloadCompletedEventArgs> GetLiveEventsBySportTask(CancellationToken ct, long[] c, long sport_id, string _ref)
+        public static async Task<SportTypePayloadCompletedEventArgs> GetLiveEventsBySportTaskAsync(CancellationToken ct, long[] c, long sport_id, string _ref)
         {
-            return await Core.DAL.BetsManager.GetLiveEventsBySportTaskAsync(ct, c, sport_id, _ref);
+            return await Core.DAL.BetsManager.GetLiveEventsBySport(ct, c, sport_id, _ref);
         }
-        public static async Task<GetSportsCompletedEventArgs> GetLiveEvents(CancellationToken ct, string _ref)
+        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsTaskAsync(CancellationToken ct, string _ref)
         {
             return await Core.DAL.BetsManager.GetLiveEventsTaskAsync(ct, _ref);
         }
@@ -26,15 +26,15 @@ namespace Core.BL.Managers
         /// Overloads taking c pass it through untouched; the overloads without c call the data
         /// layer's matching overload instead.
         /// </summary>
-        public static async Task<GetSportsCompletedEventArgs> GetLiveEvents(CancellationToken ct, long[] c, string _ref)
+        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsTaskAsync(CancellationToken ct, long[] c, string _ref)
         {
             return await Core.DAL.BetsManager.GetLiveEventsTaskAsync(ct, c, _ref);
         }
-        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsDetailed(CancellationToken ct, long[] c, string _ref)
+        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsDetailedTaskAsync(CancellationToken ct, long[] c, string _ref)
         {
             return await Core.DAL.BetsManager.GetLiveEventsDetailedTaskAsync(ct, c, _ref);
         }
-        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsDetailed(CancellationToken ct, string _ref)
+        public static async Task<GetSportsCompletedEventArgs> GetLiveEventsDetailedTaskAsync(CancellationToken ct, string _ref)
         {
             return await Core.DAL.BetsManager.GetLiveEventsDetailedTaskAsync(ct, _ref);
         }

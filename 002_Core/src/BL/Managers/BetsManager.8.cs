@@ -14,7 +14,7 @@ namespace Core.BL.Managers
         /// Places a pool bet after checking that the Toto section is enabled for the user. When the
         /// section is off, no request is sent and a BL error with code 6 is returned instead.
         /// </summary>
-        public static async Task<TotoCheckoutCompletedEventArgs> TotoCheckoutAsync(CancellationToken cancellationToken,
+        public static async Task<TotoCheckoutCompletedEventArgs> CheckoutTotoTaskAsync(CancellationToken cancellationToken,
             long totoId, double amount, long[] eventIds, long[] outcomeIds, long[] marketIds, long[] oddIds,
             string token, string currency, string language)
         {
@@ -28,7 +28,7 @@ namespace Core.BL.Managers
             }
             else
             {
-                result = await Core.DAL.BetsManager.TotoCheckoutAsync(cancellationToken, totoId, amount, eventIds,
+                result = await Core.DAL.BetsManager.TotoCheckoutTaskAsync(cancellationToken, totoId, amount, eventIds,
                     outcomeIds, marketIds, oddIds, token, currency, language);
             }
 
@@ -39,7 +39,7 @@ namespace Core.BL.Managers
         /// Lists a user's pool bets one page at a time, using offset and limit, behind the same
         /// Toto section check.
         /// </summary>
-        public static async Task<GetTotoBetsCompletedEventArgs> GetTotoBetsAsync(CancellationToken cancellationToken,
+        public static async Task<GetTotoBetsCompletedEventArgs> GetTotoBetsTaskAsync(CancellationToken cancellationToken,
             long totoId, long userId, long offset, long limit, string token)
         {
             GetTotoBetsCompletedEventArgs result;
@@ -52,14 +52,14 @@ namespace Core.BL.Managers
             }
             else
             {
-                result = await Core.DAL.BetsManager.GetTotoBetsAsync(cancellationToken, totoId, userId, offset,
+                result = await Core.DAL.BetsManager.GetTotoBetsTaskAsync(cancellationToken, totoId, userId, offset,
                     limit, token);
             }
 
             return result;
         }
 
-        public static async Task<GetTotoWinBetsCompletedEventArgs> GetTotoWinBetsAsync(
+        public static async Task<GetTotoWinBetsCompletedEventArgs> GetTotoWinBetsTaskAsync(
             CancellationToken cancellationToken, long totoId, long offset, long limit, string token)
         {
             GetTotoWinBetsCompletedEventArgs result;
@@ -72,7 +72,7 @@ namespace Core.BL.Managers
             }
             else
             {
-                result = await Core.DAL.BetsManager.GetTotoWinBetsAsync(cancellationToken, totoId, offset, limit,
+                result = await Core.DAL.BetsManager.GetTotoWinBetsTaskAsync(cancellationToken, totoId, offset, limit,
                     token);
             }
 

@@ -4,17 +4,15 @@ using System.Threading.Tasks;
 using System.Threading;
 using Core.DL;
 using Core.BL;
-using DateItemShortComparer = Core.DL.DateItemShortComparer;
-using DateItemDateTimeEqualityComparer = Core.BL.DateItemDateTimeEqualityComparer;
 using Core.BL.Managers;
 
 
 namespace Core.BL.Managers
 {
-	public static class ScoresManager
+	public static partial class ScoresManager
 	{
 		[Serializable]
-		public class GetScoresCompletedEventArgs:BasePayloadCompletedEventArgs<SportType>
+		public partial class GetScoresCompletedEventArgs:BasePayloadCompletedEventArgs<SportType>
 		{
 			/// <summary>
 			/// Reads and writes the base HttpModifyDate directly, so the two names always hold the
@@ -36,14 +34,6 @@ namespace Core.BL.Managers
 			{
 			}
 		
-			/// <summary>
-			/// Only NewOrModifiedItems is taken over from modifyInfo; deleted events and the modify
-			/// stamps stay as they were. Cart and GcCollect are accepted but not used here.
-			/// </summary>
-			public  override async Task  ApplyChanges (BasePayloadCompletedEventArgs<SportType> modifyInfo, CommonCart Cart = null, bool GcCollect = false)
-			{
-				this.NewOrModifiedItems = modifyInfo.NewOrModifiedItems;
-			}
 		}
 	
 		public static async Task<GetScoresCompletedEventArgs> GetLiveScoresTaskAsync (CancellationToken token, long md, string LangIso3)

@@ -49,7 +49,7 @@ namespace Core.BL.Managers
         /// </summary>
         public static async Task<GetStatisticCompletedEventArgs> GetEventStatisticTaskAsync(CancellationToken token, String StatLink, String LangIso3)
         {
-            var result = await DAL.StatisticsManager.GetStatisticCompletedEventArgsTaskAsync(token, StatLink, LangIso3);
+            var result = await DAL.StatisticsManager.GetEventStatistic(token, StatLink, LangIso3);
            
 
             return result;
@@ -60,7 +60,7 @@ namespace Core.BL.Managers
         /// </summary>
         public static async Task<GetStatisticCompletedEventArgs> GetPageStatisticTaskAsync(CancellationToken token, Dictionary<String, String> urlParams, String LangIso3)
         {
-            var result = await DAL.StatisticsManager.GetEventPageStatisticCompletedEventArgsTaskAsync(token, urlParams, LangIso3);
+            var result = await DAL.StatisticsManager.GetTournamentState3(token, urlParams, LangIso3);
             return result;
         }
 
@@ -69,7 +69,7 @@ namespace Core.BL.Managers
         /// </summary>
         public static async Task<GetStatisticCompletedEventArgs> GetTournamentGridTaskAsync(CancellationToken token, String gridId, String LangIso3)
         {
-            var result = await DAL.StatisticsManager.GetTournamentGridCompletedEventArgsTaskAsync(token, gridId, LangIso3);
+            var result = await DAL.StatisticsManager.GetTournamentGrid(token, gridId, LangIso3);
             return result;
         }
     }

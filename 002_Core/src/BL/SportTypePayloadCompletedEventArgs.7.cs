@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace Core.BL
+{
+	/// <summary>
+	/// Members that the other pieces of SportTypePayloadCompletedEventArgs call and none declares.
+	/// </summary>
+	public partial class SportTypePayloadCompletedEventArgs
+	{
+		/// <summary>
+		/// ModifyDate of the last socket message applied.
+		/// </summary>
+		public long SocketModifyDate { get; protected set; }
+
+		/// <summary>
+		/// Applies one socket message (WebSocketMessageReceived): it enters the buffer, and the buffer's messages that
+		/// are newer than the data held are merged in counter order.
+		/// </summary>
+		void ApplyWebSocketMessage(Managers.BetsManager.WebSocketMessageReceivedEventArgs message)
+		{
+			AddToWebSocketBuffer(message);
+			ProcessWebSocketBuffer();
+			SocketModifyDate = message.WebSocketMessageArgs.ModifyDate;
+		}
+
+		// The merges of coefficient containers. Their bodies, in SportTypePayloadCompletedEventArgs.Coefficients.cs, go
+		// through the pieces .4 and .5, which are left out (see the README); until they are built the calls do nothing.
+
+		partial void FillCoeffsBuffer(Dictionary<long, SportEvent.GroupsContainer> updateTo, Dictionary<long, SportEvent.GroupsContainer> updateFrom);
+
+		partial void AddNewMainCoefficients(Dictionary<long, Dictionary<long, SportEvent.GroupsContainer>> mains);
+
+		partial void AddNewExtraCoefficients(Dictionary<long, Dictionary<long, SportEvent.GroupsContainer>> extras);
+	}
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace Core.BL
+{
+	/// <summary>
+	/// Bodies of the coefficient merges declared in SportTypePayloadCompletedEventArgs.7.cs: the pieces .4
+	/// (AddCoefficientsToMains/Extras) and .5 (MergeGroupsContainers). Left out with them.
+	/// </summary>
+	public partial class SportTypePayloadCompletedEventArgs
+	{
+		partial void FillCoeffsBuffer(Dictionary<long, SportEvent.GroupsContainer> updateTo, Dictionary<long, SportEvent.GroupsContainer> updateFrom)
+		{
+			MergeGroupsContainers(updateTo, updateFrom);
+		}
+
+		partial void AddNewMainCoefficients(Dictionary<long, Dictionary<long, SportEvent.GroupsContainer>> mains)
+		{
+			AddCoefficientsToMains(mains);
+		}
+
+		partial void AddNewExtraCoefficients(Dictionary<long, Dictionary<long, SportEvent.GroupsContainer>> extras)
+		{
+			AddCoefficientsToExtras(extras);
+		}
+	}
+}
