@@ -157,6 +157,9 @@ namespace Server
 
 		public Seed Seed { get; }
 
+		/// <summary>The areas this API is made of, as the server made them (tests reach an area's state through it).</summary>
+		public List<IArea> Areas { get; } = new List<IArea>();
+
 		public void Get(string method, Func<ApiRequest, Reply> handler)
 		{
 			gets.Add(method, handler);

@@ -50,7 +50,11 @@ namespace Server
 
 			var api = new Api(new Seed(Path.Combine(folder, "data")));
 			foreach (Type type in Assembly.GetExecutingAssembly().GetTypes().Where(t => typeof(IArea).IsAssignableFrom(t) && !t.IsAbstract))
-				((IArea)Activator.CreateInstance(type)).Map(api);
+			{
+				var area = (IArea)Activator.CreateInstance(type);
+				area.Map(api);
+				api.Areas.Add(area);
+			}
 			api.MapTo(app);
 
 			app.StartAsync().GetAwaiter().GetResult();

@@ -23,6 +23,15 @@ namespace Core.BL
 			SocketModifyDate = message.WebSocketMessageArgs.ModifyDate;
 		}
 
+		/// <summary>
+		/// The name the app applies a socket message by (BasePayloadCompletedEventArgs' virtual); the message is applied
+		/// by WebSocketMessageReceived (Entities.cs). The override in .2 reads another protocol and is left out.
+		/// </summary>
+		public override System.Threading.Tasks.Task ApplyWebSocketChanges(Managers.BetsManager.WebSocketMessageReceivedEventArgs WebSocketMessage)
+		{
+			return WebSocketMessageReceived(WebSocketMessage);
+		}
+
 		// The merges of coefficient containers. Their bodies, in SportTypePayloadCompletedEventArgs.Coefficients.cs, go
 		// through the pieces .4 and .5, which are left out (see the README); until they are built the calls do nothing.
 
