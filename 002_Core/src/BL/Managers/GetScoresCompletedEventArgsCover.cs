@@ -10,8 +10,8 @@ namespace Core.BL.Managers
     public class GetScoresCompletedEventArgsCover : BasePayloadCompletedEventArgsCover
     {
         #region Convenient properties
-        public DateTime Date { get; protected set; }
-        public String LangIso3 { get; protected set; }
+        public DateTime Date { get; set; }
+        public String LangIso3 { get; set; }
         #endregion
 
         /// <summary>

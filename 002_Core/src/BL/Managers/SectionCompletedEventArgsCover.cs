@@ -9,8 +9,8 @@ namespace Core.BL.Managers
 	public class SectionCompletedEventArgsCover : BasePayloadCompletedEventArgsCover
 	{
 		#region Convenient properties
-		public DateTime Timestamp { get; protected set; }
-		public String Section { get; protected set; }
+		public DateTime Timestamp { get; set; }
+		public String Section { get; set; }
 		#endregion
 
 		public SectionCompletedEventArgsCover()

@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Core.BL;
+using Core.BL.Managers;
+using Core.DL;
+using Xunit;
+
+namespace Core.Tests
+{
+	/// <summary>
+	/// Results (scores of a date) through ScoresManager against the server stand-in.
+	/// </summary>
+	[Collection("server")]
+	public class ResultsTests
+	{
+		/// <summary>The server's day (its zone is UTC+3) before today.</summary>
+		static DateTime Yesterday { get { return DateTime.UtcNow.AddHours(3).Date.AddDays(-1); } }
+
+		public ResultsTests(ServerFixture fixture)
+		{
+			BaseSource.CoreIPs = new[] { fixture.Live };
+		}
+
+		[Fact]
+		public async Task ResultsOfADate()
+		{
+			ScoresManager.GetScoresCompletedEventArgs scores = await ScoresManager.GetScoresTask(CancellationToken.None, Yesterday, 0, "eng");
+
+			Assert.Null(scores.Error);
+			Assert.Equal(new long[] { 1, 2 }, scores.NewOrModifiedItems.Keys.OrderBy(k => k));
+			Championship premier = scores.NewOrModifiedItems[1].Championships[101];
+			Assert.Equal(new long[] { 901, 902 }, premier.Events.Keys.OrderBy(k => k));
+			SportEvent derby = premier.Events[901];
+			Assert.Equal("Arsenal - Spurs", derby.Name);
+			Assert.Equal("2:1", derby.Score);
+			Assert.Equal(Yesterday.AddHours(15), derby.BeginTime);
+			Assert.Equal(2, derby.ExtrasCount);
+			ExtraScoreGroup corners = Assert.IsType<ExtraScoreGroup>(derby.ExtraScores[0]);
+			Assert.Equal("Corners", corners.Name);
+			Assert.Equal(new[] { "Arsenal:7", "Spurs:3" }, corners.Values.Select(v => v.Name + ":" + v.Value));
+			Assert.Equal("Red cards", Assert.IsType<ExtraScoreSingle>(derby.ExtraScores[1]).Name);
+			Assert.Equal(2000, scores.ScoresModifyDate1);
+		}
+	}
+}
