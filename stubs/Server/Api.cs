@@ -187,6 +187,7 @@ namespace Server
 			app.Map("/api/v1/{**method}", Dispatch);
 			// Some sources write the method straight after BaseUrl, without '/': /api/v1getNotifications.
 			app.Map("/api/v1{method}", Dispatch);
+			app.Map("/api/v1{method}/{**rest}", Dispatch);
 			foreach (string channel in channels)
 				app.Map("/" + channel + "/{**path}", context => Accept(context, channel));
 		}
@@ -194,6 +195,9 @@ namespace Server
 		async Task Dispatch(HttpContext context)
 		{
 			string method = (string)context.Request.RouteValues["method"] ?? "";
+			// A method written straight after /api/v1 may go on with path segments (getEventStatistics/{link}).
+			if (context.Request.RouteValues["rest"] is string rest)
+				method += "/" + rest;
 			bool post = HttpMethods.IsPost(context.Request.Method);
 			IFormCollection form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
 			Dictionary<string, Func<ApiRequest, Reply>> handlers = post ? posts : gets;

@@ -94,5 +94,15 @@ namespace Core.Tests
 				BaseSource.CloseWebSocket(WebSocketType.LiveTree);
 			}
 		}
+
+		[Fact]
+		public async Task EventStatistics()
+		{
+			StatisticsManager.GetStatisticCompletedEventArgs statistics = await StatisticsManager.GetEventStatisticTaskAsync(CancellationToken.None, "fb-1022", "eng");
+
+			Assert.Null(statistics.Error);
+			Assert.Equal("Barcelona - Real Madrid", statistics.EventName);
+			Assert.Contains("<h1>Barcelona - Real Madrid</h1><p class='eventName'>Barcelona - Real Madrid</p><p class='tournamentName'>La Liga</p>", statistics.Html);
+		}
 	}
 }

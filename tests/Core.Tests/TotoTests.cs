@@ -5,13 +5,11 @@ using Core.BL;
 using Core.DL;
 using Xunit;
 using BetsManager = Core.BL.Managers.BetsManager;
-using DalBetsManager = Core.DAL.BetsManager;
 
 namespace Core.Tests
 {
 	/// <summary>
-	/// Toto against the server stand-in, through the DAL's toto wrappers: the BL's toto calls are refused in every
-	/// segment (TotoFaultTests).
+	/// Toto through BetsManager against the server stand-in.
 	/// </summary>
 	[Collection("server")]
 	public class TotoTests
@@ -24,25 +22,25 @@ namespace Core.Tests
 		[Fact]
 		public async Task TotoBetPlacedAndThenListed()
 		{
-			BetsManager.GetTotoListCompletedEventArgs current = await DalBetsManager.GetTotoListTaskAsync(CancellationToken.None, false, 1, 20, "eng");
+			BetsManager.GetTotoListCompletedEventArgs current = await BetsManager.GetTotoListTaskAsync(CancellationToken.None, false, 1, 20, "eng");
 			Assert.Equal(new long[] { 12 }, current.Reply.Keys);
 			Assert.Equal("12", current.Reply[12].Name);
 
-			TotoItem toto = (await DalBetsManager.GetTotoListTaskAsync(CancellationToken.None, 12L, "token-1", "eng")).Reply[12];
+			TotoItem toto = (await BetsManager.GetTotoBetsListTaskAsync(CancellationToken.None, 12, "token-1", "eng")).Reply[12];
 			TotoBetItem[] events = toto.BetChampsList.Values.SelectMany(c => c.BetsList.Values).OrderBy(b => b.Order).ToArray();
 			Assert.Equal(new long[] { 501, 502, 503 }, events.Select(e => e.Id));
 			foreach (TotoBetItem e in events)
 				e.IsFirstChecked = true;
 			events[1].IsDrawChecked = true;
 
-			BetsManager.TotoCheckoutCompletedEventArgs checkout = await DalBetsManager.TotoCheckoutTaskAsync(CancellationToken.None, 12, toto.MinBet,
+			BetsManager.TotoCheckoutCompletedEventArgs checkout = await BetsManager.CheckoutTotoTaskAsync(CancellationToken.None, 12, toto.MinBet,
 				events.Select(e => e.Id).ToArray(), events.Where(e => e.IsFirstChecked).Select(e => e.Id).ToArray(),
 				events.Where(e => e.IsDrawChecked).Select(e => e.Id).ToArray(), events.Where(e => e.IsSecondChecked).Select(e => e.Id).ToArray(),
 				"token-1", toto.Hash, "eng");
 			Assert.Null(checkout.Error);
 			Assert.Equal(BetsManager.TotoCheckoutCompletedEventArgs.Status.OK, checkout.TotoStatus);
 
-			BetsManager.GetTotoBetsCompletedEventArgs bets = await DalBetsManager.GetTotoBetsTaskAsync(CancellationToken.None, 12, 0, 1, 20, "eng");
+			BetsManager.GetTotoBetsCompletedEventArgs bets = await BetsManager.GetTotoBetsTaskAsync(CancellationToken.None, 12, 0, 1, 20, "eng");
 			Assert.Null(bets.Error);
 			BetsManager.GetTotoBetsCompletedEventArgs.TotoBet placed = Assert.Single(bets.BetsList);
 			Assert.Equal(20, placed.Sum);
