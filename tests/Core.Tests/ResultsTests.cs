@@ -43,5 +43,18 @@ namespace Core.Tests
 			Assert.Equal("Red cards", Assert.IsType<ExtraScoreSingle>(derby.ExtraScores[1]).Name);
 			Assert.Equal(2000, scores.ScoresModifyDate1);
 		}
+
+		[Fact]
+		public async Task LiveScores()
+		{
+			ScoresManager.GetScoresCompletedEventArgs scores = await ScoresManager.GetLiveScoresTaskAsync(CancellationToken.None, 0, "eng");
+
+			Assert.Null(scores.Error);
+			Assert.True(scores.IsSnapshot);
+			SportEvent leeds = scores.NewOrModifiedItems[1].Championships[101].Events[1013];
+			Assert.Equal(SportEvent.EventStatus.Running, leeds.Status);
+			Assert.Equal("fb-1013", leeds.StatLink);
+			Assert.Equal(SportEvent.EventStatus.Paused, scores.NewOrModifiedItems[3].Championships[301].Events[3012].Status);
+		}
 	}
 }
