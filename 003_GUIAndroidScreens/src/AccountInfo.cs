@@ -15,8 +15,6 @@ using Android.Support.V7.App;
 
 using Core.BL;
 using Core.BL.Managers;
-using Core.BL.Exceptions;
-using GUIAndroid.CommonConstants;
 using Core.DL;
 using Core.CoreUtils;
 
@@ -377,7 +375,7 @@ namespace GUIAndroid.Screens
 		
 		void HandleWithdrawClick (object a, EventArgs e)
 		{
-			StartActivity (typeof (DepositSystemSelect));
+			StartActivity (typeof (WithdrawSystemSelect));
 			OverridePendingTransition (Resource.Animation.fadein, Resource.Animation.fadeout);
 		}
 		

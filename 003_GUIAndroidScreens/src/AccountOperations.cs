@@ -18,7 +18,6 @@ using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
 
-using GUIAndroid.RecyclerViewUtils;
 
 namespace GUIAndroid.Screens
 {
@@ -165,11 +164,11 @@ namespace GUIAndroid.Screens
 					if (e.Error == null) {
 						// After a successful load, refresh stays locked for three seconds; the
 						// finally block always unlocks it, on error or cancellation as well.
-						LockRefreshItem (isLocked: true);
+						LockRefreshItem (doLock: true);
 						await Task.Delay(3000);
 					}
 				} finally {
-					LockRefreshItem (isLocked: false);
+					LockRefreshItem (doLock: false);
 				}
 			} catch (Exception ex) {
 				LogAnalyticsException (ex);

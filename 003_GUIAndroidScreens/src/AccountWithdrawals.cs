@@ -13,7 +13,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.Content.Res;
 using Core;
-using Core.Tools;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;

@@ -10,7 +10,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Core.BL.Managers;
 using Core.DL;
-using GUIAndroid.Widgets;
 using GUIAndroidService;
 
 namespace GUIAndroid.Screens
@@ -18,6 +17,8 @@ namespace GUIAndroid.Screens
     [Activity(Label = "", LaunchMode = LaunchMode.SingleTask, WindowSoftInputMode = SoftInput.AdjustResize, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden)]
     public class AuthorizationFragment : RefreshableFragment
     {
+        public const string TAG = "AuthorizationFragment";
+
         private Button btnGo;
         private EditText edtPhoneOrMail;
 

@@ -1,8 +1,5 @@
 using Android.App;
 using Core.BL.Managers;
-using GUIAndroid.Fragment.AccountHistory.AccountHistoryFragment;
-using GUIAndroid.Other.CustomLayouts;
-using GUIAndroid.Other.CustomViews;
 using Android.OS;
 
 namespace GUIAndroid.Screens

@@ -3,8 +3,6 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 
-using GUIAndroidMD.Fragments;
-using GUIAndroidMD.Interfaces;
 
 namespace GUIAndroid.Screens
 {

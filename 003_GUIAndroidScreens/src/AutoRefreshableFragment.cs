@@ -1,8 +1,6 @@
 using System.Timers;
 using Android.App;
 using Android.OS;
-using Core.Commands;
-using Core.i18n;
 
 namespace GUIAndroid.Screens
 {

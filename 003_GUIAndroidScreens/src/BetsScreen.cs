@@ -11,6 +11,7 @@ using Core;
 using Core.BL;
 using Core.BL.Managers;
 using Core.Utils;
+using Serializer = Core.Serializer;
 
 namespace GUIAndroid.Screens
 {

@@ -16,9 +16,7 @@ using Core.DL;
 using Core.CoreUtils;
 using Android.Support.V4.Widget;
 using System.Threading;
-using Com.Google.Analytics.Tracking;
 using MonoDroid.Pagination;
-using SupportDrawerToggle = Android.Support.V4.App.ActionBarDrawerToggle;
 
 namespace GUIAndroid.Screens
 {

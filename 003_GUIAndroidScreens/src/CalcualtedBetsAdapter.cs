@@ -21,6 +21,8 @@ namespace GUIAndroid.Screens
 
 		}
 
+		Android.Content.Res.Resources resources { get { return context.Resources; } }
+
 		public override View GetGroupView(int groupPosition, bool isExpanded, View view, ViewGroup parent)
 		{
 			// ElementAt walks the dictionary from its start on every call, so each row costs time

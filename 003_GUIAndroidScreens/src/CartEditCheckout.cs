@@ -9,7 +9,6 @@ using System.Threading;
 using Core.BL;
 using Core.DL;
 using Core.BL.Managers;
-using GUIAndroid.Utils;
 using Core.Utils;
 using GUIAndroidService;
 
@@ -124,7 +123,7 @@ namespace GUIAndroid.Screens
                 }
             }
             else
-                ShowErrorDetails(message);
+                ShowErrorDetails(Resource.String.checkout_error, message);
 
         }
 

@@ -8,16 +8,10 @@ using Android.Util;
 using Android.Widget;
 using Core.BL;
 using Core.BL.Managers;
-using GUIAndroid.Adapter;
-using GUIAndroid.Helpers;
 using Android.Views;
 using Core.DL;
 using Android.Content.PM;
 using Android.Support.V7.App;
-using FloatingPointPath;
-using com.refractored;
-using GUIAndroid.Fragments;
-using MonoDroid.Refresher;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
 
 namespace GUIAndroid.Screens

@@ -7,7 +7,7 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Core.BL;
-using Core.BL.Cart;
+using static Core.BL.Cart;
 using Core.BL.Managers;
 using Core.Utils;
 

@@ -22,6 +22,7 @@ namespace GUIAndroid.Screens
 {
     public class ChampionshipsFragment : RefreshableFragment
     {
+		private const string UserSelectedKey = "USER_SELECTED";
 		private const string SportTypeIdsKey = "SPORT_IDS";
 		private const string CollapsedGroupsKey = "COLLAPSED_GROUPS";
 		private const string SelectedChampsKey = "SELECTED_CHAMPS";

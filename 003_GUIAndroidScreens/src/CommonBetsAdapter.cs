@@ -76,7 +76,7 @@ namespace GUIAndroid.Screens
             // The currency symbol is looked up once, when the adapter is built, from the current
             // language and the account's IdType. A later change of account or language does not
             // refresh it. This call needs accountInfo to be set before the adapter is created.
-            Utils.TryGetCurrencySymbolByCode(DL.LanguageMapper.CurrentLanguage, BL.Managers.AuthorizationManager.accountInfo.IdType, out currency);
+            Utils.TryGetCurrencySymbolByCode(Core.DL.LanguageMapper.CurrentLanguage, Core.BL.Managers.AuthorizationManager.accountInfo.IdType, out currency);
             this.items = items;
             this.context = context;
         }

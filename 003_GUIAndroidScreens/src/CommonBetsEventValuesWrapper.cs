@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Core.BL.Bet;
-using GUIAndroid.Screens.History;
 using XamDroid.ExpandableRecyclerView;
 
 namespace GUIAndroid.Screens

@@ -76,7 +76,7 @@ namespace GUIAndroid.Screens
             };
 
             string currency = String.Empty;
-            Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref currency);
+            Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out currency);
 
             CheckoutMode checkoutMode = cartCheckoutedItems.CheckoutMode;
 

@@ -17,13 +17,7 @@ using Core.DL;
 using Core.BL;
 using Core.BL.Managers;
 using Core.Utils;
-using Core.Utils.Android;
-using Core.Localized;
-using Core.Utils.Api;
 using GUIAndroidService;
-using Core.Localized.Static.API;
-using Core.DL.DataSource;
-using Core.Localized.Static;
 using Android.Runtime;
 using Android.Support.Design.Widget;
 

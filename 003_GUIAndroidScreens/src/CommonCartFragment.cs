@@ -54,7 +54,7 @@ namespace GUIAndroid.Screens
 		{
 			// Refreshes the symbol before subclasses redraw stake rows, and clears any earlier
 			// error at the same time.
-			Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref CurrencySymbol);
+			Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out CurrencySymbol);
 
 			AdjustErrorMessage("");
 		}

@@ -13,21 +13,15 @@ using Android.OS;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using HockeyApp.Android;
-using HockeyApp.Android.Metrics;
-using Com.Pagination.Android;
 using Core;
+using CoreUtils = Core.CoreUtils;
 using Core.BL;
 using Core.DL;
 using Core.Utils;
+using Serializer = Core.Serializer;
 using Core.BL.Managers;
-using Core.BL.SectionProviders;
-using GUIAndroid.Screens.FragmentScreens;
 using Uri = Android.Net.Uri;
 using GUIAndroid.Screens;
-using Core.Extensions;
-using Com.Pagination.Android.Model;
-using Core.BL.Tracking;
 
 namespace GUIAndroid.Screens
 {

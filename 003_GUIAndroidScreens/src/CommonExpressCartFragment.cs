@@ -11,7 +11,7 @@ using GUIAndroidService;
 
 using Core.BL.Managers;
 using Core.BL;
-using Core.BL.LiveCart;
+using static Core.BL.LiveCart;
 using GUIAndroid.Screens;
 
 

@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Core;
-using GUIAndroid.UI;
 using Android.Support.V7.Widget;
 using Android.Support.V4.Widget;
 using Android.Runtime;
@@ -10,15 +9,11 @@ using Android.Support.V7.App;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Graphics.Drawables;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Views.Animations;
 using Android.Views;
 using Android.Text;
-using GUIAndroid.Screens.Menu;
-using Android.Support.V7.Widget.Helper;
-using Android.Media;
 using Android.Support.V4.App;
 
 namespace GUIAndroid.Screens

@@ -6,7 +6,6 @@ using Android.Views;
 using Android.OS;
 using Android.Graphics;
 using Core.BL;
-using Core.Network;
 using Core.Utils;
 using Core.BL.Managers;
 using Core.DL;

@@ -13,11 +13,11 @@ using Android.Text;
 using Java.Lang;
 using Core.DL;
 using Core.Utils;
-using Core.MoneyProcess;
+using Serializer = Core.Serializer;
+using Utils = Core.CoreUtils.Utils;
 using Android.Support.V7.Widget;
 using Android.Graphics;
 using Core;
-using Core.BL.Entities;
 
 namespace GUIAndroid.Screens
 {
@@ -45,9 +45,8 @@ namespace GUIAndroid.Screens
 		{
 			base.OnCreate(bundle);
 
-			// currencySymbol is passed by ref, so it only changes when a symbol is found for the
-			// account's currency type.
-			Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref this.currencySymbol);
+			// currencySymbol is null when no symbol is found for the account's currency type.
+			Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out this.currencySymbol);
 		}
 
 		/// <summary>

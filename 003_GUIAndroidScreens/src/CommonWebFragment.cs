@@ -12,7 +12,6 @@ using Android.Webkit;
 using System.Threading.Tasks;
 using System.Threading;
 using Core.BL.Managers;
-using Core.BL.Cache;
 using Core;
 
 namespace GUIAndroid.Screens

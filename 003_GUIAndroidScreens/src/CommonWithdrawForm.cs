@@ -8,10 +8,10 @@ using Core.BL;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using GUIAndroid.Utils;
 using Core.DL;
 using Core.BL.Managers;
 using Core.Utils;
+using Serializer = Core.Serializer;
 using Core.CoreUtils;
 using GUIAndroid.Screens;
 

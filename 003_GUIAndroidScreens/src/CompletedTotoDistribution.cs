@@ -18,6 +18,7 @@ using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
 using Core.Utils;
+using Serializer = Core.Serializer;
 
 namespace GUIAndroid.Screens
 {

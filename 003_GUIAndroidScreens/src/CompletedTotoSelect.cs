@@ -11,7 +11,6 @@ using Core.BL.Managers;
 using Core.DL;
 using Core.Utils;
 using MonoDroid.Pagination;
-using QuariVan.SlindingMenu;
 
 namespace GUIAndroid.Screens
 {

@@ -19,8 +19,6 @@ using Core.BL.Managers;
 using Core.DL;
 using Core.Utils;
 
-using GUIAndroid.Adapters;
-using GUIAndroid.Providers;
 
 using MonoDroid.Pagination;
 

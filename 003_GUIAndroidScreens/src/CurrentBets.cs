@@ -15,7 +15,6 @@ using Android.Widget;
 using Core;
 using Core.BL;
 using Core.DL;
-using GUIAndroid.Helpers;
 using MonoDroid.Pagination;
 
 using Android.Support.Design.Widget;

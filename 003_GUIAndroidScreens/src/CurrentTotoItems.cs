@@ -109,7 +109,7 @@ namespace GUIAndroid.Screens
 
             // The symbol is resolved once per creation and reused for the minimum bet label, both
             // in UpdateTotoStatus and in the PropertyChanged handler.
-            Core.CoreUtils.Utils.TryGetCurrencySymbolByCode (LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref CurrentCurrencySymbolString);
+            Core.CoreUtils.Utils.TryGetCurrencySymbolByCode (LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out CurrentCurrencySymbolString);
         }
 
         protected override void OnSaveInstanceState (Bundle outState)

@@ -11,17 +11,14 @@ using Android.Views;
 using Android.Widget;
 
 using Core;
-using Core.BusinessLogic;
 using Core.CoreUtils;
-using Core.Enums;
 using Core.Utils;
-using Core.ViewModels;
+using Serializer = Core.Serializer;
+using Utils = Core.CoreUtils.Utils;
 
-using GUIAndroid.Listeners;
 
 using MonoDroid.TimesSquare;
 
-using Button = Android.Support.V7.Widget.AppCompatButton;
 using Fragment = Android.Support.V4.App.Fragment;
 using FragmentManager = Android.Support.V4.App.FragmentManager;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;

@@ -10,7 +10,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using Core.BusinessObjects;
 using Core.CoreUtils;
 
 using MonoDroid.TimesSquare;

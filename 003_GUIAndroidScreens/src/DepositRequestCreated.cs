@@ -11,10 +11,8 @@ namespace GUIAndroid.Screens
 	using Core;
 	using Core.BL.Managers;
 	using Core.CoreUtils;
-	using Core.DataClasses;
 	using Core.DL;
 
-	using Screens.Menu;
 
 	using i = global::d;
 

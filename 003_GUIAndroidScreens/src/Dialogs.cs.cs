@@ -11,14 +11,10 @@ using Android.Net;
 using Android.Text.Method;
 using Java.Lang;
 using Core;
-using Core.BL.Configuration;
 using Core.BL.Managers;
-using Core.BL.Models;
 using Core.DL;
-using Core.Enums;
-using MonoDroid.Banner;
-using GUIAndroid.Helper;
 using Core.CoreUtils;
+using CoreUtils = Core.CoreUtils;
 
 namespace GUIAndroid.Screens
 {
@@ -107,7 +103,7 @@ namespace GUIAndroid.Screens
 			etMoney = mainView.FindViewById<EditText>(Resource.Id.quick_bet_bid);
 			tvCurrencySymbol = mainView.FindViewById<TextView>(Resource.Id.quick_bet_currency_symbol);
 			string currencySymbol = null;
-			CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref currencySymbol);
+			CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out currencySymbol);
 			tvCurrencySymbol.Text = currencySymbol;
 			tvMinBet.Text = string.Format(GetString(Resource.String.in_left_format),
 				GetString(Resource.String.summary_minimum_bid),

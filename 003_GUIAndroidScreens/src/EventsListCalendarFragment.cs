@@ -246,7 +246,7 @@ namespace GUIAndroid.Screens
 		public override async void OnResume()
 		{
 			base.OnResume();
-			this.SetAnalyticsScreen(Resource.String.GAEventsListScreen);
+			this.SetAnalyticsScreen(GetString(Resource.String.GAEventsListScreen));
 
             // A list that is already filled is redrawn from memory without a new request.
             if (gamesList.Count < 1)

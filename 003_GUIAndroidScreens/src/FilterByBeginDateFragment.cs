@@ -61,8 +61,8 @@ namespace GUIAndroid.Screens
 
 			// The item id equals the row position, because GetItemId returns the position, so the
 			// activity receives the index of the chosen item.
-			this.beginDateFilterList.ItemClick += (e, a) => { ((Activity as IFilterableByBeginDate).OnFilterChanged((int)a.Id)); };
-			this.btnCancel.Click += (e, a) => ((Activity as IFilterableByBeginDate).OnFilterCanceled());
+			this.beginDateFilterList.ItemClick += (e, a) => { (Activity as IFilterableByBeginDate).OnFilterChanged((int)a.Id); };
+			this.btnCancel.Click += (e, a) => (Activity as IFilterableByBeginDate).OnFilterCanceled();
 		}
 
 		public override void OnSaveInstanceState(Bundle outState)

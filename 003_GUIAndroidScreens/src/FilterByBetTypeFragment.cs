@@ -8,8 +8,6 @@ using Android.Widget;
 using Core.BL;
 using Core.BL.Managers;
 using Core.Utils;
-using GUIAndroid.Drawing.Utils;
-using GUIAndroid.Utils;
 using Java.Lang;
 using Fragment = Android.Support.V4.App.Fragment;
 

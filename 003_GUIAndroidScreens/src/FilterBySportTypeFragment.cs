@@ -6,8 +6,8 @@ using Android.Views;
 using Android.Widget;
 using Core;
 using Core.BL;
-using Core.Commands;
 using Core.Utils;
+using Serializer = Core.Serializer;
 using Debug = System.Diagnostics.Debug;
 
 namespace GUIAndroid.Screens

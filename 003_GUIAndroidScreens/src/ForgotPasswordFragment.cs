@@ -4,10 +4,7 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Webkit;
-using Com.Sothree.Slidinguppanel.Library;
 using Core.BL;
-using Core.BL.BaseCommunication;
-using Core.BL.Events;
 using Core.BL.Managers;
 using Java.Lang;
 using Exception = System.Exception;
@@ -20,6 +17,8 @@ namespace GUIAndroid.Screens
     /// </summary>
     public class ForgotPasswordFragment : RefreshableFragment
     {
+        public const string TAG = "ForgotPasswordFragment";
+
         private WebView webView;
         /// <summary>
         /// Empty means nothing loaded yet; OnResume then fetches instead of redisplaying.

@@ -8,7 +8,6 @@ using Android.Graphics;
 using Android.Support.V7.App;
 using Android.Text.Style;
 using Android.Text;
-using Core.Localization;
 
 namespace GUIAndroid.Screens
 {

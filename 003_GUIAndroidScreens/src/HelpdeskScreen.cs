@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content.PM;
 using Android.Views;
-using GUIAndroid.Fragment.Helpdesk;
 using Android.Support.V4.App;
 using Android.OS;
 using Core.BL.Managers;

@@ -16,7 +16,6 @@ namespace GUIAndroid.Screens
     using Core.BL.Managers;
     using Core.Utils;
 
-    using Fragments;
 
     
     public class IconMenuItem
@@ -85,6 +84,17 @@ namespace GUIAndroid.Screens
         {
             // The MenuItemId enum value, widened to long, serves as the group id.
             return (int)items.ElementAt(groupPosition).Value.Id;
+        }
+
+        public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
+        {
+            return items.ElementAt(groupPosition).Value.subItems.ElementAt(childPosition).Value.Title;
+        }
+
+        public override long GetChildId(int groupPosition, int childPosition)
+        {
+            // As for groups, the sub-entry's MenuItemId value serves as its id.
+            return (int)items.ElementAt(groupPosition).Value.subItems.ElementAt(childPosition).Value.Id;
         }
 
         public override View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent)

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
-using Android.Media;
 using Android.Net;
 using Android.OS;
 using Android.Support.V4.Content;
@@ -18,7 +17,6 @@ using Android.Widget;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
-using HockeyApp.Android;
 using XamDroid.ExpandableRecyclerView;
 
 namespace GUIAndroid.Screens
@@ -293,7 +291,7 @@ namespace GUIAndroid.Screens
 
             // Reloads the event by PrimaryId before the base refresh runs, so the base handler
             // works on fresh data.
-            await base.LoadEvent(((LanleZaEventValuesScreen)Activity).SportEvent.PrimaryId);
+            await LoadEvent(((LanleZaEventValuesScreen)Activity).SportEvent.PrimaryId);
 
             base.HandleRefresh(sender, e);
         }
@@ -335,8 +333,7 @@ namespace GUIAndroid.Screens
                 if ((((LanleZaEventValuesScreen)Activity).selectedVisualGroups != null) &&
                     (((LanleZaEventValuesScreen)Activity).selectedVisualGroups.Count() > 0))
                 {
-                    return containers.Where(s =>
-                        ((LanleZaEventValuesScreen)Activity).selectedVisualGroups.Contains(s.GroupId)).ToList();
+                    return containers.Where(compareGroups).ToList();
                 }
                 else return containers;
             }

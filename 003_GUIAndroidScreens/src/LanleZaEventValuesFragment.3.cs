@@ -14,20 +14,17 @@ using Android.Text.Method;
 using Android.Views;
 
 using Android.Widget;
-using GUIAndroid.Views;
 using XamDroid.ExpandableRecyclerView;
 using MonoDroid.Pagination;
 
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
-using Core.BL.Template;
+using static Core.BL.Template;
 using System.Timers;
-using GUIAndroid.Adapters;
 using MonoDroid.TimesSquare;
 using System.Threading.Tasks;
 using System.Threading;
-using GUIAndroid.Helpers;
 
 namespace GUIAndroid.Screens
 {

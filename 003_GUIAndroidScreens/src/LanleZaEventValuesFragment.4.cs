@@ -13,15 +13,10 @@ using Android.Views;
 using Android.Widget;
 using Android.Text;
 
-using GUIAndroid.CustomViews;
-using GUIAndroid.Screens.BetSlipConstructor;
-using GUIAndroid.Screens.Dialogs;
-using GUIAndroid.Screens.Widgets;
 
 using XamDroid.ExpandableRecyclerView;
 
 using Core.BL;
-using Core.BL.Exceptions;
 using Core.BL.Managers;
 using Core.CoreUtils;
 using Core.DL;

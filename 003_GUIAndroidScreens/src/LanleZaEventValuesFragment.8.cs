@@ -8,10 +8,6 @@ using Android.Support.V4.App;
 using Android.Util;
 using Android.Views;
 
-using Core.MD.BettingAPI;
-using Core.MD.DataManager;
-using Core.MD.Helpers;
-using Utilities;
 
 namespace GUIAndroid.Screens
 {

@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Support.V4.App;
 using Core.BL;
 using Core.Utils;
-using Example.BL.Framework;
 using GUIAndroid.Screens;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +21,8 @@ namespace GUIAndroid.Screens
         public const string EXRTA_EVENT = "EVENT";
 
         public long[] selectedVisualGroups = null;
+
+        public SportEvent SportEvent { get { return sportEvent; } }
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -66,8 +67,8 @@ namespace GUIAndroid.Screens
             FilterByBetTypeFragment fragment = FilterByBetTypeFragment.NewInstance(vGroups, selectedItems);
             // The filter is added over the odds view and kept on the back stack, so OnBackPressed
             // in the callbacks returns to the odds.
-            SwitchScreens(fragment, addScreenToBackStack: true, replaceFragment: false);
-            TriggerAnalyticsEvent(GAService.GAEventCategory.DataFiltering, Resource.String.SelectionMenu);
+            SwitchScreens(fragment, true, false);
+            TriggerAnalyticsEvent(GAService.GAEventCategory.DataFiltering, GetString(Resource.String.SelectionMenu));
         }
 
         void IFilterableByBetTypes.OnFilterChanged(long[] selected)

@@ -12,6 +12,7 @@ using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
 using Core.Utils;
+using Serializer = Core.Serializer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

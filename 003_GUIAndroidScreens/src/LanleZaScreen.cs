@@ -1,8 +1,6 @@
 using System;
 using Android.Content.PM;
 using Android.Views;
-using GUIAndroid.Fragment;
-using GUIAndroid.Fragment.LanleZaFragment;
 using Android.Support.V4.App;
 using Android.OS;
 using Android.App;

@@ -25,7 +25,7 @@ namespace GUIAndroid.Screens
 		Dictionary<long, SportType> sportTypes;
 		DateTime? sportTypesTimestamp;
 
-		const long AUTOREFRESH_INTERVAL = 300;
+		const int AUTOREFRESH_INTERVAL = 300;
 
 		Button openDetails;
 		ListView lvSportTypes;

@@ -8,7 +8,7 @@ using Android.Content;
 using Android.Content.PM;
 
 
-using GUIAndroidService.CheckoutService;
+using static GUIAndroidService.CheckoutService;
 
 namespace GUIAndroid.Screens
 {

@@ -115,7 +115,7 @@ namespace GUIAndroid.Screens
 			}
 			else
 			{
-				ShowErrorDetails(message);
+				ShowErrorDetails(Resource.String.checkout_error, message);
 			}
 		}
 

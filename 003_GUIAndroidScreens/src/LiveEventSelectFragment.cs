@@ -20,6 +20,8 @@ namespace GUIAndroid.Screens
 {
     public partial class LiveEventSelectFragment : LiveFragment
     {
+        private const string SELECTED_SPORTS_BUNDLE_KEY = "SELECTED_SPORTS";
+
         /// <summary>
         /// Defaults to an empty handler so invoking it never needs a null check; the host replaces
         /// or chains it to learn which event was chosen.

@@ -7,10 +7,8 @@ using Android.Views;
 using Android.Widget;
 using Core;
 using Core.BL;
-using Core.Commands;
 using Core.Utils;
 using GUIAndroid.Screens;
-using Debug = Core.Logging.Debug;
 
 namespace GUIAndroid.Screens
 {
@@ -43,7 +41,7 @@ namespace GUIAndroid.Screens
                     fragment = new EventsListCalendarFragment();
                 }
                 
-                this.SwitchScreens(fragment, addToBackstack: false, allowAnimation: true, tag: typeof(EventsListCalendarFragment).ToString());
+                this.SwitchScreens(fragment, animated: true, isRoot: true, tag: typeof(EventsListCalendarFragment).ToString());
             }
         }
 

@@ -9,7 +9,6 @@ using System.Text;
 using Android.Support.V4.App;
 using Android.Support.V7.App;
 
-using GUIAndroid.Common;
 using Core.DL;
 using Core.BL;
 using Core.BL.Managers;

@@ -14,7 +14,7 @@ using GUIAndroidService;
 
 using Core.BL.Managers;
 using Core.BL;
-using Core.BL.LiveCart;
+using static Core.BL.LiveCart;
 
 using Android.Graphics;
 

@@ -20,6 +20,8 @@ namespace GUIAndroid.Screens {
 
     [Activity(Label = "", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.KeyboardHidden | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class LiveScoresEventsListFragment : AutoRefreshableFragment {
+		public const string TAG = "LiveScoresEventsListFragment";
+
 
         // dictionary containing bet types as SportType entities at their root 
         // levels (ie without their championships) in the order in which they are received 

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Core.BL;
-using GUIAndroid.Utils;
 
 #endregion
 

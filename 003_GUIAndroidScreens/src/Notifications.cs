@@ -10,7 +10,6 @@ using Android.Text;
 using Core;
 using Core.BL;
 using Core.BL.Managers;
-using PopupMenu = Android.Support.V7.Widget.PopupMenu;
 using MonoDroid.TimesSquare;
 using Java.Util;
 using GUIAndroid.Screens;

@@ -4,7 +4,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Core.BL;
-using Core.BL.Cart;
+using static Core.BL.Cart;
 using Core.BL.Managers;
 using GUIAndroidService;
 using Object = Java.Lang.Object;

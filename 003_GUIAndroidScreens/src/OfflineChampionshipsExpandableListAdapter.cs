@@ -10,8 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using HockeyApp.Android;
-using HockeyApp.Android.Metrics;
 using Android.Text;
 
 namespace GUIAndroid.Screens

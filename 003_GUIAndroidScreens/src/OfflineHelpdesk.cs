@@ -13,14 +13,15 @@ using Core.CoreUtils;
 using Core.DL;
 using System.Threading;
 using Android.Graphics;
-using Core.BL.REST;
 using System.Threading.Tasks;
 using Core.BL;
 using Android.Support.V4.App;
-using d = GUIAndroid.StringsAccessor;
 
 namespace GUIAndroid.Screens
 {
+	// Inside the namespace: the global namespace holds another accessor named d.
+	using d = GUIAndroid.StringsAccessor;
+
 	////////////////////////////   OFFLINE HELPDESK   ////////////////////////////////////////////////////////
 	public class CommonHelpdeskFragment:RefreshableFragment {
 		protected Button btnSend;

@@ -8,11 +8,9 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Com.Melribex.Utils;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
-using GUIAndroid.CustomControls;
 using Java.Lang;
 
 namespace GUIAndroid.Screens

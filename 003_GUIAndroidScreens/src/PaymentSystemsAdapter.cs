@@ -10,7 +10,6 @@ using Android.Content;
 using Android.OS;
 using Java.Lang;
 using Core.BL;
-using Android.Graphics.Drawables;
 
 namespace GUIAndroid.Screens
 {

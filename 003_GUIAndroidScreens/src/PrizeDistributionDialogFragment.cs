@@ -1,4 +1,4 @@
-using Core.BL.TotoItem;
+using static Core.BL.TotoItem;
 using System;
 using System.Collections.Generic;
 using Android.App;

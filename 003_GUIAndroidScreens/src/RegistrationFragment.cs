@@ -20,6 +20,10 @@ namespace GUIAndroid.Screens
 		LaunchMode = Android.Content.PM.LaunchMode.SingleTask)]
 	public class RegistrationFragment : RefreshableFragment
 	{
+	    public const string TAG = "RegistrationFragment";
+	    // Bundle key of a stake, as the quick bet dialog keeps it.
+	    public const string SUM = "SUM";
+
 	    private Button registerButton;
 
 	    private TextView welcomeLabel;

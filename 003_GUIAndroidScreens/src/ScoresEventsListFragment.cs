@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using GUIAndroid.Managers;
 using Core.BL;
 using Java.Util;
 using Android.Support.V4.App;
@@ -24,6 +23,11 @@ namespace GUIAndroid.Screens
 	[Activity (Label = "", ConfigurationChanges=ConfigChanges.Orientation|ConfigChanges.KeyboardHidden|ConfigChanges.ScreenSize)]			
 	public class ScoresEventsListFragment : RefreshableFragment
 	{		
+		public const string TAG = "ScoresEventsListFragment";
+		const string SELECTED_SPORT_TYPES = "selected_sport_types";
+		const string ALL_SPORT_TYPES = "all_sport_types";
+		const string NOT_EXPANDED_CHAMPS = "not_expanded_champs";
+
 		const string DATE_KEY = "score_date";
 		
 		private const long SCORES_LOADING_DELAY = 300;

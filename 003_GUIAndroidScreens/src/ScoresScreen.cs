@@ -7,10 +7,7 @@ using Android.OS;
 using Android.Support.V4.App;
 using Android.Util;
 using Android.Widget;
-using Core.BG;
 using Core.BL;
-using GUIAndroid.Dtos;
-using GUIAndroid.Utils;
 using System.Collections.Generic;
 using System.Linq;
 

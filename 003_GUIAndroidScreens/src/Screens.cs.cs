@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
-using GUIAndroid.Helper;
 
 namespace GUIAndroid.Screens
 {

@@ -830,7 +830,7 @@ namespace GUIAndroid.Screens
                     String currency = null;
                     // If no symbol is found, currency stays null and String.Format prints nothing
                     // for it, for example "Balance: 12.50 ".
-                    Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref currency);
+                    Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out currency);
 
                     // F2 always prints two decimal places, so 12.5 becomes "12.50". The decimal
                     // separator follows the thread culture set from the chosen language.
@@ -853,7 +853,7 @@ namespace GUIAndroid.Screens
                 {
                     am.subItems.Add(MenuItemId.AccountWithdrawals, new IconMenuItem(MenuItemId.AccountWithdrawals, GetString(Resource.String.acc_withdraw), Resource.Drawable.menu_notification_unread));
                     am.subItems.Add(MenuItemId.Deposit, new IconMenuItem(MenuItemId.Deposit, GetString(Resource.String.dep), 2130837831));
-                    am.subItems.Add(MenuItemId.Withdraw, new IconMenuItem(MenuItemId.Deposit, GetString(Resource.String.withdrawal), 2130837833));
+                    am.subItems.Add(MenuItemId.Withdraw, new IconMenuItem(MenuItemId.Withdraw, GetString(Resource.String.withdrawal), 2130837833));
                     am.subItems.Add(MenuItemId.AccountOperations, new IconMenuItem(MenuItemId.AccountOperations, GetString(Resource.String.account_operations_kinds_title), Resource.Drawable.menu_plus));
                 }
 

@@ -153,7 +153,7 @@ namespace GUIAndroid.Screens
 						return;
 					}
 				}
-				(Activity as CommonCartEditCheckout).DoCartCheckout(new GUIAndroidService.CheckoutOfflineArgs(){ checkoutMode = Core.CoreClasses.CheckoutMode.System, complexSum = sum});
+				(Activity as CommonCartEditCheckout).DoCartCheckout(new GUIAndroidService.CheckoutOfflineArgs(){ checkoutMode = CheckoutMode.System, complexSum = sum});
 			};
 
 			#region Listeners
@@ -168,7 +168,7 @@ namespace GUIAndroid.Screens
 				// Stays null if no symbol is found for the language and account type, so the range
 				// text may end without a currency.
 				string currencySymbol = null;
-				Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref currencySymbol);
+				Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out currencySymbol);
 
 				if (IsVip)
 					tvRange.Text = String.Concat((Activity as CommonCartEditCheckout).SelectedBetSystem.MaximumBet.ToString(), "-", currencySymbol);

@@ -8,12 +8,10 @@ using Android.Widget;
 using GUIAndroid.Screens;
 using Core;
 using Core.BL;
-using Core.Parser;
 using Android.Content.PM;
 using Core.BL.Managers;
 using Java.Lang;
 using Android.Views;
-using GUIAndroid.Adapters;
 using Core.DL;
 
 namespace GUIAndroid.Screens
@@ -26,6 +24,9 @@ namespace GUIAndroid.Screens
     {
         public const string EXTRA_ITEMS = "ITEMS";
         public const string EXTRA_SUM = "SUM";
+        // The names CurrentTotoItems puts them under.
+        public const string EXTRA_TOTO_ITEM = EXTRA_ITEMS;
+        public const string EXTRA_BET_AMOUNT = EXTRA_SUM;
 
         private TotoItem totoItem;
         private double sum;
@@ -61,7 +62,7 @@ namespace GUIAndroid.Screens
             // Left empty if no symbol is found for the account's currency type, so the sum then
             // shows with a trailing space only.
             string currencySign = "";
-            Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, ref currencySign);
+            Core.CoreUtils.Utils.TryGetCurrencySymbolByCode(LanguageMapper.CurrentLanguage, AuthorizationManager.accountInfo.IdType, out currencySign);
             textViewSum.Text = sum.ToString() + " " + currencySign;
 
             // Receipt

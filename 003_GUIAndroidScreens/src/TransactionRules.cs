@@ -7,7 +7,6 @@ using Android.Widget;
 using System;
 using Android.Support.Design.Widget;
 
-using GUIAndroidMD.Fragments;
 
 namespace GUIAndroid.Screens
 {

@@ -16,6 +16,8 @@ namespace GUIAndroid.Screens
 	/// </summary>
 	public class TransactionRulesFragment : RefreshableFragment
 	{
+		public const string TAG = "TransactionRulesFragment";
+
 		private string mHtmlText = "";
 		private WebView mWebView;
 

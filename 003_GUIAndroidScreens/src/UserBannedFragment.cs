@@ -7,9 +7,6 @@ using Android.Webkit;
 using Android.Widget;
 using Core.BL;
 using Core.BL.Managers;
-using GUIAndroid.Drawing.Utils;
-using GUIAndroid.Models;
-using GUIAndroid.Utils;
 using JetBrains.Annotations;
 
 namespace GUIAndroid.Screens

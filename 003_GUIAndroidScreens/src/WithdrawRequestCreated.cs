@@ -7,7 +7,7 @@ using Core.DL;
 using Android.Widget;
 using Core;
 using Core.BL;
-using Core.CoreUtils.Utils;
+using static Core.CoreUtils.Utils;
 using Android.Views;
 using Android.Support.V7.Widget;
 

@@ -124,6 +124,9 @@ namespace Java.Lang
 		protected virtual void Dispose(bool disposing) { }
 
 		public static Object FromArray<T>(T[] value) => value == null ? null : new JavaArray(value.Cast<object>().ToArray());
+
+		/// <summary>The managed array of an array wrapper made by FromArray.</summary>
+		public T[] ToArray<T>() => Extensions.ToArray<T>(this);
 	}
 
 	internal sealed class JavaArray : Object

@@ -76,6 +76,17 @@ namespace GUIAndroid
             public EditText etValue;
             public TextInputLayout tilValue;
 
+            public CaptchaWrapper(Context context, Core.BL.CommonForm.CommonInputItem item, ImageView ivCaptcha, ImageView ivRefresh, EditText etValue, TextInputLayout tilValue)
+                : base(context, item)
+            {
+                this.ivCaptcha = ivCaptcha;
+                this.ivRefresh = ivRefresh;
+                this.etValue = etValue;
+                this.tilValue = tilValue;
+                // The form comes with its first image; the refresh icon asks for another.
+                AdjustCaptchaImage();
+                ivRefresh.Click += async (sender, e) => await RefreshCaptcha();
+            }
 
             public void AdjustCaptchaImage()
             {
@@ -174,7 +185,7 @@ namespace GUIAndroid
             // Old errors are cleared before submitting so only the errors of this response stay
             // visible.
             ClearAllErrors();
-            var r = await Core.BL.Managers.PaymentSystemsManager.SubmitFormTaskAsync(token, Core.DL.LanguageMapper.CurrentLanguage, _commonForm);
+            var r = await Core.BL.Managers.PaymentSystemsManager.SubmitFormTaskAsync(token, Core.DL.LanguageMapper.CurrentLanguage, _commonForm, false, Core.BL.Managers.PaymentSystemsManager.OperationTypeEnum.Common);
             // A null response is passed to the caller unchanged, with no errors shown.
             if (r != null)
             {
@@ -360,7 +371,7 @@ namespace GUIAndroid
 
             til.Hint = item.Placeholder;
 
-            ilSimpleTextInput.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight); 
+            ilSimpleTextInput.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight); 
 
             rowItems.AddView(ilSimpleTextInput);
 
@@ -374,7 +385,7 @@ namespace GUIAndroid
             {
               
                label.Text = item.Text;
-               label.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight);
+               label.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight);
            
                rowItems.AddView(label);
             }
@@ -385,7 +396,7 @@ namespace GUIAndroid
             var captchaInputLayout = _inflater.Inflate(Resource.Layout.form_row_items_input_item_captcha, null);
             if (captchaInputLayout == null)
                 return;
-            captchaInputLayout.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight); 
+            captchaInputLayout.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight); 
             var captchaImage = captchaInputLayout.FindViewById<ImageView>(Resource.Id.form_item_captcha_image);
             var captchaRefresh = captchaInputLayout.FindViewById<ImageView>(Resource.Id.form_item_captcha_refresh);
             var txtTextInput = captchaInputLayout.FindViewById<EditText>(Resource.Id.form_item_edit_text);
@@ -454,7 +465,7 @@ namespace GUIAndroid
                     OnUserInput(item.Param, l.Text.ToString());
                 };
 
-                LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight); 
+                LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight); 
                 textInput.LayoutParameters = layoutParam;
 
                 rowItems.AddView(textInput);
@@ -486,7 +497,7 @@ namespace GUIAndroid
                     txtTextInput.Text = item.DefaultValue;
                 }
 
-                LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight);
+                LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight);
                 textInput.LayoutParameters = layoutParam;
 
                 rowItems.AddView(textInput);
@@ -628,7 +639,7 @@ namespace GUIAndroid
             }
 
             rowItems.AddView(textInput);
-            LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, item.Weight); 
+            LinearLayout.LayoutParams layoutParam = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, (float)item.Weight); 
 			textInput.LayoutParameters = layoutParam;
 
             SetupErrorView(item, textInput);

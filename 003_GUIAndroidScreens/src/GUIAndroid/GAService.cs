@@ -1,6 +1,6 @@
 using System;
 using Android.Gms.Analytics;
-using Android.Gms.Analytics.HitBuilders;
+using static Android.Gms.Analytics.HitBuilders;
 using Android.Content;
 
 namespace GUIAndroid
@@ -86,6 +86,14 @@ namespace GUIAndroid
 			public static string ErrorMessage { get { return "Error message"; } set { } }
 			public static string QuickBetDialog { get { return "Quick bet"; } set { } }
 			public static string DataFiltering { get { return "Data filtering"; } set { } }
+		}
+
+		/// <summary>
+		/// Sentence case (Verbs)
+		/// </summary>
+		public struct GAEventAction
+		{
+			public static string FilterEvents { get { return "Filter events"; } set { } }
 		}
 	}
 }

@@ -6,10 +6,8 @@ using Android.Content;
 using Android.Widget;
 
 using Core.BL;
-using Core.BL.Types;
 using Core.BL.Managers;
 
-using GUIAndroid.Managers;
 using Android.Content.Res;
 
 namespace GUIAndroid

@@ -3587,6 +3587,9 @@ namespace GUIAndroid
 			// aapt resource value: 0x7f030138
 			public const int available_date_spinner_list_item = 2130903352;
 			
+			// aapt resource value: 0x7f030181
+			public const int bets_event_values_fragment = 2130903425;
+			
 			// aapt resource value: 0x7f030139
 			public const int cart_checkout_completed = 2130903353;
 			
@@ -3737,6 +3740,9 @@ namespace GUIAndroid
 			// aapt resource value: 0x7f03016a
 			public const int notofication = 2130903402;
 			
+			// aapt resource value: 0x7f030180
+			public const int payment_system_select = 2130903424;
+			
 			// aapt resource value: 0x7f03016b
 			public const int quickBetBetSumView = 2130903403;
 			
@@ -3845,6 +3851,9 @@ namespace GUIAndroid
 			
 			// aapt resource value: 0x7f10002a
 			public const int activity_main = 2131755050;
+			
+			// aapt resource value: 0x7f10003c
+			public const int bets_event_values_menu = 2131755068;
 			
 			// aapt resource value: 0x7f10002b
 			public const int cart_menu = 2131755051;
@@ -4660,6 +4669,9 @@ namespace GUIAndroid
 			// aapt resource value: 0x7f07033d
 			public const int eventIsPaused = 2131166013;
 			
+			// aapt resource value: 0x7f0703cd
+			public const int event_no_odds = 2131166157;
+			
 			// aapt resource value: 0x7f07033e
 			public const int exitConfirm = 2131166014;
 			
@@ -4716,6 +4728,9 @@ namespace GUIAndroid
 			
 			// aapt resource value: 0x7f070350
 			public const int helpdesk_menu_title = 2131166032;
+			
+			// aapt resource value: 0x7f0703cc
+			public const int helpdesk_new_messages = 2131166156;
 			
 			// aapt resource value: 0x7f070351
 			public const int hintEmpty = 2131166033;
@@ -4878,6 +4893,9 @@ namespace GUIAndroid
 			
 			// aapt resource value: 0x7f070386
 			public const int order_number = 2131166086;
+			
+			// aapt resource value: 0x7f0703ce
+			public const int payment_systems_empty = 2131166158;
 			
 			// aapt resource value: 0x7f070387
 			public const int paypassCreation = 2131166087;

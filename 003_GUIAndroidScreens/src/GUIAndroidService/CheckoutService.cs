@@ -16,6 +16,7 @@ using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
 using Core.Utils;
+using GUIAndroid;
 using GUIAndroid.Screens;
 using Boolean = System.Boolean;
 using Serializer = Core.Serializer;
@@ -67,6 +68,8 @@ namespace GUIAndroidService
         // The request payload. It holds bytes produced by Serializer.BinarySerializeObject from
         // CheckoutLiveArgs, CheckoutOfflineArgs or CheckoutQuickArgs, matching the action.
         public const string EXTRA_CHECKOUT_PARAMS = "CHECKOUT_PARAMS";
+        // The name the quick bet request uses for it.
+        public const string CheckoutQuickArgs = EXTRA_CHECKOUT_PARAMS;
         public const string EXTRA_CHECKOUT_RESULT = "CHECKOUT_RESULT";
         public const string EXTRA_CHECKOUT_RESULT_ITEMS = "CHECKOUT_RESULT_ITEMS";
         public const string EXTRA_CHECKOUT_PROGRESS = "CHECKOUT_PROGRESS";

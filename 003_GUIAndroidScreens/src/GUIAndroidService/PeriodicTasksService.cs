@@ -47,6 +47,12 @@ namespace GUIAndroidService
         public const string ACTION_EXIT                                    = "com.beltetra.full.periodic.action.EXIT";
         public const string ACTION_LOGOUT                                    = "com.beltetra.full.periodic.action.LOGOUT";
         public const string ACTION_PAYPASS_WARNING                         = "com.beltetra.full.periodic.action.PAYPASS_WARNING";
+        // The names the screens use for the actions above and for the download broadcasts.
+        public const string ACTION_UPDATE_APP                              = ACTION_DOWNLOAD_NEW_VERSION;
+        public const string ACTION_CANCEL_UPDATE                           = ACTION_CANCEL_NEW_VERSION_DOWNLOAD;
+        public const string ACTION_CHECK_UPDATES                           = ACTION_CHECK_VERSION;
+        public const string ACTION_INIT_COMPLETED                          = BroadcastsConstants.DOWNLOADER_STATE_CHANGED;
+        public const string ACTION_UPDATE_DOWNLOAD_PROGRESS                = BroadcastsConstants.DOWNLOAD_PROGRESS_CHANGED;
 
         #endregion
         
