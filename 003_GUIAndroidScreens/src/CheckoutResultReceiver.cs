@@ -4,6 +4,7 @@ using Android.Content;
 using Core;
 using Core.BL.Managers;
 using Core.DL;
+using GUIAndroidService;
 
 namespace GUIAndroid.Screens
 {
@@ -57,7 +58,7 @@ namespace GUIAndroid.Screens
 
 		public override void OnReceive(Context context, Intent intent)
 		{
-			var notificationId = intent.GetIntExtra("notification_id", 0);
+			var notificationId = intent.GetIntExtra(CheckoutService.EXTRA_NOTIFICATION_ID, 0);
 			while (notificationId > 0)
 			{
 				var manager = (NotificationManager) context.GetSystemService(Context.NotificationService);
@@ -68,10 +69,10 @@ namespace GUIAndroid.Screens
 				|| intent.Action == ActionBroadcast.CHECKOUT_CANCELLED
 				|| intent.Action == ActionBroadcast.CONFIRMATION_REQUEST)
 			{
-				var result = intent.GetBooleanExtra("result", false);
-				var message = intent.GetStringExtra("message");
+				var result = intent.GetBooleanExtra(CheckoutService.EXTRA_CHECKOUT_RESULT, false);
+				var message = intent.GetStringExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_MESSAGE);
 				CommonCheckoutedItems items = null;
-				var itemsData = intent.GetByteArrayExtra("items");
+				var itemsData = intent.GetByteArrayExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS);
 				if (itemsData != null)
 					items = Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(itemsData);
 				_checkoutCompleted(result, message, items);
@@ -81,17 +82,17 @@ namespace GUIAndroid.Screens
 				|| intent.Action == ActionBroadcast.CHECKOUT_PROGRESS_CHANGED
 				|| intent.Action == ActionBroadcast.CHECKOUT_MODULE_STARTED)
 			{
-				var checkoutedItems = Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(intent.GetByteArrayExtra("items"));
-				var checkoutProgress = Serializer.BinaryDeserializeObject<CartManager.CheckoutProgress>(intent.GetByteArrayExtra("items_progress"));
+				var checkoutedItems = Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(intent.GetByteArrayExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS));
+				var checkoutProgress = Serializer.BinaryDeserializeObject<CartManager.CheckoutProgress>(intent.GetByteArrayExtra(CheckoutService.EXTRA_CHECKOUT_PROGRESS));
 				_checkoutProgressChanged(checkoutedItems, checkoutProgress);
 				return;
 			}
 			if (intent.Action == ActionBroadcast.ERROR_WHILE_CHECKOUT)
 			{
-				var title = intent.GetStringExtra("error_title");
-				var details = intent.GetStringExtra("error_details");
+				var title = intent.GetStringExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ERROR_TITLE);
+				var details = intent.GetStringExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ERROR_DETAILS);
 				CallError error = null;
-				var errorData = intent.GetByteArrayExtra("error");
+				var errorData = intent.GetByteArrayExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ERROR_CALL);
 				if (errorData != null)
 					error = Serializer.BinaryDeserializeObject<CallError>(errorData);
 				_error(title, details, error);

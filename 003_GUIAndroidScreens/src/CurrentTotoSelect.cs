@@ -306,9 +306,9 @@ namespace GUIAndroid.Screens
 		{
             var intent = new Intent(this, typeof(CommonWebScreen));
 			
-			intent.PutExtra("AnalyticsScreen", "ScreenViewCurrent3Coupon");
-			intent.PutExtra("Body", Values.CouponWebUrl);
-			intent.PutExtra("ShowToolbar", GetString(Resource.String.toto_coupon_take));
+			intent.PutExtra(CommonWebScreen.ANALYTICS_SECTION_EXTRA, "ScreenViewCurrent3Coupon");
+			intent.PutExtra(CommonWebScreen.API_SECTION_EXTRA, Values.CouponWebUrl);
+			intent.PutExtra(CommonWebScreen.TITLE_EXTRA, GetString(Resource.String.toto_coupon_take));
 			
 			this.StartActivity(intent);
 		}

@@ -78,7 +78,7 @@ namespace GUIAndroid.Screens
 			// The clear-after-checkout choice is copied into the args just before serialization,
 			// so the service gets the checkbox state at the moment of placement.
 			args.clearAfterCheckout = chbxClearCartAfterCheckout.Checked;
-			serviceIntent.PutExtra("args", Serializer.BinarySerializeObject(args));
+			serviceIntent.PutExtra(CheckoutService.EXTRA_CHECKOUT_PARAMS, Serializer.BinarySerializeObject(args));
 
 			this.StartService(serviceIntent);
 		}
@@ -92,7 +92,7 @@ namespace GUIAndroid.Screens
 			// Each progress report opens the result screen with success set to false, so it shows
 			// the in-progress state.
 			var intent = new Intent(this, typeof(LiveCartCheckoutCompleted));
-			intent.PutExtra("checkoutedItems", Serializer.BinarySerializeObject(checkoutedItems));
+			intent.PutExtra(BundleConstants.CheckoutedItems, Serializer.BinarySerializeObject(checkoutedItems));
 			intent.PutExtra("success", false); //in progress
 			StartActivityForResult(intent, 0);
 		}
@@ -107,7 +107,7 @@ namespace GUIAndroid.Screens
 				if (checkoutedItems != null)
 				{
 					var intent = new Intent(this, typeof(LiveCartCheckoutCompleted));
-					intent.PutExtra("checkoutedItems", Serializer.BinarySerializeObject(checkoutedItems));
+					intent.PutExtra(BundleConstants.CheckoutedItems, Serializer.BinarySerializeObject(checkoutedItems));
 					intent.PutExtra("success", result);
 
 					StartActivityForResult(intent, 0);

@@ -213,7 +213,7 @@ namespace GUIAndroid.Screens
             if (Intent.Action == ACTION_EXIT)
             {
                 var serviceIntent = new Intent(ApplicationContext, typeof(PeriodicTasksService));
-                serviceIntent.SetAction(ACTION_EXIT);
+                serviceIntent.SetAction(PeriodicTasksService.ACTION_EXIT);
 
                 StartService(serviceIntent);
                 Finish();

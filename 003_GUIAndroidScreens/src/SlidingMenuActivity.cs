@@ -1399,7 +1399,7 @@ namespace GUIAndroid.Screens
 			AuthorizationManager.Logout();
 
 			Intent intent = new Intent(this.ApplicationContext, typeof(GUIAndroidService.PeriodicTasksService));
-			intent.SetAction("LOGOUT");
+			intent.SetAction(GUIAndroidService.PeriodicTasksService.ACTION_LOGOUT);
 			this.StartService(intent);
 
 			// Stored credentials are removed so automatic login cannot sign the user in again.
@@ -1623,8 +1623,8 @@ namespace GUIAndroid.Screens
             {
                 try
                 {
-                    UpdateManager.UpdateAvailabilityEnum checkResult = (UpdateManager.UpdateAvailabilityEnum)intent.GetIntExtra("check_result", 0);
-                    bool checkCompleted = intent.GetBooleanExtra("check_completed", false);
+                    UpdateManager.UpdateAvailabilityEnum checkResult = (UpdateManager.UpdateAvailabilityEnum)intent.GetIntExtra(GUIAndroidService.PeriodicTasksService.EXTRA_VERSION_CHECK_RESULT, 0);
+                    bool checkCompleted = intent.GetBooleanExtra(GUIAndroidService.PeriodicTasksService.EXTRA_VERSION_CHECK_COMPLETED, false);
                     VersionCheckCompleted(checkResult, checkCompleted);
                 }
                 catch (Exception)
