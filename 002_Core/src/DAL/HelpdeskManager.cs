@@ -29,6 +29,11 @@ namespace Core.DAL
 
 		private const string TimestampFormat = "yyyy-MM-dd HH:mm:ss";
 
+		/// <summary>
+		/// Node name of the helpdesk replies in parse errors.
+		/// </summary>
+		private const string Context = "helpdesk";
+
 		private Core.BL.Managers.HelpdeskManager.AddMessageCompletedEventArgs ParseAddMessageCallback(ApiCallCompletedEventArgs args) {
 			Dictionary<long, HelpdeskMessage> messages = null;
 			bool moveToUser = false;
@@ -89,7 +94,7 @@ namespace Core.DAL
 			// becomes a parse error.
 			DateTime timestamp = DateTime.ParseExact (Convert.ToString (dictionary ["creationTimestamp"]), HelpdeskManager.TimestampFormat, System.Globalization.CultureInfo.InvariantCulture);
 
-			HelpdeskMessage message = new HelpdeskMessage ((long)dictionary["id"], status, Convert.ToString (dictionary["text"]) ,timestamp, (long)dictionary["operatorId"]);
+			HelpdeskMessage message = new HelpdeskMessage ((long)dictionary["id"], status, Convert.ToString (dictionary["text"]) ,timestamp, Core.CoreUtils.Utils.ConvertToUnixTimestamp (timestamp));
 			// "username" is optional. When it is absent, Username keeps whatever the
 			// HelpdeskMessage constructor set.
 			if (BaseParser.HasOptionalAttribute (dictionary, "username", typeof(string), paramsContext)) {
@@ -184,7 +189,7 @@ namespace Core.DAL
 					messages = null;
 				}
 			}
-			return new Core.BL.Managers.HelpdeskManager.AuthorizeCompletedEventArgs(flag_moved: moved, conference: username, messages: messages, id:id, userId:uid, user_point:point, error:args.Error);
+			return new Core.BL.Managers.HelpdeskManager.AuthorizeCompletedEventArgs(isAuthorized: args.Error == null, banned: moved, message: username, messages: messages, token:id, id:uid, state:point, error:args.Error);
 		}
 
 		/// <summary>
@@ -226,7 +231,7 @@ namespace Core.DAL
                     isOnline = false;
 				}
 			}
-			return new Core.BL.Managers.HelpdeskManager.CallOperatorsCompletedEventArgs (flag_moved_to_user: moveToUser, conference: username, status: isOnline, error: args.Error) {
+			return new Core.BL.Managers.HelpdeskManager.CallOperatorsCompletedEventArgs (banned: moveToUser, message: username, isOperatorsAvailable: isOnline, error: args.Error) {
 				Groups = groups
 			};
 		}
@@ -282,7 +287,7 @@ namespace Core.DAL
 					status = false;
 				}
 			}
-			return new Core.BL.Managers.HelpdeskManager.SendMailCompletedEventArgs(ok: ok, status: status, login: username, flag_moved_to_user:moveToUser, conference: conference, error: args.Error);
+			return new Core.BL.Managers.HelpdeskManager.SendMailCompletedEventArgs(isSent: ok, isOperatorsAvailable: status, sendError: username, banned:moveToUser, message: conference, error: args.Error);
 		}
 
 		/// <summary>
@@ -307,7 +312,7 @@ namespace Core.DAL
 					args.Error = new CallError (CallError.ErrorTypes.Parse, 2, args.Url, ex.Message);
 				}
 			}
-			return new Core.BL.Managers.HelpdeskManager.HistoryRequestCompletedEventArgs(flag_moved_to_user: moveToUser, conference: username, error: args.Error);
+			return new Core.BL.Managers.HelpdeskManager.HistoryRequestCompletedEventArgs(banned: moveToUser, message: username, error: args.Error);
 		}
 
 		/// <summary>
@@ -315,12 +320,12 @@ namespace Core.DAL
 		/// same instance. Parsers report failures through the result's error instead of throwing.
 		/// </summary>
 		public static async Task<Core.BL.Managers.HelpdeskManager.AddMessageCompletedEventArgs> AddMessageTaskAsync(CancellationToken token, long id,long accessToken, string message, long timestamp, string deviceId, string LangIso3) {
-			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.AddMessageTask(token: token, id: id, accessCode: accessToken, message: message, timestamp: timestamp, device: deviceId, LangIso3: LangIso3);
+			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.AddMessageTask(token: token, id: id, accessToken: accessToken, message: message, timestamp: timestamp, deviceId: deviceId, langIso3: LangIso3);
 			return HelpdeskManager.instance.ParseAddMessageCallback (result);
 		}
 
 		public static async Task<Core.BL.Managers.HelpdeskManager.ListMessagesCompletedEventArgs> ListMessagesTaskAsync(CancellationToken token, long id, long accessToken, long md, string deviceId, string langIso3) {
-			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.ListMessagesTask(token: token, id: id, accessCode: accessToken, md: md, device: deviceId, LangIso3: langIso3);
+			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.ListMessagesTask(token: token, id: id, accessToken: accessToken, md: md, deviceId: deviceId, langIso3: langIso3);
 			return HelpdeskManager.instance.ParseListMessagesCallback (result);
 		}
 
@@ -328,27 +333,27 @@ namespace Core.DAL
 		/// uid is nullable so authorization can be requested without a known user id.
 		/// </summary>
 		public static async Task<Core.BL.Managers.HelpdeskManager.AuthorizeCompletedEventArgs> AuthorizeTask(CancellationToken token, string login, long? uid, long group, string message, string deviceId, string langIso3) {
-			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.AuthorizeTask(token: token, login: login, uid: uid, group: group, message: message, device: deviceId, LangIso3: langIso3);
+			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.AuthorizeTask(token: token, login: login, uid: uid, group: group, message: message, deviceId: deviceId, langIso3: langIso3);
 			return HelpdeskManager.instance.ParseAuthorizeCallback (result);
 		}
 
 		public static async Task<Core.BL.Managers.HelpdeskManager.CallOperatorsCompletedEventArgs> CallOperatorsTask(CancellationToken token, string deviceId, string langIso3) {
-					ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.CallOperatorsTask (token: token, device: deviceId, LangIso3: langIso3);
+					ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.CallOperatorsTask (token: token, deviceId: deviceId, langIso3: langIso3);
 					return HelpdeskManager.instance.ParseCallOperatorsCallback (result);
 		}
 
 		public static async Task<Core.BL.Managers.HelpdeskManager.SendMailCompletedEventArgs> SendMailTask(CancellationToken token, string message, string email, string username, long group, long? uid, string deviceId, string langIso3) {
-					ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.SendMailTask(token: token, message: message, email: email, username: username, group: group, uid: uid, device: deviceId, LangIso3: langIso3);
+					ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.SendMailTask(token: token, message: message, email: email, username: username, group: group, uid: uid, deviceId: deviceId, langIso3: langIso3);
 					return HelpdeskManager.instance.ParseSendMailCallback (result);
 		}
 
 		public static async Task<Core.BL.Managers.HelpdeskManager.CloseDialogCompletedEventArgs> CloseDialogTaskAsync(CancellationToken token, long id, long accessToken, string deviceId, string LangIso3) {
-			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.CloseDialogTask(token: token, id: id, accessCode: accessToken, device: deviceId, langIso3: LangIso3);
+			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.CloseDialogTask(token: token, id: id, accessToken: accessToken, deviceId: deviceId, langIso3: LangIso3);
 			return HelpdeskManager.instance.ParseCloseDialogCallback (result);
 		}
 
 		public static async Task<Core.BL.Managers.HelpdeskManager.HistoryRequestCompletedEventArgs> HistoryRequestTaskAsync(CancellationToken token, long id, long accessToken, string email, string deviceId, string LangIso3) {
-			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.HistoryRequestTask(token: token, id: id, accessCode: accessToken, email: email, device: deviceId, LangIso3: LangIso3);
+			ApiCallCompletedEventArgs result = await HelpdeskManager.instance.source.HistoryRequestTask(token: token, id: id, accessToken: accessToken, email: email, deviceId: deviceId, langIso3: LangIso3);
 			return HelpdeskManager.instance.ParseHistoryRequestCallback (result);
 		}
     }
