@@ -17,7 +17,10 @@ namespace Server.Areas
 		/// </summary>
 		const long UnknownToken = 1, NotConfirmed = 2, LoginFailed = 3, TokenExpired = 4, Flood = 700, NotFound = 404;
 
-		sealed class User
+		/// <summary>
+		/// A user of the seed (or registered since): Data holds the seed's fields (Login, password, ID, Balance...).
+		/// </summary>
+		public sealed class User
 		{
 			public Dictionary<string, object> Data;
 			public readonly List<DateTime> Failures = new List<DateTime>();
@@ -67,8 +70,9 @@ namespace Server.Areas
 
 		/// <summary>
 		/// Runs a call of a signed-in user: the token must be one this server issued, not expired and not replaced.
+		/// The call runs under the account lock, so the areas that change a user's balance call through here.
 		/// </summary>
-		Reply WithToken(string value, Func<User, Reply> call)
+		public Reply WithToken(string value, Func<User, Reply> call)
 		{
 			lock (sync)
 			{
@@ -78,6 +82,20 @@ namespace Server.Areas
 				if (token.Replaced || token.Expires <= DateTime.UtcNow)
 					return Reply.Error(TokenExpired, "The token has expired");
 				return call(token.User);
+			}
+		}
+
+		/// <summary>
+		/// Adds a user (a registration); false when the login is taken.
+		/// </summary>
+		public bool AddUser(Dictionary<string, object> data)
+		{
+			lock (sync)
+			{
+				if (users.ContainsKey((string)data["Login"]))
+					return false;
+				users.Add((string)data["Login"], new User { Data = data });
+				return true;
 			}
 		}
 
