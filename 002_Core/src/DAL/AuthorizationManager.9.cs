@@ -11,7 +11,7 @@ namespace Core.DAL
 	/// <summary>
 	/// Members that the other pieces of AuthorizationManager call and none of them declares: the state machines
 	/// that the starters in piece .4 create (ff, fg, fh, p, q, r) and the steps of et, the CartInit hook, and the
-	/// static calls that BL makes (GetAccountDetailsTaskAsync, CheckTokenTaskAsync).
+	/// static calls that BL makes (GetAccountDetailsTaskAsync, CheckTokenTaskAsync, GetRegistrationFormTaskAsync).
 	/// </summary>
 	public partial class AuthorizationManager
 	{
@@ -23,6 +23,14 @@ namespace Core.DAL
 		public static Task<Core.BL.Managers.AuthorizationManager.GetAccountDetailsCompletedEventArgs> GetAccountDetailsTaskAsync(CancellationToken token, string sToken, string langIso3)
 		{
 			return _me.GetAccountDetailsAsync(token, sToken, langIso3);
+		}
+
+		/// <summary>
+		/// The registration form; it needs no session.
+		/// </summary>
+		public static Task<Core.BL.Managers.PaymentSystemsManager.CommonGetFormCompletedEventArgs> GetRegistrationFormTaskAsync(CancellationToken token)
+		{
+			return _me.GetRegistrationForm(token, null);
 		}
 
 		/// <summary>

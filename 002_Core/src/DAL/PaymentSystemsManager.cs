@@ -20,6 +20,11 @@ namespace Core.DAL
         /// </summary>
         protected static PaymentSystemsManager _me = new PaymentSystemsManager();
 
+        /// <summary>
+        /// Node name of the payment replies in parse errors.
+        /// </summary>
+        const string ParserName = "PaymentSystemsManager";
+
         #region Common methods and properties
 
         protected PaymentSystemsManager()
@@ -145,7 +150,7 @@ namespace Core.DAL
                         // The assignment inside the condition runs only when "f" is a list; the
                         // form parser then rereads the whole reply. Field answers from "r" are
                         // collected only when no form could be parsed.
-                        if (BaseParser.HasOptionalAttribute(args.Reply, "f", typeof(List<object>), ParserName) && ((oEventArgs = PaymentSystemsManager.ParseCommonFormCompleted(args)) != null && oEventArgs.ParsedForm != null))
+                        if (BaseParser.HasOptionalAttribute(args.Reply, "f", typeof(List<object>), ParserName) && ((oEventArgs = PaymentSystemsManager.ParseCommonFormCompleted(args)) != null && oEventArgs.PaymentForm != null))
                         {
                             // Common form has been successfully set
                         }

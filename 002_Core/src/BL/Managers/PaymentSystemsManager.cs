@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Core.BL.Constants;
-using Core.BL.Data;
 using Core.DL;
 
 namespace Core.BL.Managers
@@ -47,9 +45,10 @@ namespace Core.BL.Managers
 
         /// <summary>
         /// Submits a payment form, signed in or not depending on AuthNeeded, and updates the
-        /// withdrawal wait after a withdrawal.
+        /// withdrawal wait after a withdrawal. The app's common forms (registration) call it without the last two: no
+        /// session, a common operation.
         /// </summary>
-        public static async Task<CommonMakeOperationEventArgs> SubmitFormTaskAsync(CancellationToken token, string sLangIso3, CommonForm form, bool AuthNeeded, OperationTypeEnum OperationType)
+        public static async Task<CommonMakeOperationEventArgs> SubmitFormTaskAsync(CancellationToken token, string sLangIso3, CommonForm form, bool AuthNeeded = false, OperationTypeEnum OperationType = OperationTypeEnum.Common)
         {
             if (!AuthNeeded || AuthorizationManager.IsAuthorized)
             {
@@ -103,11 +102,18 @@ namespace Core.BL.Managers
             }
         }
 
+        /// <summary>
+        /// The app names a deposit Payment and a withdrawal Output; QuickPurchase is the one operation whose payment
+        /// form the app's PaymentFormBuilder submits.
+        /// </summary>
         public enum OperationTypeEnum
         {
             Common,
             Deposit,
-            Withdraw
+            Withdraw,
+            Payment = Deposit,
+            Output = Withdraw,
+            QuickPurchase
         }
 
         /// <summary>
