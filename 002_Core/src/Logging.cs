@@ -25,6 +25,11 @@ namespace Core
 			Trace.WriteLine(message, "Warning");
 		}
 
+		public static void Warning(string message, params object[] details)
+		{
+			Warn(string.Format(message, details));
+		}
+
 		/// <summary>
 		/// An item a parser read from the reply of url.
 		/// </summary>

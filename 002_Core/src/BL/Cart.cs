@@ -12,6 +12,12 @@ namespace Core.BL
 		[Serializable]
 		public class CartItem : CommonCartItem
 		{
+			/// <summary>
+			/// The coefficient the server confirms for an item whose coefficient changed; no reply carries it, so it
+			/// stays null (DAL CartManager.SortCartItemsByChanges).
+			/// </summary>
+			public double? TrueCoefficientValue { get; set; }
+
 			#region Статус начала события
 
 			protected EventBettingStatus bettingStatus;

@@ -2,8 +2,7 @@ namespace Core.BL
 {
 	using System;
 	using System.ComponentModel;
-	using Core.BL.Managers.CartManager;
-	using Core.BL.Managers.RequestManager;
+	using static Core.BL.Managers.CartManager;
 	using fastJSON;
 
 	[Serializable]

@@ -13,6 +13,13 @@ namespace Core.BL
         /// </summary>
         public static string Separator = ", ";
 
+        /// <summary>
+        /// Keys of the user's settings (SettingsManager.IsSettingEnabled) that ask to confirm incoming changes of the
+        /// line and of the live cart before a checkout; each is its own name.
+        /// </summary>
+        public const string ttlIncomingChanges = "ttlIncomingChanges";
+        public const string ttlIncomingChangesLive = "ttlIncomingChangesLive";
+
         public Settings()
         {
         }

@@ -26,9 +26,9 @@ namespace Core.BL
                         // Only the count of distinct start dates is compared, so a change that
                         // swaps one date for another while keeping the count leaves
                         // EventDatesCollection unchanged.
-                        if (NewOrModifiedItems.SelectMany(item => item.Value.Championships).SelectMany(
-                            championship => championship.SportEvents)
-                            .Select(item => item.StartTime)
+                        if (NewOrModifiedItems.SelectMany(item => item.Value.Championships.Values).SelectMany(
+                            championship => championship.Events.Values)
+                            .Select(item => item.BeginTime)
                             .Distinct()
                             .OrderBy(item => item)
                             .ToList().Count != EventDatesCollection.Count)

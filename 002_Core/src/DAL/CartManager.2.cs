@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.BL;
-using Core.BL.Managers.AuthorizationManager;
-using Core.BL.Managers.CartManager;
-using Core.BL.Managers.PaymentSystemsManager;
+using static Core.BL.Managers.AuthorizationManager;
+using static Core.BL.Managers.CartManager;
+using static Core.BL.Managers.PaymentSystemsManager;
 using Core.DL;
 using fastJSON;
 
@@ -30,7 +30,7 @@ namespace Core.DAL
 
                     ParseSuccessItems(args.Reply, data);
 
-                    ParseLiveCartItemsShort(args.Reply, data, out rInfo);
+                    ParseCommonCartSystems(args.Reply, data, out rInfo);
 
                     // "s" is read after the items are parsed, so a failure here still throws away
                     // data that was already filled in.
@@ -99,7 +99,7 @@ namespace Core.DAL
                     // slip with no stake limit and no overall odds.
                     data.Systems.First().Value.MaximumBet = 0;
                     data.Systems.First().Value.OverallCoefficientValue = 0;
-                    ParseOtherInformation(args.Reply, data);
+                    ParseLiveCartSystems(args.Reply, data);
                 }
                 catch (Exception exc)
                 {
@@ -124,7 +124,7 @@ namespace Core.DAL
                 {
                     data = new LiveCart();
 
-                    ParseOtherInformation(args.Reply, data);
+                    ParseLiveCartSystems(args.Reply, data);
 
                     ParseLiveCartItems(args.Reply, data);
                 }
@@ -159,9 +159,9 @@ namespace Core.DAL
                 // An item is skipped only when it has no symbol or coefficient change and is not a
                 // live or prematch item with a non-Common betting status. Every other item gets
                 // the next LocalOrder.
-                if (!(cartItem is LiveCart.CartItem && (cartItem as LiveCart.CartItem).BettingStatus != BettingStatuses.Common) &&
-                    !(cartItem is Core.BL.Cart.CartItem && (cartItem as Core.BL.Cart.CartItem).BettingStatus != BettingStatuses.Common) &&
-                    (cartItem.SymbolChange == OutcomeChangeTypes.None && cartItem.CoefficientChange == LineChangeTypes.None))
+                if (!(cartItem is LiveCart.CartItem && (cartItem as LiveCart.CartItem).BettingStatus != LiveCart.CartItem.EventBettingStatus.Ok) &&
+                    !(cartItem is Core.BL.Cart.CartItem && (cartItem as Core.BL.Cart.CartItem).BettingStatus != Core.BL.Cart.CartItem.EventBettingStatus.Ok) &&
+                    (cartItem.SymbolChange == ChangeDirection.None && cartItem.CoefficientChange == ChangeDirection.None))
                 {
                     continue;
                 }
@@ -176,9 +176,9 @@ namespace Core.DAL
             // LocalOrder here. For prematch items, a coefficient change counts only while
             // TrueCoefficientValue is null.
             var changedCartItems = from itm1 in Cart.Items.Values
-                                   where itm1.SymbolChange != OutcomeChangeTypes.None ||
-                                         (itm1.CoefficientChange != LineChangeTypes.None && !(itm1 is Core.BL.Cart.CartItem)) ||
-                                         (itm1.CoefficientChange != LineChangeTypes.None && (itm1 is Core.BL.Cart.CartItem) && (itm1 as Core.BL.Cart.CartItem).TrueCoefficientValue == null)
+                                   where itm1.SymbolChange != ChangeDirection.None ||
+                                         (itm1.CoefficientChange != ChangeDirection.None && !(itm1 is Core.BL.Cart.CartItem)) ||
+                                         (itm1.CoefficientChange != ChangeDirection.None && (itm1 is Core.BL.Cart.CartItem) && (itm1 as Core.BL.Cart.CartItem).TrueCoefficientValue == null)
                                    select itm1;
 
             // The query is materialised with ToList before the loop changes LocalOrder on the
@@ -218,7 +218,7 @@ namespace Core.DAL
 
                     cart = new CommonCart();
 
-                    ParseOtherInformation(args.Reply, laiveCart);
+                    ParseLiveCartSystems(args.Reply, laiveCart);
 
                     ParseLiveCartItems(args.Reply, laiveCart);
 
@@ -233,7 +233,7 @@ namespace Core.DAL
                     // The short item data and the success list go into a separate CommonCart,
                     // which is returned next to the live cart.
                     ParseSuccessItems(args.Reply, cart);
-                    ParseLiveCartItemsShort(args.Reply, cart, out rInfo);
+                    ParseCommonCartSystems(args.Reply, cart, out rInfo);
 
                     if (BaseParser.HasOptionalAttribute(args.Reply, "ts", typeof (Dictionary<string, object>),
                                              DateTime.MaxValue.ToString()))

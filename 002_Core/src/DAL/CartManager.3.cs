@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Core.BL;
-using Core.BL.Architecture;
 using System.Threading.Tasks;
 using Core.DL;
-using Core.DL.ApiClasses;
 using System.Threading;
 using Core.BL.Managers;
 
@@ -31,7 +29,7 @@ namespace Core.DAL
 
                     // The result header is parsed before the items; if either step throws, the
                     // whole cart is discarded below.
-                    ParseLiveCartResult(args.Reply, lc);
+                    ParseLiveCartSystems(args.Reply, lc);
                     ParseLiveCartItems(args.Reply, lc);
                 }
                 catch (Exception ex)
@@ -48,176 +46,6 @@ namespace Core.DAL
             return new Core.BL.Managers.CartManager.LiveCartListItemsCompletedEventArgs(lc, args.Error);
         }
 
-        /// <summary>
-        /// Adds one selection to the live cart. Id and pos are narrowed to int before sending, so
-        /// values outside the int range are truncated rather than rejected.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartAddItemCompletedEventArgs> LiveCartAddItem(System.Threading.CancellationToken token, string accessToken, long id, long pos, double k, double? linkedValue, string LangIso3)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartAddItemCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartAddItemCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"AddItem",
-                        new ApiNamedParam(@"Id", (int)id),
-                        new ApiNamedParam(@"Selection", (int)pos),
-                        new ApiNamedParam(@"Coef", k),
-                        new ApiNamedParam(@"LinkedValue", linkedValue),
-                        new ApiNamedParam(@"LangId", LangIso3));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Places a single bet on one selection without going through the cart. CheckoutType is
-        /// optional and is sent as a null parameter when omitted.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartMakeQuickBetCompletedEventArgs> LiveCartMakeQuickBet(System.Threading.CancellationToken token, string accessToken, long id, long pos, double coeff, double? linkedValue, double sum, string ts, string LangIso3, long? CheckoutType = null)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartMakeQuickBetCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartMakeQuickBetCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"MakeQuickBet",
-                        new ApiNamedParam(@"Id", (int)id),
-                        new ApiNamedParam(@"Selection", (int)pos),
-                        new ApiNamedParam(@"Coef", coeff),
-                        new ApiNamedParam(@"LinkedValue", linkedValue),
-                        new ApiNamedParam(@"Sum", sum),
-                        new ApiNamedParam(@"TS", ts),
-                        new ApiNamedParam(@"LangId", LangIso3),
-                        new ApiNamedParam(@"CheckoutType", CheckoutType));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Empties the live cart on the server; only the language is sent.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartClearItemsCompletedEventArgs> LiveCartClearItems(System.Threading.CancellationToken token, string accessToken, string LangIso3)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartClearItemsCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartClearItemsCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"ClearCart",
-                        new ApiNamedParam(@"LangId", LangIso3));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Removes one item by id; the id is narrowed to int like in AddItem.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartRemoveItemCompletedEventArgs> LiveCartRemoveItem(System.Threading.CancellationToken token, string accessToken, long id, string LangIso3)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartRemoveItemCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartRemoveItemCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"RemoveItem",
-                            new ApiNamedParam(@"Id", (int)id),
-                            new ApiNamedParam(@"LangId", LangIso3));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Checks out the given single items and systems in one call; clearCart is passed through
-        /// as an int flag and ts as a long, unlike the string ts of the quick bet.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartCheckoutCompletedEventArgs> LiveCartCheckout(System.Threading.CancellationToken token, string accessToken, CommonCartItem[] cartItems, CommonBetSystem[] systemItems, int clearCart, long ts, string LangIso3, long? CheckoutType = null)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartCheckoutCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartCheckoutCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"MakeBet",
-                            new ApiNamedParam(@"CartItems", cartItems),
-                            new ApiNamedParam(@"Systems", systemItems),
-                            new ApiNamedParam(@"ClearCart", clearCart),
-                            new ApiNamedParam(@"TS", ts),
-                            new ApiNamedParam(@"LangId", LangIso3),
-                            new ApiNamedParam(@"CheckoutType", CheckoutType));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Asks the server for the symbols of the given coefficients; IsLive selects the live or
-        /// the prematch variant of the lookup.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.CartItemSymbolsEventArgs> CartItemSymbols(CancellationToken token, String accessToken, List<BetCoefficient> data, bool IsLive,string LangIso3)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.CartItemSymbolsEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return CartItemSymbolsCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"ItemSymbols",
-                        new ApiNamedParam(@"Items", data),
-                        new ApiNamedParam(@"IsLive", IsLive),
-                        new ApiNamedParam(@"LangId", LangIso3));
-                },
-                token
-            );
-        }
-
-        /// <summary>
-        /// Fetches the current live cart; the reply is turned into a LiveCart by its completion
-        /// handler.
-        /// </summary>
-        public static Task<Core.BL.Managers.CartManager.LiveCartListItemsCompletedEventArgs> LiveCartListItems(System.Threading.CancellationToken token, string accessToken, string LangIso3)
-        {
-            return ApiCall.MakeApiCall<Core.BL.Managers.CartManager.LiveCartListItemsCompletedEventArgs>(
-                delegate(ApiCallCompletedEventArgs a)
-                {
-                    return LiveCartListItemsCompleted(a);
-                },
-                delegate(ApiCall c)
-                {
-                    c.AccessToken = accessToken;
-                    c.AppendApiFunctions(
-                        @"LiveCart", @"List",
-                            new ApiNamedParam(@"LangId", LangIso3));
-                },
-                token
-            );
-        }
 
         /// <summary>
         /// Unlike the live handlers, this also reads the action status from the reply, which
@@ -234,14 +62,14 @@ namespace Core.DAL
                 try
                 {
                     c = new Cart();
-                    ParseResultCart(a.Reply, c);
-                    ParseCartItem(a.Reply, c, false);
-                    BaseParser.CheckAttribute(a.Reply, clDefs.Status, typeof(long), DLStrings.FieldKeyResult);
+                    ParseCartError(a.Reply, c);
+                    ParseCartChecked(a.Reply, c, false);
+                    BaseParser.CheckAttribute(a.Reply, "ActionStatus", typeof(long), "JsonCompletedEventArgsCart");
                     // The status is read only after CheckAttribute confirms the field is a long;
                     // an unchecked cast of a missing or differently typed field would throw
                     // anyway, but the check keeps the failure reported as a parse error with the
                     // result key.
-                    status = (Core.BL.Managers.CartManager.CartAddItemCompletedEventArgs.ActionStatus)((long)a.Reply[clDefs.Status]);
+                    status = (Core.BL.Managers.CartManager.CartAddItemCompletedEventArgs.ActionStatus)((long)a.Reply["ActionStatus"]);
                 }
                 catch (Exception ex)
                 {
@@ -275,8 +103,8 @@ namespace Core.DAL
                 try
                 {
                     c = new Cart();
-                    ParseResultCart(a.Reply, c);
-                    ParseCartItem(a.Reply, c, false);
+                    ParseCartError(a.Reply, c);
+                    ParseCartChecked(a.Reply, c, false);
                 }
                 catch (Exception ex)
                 {

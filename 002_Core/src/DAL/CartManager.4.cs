@@ -31,13 +31,13 @@ namespace Core.DAL
 					cart.LastCheckoutCompletedStatus = lastCheckoutCompletedStatus;
 					count = new CommonCart();
 					ParseCartError(a.Reply, cart);
-					ProcessCartItems(a.Reply, cart, false);
+					ParseCartChecked(a.Reply, cart, false);
 					if (lastCheckoutCompletedStatus == BL.Managers.CartManager.CartCheckoutCompletedEventArgs.ActionStatus.LineChanged)
 					{
 						SortCartItemsByChanges(cart);
 					}
 					ParseSuccessItems(a.Reply, count);
-					ProcessSuccessLines(a.Reply, count, out requestInfo);
+					ParseCommonCartSystems(a.Reply, count, out requestInfo);
 					// Keys in "errors" are ids as strings; an item id wins over a payment system
 					// id when both match.
 					if (BaseParser.HasOptionalAttribute(a.Reply, "errors", typeof(Dictionary<string, object>), "data"))
@@ -108,7 +108,7 @@ namespace Core.DAL
 					// before any lines are read.
 					BaseParser.CheckAttribute(args.Reply, "timestamp", typeof(long), "data");
 					ParseCartError(args.Reply, cart);
-					ProcessCartItems(args.Reply, cart, false);
+					ParseCartChecked(args.Reply, cart, false);
 				}
 				catch (Exception exception3)
 				{
@@ -129,8 +129,8 @@ namespace Core.DAL
 				{
 					cart = new Cart();
 					ParseCartError(a.Reply, cart);
-					// Unlike the other two parsers, this one passes true to ProcessCartItems.
-					ProcessCartItems(a.Reply, cart, true);
+					// Unlike the other two parsers, this one passes true to ParseCartChecked.
+					ParseCartChecked(a.Reply, cart, true);
 				}
 				catch (Exception exception3)
 				{

@@ -9,7 +9,6 @@ using Managers = Core.BL.Managers;
 using System.Linq.Expressions;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using Core.DAL.JsonParsers;
 
 namespace Core.DAL
 {
@@ -183,14 +182,14 @@ namespace Core.DAL
                     #endregion
 
                     //пометка для просмотра чужих ставок, где коэффициент может измениться
-                    if (!SettingsManager.IsSettingEnabled(Constants.ViewBetSettingName))
+                    if (!Managers.SettingsManager.IsSettingEnabled(Constants.ViewBetSettingName))
                     {
                         if (Managers.CartManager.cart != null && Managers.CartManager.cart.Items.Count > 0)
                         {
                             // Matches the previous cart's entry by FullBetID to keep its first
                             // seen odds, so the slip can show how the odds moved since the bet was
                             // first added.
-                            CommonCartItem flistitem = Managers.CartManager.cart.Items.Values.Where(x => x.Id == item.FullBetID).FirstOrDefault();
+                            CommonCartItem flistitem = Managers.CartManager.cart.Items.Values.Where(x => x.Id == item.Id).FirstOrDefault();
                             if (flistitem != null)
                             {
                                 item.FirstCoefficientValue = flistitem.FirstCoefficientValue;

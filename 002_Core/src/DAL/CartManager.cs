@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.DL;
-using Core.UL;
 using Core.DAL;
 using Core.BL.Managers;
 
@@ -294,7 +293,7 @@ namespace Core.DAL
                 catch (Exception ex)
                 {
                     cart = null;
-                    Core.DAL.Logging.Error(ex.Message);
+                    Logging.Error(ex.Message);
                     // A parse failure replaces any earlier error with a Parse error carrying the
                     // exception text, so callers see a single error.
                     args.Error = new CallError(CallError.ErrorTypes.Parse, 2, args.Url, ex.Message);

@@ -238,11 +238,10 @@ namespace Core.DAL
                                 Operation.OperationTypeEnum operationType;
                                 try
                                 {
-                                    // Casting a boxed long straight to the enum throws
-                                    // InvalidCastException unless the enum's underlying type is
-                                    // long. Whenever the cast throws, the type falls back to
-                                    // Unknown.
-                                    operationType = (Operation.OperationTypeEnum) (o as Dictionary<string, object>)[oparam_name];
+                                    // The number is unboxed as a long, then cast to the enum; a
+                                    // value that is not a long makes the cast throw, and the type
+                                    // falls back to Unknown.
+                                    operationType = (Operation.OperationTypeEnum) (long) (o as Dictionary<string, object>)[oparam_name];
                                 }
                                 catch (Exception)
                                 {

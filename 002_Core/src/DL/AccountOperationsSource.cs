@@ -151,11 +151,10 @@ namespace Core.DL
 
         public Task<ApiCallCompletedEventArgs> CancelWithdrawRequest(CancellationToken token, long id, string langIso3, string sAccessToken)
         {
-            var sUrl = API_METHODS_DIRECTORY + API_METHOD_CANCEL_WITHDRAWAL + "?iId={0}";
+            var sUrl = API_METHODS_DIRECTORY + API_METHOD_CANCEL_WITHDRAWAL + "?iId={0}&dcModifyDate={1}";
 
             sUrl += GetLangUrlParam(langIso3, false);
-            // The access token goes into slot {1}, which only the appended language parameter can
-            // reference.
+            // The access token goes into slot {1}, named dcModifyDate as in the other calls of this source.
             sUrl = string.Format(sUrl, id, Uri.EscapeDataString(sAccessToken));
 
             return GetApiRequestTask(sUrl, token, type: (int)RequestType.CancelWithdraw);

@@ -1,7 +1,7 @@
 namespace Core.DL
 {
 	/// <summary>
-	/// Members that the helpdesk, cart, account-operations and payment sources name and no piece of BaseSource declares.
+	/// Members that the helpdesk and cart sources name and no piece of BaseSource declares.
 	/// </summary>
 	public partial class BaseSource
 	{
@@ -23,5 +23,26 @@ namespace Core.DL
 		protected static string API_METHOD_HELPDESK_SEND_MAIL = "helpdeskSendMail?group={0}&deviceId={1}";
 		protected static string API_METHOD_HELPDESK_HISTORY_REQUEST = "helpdeskHistoryRequest?id={0}&token={1}&deviceId={2}";
 		protected static string API_METHOD_HELPDESK_CLOSE_DIALOG = "helpdeskCloseDialog?id={0}&token={1}&deviceId={2}";
-	}
+	
+
+		/// <summary>
+		/// Query parts of the cart calls (CartSource), in the order CartSource formats into them: {0} the token, {1}
+		/// the item (the bet's id, or its group's id with the position), ... A removal formats CREDENTIALS_FORMAT with
+		/// the token and the item only, so it holds no more; the adding of a live item appends LANGUAGE_FORMAT_PART,
+		/// and so does its removal, with the same two: it holds nothing (the language goes in GetLangUrlParam), and
+		/// so does GZIP_FORMAT_PART (the replies are not compressed). A quick bet's CREDENTIALS_FORMAT_CART holds {2}
+		/// the position, {3} the coefficient, {4} the stake, {5} the cart's time stamp; a checkout's
+		/// CHECKOUT_CART_FORMAT_PART {1} whether to clear the cart and {2} its time stamp; GET_CHECKOUT_STATUS_FORMAT
+		/// {1} the checkout requests, comma-separated.
+		/// </summary>
+		protected const string CREDENTIALS_FORMAT = "?sToken={0}&id={1}";
+		protected const string CREDENTIALS_FORMAT2 = "?sToken={0}";
+		protected const string CREDENTIALS_FORMAT_CART = "?sToken={0}&id={1}&pos={2}&k={3}&sum={4}&ts={5}";
+		protected const string LANGUAGE_FORMAT_PART = "";
+		protected const string GZIP_FORMAT_PART = "";
+		protected const string LINKED_VALUE_PART = "&linkedValue={0}";
+		protected const string CHECKOUT_TYPE_PART = "&checkoutType={0}";
+		protected const string CHECKOUT_CART_FORMAT_PART = "?sToken={0}&clearCart={1}&ts={2}";
+		protected const string GET_CHECKOUT_STATUS_FORMAT = "?sToken={0}&ids={1}";
+}
 }

@@ -34,6 +34,19 @@ namespace Core.DL
             public const long StatusOk = 0;
         }
 
+        /// <summary>
+        /// Codes of the errors that BL and the parsers give: a reply not read (2), a section the active segment
+        /// doesn't allow (6), no session (0), a wait that ended before the result was known (7). The pieces name
+        /// some of them twice.
+        /// </summary>
+        public static class ErrorCodes
+        {
+            public const long Parsing = 2, ParseFailed = Parsing;
+            public const long UserNotAuthorized = 0, BLNotAutorized = UserNotAuthorized;
+            public const long SectionIsNotAllowed = 6, BLRestrictedByERPSegment = SectionIsNotAllowed;
+            public const long TimeOut = 7;
+        }
+
         public long Code { get; set; }
 
         public string Message { get; set; }

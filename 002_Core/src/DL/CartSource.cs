@@ -12,9 +12,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Threading;
 
-using Reporting = Core.DL.Reporting;
 
-using Common = Core.DL.Common;
 
 
 using fastJSON;
@@ -180,7 +178,7 @@ namespace Core.DL
                     // LinkedValue1 and LinkedValue2 are added only when set, under different keys.
                     var info = new Dictionary<string, object> {
                          { "Position", item.Position },
-                         { "CoefficientValue", item.CoefficientValue }
+                         { "CoefficientValue", item.Value }
                     };
 
                     var val = item.LinkedValue1;

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Core.DL;
 using Core.DAL;
-using Core.DataTypes;
+using static Core.DL.CallError;
 
 namespace Core.BL.Managers
 {
@@ -63,7 +63,7 @@ namespace Core.BL.Managers
 			return result;
 		}
 
-		public static async Task<CartListItemsCompletedEventArgs> CartListItemsAsync(CancellationToken cancellationToken, string cookie = null)
+		public static async Task<CartListItemsCompletedEventArgs> CartListItemsTaskAsync(CancellationToken cancellationToken, string cookie = null)
 		{
 			if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.Cart))
 				return new CartListItemsCompletedEventArgs(null, new CallError(CallError.ErrorTypes.BL, (long)ErrorCodes.BLRestrictedByERPSegment, null, null, null, null));
@@ -89,7 +89,7 @@ namespace Core.BL.Managers
 			return result;
 		}
 
-		public static async Task<CartCheckListCompletedEventArgs> CartCheckListAsync(CancellationToken cancellationToken, string cookie = null)
+		public static async Task<CartCheckListCompletedEventArgs> CartCheckListTaskAsync(CancellationToken cancellationToken, string cookie = null)
 		{
 			if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.Cart))
 				return new CartCheckListCompletedEventArgs(null, new CallError(CallError.ErrorTypes.BL, (long)ErrorCodes.BLRestrictedByERPSegment, null, null, null, null));

@@ -3,13 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Core.DAL.DTOs;
-using Core.DAL.DTOs.requests;
-using Core.DAL.DTOs.responses;
-using Core.DAL.Repositories;
-using Core.DAL.Requests;
-using Core.DAL.Utils;
-using RequestEventArgs = Core.DAL.Utils.RequestEventArgs;
 
 namespace Core.BL.Managers
 {
@@ -17,12 +10,6 @@ namespace Core.BL.Managers
     {
         static CartManager()
         {
-            aea = (sender, e) => SaveLiliveCartItemsAsync(e.Value, e.IsFastBet);
-
-            aeb = (sender, e) => SaveCartItemsAsync(e.Value);
-
-            aec = (sender, e) => { };
-
             aed = new List<string>
             {
                 "Ф1(гол.)",
@@ -52,21 +39,11 @@ namespace Core.BL.Managers
                 "Бол./мен. по времени"
             };
 
-            CheckCartsExistance();
+            initializeCarts();
 
-            AuthorizationManager.AuthorizationChanged += (sender, e) => { };
+            AuthorizationManager.AuthorizationChanged += authorized => { };
         }
 
-        #region  fields
-
-        public delegate void LiveCartChangedHandler(object sender, LiveCartChangedEventArgs e);
-
-        public delegate void CartChangedHandler(object sender, CartChangedEventArgs e);
-
-        public delegate void CheckoutCompletedHandler(object sender,
-            EventArgs e);
-
-        #endregion
 
         #region events
 
@@ -172,19 +149,19 @@ namespace Core.BL.Managers
                     if (item.Id == (long)BetSystemType.Express)
                     {
                         bool isLive = OldCart is LiveCart;
-                        item.FirstCoefficientValue = Convert.ToDouble(Core.DAL.Requests.CoeffCalculator.CalculateExpressCoeff(OldCart.Items.Values.Select(x => x.FirstCoefficientValue), isLive));
+                        item.FirstCoefficientValue = Convert.ToDouble(CoeffCalculator.CalculateExpressCoeff(OldCart.Items.Values.Select(x => Convert.ToDecimal(x.FirstCoefficientValue)), isLive));
                         item.OverallCoefficientValue =
-                            Convert.ToDouble(Core.DAL.Requests.CoeffCalculator.CalculateExpressCoeff(OldCart.Items.Values.Select(x => x.OverallCoefficientValue), isLive));
+                            Convert.ToDouble(CoeffCalculator.CalculateExpressCoeff(OldCart.Items.Values.Select(x => Convert.ToDecimal(x.CoefficientValue)), isLive));
                     }
                     else
                     {
                         item.FirstCoefficientValue =
-                        Convert.ToDouble(Core.DAL.Requests.CoeffCalculator.CalculateSystemCoeff(item.ExpressSize, item.VariantsCount,
-                        OldCart.Items.Values.Select(x => x.FirstCoefficientValue)));
+                        Convert.ToDouble(CoeffCalculator.CalculateSystemCoeff(item.ExpressSize, item.VariantsCount,
+                        OldCart.Items.Values.Select(x => Convert.ToDecimal(x.FirstCoefficientValue))));
 
                         item.OverallCoefficientValue =
-                        Convert.ToDouble(Core.DAL.Requests.CoeffCalculator.CalculateSystemCoeff(item.ExpressSize, item.VariantsCount,
-                        OldCart.Items.Values.Select(x => x.OverallCoefficientValue)));
+                        Convert.ToDouble(CoeffCalculator.CalculateSystemCoeff(item.ExpressSize, item.VariantsCount,
+                        OldCart.Items.Values.Select(x => Convert.ToDecimal(x.CoefficientValue))));
                     }
                 }
 
@@ -238,7 +215,7 @@ namespace Core.BL.Managers
                 return;
             }
 
-            if (Event.BettingStatus != BettingStatus.Ok)
+            if (Event.BettingStatus != SportEvent.EventBettingStatus.Active)
             {
                 item.BettingStatus = LiveCart.CartItem.EventBettingStatus.Suspended;
                 return;
@@ -266,9 +243,9 @@ namespace Core.BL.Managers
             // With no alternative group list, a bet matches only by the item's own name. The value
             // argument is not used in the lookup.
             if (pGroupsIfNeed == null)
-                candidate = betsFromLine.FirstOrDefault(x => x.TypeDescr == cartItem.Name);
+                candidate = betsFromLine.FirstOrDefault(x => x.Name == cartItem.Name);
             else
-                candidate = betsFromLine.FirstOrDefault(x => pGroupsIfNeed.Contains(x.TypeDescr));
+                candidate = betsFromLine.FirstOrDefault(x => pGroupsIfNeed.Contains(x.Name));
 
 
 
@@ -336,9 +313,9 @@ namespace Core.BL.Managers
             List<BetCoefficient> candidates;
 
             if (pGroupsIfNeed != null)
-                candidates = betsFromLine.Where(x => pGroupsIfNeed.Contains(x.TypeDescr)).ToList();
+                candidates = betsFromLine.Where(x => pGroupsIfNeed.Contains(x.Name)).ToList();
             else
-                candidates = betsFromLine.Where(x => x.TypeDescr == cartItem.Name).ToList();
+                candidates = betsFromLine.Where(x => x.Name == cartItem.Name).ToList();
 
             // Returns null when the event no longer offers any bet of this kind.
             if (candidates == null || candidates.Count <= 0)
@@ -347,7 +324,7 @@ namespace Core.BL.Managers
             // When several bets match, prefer the one whose TypeDescr equals ColName; otherwise
             // take the first match.
             if (candidates.Count > 1)
-                candidate = candidates.FirstOrDefault(x => x.TypeDescr == cartItem.ColName);
+                candidate = candidates.FirstOrDefault(x => x.Name == cartItem.ColName);
 
             if (candidate == null)
                 candidate = candidates.FirstOrDefault();

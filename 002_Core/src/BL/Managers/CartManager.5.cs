@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using WebSocket4Net;
 using fastJSON;
 using Core.DL;
-using Core.Application;
-using Core.Exceptions;
-using Core.Collections;
-using Core.BL.Models;
-using Core.BL.SL;
 
 namespace Core.BL.Managers
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.DL;
-using Core.DL.Json;
-using Core.General.TaskWrappers;
 using fastJSON;
 
 namespace Core.BL.Managers
@@ -39,12 +37,12 @@ namespace Core.BL.Managers
 
             var betIds = (from ci in c.Items.Values select ci.Id).ToList();
 
-            var events = from st in d.Values from ch in st.Championships from ev in ch.Events where betIds.Contains(ev.Id) select ev;
+            var events = from st in d.Values from ch in st.Championships.Values from ev in ch.Events.Values where betIds.Contains(ev.Id) select ev;
 
             //ставки от линии
-            var lbets = (from ev in events from ct in ev.Coefficients from r in ct.Rows from bg in r.BetsGroups from b in bg.Bets select b).ToList();
+            var lbets = (from ev in events from ct in ev.MainCoefficients.Values from r in ct.Rows.Values from bg in r.Groups.Values from b in bg.Coefficients.Values select b).ToList();
             //ставки из лайва
-            var cbets = (from ev in events from ct in ev.Coefficients from r in ct.Rows from bg in r.BetsGroups from b in bg.Bets select b).ToList();
+            var cbets = (from ev in events from ct in ev.ExtraCoefficients.Values from r in ct.Rows.Values from bg in r.Groups.Values from b in bg.Coefficients.Values select b).ToList();
 
             // Union drops duplicate bets, so a bet found in both sources is matched only once.
             var allbets = lbets.Union(cbets).ToList();
@@ -60,7 +58,7 @@ namespace Core.BL.Managers
 
                 #region коэффициенты и заблочки
 
-                var curBet = FindCartItemBet(item, allbets);
+                var curBet = GetActualBet(item, allbets);
 
                 if (curBet != null)
                 {
@@ -90,7 +88,7 @@ namespace Core.BL.Managers
 
                     //обновление ставок без коэффициентов
 
-                    var evt = (from st in d.Values from ch in st.Championships from ev in ch.Events select ev).ToList().Where(x => x.Id == item.EventId).FirstOrDefault();
+                    var evt = (from st in d.Values from ch in st.Championships.Values from ev in ch.Events.Values select ev).ToList().Where(x => x.Id == item.EventId).FirstOrDefault();
                     // evt is null when no event in the data has this EventId.
                     UpdateCartItemBettingStatusByEvent(evt, item, false, c);
 
@@ -129,7 +127,7 @@ namespace Core.BL.Managers
 
                         // When nothing matches, FirstOrDefault returns a default pair whose Value
                         // is null, which the next check relies on.
-                        var curCachedBetCoefficient = cachedBetCoefficients.Where(a => a.Key.Id == betId).FirstOrDefault();
+                        var curCachedBetCoefficient = cachedBetCoefficients.Where(a => Convert.ToString(a.Key.IdBet) == betId).FirstOrDefault();
 
                         if (curCachedBetCoefficient.Value != null)
                         {
@@ -186,14 +184,14 @@ namespace Core.BL.Managers
             if (c is LiveCart)
             {
                 liveCart = c as LiveCart;
-                CurrentLiveCartBettingStateUpdated?.Invoke();
+                LiveCartChanged?.Invoke();
             }
             else
             {
                 if (c is Cart)
                 {
                     cart = c as Cart;
-                    PreLiveCartBettingStateUpdated?.Invoke();
+                    CartChanged?.Invoke();
                 }
             }
 

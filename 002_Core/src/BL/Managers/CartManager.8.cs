@@ -1,17 +1,12 @@
 using System;
-using Core.BL.EventArgs;
 using System.Threading;
-using Core.BL.SL.Payment;
 using Core.DL;
-using Core.DAL.Web;
 using System.Threading.Tasks;
-using Core.BL.Entities.Account.LCWallet;
-using Core.BL.NotificationManager.Payload;
 
 namespace Core.BL.Managers {
     public static partial class CartManager {
         #region Async classes methods
-        public static async Task<CartRemoveItemCompletedEventArgs> CartRemoveItem(CancellationToken ct, long recID, string param = null) {
+        public static async Task<CartRemoveItemCompletedEventArgs> CartRemoveItemTaskAsync(CancellationToken ct, long recID, string param = null) {
             // The section check comes before the sign-in check, so a disabled section reports code
             // 6 even for a signed-out user; code 0 means not signed in.
             if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.Cart))
@@ -39,7 +34,7 @@ namespace Core.BL.Managers {
             return Result;
         }
 
-        public static async Task<LiveCartRemoveItemCompletedEventArgs> LiveCartRemoveItem(CancellationToken ct, long recID, string param = null) {
+        public static async Task<LiveCartRemoveItemCompletedEventArgs> LiveCartRemoveItemTaskAsync(CancellationToken ct, long recID, string param = null) {
             if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.LiveCart))
                 return new LiveCartRemoveItemCompletedEventArgs(null, new CallError(CallError.ErrorTypes.BL, 6, null, null, null, null));
             if (!AuthorizationManager.IsAuthorized)
@@ -61,7 +56,7 @@ namespace Core.BL.Managers {
         /// Also used to reload the live slip: the reply is merged with the same false flag as a
         /// removal.
         /// </summary>
-        public static async Task<LiveCartListItemsCompletedEventArgs> LiveCartListItems(CancellationToken ct, string param = null) {
+        public static async Task<LiveCartListItemsCompletedEventArgs> LiveCartListItemsTaskAsync(CancellationToken ct, string param = null) {
             if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.LiveCart))
                 return new LiveCartListItemsCompletedEventArgs(null, new CallError(CallError.ErrorTypes.BL, 6, null, null, null, null));
             if (!AuthorizationManager.IsAuthorized)
@@ -83,7 +78,7 @@ namespace Core.BL.Managers {
         /// Both early exits return GeneralError with no slip, so callers must read Error to tell a
         /// disabled section from a signed-out user.
         /// </summary>
-        public static async Task<LiveCartCheckoutCompletedEventArgs> LiveCartCheckout(CancellationToken ct, CommonCartItem[] items, CommonBetSystem[] systems, int overrideLangId = 0, string param = null, long? FreeBetId = null, IProgress<CheckoutProgress> progress = null) {
+        public static async Task<LiveCartCheckoutCompletedEventArgs> LiveCartCheckoutTaskAsync(CancellationToken ct, CommonCartItem[] items, CommonBetSystem[] systems, int overrideLangId = 0, string param = null, long? FreeBetId = null, IProgress<CheckoutProgress> progress = null) {
             if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.LiveCart))
                 return new LiveCartCheckoutCompletedEventArgs(null, null, LiveCartCheckoutCompletedEventArgs.ActionStatus.GeneralError, new CallError(CallError.ErrorTypes.BL, 6, null, null, null, null));
             if (!AuthorizationManager.IsAuthorized)
@@ -108,7 +103,7 @@ namespace Core.BL.Managers {
                 // Runs after listeners have seen the merged slip, and only on Success; its
                 // failures are not reflected in the returned Result.
                 if (Result.Status == LiveCartCheckoutCompletedEventArgs.ActionStatus.Success)
-                    await HandleResponseLiveCartCheckout(ct, Result, true, progress: progress);
+                    await GetCheckoutStatus(ct, Result, true, progress: progress);
             } else {
                 AuthorizationManager.CheckAuthorizationError(Result.Error);
             }

@@ -4,11 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.BL;
-using Core.BL.Entities;
-using Core.Common.Extensions;
 using Core.DL;
 using Core.DAL;
-using Core.Common;
 
 
 
@@ -19,7 +16,7 @@ namespace Core.BL.Managers
     /// </summary>
     public static partial class CartManager
     {
-        public static async Task<CartItemSymbolsEventArgs> CartItemSymbols(
+        public static async Task<CartItemSymbolsEventArgs> CartItemSymbolsTaskAsync(
             CancellationToken cancellationToken,
             List<BetCoefficient> Coefficients,
             bool BetCoefficientValueOnly,
@@ -46,7 +43,7 @@ namespace Core.BL.Managers
             return result;
         }
 
-        public static async Task<CartCheckoutCompletedEventArgs> CartCheckout(
+        public static async Task<CartCheckoutCompletedEventArgs> CartCheckoutTaskAsync(
             CancellationToken cancellationToken,
             CommonCartItem[] AddItems,
             CommonBetSystem[] AddSystems,
@@ -124,7 +121,7 @@ namespace Core.BL.Managers
                 if(progress != null)
                     progress.Report(new CheckoutProgress(checkoutResults, null));
                 else
-                    CheckoutProgressChange(checkoutResults, null);
+                    CheckoutCompleted?.Invoke(checkoutResults, null);
                 GetCheckoutStatusCompletedEventArgs checkoutStatus = null;
                 int loopCounter = 0;
                 bool finished = false;
@@ -132,8 +129,8 @@ namespace Core.BL.Managers
                 {
                     if (CancelToken.IsCancellationRequested)
                         break;
-                    checkoutStatus = await CartManager.GetCheckoutStatus(CancelToken,
-                        AuthorizationManager.AuthorizationToken, ReportSuccessStatus, AllCheckoutInfo);
+                    checkoutStatus = await CartManager.GetCheckoutStatusAsync(CancelToken,
+                        ReportSuccessStatus, AllCheckoutInfo);
                     // A failed status call skips the updates and the finish check but still waits
                     // and counts toward the 30 attempts. Its error is carried out of the loop
                     // through checkoutStatus.
@@ -165,7 +162,7 @@ namespace Core.BL.Managers
                         if(progress != null)
                             progress.Report(new CheckoutProgress(checkoutResults, checkoutStatus));
                         else
-                            CheckoutProgressChange(checkoutResults, checkoutStatus);
+                            CheckoutCompleted?.Invoke(checkoutResults, checkoutStatus);
                         // The loop ends only when no returned status is Accepted. Any Accepted
                         // value means the server has not settled that request yet, so polling
                         // continues.
@@ -215,42 +212,5 @@ namespace Core.BL.Managers
             }
         }
 
-        /// <summary>
-        /// Добавляет событие в корзину
-        /// </summary>
-        /// <param name="cancellationToken"></param>
-        /// <param name="EventId">ID события</param>
-        /// <param name="MarketId">Рынок</param>
-        public static async Task<CartAddItemCompletedEventArgs> CartAddItem(
-            CancellationToken cancellationToken,
-            long EventId,
-            long MarketId,
-            double? BetCoef,
-            string RegToken,
-            long SMGroup,
-            double DefaultValue)
-        {
-            if (!SegmentsManager.IsSectionAllowed(SegmentsManager.AllowedSections.Cart))
-                return new CartAddItemCompletedEventArgs(new CallError(
-                    CallError.ErrorTypes.BL, (long)CallError.ErrorCodes.SectionIsNotAllowed));
-            if (!AuthorizationManager.IsAuthorized)
-                return new CartAddItemCompletedEventArgs(new CallError(
-                    CallError.ErrorTypes.BL, (long)CallError.ErrorCodes.UserNotAuthorized));
-
-            CartAddItemCompletedEventArgs result = null;
-            result = await Core.DAL.CartManager.CartAddItem(
-                    cancellationToken,
-                    AuthorizationManager.AuthorizationToken,
-                    EventId,
-                    MarketId,
-                    BetCoef,
-                    RegToken,
-                    SMGroup,
-                    DefaultValue,
-                    null);
-            if (result.Error != null)
-                AuthorizationManager.CheckAuthorizationError(result.Error);
-            return result;
-        }
     }
 }

@@ -5,9 +5,7 @@ using fastJSON;
 using WebSocket4Net;
 using Core.DL;
 using System.Linq.Expressions;
-using Core.PL.Android;
 using ModernHttpClient;
-using Core.PL.Common.Interface;
 namespace Core.BL.Managers
 {
 	public static partial class CartManager
@@ -76,11 +74,11 @@ namespace Core.BL.Managers
 
 			foreach (var item1 in NewCart.Items.Values)
 			{
-				// Items are matched by BaseEventId; new items with no match are not added, and old
+				// Items are matched by EventId; new items with no match are not added, and old
 				// items missing from NewCart are kept.
 				var item = item1;
 
-				var oldItem = OldCart.Items.Where(x => x.Value.BaseEventId == item.BaseEventId).Select(x => x.Value).FirstOrDefault();
+				var oldItem = OldCart.Items.Where(x => x.Value.EventId == item.EventId).Select(x => x.Value).FirstOrDefault();
 				if (oldItem != null)
 				{
 					// Older server data never overwrites newer local data; equal dates still copy.
@@ -113,7 +111,7 @@ namespace Core.BL.Managers
 			{
 				if (NewCart.Items.Count > 0)
 				{
-					var curNewItem = NewCart.Items.Values.Where(v => v.RealBaseEventId == EventId).FirstOrDefault();
+					var curNewItem = NewCart.Items.Values.Where(v => v.EventId == EventId).FirstOrDefault();
 					if (curNewItem != null)
 					{
 						//Если значения одинаковые, то при хзменении коэфа он не будет подсвечиватьс яв другую сторону!
@@ -136,8 +134,8 @@ namespace Core.BL.Managers
 			if (OldCart == null || NewCart == null || NewCart.Items.Count <= 0 || EventId <= 0 || Possition <= 0)
 				return;
 
-			var existingItem = OldCart.Items.Values.Where(x => x.BaseEventId == EventId).FirstOrDefault();
-			var newItem = NewCart.Items.Values.Where(x=>x.BaseEventId == EventId).FirstOrDefault();
+			var existingItem = OldCart.Items.Values.Where(x => x.EventId == EventId).FirstOrDefault();
+			var newItem = NewCart.Items.Values.Where(x=>x.EventId == EventId).FirstOrDefault();
 
 			if (existingItem == null || newItem == null)
 			{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Entities.Classes;
 
 namespace Core.BL.Managers
 {

@@ -37,7 +37,7 @@ namespace Core.BL.Managers
 
 
         [Flags]
-        public enum AllowedSections { None, Toto, Cart, LiveCart }
+        public enum AllowedSections { None, Toto, Cart, LiveCart, PaySystemsOnline = LiveCart, PaySystemsOffline = Cart }
         
         private static Dictionary<long, AllowedSections> _AllowedSetionsBySegment { get; set; } //static
         private static Segment _ActiveSegment { get; set; }

@@ -80,6 +80,14 @@ namespace Core.BL.Managers
     }
     #endregion
 
+    /// <summary>
+    /// Keys of settings that Core asks IsSettingEnabled about; each is its own name.
+    /// </summary>
+    public static class DefaultsSettings
+    {
+      public const string IsCartAutoRecoveryOn = "IsCartAutoRecoveryOn";
+    }
+
     #region IsSettingsEnabled
     public static bool IsSettingEnabled(string SettingKey)
     {
