@@ -37,9 +37,11 @@ namespace Server.Areas
 		readonly Dictionary<string, User> users = new Dictionary<string, User>(StringComparer.OrdinalIgnoreCase);
 		readonly Dictionary<string, Token> tokens = new Dictionary<string, Token>();
 		Dictionary<string, object> seed;
+		Api api;
 
 		public void Map(Api api)
 		{
+			this.api = api;
 			seed = api.Seed.Load("account.json");
 			foreach (Dictionary<string, object> user in (List<object>)seed["users"])
 				users.Add((string)user["Login"], new User { Data = user });
@@ -120,7 +122,9 @@ namespace Server.Areas
 					return Reply.Error(NotConfirmed, "The account is not confirmed");
 				user.Failures.Clear();
 				Dictionary<string, object> reply = Issue(user);
-				reply.Add("Details", Info(user));
+				Dictionary<string, object> details = Info(user);
+				details.Add("CartInit", api.Areas.OfType<Carts>().Single().CartInit(user));
+				reply.Add("Details", details);
 				foreach (KeyValuePair<string, object> setting in Section(user.Data, "settings"))
 					reply.Add(setting.Key, setting.Value);
 				return Reply.Ok(reply);
@@ -139,7 +143,8 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The renewal replaces the token it was asked with: that one no longer works.
+		/// The renewal replaces the token it was asked with: that one no longer works. Like a log in, it sends the user's
+		/// carts (CartInit, from the carts area).
 		/// </summary>
 		Reply Renew(User user, string old)
 		{
@@ -147,6 +152,7 @@ namespace Server.Areas
 			Dictionary<string, object> reply = Issue(user);
 			foreach (KeyValuePair<string, object> field in Info(user))
 				reply.Add(field.Key, field.Value);
+			reply.Add("CartInit", api.Areas.OfType<Carts>().Single().CartInit(user));
 			return Reply.Ok(reply);
 		}
 

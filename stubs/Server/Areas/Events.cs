@@ -290,6 +290,21 @@ namespace Server.Areas
 		}
 
 		/// <summary>
+		/// An event with the name of its championship (null when there is no such event): the carts area takes bets on
+		/// the events kept here. Whether it is on the line (not started) or live is read as the line and the live read it.
+		/// </summary>
+		public Event Find(long eventId, out string championship, out bool onLine)
+		{
+			lock (sync)
+			{
+				Event e = events.FirstOrDefault(candidate => candidate.Id == eventId);
+				championship = e == null ? null : championships.First(c => c.Id == e.ChampionshipId).Name;
+				onLine = e != null && IsLine(e, ServerNow);
+				return e;
+			}
+		}
+
+		/// <summary>
 		/// Changes a live event (its comment, which carries the score, and its state) and pushes it to the sockets of
 		/// channel "lanleza" that watch its sport or the event. Returns the new modify date.
 		/// </summary>

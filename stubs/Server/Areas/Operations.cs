@@ -234,6 +234,14 @@ namespace Server.Areas
 		}
 
 		/// <summary>
+		/// Whether the user placed a bet of this id.
+		/// </summary>
+		public bool HasBet(Account.User user, long betId)
+		{
+			return Of(user).Bets.Any(b => Convert.ToInt64(b["BetId"]) == betId);
+		}
+
+		/// <summary>
 		/// A bet placed: the stake leaves the available balance for the current bets, and the bet is open (State 1).
 		/// bet holds the fields of a bet as the client reads them, without BetId, State, DateCreated. Call under the
 		/// account lock.
