@@ -54,8 +54,8 @@ namespace Server.Areas
 				});
 			}
 
-			api.Get("getOperations", request => WithUser(request, (user, history) => Page(request, history.Operations.OrderByDescending(Date).ToList(), "items")));
-			api.Get("getAccountWithdrawals", request => WithUser(request, (user, history) => Page(request, history.Withdrawals.OrderByDescending(Date).ToList(), "items")));
+			api.Get("getOperations", request => WithUser(request, (user, history) => Page(request, history.Operations.OrderByDescending(Date).ThenByDescending(Id).ToList(), "items")));
+			api.Get("getAccountWithdrawals", request => WithUser(request, (user, history) => Page(request, history.Withdrawals.OrderByDescending(Date).ThenByDescending(Id).ToList(), "items")));
 			api.Get("getBetCurrentList", request => WithUser(request, (user, history) => CurrentBets(request, history)));
 			api.Get("ggetCalculatedBetViews", request => WithUser(request, (user, history) => SettledBets(request, history)));
 			api.Get("cancelWithdrawal", request => WithUser(request, (user, history) => Cancel(user, history, request.Query("iId"))));
@@ -75,6 +75,15 @@ namespace Server.Areas
 		public static string Now()
 		{
 			return DateTime.UtcNow.AddHours(3).ToString(DateFormat, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// An item's id (an operation's or request's Id, a bet's BetId): the newer of two items of one time has the
+		/// greater.
+		/// </summary>
+		static long Id(Dictionary<string, object> item)
+		{
+			return Convert.ToInt64(item.ContainsKey("Id") ? item["Id"] : item["BetId"]);
 		}
 
 		static DateTime Date(Dictionary<string, object> item)
@@ -125,7 +134,7 @@ namespace Server.Areas
 			{
 				{ name, items.Skip((int)((page - 1) * perPage)).Take((int)perPage).ToList() },
 				{ "requestedPageNumber", (long)items.Count }, { "amountPerPage", (items.Count + perPage - 1) / perPage },
-				{ "itemId", items.Select(i => Convert.ToInt64(i.ContainsKey("Id") ? i["Id"] : i["BetId"])).DefaultIfEmpty(0).Max() }
+				{ "itemId", items.Select(Id).DefaultIfEmpty(0).Max() }
 			};
 		}
 
@@ -147,7 +156,7 @@ namespace Server.Areas
 		/// </summary>
 		static Reply CurrentBets(ApiRequest request, History history)
 		{
-			List<Dictionary<string, object>> open = history.Bets.Where(b => OpenBet == Convert.ToInt64(b["State"])).OrderByDescending(Date).ToList();
+			List<Dictionary<string, object>> open = history.Bets.Where(b => OpenBet == Convert.ToInt64(b["State"])).OrderByDescending(Date).ThenByDescending(Id).ToList();
 			Dictionary<string, object> reply = Paged(request, open, "CommonBets");
 			reply["CommonBets"] = ById((List<Dictionary<string, object>>)reply["CommonBets"]);
 			return Reply.Ok(reply);
@@ -164,7 +173,7 @@ namespace Server.Areas
 			DateTime day;
 			if (!DateTime.TryParseExact(request.Query("sTicketDate"), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
 				day = days.Select(g => g.Key).FirstOrDefault();
-			Dictionary<string, object> reply = Paged(request, settled.Where(b => Date(b).Date == day).OrderByDescending(Date).ToList(), "CommonBets");
+			Dictionary<string, object> reply = Paged(request, settled.Where(b => Date(b).Date == day).OrderByDescending(Date).ThenByDescending(Id).ToList(), "CommonBets");
 			reply["CommonBets"] = ById((List<Dictionary<string, object>>)reply["CommonBets"]);
 			reply["DateTimePaging"] = days.Select(g => new Dictionary<string, object>
 			{
