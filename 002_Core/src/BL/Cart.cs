@@ -50,7 +50,13 @@ namespace Core.BL
 			{
 				Ok,
 				EventIsAlreadyLive,
-				DateChanged
+				DateChanged,
+				// The names the app uses: a bet closed once its event went live, suspended, or an offer on a changed
+				// coefficient accepted or rejected.
+				Blocked = EventIsAlreadyLive,
+				Suspended = 3,
+				OfferAcceptingChangedCoefficient = 4,
+				OfferRejectingChangedCoefficient = 5
 			}
 
 			#endregion

@@ -14,7 +14,14 @@ namespace Core.BL
             Current,
             Win,
             Loss,
-            MoneyBack
+            MoneyBack,
+            // The names the app uses; a bet sold back before its end has its own value.
+            Won = Win,
+            Winner = Win,
+            Lost = Loss,
+            Loser = Loss,
+            CashedOut = 5,
+            Cashout = CashedOut
         }
         #endregion
 
@@ -26,7 +33,14 @@ namespace Core.BL
             Express,
             System,
             Toto,
-            ComplexSystem//Общая
+            ComplexSystem,//Общая
+            // The names the app uses; a kind with no counterpart above has its own value.
+            AccumulatorBet = Express,
+            Chain = 6,
+            AmericanAccumulatorBet = 7,
+            OrdinarAccumulatorBet = 8,
+            TextDescriptionBet = 9,
+            ValueBet = 10
         }
         #endregion
 

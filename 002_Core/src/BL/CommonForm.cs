@@ -677,7 +677,8 @@ namespace Core.BL
 			public enum KeyboardTypeEnum
 			{
 				All,
-				Numeric
+				Numeric,
+				Number = Numeric
 			}
 			//Тип вводимых с помощью клавиатуры значений - номера телефонов, email'а и т.п.
 			public KeyboardTypeEnum KeyboardType;

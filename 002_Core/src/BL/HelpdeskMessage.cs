@@ -20,6 +20,11 @@ namespace Core.BL
 			WriteMessageAndWaitForOperator = 4,
 			Type5 = 5,
 			Type6 = 6,
+			// The app's states of a message the user is sending.
+			Sending = 7,
+			Sent = 8,
+			Failed = 9,
+			NotSent = 10,
 		}
 		Int64 _id;
 		StatusEnum _status;

@@ -55,7 +55,14 @@ namespace Core.BL
 			{
 				Ok,
 				Suspended,
-				Ended
+				Ended,
+				// The names the app uses: betting open, no signal (suspended), closed; an offer on a changed
+				// coefficient accepted or rejected.
+				NO_LIMITS = Ok,
+				NO_SIGNAL = Suspended,
+				NO_SIGNAL_OR_NO_LIMITS = Ended,
+				OfferAcceptingChangedCoefficient = 3,
+				OfferRejectingChangedCoefficient = 4
 			}
 
 			#endregion

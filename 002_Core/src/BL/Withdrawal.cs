@@ -12,7 +12,11 @@ namespace Core.BL
             Pending,
             Canceled,
             Expired,
-            Completed
+            Completed,
+            // The names the app uses: being checked, paid, failed.
+            Verify = Pending,
+            Ready = Completed,
+            Error = 4
         }
         #endregion
 
