@@ -31,6 +31,22 @@ namespace Core
 		}
 
 		/// <summary>
+		/// Warn under the name the app calls.
+		/// </summary>
+		public static void Warning(string message)
+		{
+			Warn(message);
+		}
+
+		/// <summary>
+		/// A message of the app's course, with the details it concerns written after it.
+		/// </summary>
+		public static void Log(string message, params object[] details)
+		{
+			Trace.WriteLine(details.Length == 0 ? message : message + ": " + string.Join(", ", details), "Info");
+		}
+
+		/// <summary>
 		/// An item a parser read from the reply of url.
 		/// </summary>
 		public static void ReceiveMessageFromServer(object item, string url)

@@ -1,6 +1,8 @@
 // Stand-in for the HockeyApp SDK: CrashManager keeps the app id and listener it is registered with (there is no crash
-// service to send reports to), and Tracking measures how long the app's screens are in use, as the SDK does.
+// service to send reports to), TraceWriter writes the .NET exceptions it is given as crash logs into the app's folder, and
+// Tracking measures how long the app's screens are in use, as the SDK does.
 using System;
+using System.IO;
 
 namespace HockeyApp
 {
@@ -35,6 +37,28 @@ namespace HockeyApp
 			if (started != null)
 				Usage += DateTime.UtcNow - started.Value;
 			started = null;
+		}
+	}
+
+	/// <summary>
+	/// Crash logs of .NET exceptions: each is written as a file in the crash folder (under the app's Personal folder),
+	/// where CrashManager would find it on the next start.
+	/// </summary>
+	public static class TraceWriter
+	{
+		public static string Folder { get; private set; }
+
+		public static void Initialize()
+		{
+			Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "hockeyapp");
+			Directory.CreateDirectory(Folder);
+		}
+
+		public static void WriteTrace(object exception)
+		{
+			if (Folder == null)
+				Initialize();
+			File.WriteAllText(Path.Combine(Folder, DateTime.UtcNow.Ticks + ".stacktrace"), Convert.ToString(exception));
 		}
 	}
 }

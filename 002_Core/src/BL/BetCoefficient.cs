@@ -67,6 +67,7 @@ namespace Core.BL
             Down = -1,
             None = 0,
             Up = 1,
+            Unchanged = None,
         }
 
         /// <summary>

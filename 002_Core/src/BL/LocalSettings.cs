@@ -108,18 +108,28 @@ namespace Core.BL
 		}
 
 		/// <summary>
-		/// Writes the values to the file given to Initialize; before Initialize there is no file and nothing is written.
+		/// Writes the values to the file given to Initialize; true when they are written. Before Initialize there is no
+		/// file and nothing is written; a file that can't be written is logged.
 		/// </summary>
-		public void Commit()
+		public bool Commit()
 		{
 			lock (sync)
 			{
 				if (filePath == null)
-					return;
-				string folder = Path.GetDirectoryName(filePath);
-				if (!string.IsNullOrEmpty(folder))
-					Directory.CreateDirectory(folder);
-				File.WriteAllText(filePath, JSON.ToJSON(values));
+					return false;
+				try
+				{
+					string folder = Path.GetDirectoryName(filePath);
+					if (!string.IsNullOrEmpty(folder))
+						Directory.CreateDirectory(folder);
+					File.WriteAllText(filePath, JSON.ToJSON(values));
+					return true;
+				}
+				catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+				{
+					Logging.Error(e.Message);
+					return false;
+				}
 			}
 		}
 	}

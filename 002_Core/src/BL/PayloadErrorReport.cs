@@ -30,7 +30,7 @@ namespace Core.BL
             {
                 // Url and Message are joined with no separator, so "ab"+"c" and "a"+"bc" give the
                 // same hash and count as one report.
-                return Utils.GetMd5Hash(md5, this.Url + Message);
+                return CoreUtils.Utils.GetMd5Hash(md5, this.Url + Message);
             }
         }
 

@@ -228,6 +228,14 @@ namespace Core.BL
             }
         }
 
+        /// <summary>
+        /// The event's id, by which the app loads it again.
+        /// </summary>
+        public long PrimaryId
+        {
+            get { return Id; }
+        }
+
         public SportEvent(long id, string home, string away, Championship parent = null)
             : base(id, parent)
         {
@@ -411,6 +419,12 @@ namespace Core.BL
             /// Список идентификаторов визуальных групп
             /// </summary>
             public List<long> VisualGroupIdsList { get; set; }
+
+            /// <summary>
+            /// VisualGroupIdsList under the name the app reads.
+            /// </summary>
+            public List<long> GroupIds { get { return VisualGroupIdsList; } }
+
             public SportEvent Parent;
 
             /// <summary>

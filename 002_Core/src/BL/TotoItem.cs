@@ -18,6 +18,11 @@ namespace Core.BL
         public event PropertyChangedEventHandler PropertyChanged;
         #endregion
 
+        /// <summary>
+        /// The name PropertyChanged gives a change of MinBet.
+        /// </summary>
+        public const string PROPNAME_MIN_BET = "MinBet";
+
         [Serializable]
         public class WinList
         {

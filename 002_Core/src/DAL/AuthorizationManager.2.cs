@@ -8,11 +8,12 @@ using Core.CoreUtils;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
-using Managers = Core.BL.Managers;
 #endregion
 
 namespace Core.DAL
 {
+    using Managers = Core.BL.Managers;
+
     public partial class AuthorizationManager
     {
 

@@ -35,7 +35,7 @@ namespace Core.DAL
 				{
 					// Any conversion failure leaves the time null instead of throwing. The
 					// timestamp is shifted by three hours, e.g. 12:00 becomes 15:00.
-					curTime = Utils.ConvertFromUnixTimestamp(Int64.Parse(args.Reply[Core.BL.Resources.unixTime].ToString())).AddHours(3);
+					curTime = CoreUtils.Utils.ConvertFromUnixTimestamp(Int64.Parse(args.Reply[Core.BL.Resources.unixTime].ToString())).AddHours(3);
 				}
 				catch(Exception)
 				{

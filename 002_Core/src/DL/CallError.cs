@@ -23,7 +23,23 @@ namespace Core.DL
             /// </summary>
             FromService = API,
             Server = API,
-            User = API
+            User = API,
+            /// <summary>
+            /// The names the app gives the kinds: the server's errors (ApiError, GeneralServerError, Service,
+            /// KeyExpired), the app's own (App, Critical), the transport's (Internal; Http, which the send loop
+            /// reports as Network with code 4), unreadable replies (Message) and the rest (Private, InternalError).
+            /// </summary>
+            ApiError = API,
+            GeneralServerError = API,
+            Service = API,
+            KeyExpired = API,
+            App = BL,
+            Critical = BL,
+            Internal = Network,
+            Http = Network,
+            Message = Parse,
+            Private = Unknown,
+            InternalError = Unknown
         }
 
         /// <summary>
@@ -84,6 +100,14 @@ namespace Core.DL
                 return;
 
             ProcessNotification(Url, Message);
+        }
+
+        /// <summary>
+        /// An error the app raises where it happened (context, in place of a URL) with its description.
+        /// </summary>
+        public CallError(ErrorTypes etType, string context, string description)
+            : this(etType, 0, context, description)
+        {
         }
 
         /// <summary>

@@ -6,6 +6,13 @@ namespace Core.DL
 	public static class LanguageMapper
 	{
 		/// <summary>
+		/// The app's languages, as Java's Locale names them (two letters).
+		/// </summary>
+		public const string LANGUAGE_EN = "en";
+		public const string LANGUAGE_FR = "fr";
+		public const string LANGUAGE_RU = "ru";
+
+		/// <summary>
 		/// Текущий язык
 		/// </summary>
 		static string _CurrentLanguage;

@@ -21,6 +21,11 @@ namespace Core.BL.Managers
     /// </summary>
     public const string RT_UPDATING_ENABLED = "use_websocket";
 
+    /// <summary>
+    /// How the live event's markets are sorted: 0 by kick-off, 1 by order.
+    /// </summary>
+    public static int LanleZaSortMode { get; set; }
+
     static GeneralSettings currentUserSettings;
 
     public static GeneralSettings CurrentUserSettings
