@@ -31,14 +31,6 @@ namespace Core
 		}
 
 		/// <summary>
-		/// Warn under the name the app calls.
-		/// </summary>
-		public static void Warning(string message)
-		{
-			Warn(message);
-		}
-
-		/// <summary>
 		/// A message of the app's course, with the details it concerns written after it.
 		/// </summary>
 		public static void Log(string message, params object[] details)

@@ -3,11 +3,12 @@
 using System.Collections.Generic;
 using Core.BL;
 using Core.DL;
-using Managers = Core.BL.Managers;
 #endregion
 
 namespace Core.DAL
 {
+    using Managers = Core.BL.Managers;
+
     public partial class AuthorizationManager
     {
         /// <summary>

@@ -5,13 +5,14 @@ using Core.BL;
 using ModernHttpClient;
 using Core.BL.Managers;
 using DL = Core.DL;
-using Managers = Core.BL.Managers;
 using System.Linq.Expressions;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Core.DAL
 {
+    using Managers = Core.BL.Managers;
+
     public partial class CartManager
     {
         /// <summary>
