@@ -275,11 +275,9 @@ namespace GUIAndroid.Screens
 				return;
 			}
 			var progressDialog = Android.App.ProgressDialog.Show(Activity, GetString(Resource.String.please_wait), GetString(Resource.String.add_to_coupon_progress_message), true);
-			var result = await CartManager.CartAddItemTaskAsync(CancellationToken.None,
+			var result = await CartManager.CartAddItemAsync(CancellationToken.None,
 				coefficient.IdBet.HasValue ? coefficient.IdBet.Value : coefficient.Parent.Id,
 				coefficient.Position,
-				sportEvent.Id,
-				coefficient.Value,
 				coefficient.LinkedValue,
 				LanguageMapper.CurrentLanguage);
 			progressDialog.Dismiss();

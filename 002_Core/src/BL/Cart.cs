@@ -51,12 +51,13 @@ namespace Core.BL
 				Ok,
 				EventIsAlreadyLive,
 				DateChanged,
-				// The names the app uses: a bet closed once its event went live, suspended, or an offer on a changed
+				// The names the app uses: a bet closed once its event went live (Blocked, Closed), suspended, or an offer on a changed
 				// coefficient accepted or rejected.
 				Blocked = EventIsAlreadyLive,
 				Suspended = 3,
 				OfferAcceptingChangedCoefficient = 4,
-				OfferRejectingChangedCoefficient = 5
+				OfferRejectingChangedCoefficient = 5,
+				Closed = EventIsAlreadyLive
 			}
 
 			#endregion

@@ -10,6 +10,13 @@ namespace Core.BL
 	{
 		public static bool IsRaiseItemChangesEnabled = true;
 
+		/// <summary>
+		/// Local broadcasts on which the cart tabs redraw when an item's event or its status changes: the app's cart
+		/// repaint (CheckoutService.ACTION_CART_REPAINT_NEEDED), which covers both.
+		/// </summary>
+		public const string CartEventChanged = "com.beltetra.full.checkout.CART_REPAINT_NEEDED";
+		public const string CartEventStatusChanged = CartEventChanged;
+
 		public long TimeStamp { get; set; }
 		public Dictionary<long, CommonCartItem> Items { get; set; }
 		public Dictionary<long, CommonBetSystem> Systems { get; set; }

@@ -56,13 +56,14 @@ namespace Core.BL
 				Ok,
 				Suspended,
 				Ended,
-				// The names the app uses: betting open, no signal (suspended), closed; an offer on a changed
+				// The names the app uses: betting open, no signal (suspended), closed (NO_SIGNAL_OR_NO_LIMITS, Closed); an offer on a changed
 				// coefficient accepted or rejected.
 				NO_LIMITS = Ok,
 				NO_SIGNAL = Suspended,
 				NO_SIGNAL_OR_NO_LIMITS = Ended,
 				OfferAcceptingChangedCoefficient = 3,
-				OfferRejectingChangedCoefficient = 4
+				OfferRejectingChangedCoefficient = 4,
+				Closed = Ended
 			}
 
 			#endregion

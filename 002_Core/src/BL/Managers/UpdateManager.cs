@@ -24,9 +24,10 @@ namespace Core.BL.Managers
         public delegate void StateChangedEventHandler(UpdateDownloader.StateEnum state, string Message);
 
         /// <summary>
-        /// The app names the same three results in its own words: no update (No, NO_UPDATE, Unavailable), an
+        /// The app names the same three results in its own words: no update (No, NO_UPDATE), an
         /// update that may wait (Available, APK_UPDATE), an update required before going on (Required, Forcibly).
-        /// MLDPI_UPDATE is an update of the app's data that the menu shows like an app update.
+        /// MLDPI_UPDATE is an update of the app's data that the menu shows like an app update; Unavailable is a
+        /// check that gave no answer (the app's version check starts from it and reports it as not completed).
         /// </summary>
         public enum UpdateAvailabilityEnum
         {
@@ -36,7 +37,7 @@ namespace Core.BL.Managers
             MLDPI_UPDATE,
             No = None,
             NO_UPDATE = None,
-            Unavailable = None,
+            Unavailable = -1,
             Available = Minor,
             APK_UPDATE = Minor,
             Required = Major,
