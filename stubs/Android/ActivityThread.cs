@@ -357,6 +357,14 @@ namespace Android.App
 				dialog.OnBackPressed();
 				return;
 			}
+			// The back key reaches the window's views first: a DrawerLayout with a drawer open takes it and closes it.
+			var drawers = Top?.DecorView.Walk().OfType<Android.Support.V4.Widget.DrawerLayout>()
+				.FirstOrDefault(d => d.IsShown && d.HasOpenDrawer);
+			if (drawers != null)
+			{
+				drawers.CloseDrawers();
+				return;
+			}
 			Top?.OnBackPressed();
 		}
 

@@ -220,6 +220,7 @@ namespace Android.Support.V4.Widget
 		}
 
 		public bool IsDrawerOpen(View drawer) => open.Contains(drawer);
+		internal bool HasOpenDrawer => open.Count > 0;
 		public bool IsDrawerOpen(int gravity) => DrawerFor(gravity) is View d && open.Contains(d);
 
 		internal void Toggle()
