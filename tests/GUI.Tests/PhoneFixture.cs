@@ -27,6 +27,36 @@ namespace GUI.Tests
 			Phone = Phone.Start(home);
 		}
 
+		/// <summary>Back on the dashboard: the launcher activity, as the options menu's home item starts it.</summary>
+		public string Home()
+		{
+			string screen = Phone.Run("screen");
+			if (screen.Contains("[drawer open]"))
+				screen = Phone.Run("back");
+			return screen.StartsWith("== MainScreen") ? screen : Phone.Run("menu homeScreenMenuItem");
+		}
+
+		/// <summary>Logs in from the drawer's log-in button, as a user does; gives the screen after it.</summary>
+		public string LogIn(string login, string password)
+		{
+			Home();
+			Phone.Run("menu home");
+			Phone.Run("tap sliding_btn_authorize");
+			Phone.Run("type edtEmailOrPhone " + login);
+			Phone.Run("type edtPassword " + password);
+			return Phone.Run("tap btnGo");
+		}
+
+		/// <summary>Logs out from the drawer's exit icon and its confirmation, back on the dashboard.</summary>
+		public string LogOut()
+		{
+			Home();
+			Phone.Run("menu home");
+			Phone.Run("tap sliding_btn_exit");
+			Phone.Run("tap \"Yes\"");
+			return Home();
+		}
+
 		public void Dispose()
 		{
 			Server.Dispose();
