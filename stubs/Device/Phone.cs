@@ -89,7 +89,7 @@ namespace Device
 		}
 
 		public const string Help =
-			"commands: screen | tap ID|\"text\" | type ID text | item ID N[.M] | menu ID|\"title\" | back | wait MS | notes | open N |\n" +
+			"commands: screen | tap ID|\"text\" | type ID|\"label\" text | item ID N[.M] | menu ID|\"title\" | back | wait MS | notes | open N |\n" +
 			"          push key=value... | link URL | quit";
 
 		static string Need(List<string> args, int n) => args.Count < n ? "missing argument\n" + Help : null;
@@ -269,6 +269,12 @@ namespace Device
 		{
 			var view = Find(target);
 			text = Unquote(text);
+			if (IsQuoted(target) && view != null && !(view is EditText) && !(view is NumberPicker))
+			{
+				// A field without an id is found by its label or hint: the first edit field shown after it.
+				var views = Roots().SelectMany(Shown).ToList();
+				view = views.Skip(views.IndexOf(view) + 1).OfType<EditText>().FirstOrDefault() ?? view;
+			}
 			switch (view)
 			{
 				case null:
