@@ -13,8 +13,8 @@ using Android.Content.Res;
 namespace GUIAndroid
 {
     /// <summary>
-    /// Builds a payment form for one payment system and operation; only quick purchases are
-    /// submitted, other operations return null.
+    /// Builds a payment form for one payment system and operation (the deposit and withdrawal
+    /// forms) and submits it; a quick purchase is not submitted here and gives null.
     /// </summary>
     public class PaymentFormBuilder : CommonFormBuilder
 	{
@@ -37,7 +37,7 @@ namespace GUIAndroid
             PaymentSystemsManager.CommonMakeOperationEventArgs mo;
 
 
-            if(_operation == PaymentSystemsManager.OperationTypeEnum.QuickPurchase)
+            if(_operation != PaymentSystemsManager.OperationTypeEnum.QuickPurchase)
             {
                 // The request carries the current language; the result may be null, which is
                 // passed on to the caller as is.
@@ -57,7 +57,7 @@ namespace GUIAndroid
             }
             else
             {
-                // Non-quick-purchase operations send no request and give the caller null.
+                // A quick purchase sends no request and gives the caller null.
                 mo = null;
             }
 

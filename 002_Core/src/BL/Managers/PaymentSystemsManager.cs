@@ -104,7 +104,7 @@ namespace Core.BL.Managers
 
         /// <summary>
         /// The app names a deposit Payment and a withdrawal Output; QuickPurchase is the one operation whose payment
-        /// form the app's PaymentFormBuilder submits.
+        /// form the app's PaymentFormBuilder does not submit.
         /// </summary>
         public enum OperationTypeEnum
         {
