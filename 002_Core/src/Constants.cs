@@ -44,13 +44,14 @@ namespace Core
 namespace Core.Data
 {
 	/// <summary>
-	/// Extras of the withdrawal request confirmation.
+	/// Extras of the withdrawal request confirmation: the withdrawal form sends the amount and, for the
+	/// confirmation's transaction line, the payment system's name.
 	/// </summary>
 	public static partial class Constants
 	{
 		public const string WithdrawAmount = "Amount";
 		public const string Status = "Status";
-		public const string TransactionStatus = "TransactionStatus";
+		public const string TransactionStatus = "PaymentSystem";
 		public const string StatusMessage = "StatusMessage";
 	}
 }

@@ -71,7 +71,7 @@ namespace GUIAndroid.Screens
 
             // The sliding menu is set up after the text views are filled in, and the header text
             // is set only after it.
-            CreateSlidingMenu(Resource.Layout.DrawerMoney);
+            CreateSlidingMenu(Resource.String.financesDeposit);
             SetSlidingMenuView(Resource.Layout.CommonDepositForm);
             FindViewById<TextView>(Resource.Id.headerText).SetText(Resource.String.financesDeposit);
 

@@ -7,6 +7,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Support.V7.Widget;
+using Android.Widget;
 using Core.BL;
 using Core.BL.Managers;
 using Core.DL;
@@ -40,6 +41,7 @@ namespace GUIAndroid.Screens
 			recycler = FindViewById<RecyclerView>(Resource.Id.recycler);
 			recycler.SetLayoutManager(new LinearLayoutManager(this));
 			recycler.SetAdapter(adapter);
+			FindViewById<TextView>(Resource.Id.tvTransactionRules).Click += (sender, e) => StartActivity(new Intent(this, typeof(TransactionRules)));
 		}
 
 		protected override async void OnResume()

@@ -31,7 +31,7 @@ namespace GUIAndroid.Screens
             SetContentView(Resource.Layout.WithdrawRequestCreated);
 
             SetSlidingMenuView(Resource.Layout.SlidingMenu);
-            CreateSlidingMenu(Resource.Id.llBottomMenuContainer);
+            CreateSlidingMenu(Resource.String.WidthdrawRequestCreated_Heading);
 
             if (bundle != null)
             {
