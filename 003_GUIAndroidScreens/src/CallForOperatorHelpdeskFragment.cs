@@ -48,9 +48,9 @@ namespace GUIAndroid.Screens
 
         protected async Task CallOperators()
         {
-            // A false result from ClearAsyncOperations means the request must not start, so
-            // loading state and menu stay untouched.
-            if (!ClearAsyncOperations())
+            // A true result from ClearAsyncOperations means a request was running and is now
+            // cancelled, so this tap only stops it and no new request starts.
+            if (ClearAsyncOperations())
                 return;
 
             var refreshTokenSource = new CancellationTokenSource();
