@@ -47,6 +47,9 @@ namespace Device
 		/// <summary>The activity on top, null when the app shows none.</summary>
 		public Activity CurrentActivity => ActivityThread.Top;
 
+		/// <summary>Whether the activity on top has reached OnResume (and not paused since).</summary>
+		public bool Resumed => ActivityThread.Top?.State == Activity.LifeState.Resumed;
+
 		/// <summary>Runs one command line (see Help) and returns what the device shows afterwards.</summary>
 		public string Run(string line)
 		{

@@ -71,6 +71,33 @@ namespace Server.Areas
 			get { return (bool)seed["operatorsOnline"]; }
 		}
 
+		/// <summary>
+		/// The operators go offline or come back (tests reach it through Api.Areas).
+		/// </summary>
+		public void SetOperatorsOnline(bool online)
+		{
+			lock (sync)
+				seed["operatorsOnline"] = online;
+		}
+
+		/// <summary>
+		/// The operator writes in an open dialog (tests reach it through Api.Areas).
+		/// </summary>
+		public void OperatorWrites(long uid, string text)
+		{
+			lock (sync)
+				Post(dialogs[uid], HelpdeskMessage.StatusEnum.OperatorMessage, text, Convert.ToInt64(seed["operatorId"]), (string)seed["operatorName"]);
+		}
+
+		/// <summary>
+		/// A device's ban lifted, as the helpdesk does (tests reach it through Api.Areas).
+		/// </summary>
+		public void Unban(string deviceId)
+		{
+			lock (sync)
+				bans.Remove(deviceId ?? "");
+		}
+
 		List<Dictionary<string, object>> Groups
 		{
 			get { return ((List<object>)seed["groups"]).Cast<Dictionary<string, object>>().ToList(); }
