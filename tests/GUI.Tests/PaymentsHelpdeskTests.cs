@@ -130,6 +130,9 @@ namespace GUI.Tests
 
 			Phone.Run("type txtMessage Where is my deposit?");
 			Assert.Contains("\"Tester: Where is my deposit?\"", Phone.Run("tap btnSend"));
+			Phone.Run("menu action_newmessage");
+			Phone.Run("type \"Your e-mail\" tester@example.com");
+			Assert.Contains("toast \"The chat history has been sent to your e-mail\"", Phone.Run("tap \"Continue\""));
 
 			// Away from the chat, the helpdesk service tells of the operator's answer; its notification opens the chat.
 			fixture.Home();
