@@ -1,7 +1,7 @@
 // Stand-in for the betting server: each user's line cart and live cart (add, list, check list, remove, clear), the
 // checkout of singles, express and systems, the live quick bet, the checkout status and the bet symbols. Seed:
 // data/carts.json (the bets on the events area's events: position, coefficient, maximum stake; the systems for a
-// number of events). A placed bet goes to the operations area and its stake leaves the account area's balance, under
+// number of events; the carts some users start with). A placed bet goes to the operations area and its stake leaves the account area's balance, under
 // the account lock.
 using System;
 using System.Collections.Generic;
@@ -71,6 +71,18 @@ namespace Server.Areas
 			}
 			systems = (Dictionary<string, object>)seed["systems"];
 			stamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			object userCarts;
+			if (seed.TryGetValue("carts", out userCarts))
+				foreach (KeyValuePair<string, object> pair in (Dictionary<string, object>)userCarts)
+				{
+					var cart = (Dictionary<string, object>)pair.Value;
+					var c = new UserCarts { LineStamp = ++stamp, LiveStamp = stamp };
+					foreach (object bet in (List<object>)cart["line"])
+						c.Line.Add(new Item { Bet = (long)bet, Added = stamp });
+					foreach (object bet in (List<object>)cart["live"])
+						c.Live.Add(new Item { Bet = (long)bet, Added = stamp });
+					carts.Add(long.Parse(pair.Key), c);
+				}
 
 			api.Get("addCartItem", request => WithCarts(request, (user, c) => AddLine(request, c)));
 			api.Get("listCartItems", request => WithCarts(request, (user, c) => Reply.Ok(LineCartReply(c))));
@@ -507,7 +519,8 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The live checkout (s: the reason, ts: each item's), with the live rules: every coupon's event live and its
+		/// The live checkout (s: the reason, ts: each item's; items: the live items of the bets placed, else the cart's),
+		/// with the live rules: every coupon's event live and its
 		/// coefficient unchanged, a stake from the account's least live stake to the maximum, the stakes within the
 		/// balance.
 		/// </summary>
@@ -549,7 +562,7 @@ namespace Server.Areas
 			if (status == LiveCheckout.ActionStatus.OK)
 			{
 				Place(user, placements, true);
-				items = coupons.Select(b => (object)SuccessItem(b)).ToList();
+				items = c.Live.Where(i => placements.Any(p => p.Bets.Any(b => b.Id == i.Bet))).Select(i => (object)LiveItem(i)).ToList();
 				if (checkout.ClearCart)
 					c.Live.Clear();
 				c.LiveStamp = ++stamp;
