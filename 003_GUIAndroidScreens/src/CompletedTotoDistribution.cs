@@ -58,6 +58,7 @@ namespace GUIAndroid.Screens
 			pvLoad.Visibility = ViewStates.Invisible;
 
 			btnRepeatBet.Click += OnRepeatBetClick;
+			FindViewById<TextView>(Resource.Id.cbt_prize_fund).Click += OnPrizeFundClick;
 
 			// On a fresh start the draw comes from the launching Intent; after recreation it comes
 			// from the saved bundle. A missing TOTO_ID extra gives -1, which later fails the
@@ -229,10 +230,10 @@ namespace GUIAndroid.Screens
 
 				tv.Text = item.Name;
 
-				// SportTypeColors holds hex without the leading "#"; unknown sports fall back to
-				// dark grey.
+				// SportTypeColors holds the colour as a number (with its alpha), written here in
+				// hex; unknown sports fall back to dark grey.
 				if (SportTypeColors.Color.ContainsKey(item.IdSport))
-					row.SetBackgroundColor(Color.ParseColor("#" + SportTypeColors.Color[item.IdSport]));
+					row.SetBackgroundColor(Color.ParseColor("#" + SportTypeColors.Color[item.IdSport].ToString("X")));
 				else
 					row.SetBackgroundColor(Color.ParseColor("#2e2e2e"));
 
@@ -423,6 +424,14 @@ namespace GUIAndroid.Screens
 			StartActivity(intent);
 
 			OverridePendingTransition(Resource.Animation.transition_in, Resource.Animation.transition_out);
+		}
+
+		/// <summary>
+		/// The prize fund opens the draw's prize distribution (events guessed, bets, winnings).
+		/// </summary>
+		private void OnPrizeFundClick(object sender, EventArgs e)
+		{
+			new PrizeDistributionDialogFragment(currentToto.Name, currentToto.TotoWinList).Show(SupportFragmentManager, "PrizeDistribution");
 		}
 
 		private async void RefreshData()

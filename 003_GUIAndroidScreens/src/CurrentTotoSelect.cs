@@ -144,9 +144,9 @@ namespace GUIAndroid.Screens
 		{
             try
             {
-				// A false result from ClearAsyncOperations ends the refresh before a new token is
-				// made, so no second request starts alongside the one it reports on.
-				if(this.ClearAsyncOperations() == false)
+				// A true result from ClearAsyncOperations (a load was still running and is now
+				// cancelled) ends the refresh before a new token is made.
+				if(this.ClearAsyncOperations())
 					return;
 				
 				CancellationTokenSource cts = new System.Threading.CancellationTokenSource();

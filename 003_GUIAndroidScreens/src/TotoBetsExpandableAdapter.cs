@@ -78,9 +78,8 @@ namespace GUIAndroid.Screens
             //Color set to background element
             if (SportTypeColors.Color.ContainsKey(champ.IdSport))
             {
-                // Adds a full alpha byte to the hex of the sport colour, e.g. 0x9DB7 gives
-                // "#ff9DB7". Values under six hex digits come out short, which ParseColor rejects.
-                parentViewHolder.ItemView.SetBackgroundColor(Color.ParseColor("#ff" + SportTypeColors.Color[champ.IdSport].ToString("X")));
+                // Stored colours carry their alpha, e.g. 0xFF00AB31 becomes "#FF00AB31".
+                parentViewHolder.ItemView.SetBackgroundColor(Color.ParseColor("#" + SportTypeColors.Color[champ.IdSport].ToString("X")));
             }
             else
             {
