@@ -618,6 +618,8 @@ namespace GUIAndroidService
 
                         FillCartSums(checkoutResult.SingleItems, result.SuccessCart.Items);
 
+                        FillCartChampNames(checkoutResult.SingleItems, result.SuccessCart.Items);
+
                         byte[] resultData = Serializer.BinarySerializeObject(checkoutResult);
 
                         getCartIntent.PutExtra(
@@ -626,8 +628,6 @@ namespace GUIAndroidService
                             );
 
                         getCartIntent.PutExtra(EXTRA_NOTIFICATION_ID, LIVE_CHECKOUTED_NOTIFICATION_ID);
-
-                        FillCartChampNames(checkoutResult.SingleItems, result.SuccessCart.Items);
 
                         // With no screen listening, the result is saved to the device and shown as
                         // a notification, and the screen can load it later with LoadResult. When a
