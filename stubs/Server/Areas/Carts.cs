@@ -1,8 +1,8 @@
 // Stand-in for the betting server: each user's line cart and live cart (add, list, check list, remove, clear), the
 // checkout of singles, express and systems, the live quick bet, the checkout status and the bet symbols. Seed:
 // data/carts.json (the bets on the events area's events: position, coefficient, maximum stake; the systems for a
-// number of events; the carts some users start with). A placed bet goes to the operations area and its stake leaves the account area's balance, under
-// the account lock.
+// number of events; the carts some users start with). A placed bet goes to the operations area and its stake leaves
+// the account area's balance, under the account lock.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -520,9 +520,8 @@ namespace Server.Areas
 
 		/// <summary>
 		/// The live checkout (s: the reason, ts: each item's; items: the live items of the bets placed, else the cart's),
-		/// with the live rules: every coupon's event live and its
-		/// coefficient unchanged, a stake from the account's least live stake to the maximum, the stakes within the
-		/// balance.
+		/// with the live rules: every coupon's event live and its coefficient unchanged, a stake from the account's least
+		/// live stake to the maximum, the stakes within the balance.
 		/// </summary>
 		Reply CheckoutLive(ApiRequest request, Account.User user, UserCarts c)
 		{
