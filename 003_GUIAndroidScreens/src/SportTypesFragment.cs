@@ -151,7 +151,7 @@ namespace GUIAndroid.Screens
         {
             try
             {
-                if (!ClearAsyncOperations())
+                if (ClearAsyncOperations())
                     return;
 
                 var cts = new System.Threading.CancellationTokenSource();
