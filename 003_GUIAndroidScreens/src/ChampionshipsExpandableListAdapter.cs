@@ -157,9 +157,8 @@ namespace GUIAndroid.Screens {
             }
 
             if (SportTypeColors.Color.ContainsKey(sportId)) {
-                // Stored colours are RGB only; "X6" pads to six hex digits and "#FF" adds full
-                // opacity, e.g. 0x1A2B3C becomes "#FF1A2B3C".
-                convertView.SetBackgroundColor(Color.ParseColor("#FF" + SportTypeColors.Color[sportId].ToString("X6")));
+                // Stored colours carry their opacity: 0xFF1A2B3C becomes "#FF1A2B3C".
+                convertView.SetBackgroundColor(Color.ParseColor("#" + SportTypeColors.Color[sportId].ToString("X")));
             } else {
                 convertView.SetBackgroundColor(Color.ParseColor("#FF686b73"));
             }

@@ -40,7 +40,7 @@ namespace GUIAndroid.Screens {
 
             if (SportTypeColors.Color.ContainsKey(item.Id))
             {
-                imgSportType.SetBackgroundColor(Color.ParseColor("#FF" + SportTypeColors.Color[item.Id].ToString("X6")));
+                imgSportType.SetBackgroundColor(Color.ParseColor("#" + SportTypeColors.Color[item.Id].ToString("X")));
             }
             else
             {
