@@ -340,7 +340,7 @@ namespace GUIAndroid.Screens
       SetAnalyticsScreen("Bets");
       // The date filter position is read from local settings on each resume, so a change made
       // elsewhere applies here.
-      iFilterDateBeginIndex = (int)SettingsManager.localSettings.GetLong("iFilterDateBeginIndex", 0);
+      iFilterDateBeginIndex = (int)SettingsManager.localSettings.GetLong("Events.FilterIndex", 0);
       // This subscription is paired with the unsubscribe in OnPause, so cart changes are handled
       // only while the fragment is resumed.
       CartManager.CartChanged += handleCartChanged;

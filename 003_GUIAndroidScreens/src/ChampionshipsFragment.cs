@@ -210,7 +210,7 @@ namespace GUIAndroid.Screens
 			SetAnalyticsScreen ("Championships Screen");
 			// The index picks the period in UpdateAdapterData. A value of 0, or anything outside 1
 			// to 7, means no date limit.
-			filterByDatesPool = (int)SettingsManager.localSettings.GetLong ("period_filter", 0L);
+			filterByDatesPool = (int)SettingsManager.localSettings.GetLong ("Events.FilterIndex", 0L);
 			CartManager.CartChanged += HandleCartChanged; 
 			HandleCartChanged ();
 
