@@ -74,7 +74,7 @@ namespace GUIAndroid.Screens
                     SportEvent sportEvent = item.Events.Values.Where(x => x.Id == adapter.GetChildId(b.GroupPosition, b.ChildPosition)).FirstOrDefault();
                     if (sportEvent != null) {
                         Intent newIntent = new Intent(this, typeof(LanleZaEventValuesScreen));
-                        newIntent.PutExtra("selectedEvent", Serializer.BinarySerializeObject(sportEvent));
+                        newIntent.PutExtra(LanleZaEventValuesScreen.EXRTA_EVENT, Serializer.BinarySerializeObject(sportEvent));
                         this.StartActivity(newIntent);
                         this.OverridePendingTransition(Resource.Animation.activity_enter, Resource.Animation.activity_exit);
                     }
@@ -288,7 +288,7 @@ namespace GUIAndroid.Screens
 
         public async Task refreshEvents()
 		{
-            if (ClearAsyncOperations())
+            if (!ClearAsyncOperations())
             {
                 CancellationTokenSource cts = new CancellationTokenSource();
                 ctsList.Add(cts);
