@@ -48,6 +48,15 @@ namespace GUIAndroid.Screens
 		CoefficientsExpandableAdapter ExpandableAdapter { get { return adapterEvents; } }
 
 		/// <summary>
+		/// The event is loaded as the screen shows (the pieces' OnResume only starts the clock).
+		/// </summary>
+		public override async void OnStart()
+		{
+			base.OnStart();
+			await LoadEvent(xr);
+		}
+
+		/// <summary>
 		/// The autorefresh timer's tick: the event is loaded again once the interval has passed.
 		/// </summary>
 		async void RefreshData()
@@ -214,6 +223,8 @@ namespace GUIAndroid.Screens
 				yc = result;
 				await ShowEventOf(result);
 				await ReloadSportEvent();
+				// As after the other live loads: the live channel, or else the autorefresh countdown.
+				ToggleWebsocketIfNecesary();
 			}
 			catch (Exception ex)
 			{
