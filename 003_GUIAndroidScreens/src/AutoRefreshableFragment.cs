@@ -13,7 +13,8 @@ namespace GUIAndroid.Screens
 		/// The tick interval is set to one second in OnCreate, so autorefreshProgress counts
 		/// seconds and dataAutorefreshInterval (10) is the number of ticks in one refresh cycle.
 		/// </summary>
-		protected System.Timers.Timer autorefreshTimer;
+		// Made with the fragment, so that the live fragments' constructors can attach to it.
+		protected System.Timers.Timer autorefreshTimer = new System.Timers.Timer();
 		protected System.Timers.Timer websocketToggleTimer;
 		protected int autorefreshProgress;
 		protected int dataAutorefreshInterval = 10;
@@ -22,7 +23,6 @@ namespace GUIAndroid.Screens
 		{
 			base.OnCreate (bundle);
 
-			this.autorefreshTimer = new System.Timers.Timer();
 			this.autorefreshTimer.Interval = 1000;
 		}
 
