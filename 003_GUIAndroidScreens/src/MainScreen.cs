@@ -441,6 +441,17 @@ namespace GUIAndroid.Screens
                 };
             }
 
+            // The live section's own screen (sport, then event), under the live tile.
+            var lanlezaLink = FindViewById<LinearLayout>(Resource.Id.llLanleZa);
+            if (lanlezaLink != null)
+            {
+                lanlezaLink.Click += delegate
+                {
+                    StartActivity(typeof(LanleZaScreen));
+                    OverridePendingTransition(Resource.Animation.slide_in_right2, Resource.Animation.slide_out_right2);
+                };
+            }
+
             var liveScoresLink = FindViewById<LinearLayout>(Resource.Id.layout_menu_live_scores);
             if (liveScoresLink != null)
             {
