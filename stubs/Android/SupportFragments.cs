@@ -266,8 +266,10 @@ namespace Android.Support.V4.App
 		public Fragment FindFragmentById(int id) =>
 			Added.LastOrDefault(f => f.ContainerId == id) ?? Added.LastOrDefault(f => f.View != null && f.View.Id == id);
 
+		/// <summary>Also a fragment that a transaction on the back stack replaced or removed: it stays with the manager until popped.</summary>
 		public Fragment FindFragmentByTag(string tag) =>
-			tag == null ? null : Added.LastOrDefault(f => f.TagName == tag) ?? backStack.SelectMany(b => b.Ops).Select(o => o.Fragment)
+			tag == null ? null : Added.LastOrDefault(f => f.TagName == tag) ?? backStack.SelectMany(b => b.Ops)
+				.SelectMany(o => (o.Removed ?? new List<Fragment>()).Prepend(o.Fragment))
 				.LastOrDefault(f => f.TagName == tag && f.Manager == this);
 
 		internal void Enqueue(FragmentTransaction t)
