@@ -70,7 +70,7 @@ namespace GUIAndroid.Screens
 			Intent intent = new Intent(this.Activity, typeof(BetsEventValuesScreen));
 			// The event is passed as a binary-serialized extra, so the odds screen works on a
 			// copy.
-			intent.PutExtra("SportEvent", Serializer.BinarySerializeObject(Event));
+			intent.PutExtra(BetsEventValuesScreen.EXTRA_EVENT, Serializer.BinarySerializeObject(Event));
 			this.Activity.StartActivity(intent);
 			this.Activity.OverridePendingTransition(Resource.Animation.page_in, Resource.Animation.page_out);
 		}
