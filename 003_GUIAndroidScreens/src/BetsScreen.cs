@@ -31,7 +31,7 @@ namespace GUIAndroid.Screens
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.BetsActivity);
             SetSlidingMenuView(Resource.Layout.BetsActivity_SlidingMenu);
-            CreateSlidingMenu(Resource.Dimension.slidingmenu_offset);
+            CreateSlidingMenu(Resource.String.BetsChampionshipsTitle);
             if (bundle != null)
                 selectedSportIds = bundle.GetLongArray(EXTRA_SPORT_IDS);
             else
@@ -166,7 +166,7 @@ namespace GUIAndroid.Screens
 
             SetContentView(Resource.Layout.BetsActivity);
             SetSlidingMenuView(Resource.Layout.BetsActivity_SlidingMenu);
-            CreateSlidingMenu(Resource.Dimension.slidingmenu_offset);
+            CreateSlidingMenu(Resource.String.BetsEventsListTitle);
             if (bundle != null)
                 selectedChampionshipIds = bundle.GetLongArray(EXTRA_CHAMPIONSHIPS);
             else
@@ -245,7 +245,7 @@ namespace GUIAndroid.Screens
 
             SetContentView(Resource.Layout.SportEventValuesActivity);
             SetSlidingMenuView(Resource.Layout.BetsActivity_SlidingMenu);
-            CreateSlidingMenu(Resource.Dimension.slidingmenu_offset);
+            CreateSlidingMenu(Resource.String.BetsEventValuesTitle);
 
             // A missing or unreadable event extra makes deserialization throw; the error is logged
             // and the screen closes rather than showing an empty odds page.

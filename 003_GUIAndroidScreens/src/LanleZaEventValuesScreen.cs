@@ -29,7 +29,7 @@ namespace GUIAndroid.Screens
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.CommonLayout);
             SetSlidingMenuView(Resource.Layout.LanleZaEventValuesMenu);
-            CreateSlidingMenu(Resource.Id.slidingMenu);
+            CreateSlidingMenu(Resource.String.LanleZaEventValuesTitle);
 
             try
             {

@@ -46,7 +46,7 @@ namespace GUIAndroid.Screens
 
 			dataAutorefreshInterval = AUTOREFRESH_INTERVAL;
 
-			CreateSlidingMenu(Resource.Id.container);
+			CreateSlidingMenu(Resource.String.LanleZaSportTypesTitle);
 			SetSlidingMenuView(Resource.Layout.MenuItems);
 			SetSupportProgress(autorefreshProgress);
 

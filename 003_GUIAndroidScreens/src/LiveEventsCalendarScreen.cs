@@ -23,7 +23,7 @@ namespace GUIAndroid.Screens
             
             this.SetSlidingMenuView(Resource.Layout.SlidingMenu);
             
-            this.CreateSlidingMenu(Resource.Id.slidingMenu);
+            this.CreateSlidingMenu(Resource.String.live_calendar);
             
             EventsListCalendarFragment fragment = null;
             

@@ -27,7 +27,7 @@ namespace GUIAndroid.Screens
             
                 SetContentView(Resource.Layout.LayoutWhithDrawer);
                 SetSlidingMenuView(Resource.Layout.sportBetsLayout);
-                CreateSlidingMenu(Resource.Id.content_frame);
+                CreateSlidingMenu(Resource.String.BetsSportTypesTitle);
                 
                 // With fragments already on the back stack, the screen state is already in place
                 // and no main fragment is added.

@@ -141,20 +141,20 @@ namespace GUI.Tests
 			try
 			{
 				Phone.Run("menu home");
-				Opens("tap \"Pre-match betting\"", "BetsSportTypesScreen", "awayTeamsListView");
-				Opens("item awayTeamsListView 0", "BetsChampionshipsScreen", "expandableList");
-				Opens("item expandableList 0.1", "BetsEventsListScreen", "betsChampionshipsList");
-				Opens("item betsChampionshipsList 0.0", "BetsEventValuesScreen", "BetItemListView1");
+				Opens("tap \"Pre-match betting\"", "BetsSportTypesScreen", "toolbar_title \"Pre-match\"", "awayTeamsListView");
+				Opens("item awayTeamsListView 0", "BetsChampionshipsScreen", "toolbar_title \"Championships\"", "expandableList");
+				Opens("item expandableList 0.1", "BetsEventsListScreen", "toolbar_title \"Events\"", "betsChampionshipsList");
+				Opens("item betsChampionshipsList 0.0", "BetsEventValuesScreen", "toolbar_title \"Odds\"", "BetItemListView1");
 
 				Phone.Run("menu home");
-				Opens("tap \"Live betting\"", "LanleZaSportTypesScreen", "lvSportTypes");
-				Opens("item lvSportTypes 0", "LanleZaEventsListScreen", "ExpandableList");
-				Opens("item ExpandableList 1.0", "LanleZaEventValuesScreen", "scorebordBG", "BetItemListView1");
-				Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView");
+				Opens("tap \"Live betting\"", "LanleZaSportTypesScreen", "toolbar_title \"Live\"", "lvSportTypes");
+				Opens("item lvSportTypes 0", "LanleZaEventsListScreen", "toolbar_title \"Live events\"", "ExpandableList");
+				Opens("item ExpandableList 1.0", "LanleZaEventValuesScreen", "toolbar_title \"Live event\"", "scorebordBG", "BetItemListView1");
+				Opens("tap ButtonStat", "StatisticsScreen", "toolbar_title \"Statistics\"", "statisticsWebView");
 				Phone.Run("tap \"OK\"");
 
 				Phone.Run("menu home");
-				Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "EventsList");
+				Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "toolbar_title \"Live calendar\"", "EventsList");
 
 				fixture.Home();
 				Opens("tap llLanleZa", "LanleZaScreen", "SportTypeList", "textSportName \"Football\"");
