@@ -36,7 +36,8 @@ namespace Core.DL
 
 		private static ModalUserMessageEventHandler _modalUserMessageEvent;
 
-		protected bool IsAvailable;
+		/// <summary>A source takes requests until LockAvailable locks it; each request ended opens it again.</summary>
+		protected bool IsAvailable = true;
 
 
 
