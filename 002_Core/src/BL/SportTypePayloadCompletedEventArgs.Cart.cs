@@ -35,9 +35,9 @@ namespace Core.BL
                             UpdateEventDateCollection();
                     }
 
-                    // The base merge runs after the date check, so the dates are computed from
-                    // NewOrModifiedItems as they stood before this merge.
-                    base.ApplyChanges(modifyInfo, Cart, GcCollect).GetAwaiter().GetResult();
+                    // The merge of the sports (MergeSports) runs after the date check, so the dates are
+                    // computed from NewOrModifiedItems as they stood before this merge.
+                    MergeSports(modifyInfo.NewOrModifiedItems, false);
                 }
                 catch (Exception ex)
                 {
