@@ -41,7 +41,7 @@ namespace GUIAndroid.Screens
 			SetContentView (Resource.Layout.AccountOperations);
 			SetSlidingMenuView (Resource.Layout.SlidingMenu);
 
-			CreateSlidingMenu (Resource.Drawable.hamburger);
+			CreateSlidingMenu (Resource.String.account_operations_kinds_title);
 
 			operationsAdapter = new OperationsAdapter (this, new Dictionary<long, Operation>());
 			operationsList = FindViewById<ListView> (Resource.Id.lvOperations);
@@ -84,9 +84,9 @@ namespace GUIAndroid.Screens
 		async Task FetchData(bool isReload = false)
 		{
 			try {
-				// Stops here when the base class reports that pending operations could not be
-				// cleared, so no second request is started.
-				if (!ClearAsyncOperations()) {
+				// A load still running is cancelled and this call stops there, as on the other
+				// history screens.
+				if (ClearAsyncOperations()) {
 					return;
 				}
 
@@ -137,7 +137,7 @@ namespace GUIAndroid.Screens
 						// A cancelled request shows no error; the retry callback repeats the same
 						// fetch with the same reload flag.
 						if (!token.IsCancellationRequested) {
-							ShowErrorDetails (Resource.Drawable.erroroperations, e.Error, async () => await FetchData (isReload));
+							ShowErrorDetails (Resource.String.hint_something_went_wrong, e.Error, async () => await FetchData (isReload));
 						}
 					} else {
 						HideErrorDetails ();

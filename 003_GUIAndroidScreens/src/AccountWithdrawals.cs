@@ -37,7 +37,7 @@ namespace GUIAndroid.Screens
 			this.SetSupportProgressBarVisibility(false);
 			this.SetContentView(Resource.Layout.ListPage);
 			this.SetSlidingMenuView(Resource.Layout.LeftMenu);
-			this.CreateSlidingMenu(Resource.Id.contentFrame);
+			this.CreateSlidingMenu(Resource.String.acc_withdraw);
 
 			this.adapter = new WithdrawalsAdapter(this, new Dictionary<long, Core.BL.Withdrawal>());
 
@@ -145,7 +145,7 @@ namespace GUIAndroid.Screens
 					else
 					{
 						if (!cancellationToken.IsCancellationRequested)
-							this.ShowErrorDetails(Resource.Drawable.filtericon, data.Error, new Action(async () => 
+							this.ShowErrorDetails(Resource.String.hint_something_went_wrong, data.Error, new Action(async () => 
 							{
 								await this.RefreshData(clearData);
 							}));

@@ -65,7 +65,7 @@ namespace GUIAndroid.Screens
 			SetContentView(Resource.Layout.layout_current_bets);
 
 			SetSlidingMenuView(Resource.Layout.slide_menu);
-			CreateSlidingMenu(Resource.Id.inner_container);
+			CreateSlidingMenu(Resource.String.current_bets);
 
 			list = FindViewById<ExpandableListView>(Resource.Id.current_bets_list);
 

@@ -29,7 +29,7 @@ namespace GUIAndroid.Screens{
 			base.OnCreate(bundle);
 			SetContentView(Resource.Layout.DateSelectScreen);
 			SetSlidingMenuView(Resource.Layout.LayoutSlidingMenu_Portal);
-			CreateSlidingMenu(Resource.Drawable.ic_action_navigation_menu);
+			CreateSlidingMenu(Resource.String.calcualtedBets);
 
 			// With no start-date extra, today is used, so the picker always opens on the current
 			// month.

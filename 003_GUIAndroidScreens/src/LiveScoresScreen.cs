@@ -22,7 +22,7 @@ namespace GUIAndroid.Screens
 
             SetContentView(Resource.Layout.LiveScoresFragment);
             SetSlidingMenuView(Resource.Layout.SlidingMenu);
-            CreateSlidingMenu(Resource.Layout.SlidingMenuLayout);
+            CreateSlidingMenu(Resource.String.live_scores);
 
             // The list fragment is only added when the back stack is empty, so after recreation
             // with a filter on top it is not added a second time.

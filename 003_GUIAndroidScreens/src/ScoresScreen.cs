@@ -29,7 +29,7 @@ namespace GUIAndroid.Screens
 
 			SetContentView(Resource.Layout.ScoresFragment);
 			SetSlidingMenuView(Resource.Layout.SlidingMenu);
-			CreateSlidingMenu(Resource.Layout.SlidingMenuLayout);
+			CreateSlidingMenu(Resource.String.pre_match_scores);
 
 			if (bundle != null)
 			{
