@@ -66,19 +66,22 @@ namespace GUIAndroid.Screens
 	{
 		/// <summary>CMS page of the password recovery.</summary>
 		public const string ForgotPasswordCMS = "forgot_password";
-		// Extras of the date choice of settled bets, as DateSelectScreen reads and answers them.
+		// Extras of the date choice of settled bets, as DateSelectScreen reads and answers them: the day shown, the
+		// days with bets and, at the same positions, their counts of bets (the values DateSelectScreen pairs with
+		// the days).
 		public const string GET_CALCUALTED_BETS_BY_DATE_UNIX_ARG = "START_DATE";
 		public const string GET_CALCUALTED_BETS_BY_DATE_DATES = "EVENT_DATES";
 		public const string GET_CALCUALTED_BETS_BY_DATE_MIN = "MIN_DATE";
-		public const string GET_CALCUALTED_BETS_BY_DATE_MAX = "END_DATE";
+		public const string GET_CALCUALTED_BETS_BY_DATE_MAX = "EVENT_COUNTS";
 	}
 
 	public static class CalendarExtra
 	{
 		public const string StartDateKey = AppConstants.GET_CALCUALTED_BETS_BY_DATE_UNIX_ARG;
-		public const string EndDateKey = AppConstants.GET_CALCUALTED_BETS_BY_DATE_MAX;
+		/// <summary>The last day that can be chosen; settled bets send none.</summary>
+		public const string EndDateKey = "END_DATE";
 		public const string EventDatesKey = AppConstants.GET_CALCUALTED_BETS_BY_DATE_DATES;
-		public const string EventIdsKey = "EVENT_IDS";
+		public const string EventIdsKey = AppConstants.GET_CALCUALTED_BETS_BY_DATE_MAX;
 	}
 
 	public static class AppConsts
