@@ -213,7 +213,7 @@ namespace Core.Tests
 			Assert.Equal(CommonBet.BetTypes.Express, express.BetType);
 			Assert.Equal(new[] { "Arsenal - Chelsea", "Sevilla - Valencia" }, express.Events.Select(e => e.Name));
 			Assert.Equal(CommonBet.BetStatus.Win, Assert.Single(settled.Items.Values).Status);
-			Assert.Equal(new[] { new DateTime(2026, 12, 3), new DateTime(2026, 12, 1) }, settled.AvailableDates.Keys);
+			Assert.Equal(new[] { new DateTime(2026, 12, 1), new DateTime(2026, 12, 3) }, settled.AvailableDates.Keys);
 			Assert.True(Assert.Single(firstDay.Items.Values).IsLive);
 			Assert.Equal(409, done.Error.Code);
 		}

@@ -55,7 +55,7 @@ namespace Server.Areas
 			}
 
 			api.Get("getOperations", request => WithUser(request, (user, history) => Page(request, history.Operations.OrderByDescending(Date).ThenByDescending(Id).ToList(), "items")));
-			api.Get("getAccountWithdrawals", request => WithUser(request, (user, history) => Page(request, history.Withdrawals.OrderByDescending(Date).ThenByDescending(Id).ToList(), "items")));
+			api.Get("getAccountWithdrawals", request => WithUser(request, (user, history) => Page(request, history.Withdrawals.OrderByDescending(Date).ThenByDescending(Id).ToList(), "items", OutgoingWithdrawal)));
 			api.Get("getBetCurrentList", request => WithUser(request, (user, history) => CurrentBets(request, history)));
 			api.Get("ggetCalculatedBetViews", request => WithUser(request, (user, history) => SettledBets(request, history)));
 			api.Get("cancelWithdrawal", request => WithUser(request, (user, history) => Cancel(user, history, request.Query("iId"))));
@@ -116,10 +116,10 @@ namespace Server.Areas
 		/// Page iPage (from 1) of iPerPage items. The client reads the count of all items from requestedPageNumber and
 		/// the count of pages from amountPerPage; itemId is the newest item's id.
 		/// </summary>
-		static Reply Page(ApiRequest request, List<Dictionary<string, object>> items, string name)
+		static Reply Page(ApiRequest request, List<Dictionary<string, object>> items, string name, Func<Dictionary<string, object>, Dictionary<string, object>> outgoing = null)
 		{
 			Dictionary<string, object> reply = Paged(request, items, name);
-			reply[name] = ((List<Dictionary<string, object>>)reply[name]).Select(Outgoing).ToList();
+			reply[name] = ((List<Dictionary<string, object>>)reply[name]).Select(outgoing ?? Outgoing).ToList();
 			return Reply.Ok(reply);
 		}
 
@@ -146,6 +146,17 @@ namespace Server.Areas
 			return item.Where(field => !field.Key.StartsWith("_")).ToDictionary(field => field.Key, field => field.Value);
 		}
 
+		/// <summary>
+		/// A withdrawal request as it goes out: its date in the sortable form, as the client parses this date in the
+		/// device's culture, not in the server's format.
+		/// </summary>
+		static Dictionary<string, object> OutgoingWithdrawal(Dictionary<string, object> item)
+		{
+			Dictionary<string, object> outgoing = Outgoing(item);
+			outgoing["Date"] = Date(item).ToString("s", CultureInfo.InvariantCulture);
+			return outgoing;
+		}
+
 		static Dictionary<string, object> ById(IEnumerable<Dictionary<string, object>> bets)
 		{
 			return bets.ToDictionary(bet => Convert.ToString(bet["BetId"], CultureInfo.InvariantCulture), bet => (object)Outgoing(bet));
@@ -164,7 +175,8 @@ namespace Server.Areas
 
 		/// <summary>
 		/// The settled bets of the day sTicketDate (yyyy-MM-dd; none: the latest day with one), and the days that have
-		/// settled bets (DateTimePaging: the day, and in BetId the count of its bets).
+		/// settled bets, oldest first (DateTimePaging: the day, and in BetId the count of its bets); the client turns them
+		/// round and shows the first, the latest, when it asks for no day.
 		/// </summary>
 		static Reply SettledBets(ApiRequest request, History history)
 		{
@@ -175,7 +187,7 @@ namespace Server.Areas
 				day = days.Select(g => g.Key).FirstOrDefault();
 			Dictionary<string, object> reply = Paged(request, settled.Where(b => Date(b).Date == day).OrderByDescending(Date).ThenByDescending(Id).ToList(), "CommonBets");
 			reply["CommonBets"] = ById((List<Dictionary<string, object>>)reply["CommonBets"]);
-			reply["DateTimePaging"] = days.Select(g => new Dictionary<string, object>
+			reply["DateTimePaging"] = days.AsEnumerable().Reverse().Select(g => new Dictionary<string, object>
 			{
 				{ "BetTime", g.Key.ToString(DateFormat, CultureInfo.InvariantCulture) }, { "BetId", g.Count().ToString(CultureInfo.InvariantCulture) }
 			}).ToList();
