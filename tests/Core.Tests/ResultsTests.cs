@@ -56,5 +56,22 @@ namespace Core.Tests
 			Assert.Equal("fb-1013", leeds.StatLink);
 			Assert.Equal(SportEvent.EventStatus.Paused, scores.NewOrModifiedItems[3].Championships[301].Events[3012].Status);
 		}
+
+		/// <summary>
+		/// What the live scores screen rests on: a source that has taken no request yet answers one (it refused the first
+		/// with BL 4), and the scores received are merged into the screen's payload (its ApplyChanges merged nothing).
+		/// </summary>
+		[Fact]
+		public async Task LiveScoresOfAFreshSourceAreAnsweredAndMergedIntoAPayload()
+		{
+			ApiCallCompletedEventArgs first = await new ScoresSource().GetLiveScoresTask(CancellationToken.None, 0, "eng");
+			ScoresManager.GetScoresCompletedEventArgs scores = await ScoresManager.GetLiveScoresTaskAsync(CancellationToken.None, 0, "eng");
+			var payload = new SportTypePayloadCompletedEventArgs(null, 0, null);
+			await payload.ApplyChanges(scores);
+
+			Assert.Null(first.Error);
+			Assert.Equal(new long[] { 1, 3 }, payload.NewOrModifiedItems.Keys.OrderBy(k => k));
+			Assert.Equal("Leeds - Wolves", payload.NewOrModifiedItems[1].Championships[101].Events[1013].Name);
+		}
 	}
 }
