@@ -34,10 +34,11 @@ namespace Core
 		public const string IntentActionAuthorized = "com.beltetra.full.periodic.action.CHECK_NOTIFICATIONS";
 		public const string IntentActionLogout = "com.beltetra.full.periodic.action.LOGOUT";
 
-		// Extras of the token renewal request.
+		// Extras of the token renewal request; the service renews the session it is given under
+		// DEVICE_ID (the token it kept last, SettingKeySession) and falls back to the login.
 		public const string IntentExtraLogin = "LOGIN";
 		public const string IntentExtraPassword = "PASSWORD";
-		public const string IntentExtraSession = "TOKEN";
+		public const string IntentExtraSession = "DEVICE_ID";
 	}
 }
 

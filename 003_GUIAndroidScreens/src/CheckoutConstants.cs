@@ -73,11 +73,12 @@ namespace GUIAndroid.Screens
 		public const string MemorySettingsPassword_ = Core.Constants.SettingKeyUserPassword;
 		public const string MemorySettingsSessionStatePref_ = "SessionOnly";
 		public const string AuthorizationScreen = "Authorization";
-		// Token renewal with the credentials just used, the server list check, the account info.
+		// Token renewal with the credentials just used (the service renews the token it is given
+		// under DEVICE_ID), the server list check, the account info.
 		public const string RegisterClientAction = PeriodicTasksService.ACTION_RENEW_TOKEN;
 		public const string EmailHashParameter_ = PeriodicTasksService.EXTRA_LOGIN;
 		public const string PassHashParameter_ = PeriodicTasksService.EXTRA_PASSWORD;
-		public const string TokenValue_ = PeriodicTasksService.EXTRA_TOKEN;
+		public const string TokenValue_ = PeriodicTasksService.EXTRA_DEVICE_ID;
 		public const string CheckPingsAction = PeriodicTasksService.ACTION_CHECK_SOURCES;
 		public const string SetAuthTokenAction = PeriodicTasksService.ACTION_UPDATE_ACCOUNT_INFO;
 	}

@@ -206,7 +206,7 @@ namespace GUIAndroid.Screens
 
         public void ShowErrorDetails(string generalErrorDescription, CallError callError, Action retryAction = null)
         {
-            string format = "<html><head/><body><p style=\"word-wrap: break-word;\">{0} ({1}).</p></body></html>";
+            string format = "<html><head/><body><p style=\"word-wrap: break-word;\">{0} ({1} {2}).</p></body></html>";
 
             switch (callError.ErrorType)
             {

@@ -32,6 +32,7 @@ namespace Core.Tests
 			await LogIn("expiry@test.example", "expiry-pass");
 			string replaced = AuthorizationManager.authToken.Value;
 			await AuthorizationManager.RenewTokenWithInfoTaskAsync(CancellationToken.None, replaced, LanguageMapper.CurrentLanguage);
+			await AccountInfo();
 
 			AuthorizationManager.authToken = new AuthorizationManager.AuthToken(replaced, DateTime.Now.AddHours(1));
 			CallError expired = (await AccountInfo()).Error;

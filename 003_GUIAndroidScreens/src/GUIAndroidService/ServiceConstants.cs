@@ -46,7 +46,9 @@ namespace GUIAndroidService
 
 	public static class SettingsConstants
 	{
-		public const string GeneralSettingLastUpdateDate = "GeneralSettingLastUpdateDate";
+		// The time the app was last in the foreground, which every screen writes when it resumes: the
+		// periodic service refreshes the account info while the user is about, the settings when not.
+		public const string GeneralSettingLastUpdateDate = ErrorDialogActivity.LAST_ACTIVITY_TIMESTAMP;
 		// The warning record the sliding menu keeps when it shows the warning.
 		public const string PaypassWarningDate = AppGlobalStateManager.Params.PaypassDateKey;
 		public const string PaypassWarningStatus = AppGlobalStateManager.Params.PaypassStatusKey;
@@ -54,7 +56,8 @@ namespace GUIAndroidService
 
 	public static class SettingsIds
 	{
-		public const string DEVICE_ID = "DEVICE_ID";
+		// The token PeriodicTasksService keeps after each renewal: the session GuiApp hands it at start.
+		public const string DEVICE_ID = Core.Constants.SettingKeySession;
 		public const string DEVICE_ID_WAS_REPLACED = "DEVICE_ID_WAS_REPLACED";
 	}
 }
