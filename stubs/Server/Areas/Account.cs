@@ -13,9 +13,10 @@ namespace Server.Areas
 	{
 		/// <summary>
 		/// Error codes of the account calls: 1 the token was never issued, 2 the account is not confirmed, 3 wrong login
-		/// or password, 4 the token expired or was replaced by a renewal, 700 too many failed log ins in a row.
+		/// or password, 4 the token expired or was replaced by a renewal, 5 the account is blocked (BlockStatus not 0),
+		/// 700 too many failed log ins in a row.
 		/// </summary>
-		const long UnknownToken = 1, NotConfirmed = 2, LoginFailed = 3, TokenExpired = 4, Flood = 700, NotFound = 404;
+		const long UnknownToken = 1, NotConfirmed = 2, LoginFailed = 3, TokenExpired = 4, Blocked = 5, Flood = 700, NotFound = 404;
 
 		/// <summary>
 		/// A user of the seed (or registered since): Data holds the seed's fields (Login, password, ID, Balance...).
@@ -30,7 +31,9 @@ namespace Server.Areas
 		{
 			public User User;
 			public DateTime Expires;
-			public bool Replaced;
+			public bool Used;
+			/// <summary>The token a renewal replaced this one with.</summary>
+			public Token Successor;
 		}
 
 		readonly object sync = new object();
@@ -71,7 +74,8 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// Runs a call of a signed-in user: the token must be one this server issued, not expired and not replaced.
+		/// Runs a call of a signed-in user: the token must be one this server issued, not expired, and not replaced by
+		/// a renewal whose new token is in use (calls already under way when the renewal was made still go through).
 		/// The call runs under the account lock, so the areas that change a user's balance call through here.
 		/// </summary>
 		public Reply WithToken(string value, Func<User, Reply> call)
@@ -81,8 +85,9 @@ namespace Server.Areas
 				Token token;
 				if (string.IsNullOrEmpty(value) || !tokens.TryGetValue(value, out token))
 					return Reply.Error(UnknownToken, "Unknown token");
-				if (token.Replaced || token.Expires <= DateTime.UtcNow)
+				if ((token.Successor != null && token.Successor.Used) || token.Expires <= DateTime.UtcNow)
 					return Reply.Error(TokenExpired, "The token has expired");
+				token.Used = true;
 				return call(token.User);
 			}
 		}
@@ -120,6 +125,8 @@ namespace Server.Areas
 				}
 				if (!(bool)user.Data["confirmed"])
 					return Reply.Error(NotConfirmed, "The account is not confirmed");
+				if (Convert.ToInt64(user.Data["BlockStatus"]) != 0)
+					return Reply.Error(Blocked, "The account is blocked");
 				user.Failures.Clear();
 				Dictionary<string, object> reply = Issue(user);
 				Dictionary<string, object> details = Info(user);
@@ -143,13 +150,15 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The renewal replaces the token it was asked with: that one no longer works. Like a log in, it sends the user's
-		/// carts (CartInit, from the carts area).
+		/// The renewal replaces the token it was asked with: that one can't be renewed again, and no longer works once
+		/// the new one is used. Like a log in, it sends the user's carts (CartInit, from the carts area).
 		/// </summary>
 		Reply Renew(User user, string old)
 		{
-			tokens[old].Replaced = true;
+			if (tokens[old].Successor != null)
+				return Reply.Error(TokenExpired, "The token has been renewed already");
 			Dictionary<string, object> reply = Issue(user);
+			tokens[old].Successor = tokens[(string)reply["used_token_string"]];
 			foreach (KeyValuePair<string, object> field in Info(user))
 				reply.Add(field.Key, field.Value);
 			reply.Add("CartInit", api.Areas.OfType<Carts>().Single().CartInit(user));
