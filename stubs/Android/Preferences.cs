@@ -73,7 +73,14 @@ namespace Android.Preferences
 	{
 		internal readonly List<Preference> Items = new List<Preference>();
 
-		public bool RemovePreference(Preference preference) => preference != null && Items.Remove(preference);
+		/// <summary>Takes the preference off the screen: the preference activity's list shows the rest.</summary>
+		public bool RemovePreference(Preference preference)
+		{
+			if (preference == null || !Items.Remove(preference))
+				return false;
+			(Context as PreferenceActivity)?.Refresh();
+			return true;
+		}
 
 		public void AddPreference(Preference preference)
 		{

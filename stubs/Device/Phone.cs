@@ -72,6 +72,7 @@ namespace Device
 					"wait" => Need(args, 2) ?? Wait(args[1]),
 					"notes" => Notes(),
 					"open" => Need(args, 2) ?? OnUi(() => NotificationManagerOpen(args[1])),
+					"alarm" => Need(args, 2) ?? OnUi(() => Alarm(args[1])),
 					"push" => Push(args.Skip(1)),
 					"link" => Need(args, 2) ?? OnUi(() => Link(args[1])),
 					"help" => Help,
@@ -92,7 +93,7 @@ namespace Device
 		}
 
 		public const string Help =
-			"commands: screen | tap ID|\"text\" | type ID|\"label\" text | item ID N[.M] | menu ID|\"title\" | back | wait MS | notes | open N |\n" +
+			"commands: screen | tap ID|\"text\" | type ID|\"label\" text | item ID N[.M] | menu ID|\"title\" | back | wait MS | notes | open N | alarm N |\n" +
 			"          push key=value... | link URL | quit";
 
 		static string Need(List<string> args, int n) => args.Count < n ? "missing argument\n" + Help : null;
@@ -368,12 +369,30 @@ namespace Device
 			}
 			var alarms = AlarmManager.Instance.Alarms;
 			lock (alarms)
-				foreach (var a in alarms)
+				for (int i = 0; i < alarms.Count; i++)
 				{
+					var a = alarms[i];
 					long now = a.type == AlarmType.Rtc || a.type == AlarmType.RtcWakeup ? DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() : SystemClock.ElapsedRealtime();
-					sb.AppendLine($"alarm in {(a.at - now) / 1000}s: {a.operation}");
+					sb.AppendLine($"alarm [{i}] in {(a.at - now) / 1000}s: {a.operation}");
 				}
 			return sb.ToString();
+		}
+
+		/// <summary>The time of alarm N (as notes lists them) comes now: its intent is sent.</summary>
+		static string Alarm(string n)
+		{
+			var alarms = AlarmManager.Instance.Alarms;
+			PendingIntent operation;
+			lock (alarms)
+			{
+				if (!int.TryParse(n, out var i) || i < 0 || i >= alarms.Count)
+					return "no alarm " + n;
+				operation = alarms[i].operation;
+				alarms.RemoveAt(i);
+			}
+			try { operation.Send(); }
+			catch (PendingIntent.CanceledException) { return "alarm " + n + " was cancelled"; }
+			return null;
 		}
 
 		static string NotificationManagerOpen(string n) =>
@@ -449,7 +468,8 @@ namespace Device
 				sb.Append("== ").Append(top.GetType().Name);
 				if (!string.IsNullOrEmpty(top.Title))
 					sb.Append(" \"").Append(Escape(top.Title)).Append('"');
-				sb.AppendLine($"  [{ActivityThread.Stack.Count(a => !a.IsFinishing)} in back stack]");
+				sb.Append($"  [{ActivityThread.Stack.Count(a => !a.IsFinishing)} in back stack]");
+				sb.AppendLine(top.Window.Flags.HasFlag(WindowManagerFlags.KeepScreenOn) ? " [screen kept on]" : "");
 				foreach (var child in top.DecorView.ShownChildren)
 					Tree(sb, child, 1);
 				var menu = top.OptionsMenu?.Items.Where(i => i.IsVisible).ToList();
