@@ -70,9 +70,25 @@ namespace Server.Areas
 			object info;
 			if (appType == null || !Section("updates").TryGetValue(appType, out info))
 				return Reply.Error(NotFound, "No update info for app type " + appType);
-			var reply = new Dictionary<string, object>((Dictionary<string, object>)info);
+			Dictionary<string, object> reply;
+			lock (info)
+				reply = new Dictionary<string, object>((Dictionary<string, object>)info);
 			reply["url_list"] = ((List<object>)reply["url_list"]).Select(url => ((string)url).Replace("{port}", port.ToString())).ToList();
 			return Reply.Ok(reply);
+		}
+
+		/// <summary>
+		/// A new build of an app type is published (tests reach this through Api.Areas, as the server's operators
+		/// would): its actual version and the minimal one that may still run.
+		/// </summary>
+		public void PublishUpdate(string appType, string actual, string minimal)
+		{
+			var info = (Dictionary<string, object>)Section("updates")[appType];
+			lock (info)
+			{
+				info["icResp"] = actual;
+				info["bad_files_hash"] = minimal;
+			}
 		}
 
 		/// <summary>

@@ -182,9 +182,17 @@ namespace Server.Areas
 			string code = string.Concat(Enumerable.Range(0, Convert.ToInt32(seed["captchaLength"])).Select(i => (char)('0' + RandomNumberGenerator.GetInt32(10))));
 			string crypt = Convert.ToHexString(RandomNumberGenerator.GetBytes(12)).ToLowerInvariant();
 			lock (sync)
+			{
 				captchas.Add(crypt, code);
+				LastCaptcha = crypt;
+			}
 			return new Dictionary<string, object> { { "c", "data:image/png;base64," + Convert.ToBase64String(Png(code)) }, { "i", crypt } };
 		}
+
+		/// <summary>
+		/// The crypt of the captcha made last: the picture a screen shows now.
+		/// </summary>
+		public string LastCaptcha { get; private set; }
 
 		/// <summary>
 		/// The code of a captcha shown, as a person reads it from the picture (tests read it here).

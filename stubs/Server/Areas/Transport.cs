@@ -56,6 +56,18 @@ namespace Server.Areas
 		}
 
 		/// <summary>
+		/// The error reports received so far.
+		/// </summary>
+		public List<string> Reports
+		{
+			get
+			{
+				lock (sync)
+					return reports.ToList();
+			}
+		}
+
+		/// <summary>
 		/// Keeps the reports posted as report[0], report[1]...
 		/// </summary>
 		Reply Report(ApiRequest request)
