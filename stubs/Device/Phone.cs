@@ -3,6 +3,7 @@
 // back, open a notification, receive a push message, follow a link). Used by the console program and by tests.
 using System;
 using System.Collections.Generic;
+using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,7 @@ namespace Device
 		{
 			app ??= Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "GUIAndroid.dll"));
 			var phone = new Phone();
+			Requests.Watch();
 			ActivityThread.Start(app, home);
 			phone.Settle(5000);
 			return phone;
@@ -152,7 +154,8 @@ namespace Device
 			return r;
 		}
 
-		/// <summary>Lets the app finish what it is doing: the UI thread idle, no intent service busy, nothing run for a moment.</summary>
+		/// <summary>Lets the app finish what it is doing: the UI thread idle, no intent service busy, no HTTP request of
+		/// the app under way, nothing run or answered for a moment.</summary>
 		public void Settle(int maxMillis)
 		{
 			var main = ActivityThread.Main;
@@ -162,10 +165,48 @@ namespace Device
 			while (System.Environment.TickCount64 < limit)
 			{
 				main.WaitIdle((int)Math.Max(1, limit - System.Environment.TickCount64));
-				if (ActivityThread.BusyWorkers == 0 && SystemClock.ElapsedRealtime() - main.LastActivity >= 250)
+				if (ActivityThread.BusyWorkers == 0 && Requests.UnderWay == 0
+					&& SystemClock.ElapsedRealtime() - Math.Max(main.LastActivity, Requests.LastEnded) >= 250)
 					return;
 				Thread.Sleep(25);
 			}
+		}
+
+		/// <summary>
+		/// The HTTP requests under way in this process, as System.Net.Http's diagnostics report each one's start and
+		/// stop (a stop also for a failed or cancelled one), so the screen is read once the replies have come.
+		/// </summary>
+		sealed class Requests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+		{
+			static int underWay;
+			static long lastEnded;
+			static IDisposable watch;
+
+			/// <summary>Starts watching (before the app starts, so that no request's start is missed).</summary>
+			public static void Watch() => watch ??= DiagnosticListener.AllListeners.Subscribe(new Requests());
+
+			public static int UnderWay => Volatile.Read(ref underWay);
+			public static long LastEnded => Interlocked.Read(ref lastEnded);
+
+			public void OnNext(DiagnosticListener listener)
+			{
+				if (listener.Name == "HttpHandlerDiagnosticListener")
+					listener.Subscribe(this, name => true);
+			}
+
+			public void OnNext(KeyValuePair<string, object> e)
+			{
+				if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+					Interlocked.Increment(ref underWay);
+				else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+				{
+					Interlocked.Exchange(ref lastEnded, SystemClock.ElapsedRealtime());
+					Interlocked.Decrement(ref underWay);
+				}
+			}
+
+			public void OnCompleted() { }
+			public void OnError(Exception error) { }
 		}
 
 		/// <summary>Waits until the screen shows the text (or the time is up); true when it does.</summary>
