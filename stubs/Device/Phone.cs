@@ -39,7 +39,7 @@ namespace Device
 		public static Phone Start(string home, Assembly app = null)
 		{
 			app ??= Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "GUIAndroid.dll"));
-			var phone = new Phone();
+			var phone = new Phone { poolBusyBefore = BusyPoolThreads() };
 			Requests.Watch();
 			ActivityThread.Start(app, home);
 			phone.Settle(5000);
@@ -60,6 +60,7 @@ namespace Device
 				return "";
 			var cmd = args[0].ToLowerInvariant();
 			var output = new StringBuilder();
+			poolBusyBefore = BusyPoolThreads();
 			string result;
 			try
 			{
@@ -155,7 +156,8 @@ namespace Device
 		}
 
 		/// <summary>Lets the app finish what it is doing: the UI thread idle, no intent service busy, no HTTP request of
-		/// the app under way, nothing run or answered for a moment.</summary>
+		/// the app under way, no work waiting for the thread pool or run there since the command, nothing run or
+		/// answered for a moment.</summary>
 		public void Settle(int maxMillis)
 		{
 			var main = ActivityThread.Main;
@@ -166,10 +168,23 @@ namespace Device
 			{
 				main.WaitIdle((int)Math.Max(1, limit - System.Environment.TickCount64));
 				if (ActivityThread.BusyWorkers == 0 && Requests.UnderWay == 0
+					&& BusyPoolThreads() <= poolBusyBefore && ThreadPool.PendingWorkItemCount == 0
 					&& SystemClock.ElapsedRealtime() - Math.Max(main.LastActivity, Requests.LastEnded) >= 250)
 					return;
 				Thread.Sleep(25);
 			}
+		}
+
+		/// <summary>The thread pool's threads at work before the last command (the app's work handed to the pool since,
+		/// such as its database reads, is awaited by the screen).</summary>
+		int poolBusyBefore;
+
+		/// <summary>The thread pool's threads at work other than the caller.</summary>
+		static int BusyPoolThreads()
+		{
+			ThreadPool.GetMaxThreads(out int max, out _);
+			ThreadPool.GetAvailableThreads(out int available, out _);
+			return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
 		}
 
 		/// <summary>
