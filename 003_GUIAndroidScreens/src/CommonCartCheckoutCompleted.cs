@@ -45,7 +45,7 @@ namespace GUIAndroid.Screens
 
             SetContentView(Resource.Layout.cart_checkout_completed);
             SetSlidingMenuView(Resource.Layout.cart_checkout_completed_left);
-            CreateSlidingMenu(Resource.Drawable.shadow);
+            CreateSlidingMenu(Resource.String.checkout_completed);
 
             // A fresh start reads the model from the launching intent; a recreated activity reads
             // the copy written by OnSaveInstanceState under the same key, so both sides must keep

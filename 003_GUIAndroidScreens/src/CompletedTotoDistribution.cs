@@ -48,7 +48,7 @@ namespace GUIAndroid.Screens
 
 			SetSlidingMenuView(Resource.Layout.sc_left_menu);
 
-			CreateSlidingMenu(Resource.Drawable.mc_ico_completed_history);
+			CreateSlidingMenu(Resource.String.prizeDistribution);
 
 			llNotCompletedBets = FindViewById<LinearLayout>(Resource.Id.completed_bets_toto_info);
 			llBets = FindViewById<LinearLayout>(Resource.Id.completed_bets_entities_list);

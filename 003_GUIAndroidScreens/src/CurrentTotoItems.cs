@@ -60,7 +60,7 @@ namespace GUIAndroid.Screens
             SetContentView(Resource.Layout.screen_current_toto_items);
 
             SetSlidingMenuView(Resource.Layout.screen_current_toto_items_rightpanel);
-            CreateSlidingMenu(Resource.Layout.screen_bets_leftpanel_filter);
+            CreateSlidingMenu(Resource.String.toto_title);
 
             currentTotoItemChampsDict = new Dictionary<long, TotoChampItem> ();
             // Starts with an empty dictionary so the recycler has an adapter before any data

@@ -38,7 +38,7 @@ namespace GUIAndroid.Screens
             SetContentView(Resource.Layout.toto_checkout_completed_screen);
             SetSlidingMenuView(Resource.Layout.sm_user_menu);
 
-            CreateSlidingMenu(Resource.Drawable.menu_profile);
+            CreateSlidingMenu(Resource.String.checkout_completed);
 
             // On recreation the saved state wins over the launching intent, so the screen keeps
             // the item and sum it had before being destroyed rather than rereading extras.

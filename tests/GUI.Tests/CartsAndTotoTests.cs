@@ -86,7 +86,7 @@ namespace GUI.Tests
 
 				Open("tap layout_cart_live", "LiveCartEditCheckout", "tvTitle \"Leeds - Wolves\"", "tvAcceptanceMode \"2.00-200€\"", "TextView \"EXPRESS\"");
 				phone.Run("type etSum 10");
-				string result = Open("tap btnCheckout", "LiveCartCheckoutCompleted", "tv_checkout_completed_status \"Your bets have been processed\"",
+				string result = Open("tap btnCheckout", "LiveCartCheckoutCompleted", "toolbar_title \"Checkout completed\"", "tv_checkout_completed_status \"Your bets have been processed\"",
 					"tv_item_counter_verified \"1\"", "lv_cart_checkouted_items [1 items]");
 				Assert.Contains("SelectionName_TextView \"Leeds - Wolves\"", result);
 				Assert.Contains("SelectionAmountLabel_TextView \"10 €\"", result);
@@ -116,17 +116,17 @@ namespace GUI.Tests
 				Open("tap take_with_coupon_button", "CommonWebScreen", "Pick the outcome of every event of the draw");
 				phone.Run("back");
 
-				Open("item toto_types_list 0", "CurrentTotoItems", "name \"Premier League\"", "event_name \"Arsenal - Chelsea\"", "event_name \"Sevilla - Valencia\"",
+				Open("item toto_types_list 0", "CurrentTotoItems", "toolbar_title \"Toto\"", "name \"Premier League\"", "event_name \"Arsenal - Chelsea\"", "event_name \"Sevilla - Valencia\"",
 					"activity_current_toto_items__toto_min_bet_value \"10 €\"");
 				Assert.Contains("Place bet (1 selections)", phone.Run("menu menu_bets_activity_show_drawer"));
 				phone.Run("type fragment_checkout_bottom__edit_text 10");
-				string receipt = Open("tap activity_current_toto_items__btn_checkout", "TotoCheckoutCompleted", "toto_receipt_sum \"10 €\"", "toto_listview [5 items]",
+				string receipt = Open("tap activity_current_toto_items__btn_checkout", "TotoCheckoutCompleted", "toolbar_title \"Checkout completed\"", "toto_receipt_sum \"10 €\"", "toto_listview [5 items]",
 					"toto_descr_event \"Everton - Fulham\"");
 				Assert.Equal(3, Regex.Matches(receipt, "toto_descr_checked_bets \"[1X2]\"").Count);
 				Open("tap toto_receipt_more", "CurrentTotoSelect");
 
 				Open("tap completed_coupons_button", "CompletedTotoSelect", "totoTextViewName \"11\"");
-				Open("item recycler 0", "CompletedTotoDistribution", "cbt_prize_fund \"4000.00│", "cbt_coupon_name \"Leeds - Wolves\"", "ctb_event_result \"2:0\"",
+				Open("item recycler 0", "CompletedTotoDistribution", "toolbar_title \"Prize distribution\"", "cbt_prize_fund \"4000.00│", "cbt_coupon_name \"Leeds - Wolves\"", "ctb_event_result \"2:0\"",
 					"ctb_distribution_earnings \"40\"");
 				string prizes = phone.Run("tap cbt_prize_fund");
 				Assert.Contains("ListViewPrizeDistribution [4 items]", prizes);
