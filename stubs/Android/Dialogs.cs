@@ -114,6 +114,43 @@ namespace Android.App
 		public string[] Items;
 	}
 
+	/// <summary>What the builders of both alert dialogs (the platform's and the support library's) keep and set.</summary>
+	public abstract class AlertDialogBuilder<TBuilder, TDialog> : Java.Lang.Object
+		where TBuilder : AlertDialogBuilder<TBuilder, TDialog> where TDialog : Dialog
+	{
+		readonly Context context;
+		internal readonly AlertParams p = new AlertParams();
+
+		protected AlertDialogBuilder(Context context) { this.context = context; }
+
+		TBuilder This => (TBuilder)this;
+		public Context Context => context;
+		public TBuilder SetTitle(string title) { p.Title = title; return This; }
+		public TBuilder SetTitle(int titleId) { p.Title = context.GetString(titleId); return This; }
+		public TBuilder SetMessage(string message) { p.Message = message; return This; }
+		public TBuilder SetMessage(int messageId) { p.Message = context.GetString(messageId); return This; }
+		public TBuilder SetMessage(ICharSequence message) { p.Message = message?.ToString(); return This; }
+		public TBuilder SetIcon(int iconId) { p.Icon = iconId; return This; }
+		public TBuilder SetView(View view) { p.View = view; return This; }
+		public TBuilder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return This; }
+		public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Positive] = (text, handler); return This; }
+		public TBuilder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(context.GetString(textId), handler);
+		public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Negative] = (text, handler); return This; }
+		public TBuilder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(context.GetString(textId), handler);
+		public TBuilder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Neutral] = (text, handler); return This; }
+		public TBuilder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
+		public TBuilder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemHandler = handler; return This; }
+		public TBuilder SetAdapter(IListAdapter adapter, EventHandler<DialogClickEventArgs> handler) { p.Adapter = adapter; p.ItemHandler = handler; return This; }
+		public abstract TDialog Create();
+
+		public TDialog Show()
+		{
+			var d = Create();
+			d.Show();
+			return d;
+		}
+	}
+
 	public class AlertDialog : Dialog
 	{
 		internal readonly AlertParams P = new AlertParams();
@@ -206,38 +243,10 @@ namespace Android.App
 
 		internal virtual void BuildExtra(Context context, LinearLayout root) { }
 
-		public class Builder : Java.Lang.Object
+		public class Builder : AlertDialogBuilder<Builder, AlertDialog>
 		{
-			readonly Context context;
-			readonly AlertParams p = new AlertParams();
-
-			public Builder(Context context) { this.context = context; }
-
-			public Context Context => context;
-			public Builder SetTitle(string title) { p.Title = title; return this; }
-			public Builder SetTitle(int titleId) { p.Title = context.GetString(titleId); return this; }
-			public Builder SetMessage(string message) { p.Message = message; return this; }
-			public Builder SetMessage(int messageId) { p.Message = context.GetString(messageId); return this; }
-			public Builder SetMessage(ICharSequence message) { p.Message = message?.ToString(); return this; }
-			public Builder SetIcon(int iconId) { p.Icon = iconId; return this; }
-			public Builder SetView(View view) { p.View = view; return this; }
-			public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
-			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Positive] = (text, handler); return this; }
-			public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(context.GetString(textId), handler);
-			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Negative] = (text, handler); return this; }
-			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(context.GetString(textId), handler);
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Neutral] = (text, handler); return this; }
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
-			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemHandler = handler; return this; }
-			public Builder SetAdapter(IListAdapter adapter, EventHandler<DialogClickEventArgs> handler) { p.Adapter = adapter; p.ItemHandler = handler; return this; }
-			public AlertDialog Create() => new AlertDialog(context, p);
-
-			public AlertDialog Show()
-			{
-				var d = Create();
-				d.Show();
-				return d;
-			}
+			public Builder(Context context) : base(context) { }
+			public override AlertDialog Create() => new AlertDialog(Context, p);
 		}
 	}
 
@@ -351,38 +360,10 @@ namespace Android.Support.V7.App
 
 		public void SetMessage(string message) => inner.SetMessage(message);
 
-		public class Builder : Java.Lang.Object
+		public class Builder : AlertDialogBuilder<Builder, AlertDialog>
 		{
-			readonly Context context;
-			readonly AlertParams p = new AlertParams();
-
-			public Builder(Context context) { this.context = context; }
-
-			public Context Context => context;
-			public Builder SetTitle(string title) { p.Title = title; return this; }
-			public Builder SetTitle(int titleId) { p.Title = context.GetString(titleId); return this; }
-			public Builder SetMessage(string message) { p.Message = message; return this; }
-			public Builder SetMessage(int messageId) { p.Message = context.GetString(messageId); return this; }
-			public Builder SetMessage(ICharSequence message) { p.Message = message?.ToString(); return this; }
-			public Builder SetIcon(int iconId) { p.Icon = iconId; return this; }
-			public Builder SetView(View view) { p.View = view; return this; }
-			public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
-			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Positive] = (text, handler); return this; }
-			public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(context.GetString(textId), handler);
-			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Negative] = (text, handler); return this; }
-			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(context.GetString(textId), handler);
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons[(int)DialogButtonType.Neutral] = (text, handler); return this; }
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
-			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemHandler = handler; return this; }
-			public Builder SetAdapter(Android.Widget.IListAdapter adapter, EventHandler<DialogClickEventArgs> handler) { p.Adapter = adapter; p.ItemHandler = handler; return this; }
-			public AlertDialog Create() => new AlertDialog(context, p);
-
-			public AlertDialog Show()
-			{
-				var d = Create();
-				d.Show();
-				return d;
-			}
+			public Builder(Context context) : base(context) { }
+			public override AlertDialog Create() => new AlertDialog(Context, p);
 		}
 	}
 }

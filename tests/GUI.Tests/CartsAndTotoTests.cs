@@ -25,18 +25,6 @@ namespace GUI.Tests
 			this.fixture = fixture;
 		}
 
-		/// <summary>Runs a command and checks that it leaves the activity on top resumed, with the views given.</summary>
-		string Open(string command, string activity, params string[] views)
-		{
-			string screen = fixture.Phone.Run(command);
-			Assert.StartsWith("== " + activity + " ", screen);
-			Assert.True(fixture.Phone.Resumed, activity + " did not reach OnResume");
-			Assert.DoesNotContain("!!", screen);
-			foreach (string view in views)
-				Assert.Contains(view, screen);
-			return screen;
-		}
-
 		void Done()
 		{
 			fixture.LogOut();
@@ -56,8 +44,8 @@ namespace GUI.Tests
 				string dashboard = fixture.LogIn("linecart@test.example", "linecart-pass");
 				Assert.Contains("cart_line_counter \"3\"", dashboard);
 
-				Open("tap layout_cart_line", "CartListItems", "listViewCart [3 items]", "SelectionName_TextView \"Arsenal - Chelsea\"", "Symbol_TextView \"SKA\"");
-				string singles = Open("tap buttonAddSlip", "CartEditCheckout", "TextView \"SINGLES\" [selected]", "tvAcceptanceMode \"1 - 500 €\"", "btnCheckout", "chbxClearCartAfterCheckout");
+				fixture.Opens("tap layout_cart_line", "CartListItems", "listViewCart [3 items]", "SelectionName_TextView \"Arsenal - Chelsea\"", "Symbol_TextView \"SKA\"");
+				string singles = fixture.Opens("tap buttonAddSlip", "CartEditCheckout", "TextView \"SINGLES\" [selected]", "tvAcceptanceMode \"1 - 500 €\"", "btnCheckout", "chbxClearCartAfterCheckout");
 				Assert.Contains("[disabled]", singles.Split('\n').Single(l => l.Contains("btnCheckout")));
 				string staked = phone.Run("type etSum 10");
 				Assert.DoesNotContain("[disabled]", staked.Split('\n').Single(l => l.Contains("btnCheckout")));
@@ -84,20 +72,20 @@ namespace GUI.Tests
 				double before = Balance(phone.Run("menu home"));
 				phone.Run("back");
 
-				Open("tap layout_cart_live", "LiveCartEditCheckout", "tvTitle \"Leeds - Wolves\"", "tvAcceptanceMode \"2.00-200€\"", "TextView \"EXPRESS\"");
+				fixture.Opens("tap layout_cart_live", "LiveCartEditCheckout", "tvTitle \"Leeds - Wolves\"", "tvAcceptanceMode \"2.00-200€\"", "TextView \"EXPRESS\"");
 				phone.Run("type etSum 10");
-				string result = Open("tap btnCheckout", "LiveCartCheckoutCompleted", "toolbar_title \"Checkout completed\"", "tv_checkout_completed_status \"Your bets have been processed\"",
+				string result = fixture.Opens("tap btnCheckout", "LiveCartCheckoutCompleted", "toolbar_title \"Checkout completed\"", "tv_checkout_completed_status \"Your bets have been processed\"",
 					"tv_item_counter_verified \"1\"", "lv_cart_checkouted_items [1 items]");
 				Assert.Contains("SelectionName_TextView \"Leeds - Wolves\"", result);
 				Assert.Contains("SelectionAmountLabel_TextView \"10 €\"", result);
 				Assert.Contains("Event_Label_TextView \"Premier League\"", result);
 
-				Open("tap btn_cart", "LiveCartEditCheckout");
+				fixture.Opens("tap btn_cart", "LiveCartEditCheckout");
 				string drawer = phone.Run("menu home");
 				Assert.Equal(before - 10, Balance(drawer));
 				Assert.Contains("Open bets: 10.00 €", drawer);
 				phone.Run("item listViewMenu 0");
-				Open("item listViewMenu 0.0", "CurrentBets", "CoefficientShowing \"2.6\"", "BetSumShowing \"10, €\"");
+				fixture.Opens("item listViewMenu 0.0", "CurrentBets", "CoefficientShowing \"2.6\"", "BetSumShowing \"10, €\"");
 			}
 			finally
 			{
@@ -112,27 +100,27 @@ namespace GUI.Tests
 			try
 			{
 				fixture.LogIn("toto@test.example", "toto-pass");
-				Open("tap layout_menu_toto", "CurrentTotoSelect", "toto_types_list [1 items]", "totoTextViewName \"12\"");
-				Open("tap take_with_coupon_button", "CommonWebScreen", "Pick the outcome of every event of the draw");
+				fixture.Opens("tap layout_menu_toto", "CurrentTotoSelect", "toto_types_list [1 items]", "totoTextViewName \"12\"");
+				fixture.Opens("tap take_with_coupon_button", "CommonWebScreen", "webView \"Toto rules\\nToto rules\\n\\nPick the outcome of every event of the draw");
 				phone.Run("back");
 
-				Open("item toto_types_list 0", "CurrentTotoItems", "toolbar_title \"Toto\"", "name \"Premier League\"", "event_name \"Arsenal - Chelsea\"", "event_name \"Sevilla - Valencia\"",
+				fixture.Opens("item toto_types_list 0", "CurrentTotoItems", "toolbar_title \"Toto\"", "name \"Premier League\"", "event_name \"Arsenal - Chelsea\"", "event_name \"Sevilla - Valencia\"",
 					"activity_current_toto_items__toto_min_bet_value \"10 €\"");
 				Assert.Contains("Place bet (1 selections)", phone.Run("menu menu_bets_activity_show_drawer"));
 				phone.Run("type fragment_checkout_bottom__edit_text 10");
-				string receipt = Open("tap activity_current_toto_items__btn_checkout", "TotoCheckoutCompleted", "toolbar_title \"Checkout completed\"", "toto_receipt_sum \"10 €\"", "toto_listview [5 items]",
+				string receipt = fixture.Opens("tap activity_current_toto_items__btn_checkout", "TotoCheckoutCompleted", "toolbar_title \"Checkout completed\"", "toto_receipt_sum \"10 €\"", "toto_listview [5 items]",
 					"toto_descr_event \"Everton - Fulham\"");
 				Assert.Equal(3, Regex.Matches(receipt, "toto_descr_checked_bets \"[1X2]\"").Count);
-				Open("tap toto_receipt_more", "CurrentTotoSelect");
+				fixture.Opens("tap toto_receipt_more", "CurrentTotoSelect");
 
-				Open("tap completed_coupons_button", "CompletedTotoSelect", "totoTextViewName \"11\"");
-				Open("item recycler 0", "CompletedTotoDistribution", "toolbar_title \"Prize distribution\"", "cbt_prize_fund \"4000.00│", "cbt_coupon_name \"Leeds - Wolves\"", "ctb_event_result \"2:0\"",
+				fixture.Opens("tap completed_coupons_button", "CompletedTotoSelect", "totoTextViewName \"11\"");
+				fixture.Opens("item recycler 0", "CompletedTotoDistribution", "toolbar_title \"Prize distribution\"", "cbt_prize_fund \"4000.00│", "cbt_coupon_name \"Leeds - Wolves\"", "ctb_event_result \"2:0\"",
 					"ctb_distribution_earnings \"40\"");
 				string prizes = phone.Run("tap cbt_prize_fund");
 				Assert.Contains("ListViewPrizeDistribution [4 items]", prizes);
 				Assert.Contains("prizeDistributionTextCountSuccess \"3\"", prizes);
 				phone.Run("tap \"OK\"");
-				Open("tap bti_coupon_info_repeat", "CompletedTotoWonBets", "tvName \"11\"", "lvWonBets [1 items]", "toto_champname \"11/1\"", "sum_to_pay \"4000\"");
+				fixture.Opens("tap bti_coupon_info_repeat", "CompletedTotoWonBets", "tvName \"11\"", "lvWonBets [1 items]", "toto_champname \"11/1\"", "sum_to_pay \"4000\"");
 			}
 			finally
 			{
@@ -158,7 +146,7 @@ namespace GUI.Tests
 				var activity = phone.CurrentActivity;
 				activity.RunOnUiThread(() => activity.StartActivity(new Intent(activity, typeof(CartCheckoutCompleted))
 					.PutExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS, Core.Serializer.BinarySerializeObject(items))));
-				Open("wait 100", "CartCheckoutCompleted", "tv_item_counter_verified \"1\"", "SelectionName_TextView \"Arsenal - Chelsea\"", "btn_cart");
+				fixture.Opens("wait 100", "CartCheckoutCompleted", "tv_item_counter_verified \"1\"", "SelectionName_TextView \"Arsenal - Chelsea\"", "btn_cart");
 			}
 			finally
 			{

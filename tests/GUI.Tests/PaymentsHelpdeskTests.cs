@@ -22,18 +22,6 @@ namespace GUI.Tests
 
 		Server.Areas.Helpdesk Helpdesk => fixture.Server.Api.Areas.OfType<Server.Areas.Helpdesk>().Single();
 
-		/// <summary>The screen after the command, checked to be the activity, resumed, with the views, and no exception.</summary>
-		string Opens(string command, string activity, params string[] views)
-		{
-			string screen = Phone.Run(command);
-			Assert.StartsWith("== " + activity + " ", screen);
-			Assert.True(Phone.Resumed, activity + " did not reach OnResume");
-			Assert.DoesNotContain("!!", screen);
-			foreach (string view in views)
-				Assert.Contains(" " + view, screen);
-			return screen;
-		}
-
 		[Fact]
 		public void Job17_ADepositThroughAPaymentSystemsFormIsCreditedAndItsLinkNeedsALogIn()
 		{
@@ -47,13 +35,13 @@ namespace GUI.Tests
 				Phone.Run("item recycler 0");
 				Phone.Run("type \"Amount\" 50");
 				Phone.Run("type \"Card number\" 1234567812345678");
-				Opens("tap uiProceedButton", "DepositRequestCreated", "buttonOk \"OK\"");
+				fixture.Opens("tap uiProceedButton", "DepositRequestCreated", "buttonOk \"OK\"");
 				Assert.StartsWith("== DepositSystemSelect", Phone.Run("tap buttonOk"));
 
 				Phone.Run("menu home");
 				Assert.Contains("textViewSlidingMenuAccBalance \"Balance: 150.00 €\"", Phone.Run("tap sliding_btn_refresh"));
 				Phone.Run("back");
-				Opens("link bcapp://payment/success", "DepositRequestCreated");
+				fixture.Opens("link bcapp://payment/success", "DepositRequestCreated");
 				Phone.Run("back");
 			}
 			finally
@@ -75,7 +63,7 @@ namespace GUI.Tests
 				Phone.Run("item recycler 0");
 				Phone.Run("type \"Amount\" 40");
 				Phone.Run("type \"Card number\" 1234567812345678");
-				string created = Opens("tap CommonAddAccAndContinue", "WithdrawRequestCreated", "toolbar_title \"Withdrawal request created\"");
+				string created = fixture.Opens("tap CommonAddAccAndContinue", "WithdrawRequestCreated", "toolbar_title \"Withdrawal request created\"");
 				Assert.Contains("txtMessage \"Withdrawal requested: 40 €\"", created);
 				Assert.Contains("txt_act_transaction_information_result \"Bank card\"", created);
 				Assert.StartsWith("== WithdrawSystemSelect", Phone.Run("tap btn_end"));
@@ -100,7 +88,7 @@ namespace GUI.Tests
 		{
 			fixture.Home();
 			Phone.Run("menu home");
-			return Opens("tap \"Helpdesk\"", "HelpdeskScreen");
+			return fixture.Opens("tap \"Helpdesk\"", "HelpdeskScreen");
 		}
 
 		string SignInToChat(string name, string message)
@@ -198,27 +186,27 @@ namespace GUI.Tests
 			{
 				fixture.LogIn("pay@test.example", "pay-pass");
 				Phone.Run("menu home");
-				Opens("tap \"Deposit\"", "DepositSystemSelect", "recycler [2 items]", "tvTransactionRules");
-				Opens("item recycler 0", "CommonDepositForm", "toolbar_title \"Deposit\"", "uiPaymentSystemName \"Bank card\"", "uiLastBalance",
+				fixture.Opens("tap \"Deposit\"", "DepositSystemSelect", "recycler [2 items]", "tvTransactionRules");
+				fixture.Opens("item recycler 0", "CommonDepositForm", "toolbar_title \"Deposit\"", "uiPaymentSystemName \"Bank card\"", "uiLastBalance",
 					"uiClientID", "uiFormTable", "uiProceedButton");
-				Opens("link bcapp://payment/success", "DepositRequestCreated", "textСaption", "TextAmount", "buttonOk");
+				fixture.Opens("link bcapp://payment/success", "DepositRequestCreated", "textСaption", "TextAmount", "buttonOk");
 				Phone.Run("back");
 
 				fixture.Home();
 				Phone.Run("menu home");
-				Opens("tap tvAccountLogin", "AccountInfo");
-				Opens("tap btn_withdraw", "WithdrawSystemSelect", "recycler [2 items]");
-				Opens("tap tvTransactionRules", "TransactionRules", "mWebView \"Transaction rules");
+				fixture.Opens("tap tvAccountLogin", "AccountInfo");
+				fixture.Opens("tap btn_withdraw", "WithdrawSystemSelect", "recycler [2 items]");
+				fixture.Opens("tap tvTransactionRules", "TransactionRules", "mWebView \"Transaction rules");
 				Phone.Run("back");
-				Opens("item recycler 1", "CommonWithdrawForm", "CommonWithdrawFormTextView \"Bank transfer\"", "SlidingMenuBalanceSum",
+				fixture.Opens("item recycler 1", "CommonWithdrawForm", "CommonWithdrawFormTextView \"Bank transfer\"", "SlidingMenuBalanceSum",
 					"CommonWithdrawFormContainer", "CommonAddAccAndContinue");
 			}
 			finally
 			{
 				fixture.LogOut();
 			}
-			Opens("menu home", "MainScreen");
-			Opens("tap \"Helpdesk\"", "HelpdeskScreen", "EdName", "EdMessage", "BtnSend");
+			fixture.Opens("menu home", "MainScreen");
+			fixture.Opens("tap \"Helpdesk\"", "HelpdeskScreen", "EdName", "EdMessage", "BtnSend");
 			fixture.Home();
 		}
 	}

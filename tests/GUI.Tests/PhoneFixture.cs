@@ -36,6 +36,18 @@ namespace GUI.Tests
 			return screen.StartsWith("== MainScreen") ? screen : Phone.Run("menu homeScreenMenuItem");
 		}
 
+		/// <summary>The screen after the command, checked to be the activity, resumed, with the views, and no exception.</summary>
+		public string Opens(string command, string activity, params string[] views)
+		{
+			string screen = Phone.Run(command);
+			Assert.StartsWith("== " + activity + " ", screen);
+			Assert.True(Phone.Resumed, activity + " did not reach OnResume");
+			Assert.DoesNotContain("!!", screen);
+			foreach (string view in views)
+				Assert.Contains(" " + view, screen);
+			return screen;
+		}
+
 		/// <summary>Logs in from the drawer's log-in button, as a user does; gives the screen after it.</summary>
 		public string LogIn(string login, string password)
 		{
