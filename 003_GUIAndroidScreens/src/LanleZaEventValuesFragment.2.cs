@@ -88,8 +88,13 @@ namespace GUIAndroid.Screens
             // back, so the header uses the screen's current SportEvent.
             SportEvent = (Activity as LanleZaEventValuesScreen).SportEvent;
             // Registered here and unregistered in OnPause, so the receiver is only active between
-            // resume and pause.
-            Android.Support.V4.Content.LocalBroadcastManager.GetInstance(Android.App.Application.Context).RegisterReceiver(checkoutResultReceiver, new IntentFilter(Android.Net.ConnectivityManager.ConnectivityAction));
+            // resume and pause; it takes the quick bet's result, progress and errors, which
+            // CheckoutService sends.
+            var checkoutFilter = new IntentFilter(Android.Net.ConnectivityManager.ConnectivityAction);
+            checkoutFilter.AddAction(ActionBroadcast.CONFIRMATION_REQUEST);
+            checkoutFilter.AddAction(ActionBroadcast.CHECKOUT_MODULE_COMPLETED);
+            checkoutFilter.AddAction(ActionBroadcast.ERROR_WHILE_CHECKOUT);
+            Android.Support.V4.Content.LocalBroadcastManager.GetInstance(Android.App.Application.Context).RegisterReceiver(checkoutResultReceiver, checkoutFilter);
             await StartClockAsync();
         }
 
