@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Device;
 using Xunit;
 
@@ -6,7 +7,6 @@ namespace GUI.Tests
 {
 	/// <summary>
 	/// Jobs 5 (line), 7 (live) and 11 (live events calendar) on the device, as a user does them, and the screens they pass.
-	/// The odds of an event stay empty: their keys are read through the hidden string table (README, "Blocked").
 	/// </summary>
 	[Collection("phone")]
 	public class BettingTests
@@ -22,12 +22,15 @@ namespace GUI.Tests
 
 		Server.Areas.Events Events => fixture.Server.Api.Areas.OfType<Server.Areas.Events>().Single();
 
+		Server.Areas.Carts Carts => fixture.Server.Api.Areas.OfType<Server.Areas.Carts>().Single();
+
 		[Fact]
-		public void Job5_TheLineGoesFromTheSportsToAnEventsOddsThroughItsSportDateAndBetTypeFilters()
+		public void Job5_TheLineGoesFromTheSportsToAnEventsOddsThroughItsSportDateAndBetTypeFiltersAndTwoOddsGoToTheCart()
 		{
-			fixture.Home();
 			try
 			{
+				fixture.LogIn("inplay@test.example", "inplay-pass");
+				fixture.Home();
 				fixture.Opens("tap \"Pre-match\"", "BetsSportTypesScreen", "textSportName \"Football\"", "textSportName \"Tennis\"");
 				Phone.Run("menu selectAllTypes");
 				string championships = fixture.Opens("tap goWindowButton", "BetsChampionshipsScreen", "ChampionshipName \"Premier League\"", "ChampionshipName \"ATP Vienna\"");
@@ -46,23 +49,44 @@ namespace GUI.Tests
 				Assert.Contains("textViewName \"Arsenal\"", events);
 				Assert.DoesNotContain("Everton", events);
 
-				string odds = fixture.Opens("item betsChampionshipsList 0.0", "BetsEventValuesScreen", "tvEventChampionship \"Premier League\"", "tvEventName \"Arsenal - Chelsea\"");
-				Assert.Contains("emptyText \"No odds for this event\"", odds);
-				Assert.Contains("betTypeTitleTextView \"All markets\"", Phone.Run("menu action_filter"));
-				Assert.Contains("tvEventName \"Arsenal - Chelsea\"", Phone.Run("tap filterBetTypesOKButton"));
+				string odds = fixture.Opens("item betsChampionshipsList 0.0", "BetsEventValuesScreen", "tvEventChampionship \"Premier League\"", "tvEventName \"Arsenal - Chelsea\"",
+					"containerName \"Match result\"", "containerName \"Total goals\"", "containerName \"Double chance\"");
+				Assert.DoesNotContain("No odds", odds);
+				odds = Phone.Run("item BetItemListView1 0");
+				Assert.Contains("coefficientHeaderCell \"1\"\n              TextView coefficientCell \"1.85\"\n              TextView coefficientHeaderCell \"X\"\n              TextView coefficientCell \"3.4\"", odds);
+
+				// The bet type filter lists the markets' groups and keeps the one chosen.
+				string filter = Phone.Run("menu action_filter");
+				Assert.Contains("betTypeTitleTextView \"Main\"", filter);
+				Assert.Contains("betTypeTitleTextView \"Double chance\"", filter);
+				odds = Phone.Run("item betTypesList 2");
+				Assert.Contains("containerName \"Total goals\"", odds);
+				Assert.DoesNotContain("Match result", odds);
+				Phone.Run("item BetItemListView1 0");
+				Assert.Contains("Total goals - Over 2.5 at 1.9 added to the cart", Phone.Run("tap \"1.9\""));
 
 				Phone.Run("back");
 				Phone.Run("menu mnuFilterByDate");
 				Assert.Contains("textViewName \"Everton\"", Phone.Run("item beginDateFilterList 0"));
+				fixture.Opens("item betsChampionshipsList 0.1", "BetsEventValuesScreen", "tvEventName \"Everton - Fulham\"", "containerName \"Match result\"");
+				Phone.Run("item BetItemListView1 0");
+				odds = Phone.Run("tap \"3.6\"");
+				Assert.Contains("Match result - 2 at 3.6 added to the cart", odds);
+				Assert.Contains("action_cart \"Cart\" {\"2\"}", odds);
+
+				string cart = fixture.Opens("menu action_cart", "CartListItems", "listViewCart [2 items]");
+				Assert.Contains("SelectionName_TextView \"Arsenal - Chelsea\"\n            TextView Coefficient_TextView \"1.9\"\n            TextView Symbol_TextView \"Over 2.5\"", cart);
+				Assert.Contains("SelectionName_TextView \"Everton - Fulham\"\n            TextView Coefficient_TextView \"3.6\"\n            TextView Symbol_TextView \"Fulham\"", cart);
+				Assert.Contains("cart_line_counter \"2\"", fixture.Home());
 			}
 			finally
 			{
-				fixture.Home();
+				fixture.LogOut();
 			}
 		}
 
 		[Fact]
-		public void Job7_ALiveEventOpensWithItsScoreFollowsTheServerTakesQuickBetModeAndOpensItsStatistics()
+		public void Job7_ALiveEventOpensWithItsScoreAndOddsFollowsTheServerAddsToTheLiveCartPlacesAQuickBetAndOpensItsStatistics()
 		{
 			try
 			{
@@ -76,16 +100,32 @@ namespace GUI.Tests
 				string leeds = fixture.Opens("item ExpandableList 1.0", "LanleZaEventValuesScreen", "titleNameSportGames \"Premier League\"", "eventWidgetTitleHomeTextValue \"Leeds\"");
 				Assert.Contains("eventWidgetTitleAwayTextValue \"Wolves\"", leeds);
 				Assert.Contains("eventWidgetTitleGameSubValue \"0:0\"", leeds);
-				Assert.Contains("emptyText \"No odds for this event\"", leeds);
+				Assert.Contains("containerName \"Match result\"", leeds);
+				Assert.Contains("containerName \"Total goals\"", leeds);
+				Assert.DoesNotContain("No odds", leeds);
+				Assert.Contains("Match result - 1 at 2.6 added to the cart", Phone.Run("item BetItemListView1 0") + Phone.Run("tap \"2.6\""));
 
-				// A goal on the server reaches the open event when it loads again.
+				// A goal and a moved coefficient on the server reach the open event when it loads again.
 				Events.ChangeLiveEvent(1013, "1:0", 0);
+				Carts.SetCoefficient(51303, 3.1);
 				Assert.Contains("eventWidgetTitleGameSubValue \"1:0\"", Phone.Run("tap swipe_container"));
+				Assert.Contains("coefficientHeaderCell \"2\"\n              TextView coefficientCell \"3.1\"", Phone.Run("item BetItemListView1 0"));
 
+				double before = Balance(Phone.Run("menu home"));
+				Phone.Run("back");
 				Assert.Contains("quick_bet_min_bet \"Minimum stake: 2 €\"", Phone.Run("menu action_autoupdate"));
 				Phone.Run("type quick_bet_bid 5");
 				Phone.Run("tap \"OK\"");
 				Assert.Contains("Quick bet is on", string.Join("|", Phone.ToastsShown));
+				Assert.Contains("Stake 5 € at odds 2.9?", Phone.Run("tap \"2.9\""));
+				string placed = fixture.Opens("tap \"Place bet\"", "LiveCartCheckoutCompleted", "tv_checkout_completed_status \"Your bets have been processed\"", "lv_cart_checkouted_items [1 items]");
+				Assert.Contains("SelectionName_TextView \"Leeds - Wolves\"\n          TextView SelectionAmountLabel_TextView \"5 €\"\n          TextView Coefficient_TextView \"2.9\"\n          TextView Symbol_TextView \"Draw\"", placed);
+				Phone.Run("back");
+				string drawer = Phone.Run("menu home");
+				Assert.Equal(before - 5, Balance(drawer));
+				Phone.Run("item listViewMenu 0");
+				fixture.Opens("item listViewMenu 0.0", "CurrentBets", "CoefficientShowing \"2.9\"", "BetSumShowing \"5, €\"");
+				Phone.Run("back");
 				Phone.Run("menu action_autoupdate");
 				Assert.Contains("Quick bet is off", string.Join("|", Phone.ToastsShown));
 
@@ -98,8 +138,14 @@ namespace GUI.Tests
 			finally
 			{
 				Events.ChangeLiveEvent(1013, "0:0", 0);
+				Carts.SetCoefficient(51303, 2.8);
 				fixture.LogOut();
 			}
+		}
+
+		static double Balance(string drawer)
+		{
+			return double.Parse(Regex.Match(drawer, "Balance: ([0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		[Fact]

@@ -638,11 +638,22 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The line moves a bet's coefficient (tests reach this through Api.Areas, as the bookmaker would).
+		/// The line moves a bet's coefficient (tests reach this through Api.Areas, as the bookmaker would); the events
+		/// area sends it with its event's markets.
 		/// </summary>
 		public void SetCoefficient(long betId, double k)
 		{
 			bets[betId].K = k;
+			api.Areas.OfType<Events>().Single().MarketsChanged(bets[betId].EventId);
+		}
+
+		/// <summary>
+		/// A bet's coefficient and outcome (position), as the events area sends it among its event's markets.
+		/// </summary>
+		public double Coefficient(long betId, out long position)
+		{
+			position = bets[betId].Position;
+			return bets[betId].K;
 		}
 
 		/// <summary>

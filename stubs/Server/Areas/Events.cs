@@ -1,6 +1,7 @@
 // Stand-in for the betting server: the events area (line: sports, championships and events before their start; live:
-// events under way, pushed on the WebSocket channel "lanleza" when they change; future live events; bet templates;
-// event statistics). Seed: data/events.json.
+// events under way, pushed on the WebSocket channel "lanleza" when they change; the markets of both, whose
+// coefficients are the bets of the carts area; future live events; bet templates; event statistics). Seed:
+// data/events.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,6 +9,7 @@ using System.Linq;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
+using MessageType = Core.DL.WebSocketMessageRawDataReceivedEventArgs.WebSocketMessageType;
 
 namespace Server.Areas
 {
@@ -32,6 +34,8 @@ namespace Server.Areas
 			public string Home, Away, Comment, TvChannel, StatLink;
 			public DateTime Start;
 			public bool Finished, OnlyOrdinar, Live;
+			/// <summary>The event's markets: the bets (of the carts area) of each, by market (its template's id).</summary>
+			public Dictionary<string, object> Odds;
 		}
 
 		sealed class Championship
@@ -52,7 +56,7 @@ namespace Server.Areas
 		readonly List<Championship> championships = new List<Championship>();
 		readonly List<Event> events = new List<Event>();
 		readonly Dictionary<ChannelSocket, long> messageCounters = new Dictionary<ChannelSocket, long>();
-		Dictionary<string, object> templates, groups;
+		Dictionary<string, object> templates, groups, markets;
 		long modifyDate, firstModifyDate, templatesTime;
 		Api api;
 
@@ -64,6 +68,7 @@ namespace Server.Areas
 			templatesTime = (long)seed["templatesTime"];
 			templates = (Dictionary<string, object>)seed["templates"];
 			groups = (Dictionary<string, object>)seed["groups"];
+			markets = (Dictionary<string, object>)seed["markets"];
 			DateTime now = ServerNow;
 			foreach (Dictionary<string, object> sport in (List<object>)seed["sports"])
 			{
@@ -82,18 +87,19 @@ namespace Server.Areas
 							Comment = e.ContainsKey("comment") ? (string)e["comment"] : null, TvChannel = e.ContainsKey("tv") ? (string)e["tv"] : null,
 							StatLink = e.ContainsKey("stat") ? (string)e["stat"] : null,
 							Finished = e.ContainsKey("finished") && (bool)e["finished"], OnlyOrdinar = e.ContainsKey("onlyOrdinar") && (bool)e["onlyOrdinar"],
-							Live = e.ContainsKey("live") && (bool)e["live"], LastChange = modifyDate
+							Live = e.ContainsKey("live") && (bool)e["live"], LastChange = modifyDate,
+							Odds = e.ContainsKey("odds") ? (Dictionary<string, object>)e["odds"] : new Dictionary<string, object>()
 						});
 				}
 			}
 
 			api.Get("getOfflineSportTypes", request => Line(sport => true, null, null));
 			api.Get("getOfflineChampionships", request => Line(sport => IdIn(request.Query("ids"), sport.Id), championship => true, null));
-			api.Get("getOfflineEventsDetailed", request => Line(sport => true, championship => true, e => LineEventRequested(request, e)));
+			api.Get("getOfflineEventsDetailed", request => Line(sport => true, championship => true, e => LineEventRequested(request, e), request.Query("include_parts") == "1"));
 			api.Get("getOfflineEvents", Extras);
 			api.Get("getSportTypesWithLiveEvents", request => LiveTree(request, false));
 			api.Get("getEventsLive", request => LiveTree(request, true));
-			api.Get("getEventsLiveDetailed", request => LiveTree(request, true));
+			api.Get("getEventsLiveDetailed", request => LiveTree(request, true, true));
 			api.Get("getFutureLiveEvents", FutureLive);
 			api.Get("templates", request => Reply.Ok(new Dictionary<string, object> { { "timestamp", templatesTime }, { "templates", templates }, { "data", groups } }));
 			foreach (Event e in events.Where(e => e.StatLink != null))
@@ -130,9 +136,10 @@ namespace Server.Areas
 		/// <summary>
 		/// The line (events not started): the sports that have such events and pass sportWanted; with championships
 		/// (championshipWanted not null) their championships that have such events; with events (eventWanted not
-		/// null) only the events that pass it, and only the championships and sports that hold one of them.
+		/// null) only the events that pass it, and only the championships and sports that hold one of them, with their
+		/// main markets (and the others when withExtras).
 		/// </summary>
-		Reply Line(Func<Sport, bool> sportWanted, Func<Championship, bool> championshipWanted, Func<Event, bool> eventWanted)
+		Reply Line(Func<Sport, bool> sportWanted, Func<Championship, bool> championshipWanted, Func<Event, bool> eventWanted, bool withExtras = false)
 		{
 			lock (sync)
 			{
@@ -145,7 +152,7 @@ namespace Server.Areas
 					if (championshipWanted != null)
 						foreach (Championship championship in championships.Where(c => c.SportId == sport.Id && championshipWanted(c) && line.Any(e => e.ChampionshipId == c.Id)))
 							sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture),
-								Section(championship, eventWanted == null ? new Event[0] : line.Where(e => e.ChampionshipId == championship.Id)));
+								Section(championship, eventWanted == null ? new Event[0] : line.Where(e => e.ChampionshipId == championship.Id), true, withExtras));
 					tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections));
 				}
 				return Reply.Ok(new Dictionary<string, object> { { "sports", tree }, { "ntime", templatesTime } });
@@ -157,20 +164,23 @@ namespace Server.Areas
 			return new Dictionary<string, object> { { "id", sport.Id }, { "name", sport.Name }, { "order", sport.Order }, { "section", sections } };
 		}
 
-		static Dictionary<string, object> Section(Championship championship, IEnumerable<Event> list)
+		/// <summary>
+		/// A championship with its events; withMarkets: each with its main markets ("groups"), and withExtras the
+		/// others ("markets").
+		/// </summary>
+		Dictionary<string, object> Section(Championship championship, IEnumerable<Event> list, bool withMarkets = false, bool withExtras = false)
 		{
 			return new Dictionary<string, object>
 			{
 				{ "title", championship.Id }, { "name", championship.Name }, { "is_longterm", championship.LongTerm ? 1L : 0L },
-				{ "event", list.ToDictionary(e => e.Id.ToString(CultureInfo.InvariantCulture), e => (object)EventNode(e)) }
+				{ "event", list.ToDictionary(e => e.Id.ToString(CultureInfo.InvariantCulture), e => (object)EventNode(e, withMarkets, withExtras)) }
 			};
 		}
 
 		/// <summary>
-		/// One event as the client's sports tree parser reads it. Its markets are not sent: the client reads their keys
-		/// through its hidden string table, so only their count ("more") goes out.
+		/// One event as the client's sports tree parser reads it; "more" is the count of its markets.
 		/// </summary>
-		static Dictionary<string, object> EventNode(Event e)
+		Dictionary<string, object> EventNode(Event e, bool withMarkets, bool withExtras)
 		{
 			var node = new Dictionary<string, object>
 			{
@@ -187,12 +197,49 @@ namespace Server.Areas
 				node.Add("tvchannel", e.TvChannel);
 			if (e.StatLink != null)
 				node.Add("stat_link", e.StatLink);
+			if (withMarkets)
+				node.Add("groups", Markets(e, true));
+			if (withExtras)
+				node.Add("markets", Markets(e, false));
 			return node;
 		}
 
 		/// <summary>
-		/// getOfflineEvents: the extras of the events asked for, as sport → category → event. Each event's "extras" is
-		/// empty, since the market keys are hidden strings of the client.
+		/// The main markets of an event (main) or the others, as the client's parser of groups reads them (aq.ParseGroups,
+		/// then GroupsRowsFiller for the rows): by the market's template id, its name, its order and its one row ("1"),
+		/// whose data holds a block for each outcome (its bet's position, as the template's data paths name it) with
+		/// the bet's id ("idevent", what a tap on it adds to a cart) and its coefficient ("k"). The keys the parser
+		/// reads through its hidden string table are named here through the same calls.
+		/// </summary>
+		Dictionary<string, object> Markets(Event e, bool main)
+		{
+			Carts carts = api.Areas.OfType<Carts>().Single();
+			var list = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, object> market in e.Odds)
+			{
+				var definition = (Dictionary<string, object>)markets[market.Key];
+				if (definition.ContainsKey("main") != main)
+					continue;
+				var outcomes = new Dictionary<string, object>();
+				foreach (long bet in (List<object>)market.Value)
+				{
+					long position;
+					double k = carts.Coefficient(bet, out position);
+					outcomes.Add(position.ToString(CultureInfo.InvariantCulture), new Dictionary<string, object> { { "idevent", bet }, { "k", k } });
+				}
+				var row = new Dictionary<string, object> { { global::f.a(32486), outcomes } };
+				list.Add(market.Key, new Dictionary<string, object>
+				{
+					{ global::f.a(19122), definition["name"] }, { global::f.a(30501), definition["order"] },
+					{ global::f.a(19223), new Dictionary<string, object> { { "1", row } } }
+				});
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// getOfflineEvents: the extras of the events asked for, as sport → category → event: each event's "extras" are
+		/// its markets other than the main ones.
 		/// </summary>
 		Reply Extras(ApiRequest request)
 		{
@@ -208,19 +255,19 @@ namespace Server.Areas
 					if (!categories.ContainsKey(championship))
 						categories.Add(championship, new Dictionary<string, object> { { "event", new Dictionary<string, object>() } });
 					((Dictionary<string, object>)((Dictionary<string, object>)categories[championship])["event"]).Add(e.Id.ToString(CultureInfo.InvariantCulture),
-						new Dictionary<string, object> { { "id", e.Id }, { "extras", new Dictionary<string, object>() } });
+						new Dictionary<string, object> { { "id", e.Id }, { "extras", Markets(e, false) } });
 				}
 				return Reply.Ok(new Dictionary<string, object> { { "sport", tree } });
 			}
 		}
 
 		/// <summary>
-		/// The live tree: the live sports (withEvents false: sections left empty), or the live events, by sports
-		/// (sport_ids) or ids, changed since ref-date when it is given. "topSportId" carries the modify date the reply
+		/// The live tree: the live sports (withEvents false: sections left empty), or the live events with their main
+		/// markets (and the others when withExtras), by sports (sport_ids) or ids, changed since ref-date when it is given. "topSportId" carries the modify date the reply
 		/// is current to, "ids" the events that ended since ref-date. A ref-date this server never gave asks for a
 		/// snapshot.
 		/// </summary>
-		Reply LiveTree(ApiRequest request, bool withEvents)
+		Reply LiveTree(ApiRequest request, bool withEvents, bool withExtras = false)
 		{
 			lock (sync)
 			{
@@ -241,7 +288,7 @@ namespace Server.Areas
 						{
 							List<Event> changed = live.Where(e => e.ChampionshipId == championship.Id && e.LastChange > since).ToList();
 							if (changed.Count > 0)
-								sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, changed));
+								sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, changed, true, withExtras));
 						}
 					if (!withEvents || sections.Count > 0)
 						tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections));
@@ -329,8 +376,36 @@ namespace Server.Areas
 				};
 			}
 			foreach (ChannelSocket socket in api.Sockets.Where(s => s.Channel == "lanleza" && Watches(s.Path, changed)))
-				Push(socket, date, data);
+				Push(socket, date, MessageType.Coeffs, data);
 			return date;
+		}
+
+		/// <summary>
+		/// A coefficient of the event moved (Carts.SetCoefficient): the next load carries it, and a live event's markets
+		/// are pushed on "lanleza" to the sockets that watch it, as the client's parser of market messages reads them
+		/// (GetSportsAndStuff): the events of each sport, the main markets by event and the others by event.
+		/// </summary>
+		public void MarketsChanged(long eventId)
+		{
+			Dictionary<string, object> data;
+			long date;
+			Event changed;
+			lock (sync)
+			{
+				changed = events.Single(e => e.Id == eventId);
+				date = ++modifyDate;
+				changed.LastChange = date;
+				string id = eventId.ToString(CultureInfo.InvariantCulture);
+				data = new Dictionary<string, object>
+				{
+					{ global::f.point_id, new Dictionary<string, object> { { changed.SportId.ToString(CultureInfo.InvariantCulture), new List<object> { eventId } } } },
+					{ global::f.value, new Dictionary<string, object> { { id, Markets(changed, true) } } },
+					{ global::f.parent_id, new Dictionary<string, object> { { id, Markets(changed, false) } } }
+				};
+			}
+			if (changed.Live)
+				foreach (ChannelSocket socket in api.Sockets.Where(s => s.Channel == "lanleza" && Watches(s.Path, changed)))
+					Push(socket, date, MessageType.Events, data);
 		}
 
 		/// <summary>
@@ -346,10 +421,10 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// A message of coefficients and events (msg_type 2) in the envelope the client reads: the socket's own message
+		/// A message (msg_type: events, 2, or markets, 1) in the envelope the client reads: the socket's own message
 		/// counter (msg_id, from 1) and the modify date (websocket_instance_id).
 		/// </summary>
-		void Push(ChannelSocket socket, long date, Dictionary<string, object> data)
+		void Push(ChannelSocket socket, long date, MessageType type, Dictionary<string, object> data)
 		{
 			long counter;
 			lock (messageCounters)
@@ -359,10 +434,17 @@ namespace Server.Areas
 			}
 			string message = System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, object>
 			{
-				{ "websocket_instance_id", date }, { "msg_id", counter }, { "msg_type", 2L }, { "data", data }
+				{ "websocket_instance_id", date }, { "msg_id", counter }, { "msg_type", (long)type }, { "data", data }
 			});
-			lock (socket)
-				socket.Socket.SendAsync(Encoding.UTF8.GetBytes(message), WebSocketMessageType.Text, true, CancellationToken.None).GetAwaiter().GetResult();
+			// A socket its client closes meanwhile gets no message.
+			try
+			{
+				lock (socket)
+					socket.Socket.SendAsync(Encoding.UTF8.GetBytes(message), WebSocketMessageType.Text, true, CancellationToken.None).GetAwaiter().GetResult();
+			}
+			catch (WebSocketException)
+			{
+			}
 		}
 	}
 }
