@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,8 +80,10 @@ namespace Core.Tests
 			BetsManager.WebSocketMessageReceivedEvent += handler;
 			try
 			{
+				// The socket of an earlier test may still be closing: this one is the socket that was not there before.
+				List<Server.ChannelSocket> before = fixture.Server.Api.Sockets;
 				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveTree, null, new long[] { 3 }));
-				for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3")); i++)
+				for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3") && !before.Contains(s)); i++)
 					await Task.Delay(100);
 
 				fixture.Server.Api.Areas.OfType<Server.Areas.Events>().Single().ChangeLiveEvent(3012, "2:1", 0);
@@ -92,6 +95,48 @@ namespace Core.Tests
 			{
 				BetsManager.WebSocketMessageReceivedEvent -= handler;
 				BaseSource.CloseWebSocket(WebSocketType.LiveTree);
+			}
+		}
+
+		[Fact]
+		public async Task CoefficientChangePushedOverTheWebSocketReachesTheLiveEventLoaded()
+		{
+			BaseSource.CoreWebsocketIPs = new[] { new CoreWebsocketServer("127.0.0.1", "wss", fixture.Server.Port) };
+			SportTypePayloadCompletedEventArgs live = await BetsManager.GetLiveEventsBySportTaskAsync(CancellationToken.None, new long[] { 3 }, 0, "eng");
+			Func<BetCoefficient> home = () => live.NewOrModifiedItems[3].Championships[301].Events[3012].MainCoefficients[7].Rows["1"].Groups["1"].Coefficients["1.k"];
+			Assert.Equal(2.2, home().Value);
+			Assert.Equal(53012, home().IdBet);
+
+			var applied = new TaskCompletionSource<bool>();
+			BetsManager.WebSocketMessageReceivedEventHandler handler = async args =>
+			{
+				if (args != null && args.Mains != null && args.Mains.ContainsKey(3012))
+				{
+					await live.ApplyWebSocketChanges(args);
+					applied.TrySetResult(true);
+				}
+			};
+			Server.Areas.Carts carts = fixture.Server.Api.Areas.OfType<Server.Areas.Carts>().Single();
+			BetsManager.WebSocketMessageReceivedEvent += handler;
+			try
+			{
+				// The socket of an earlier test may still be closing: this one is the socket that was not there before.
+				List<Server.ChannelSocket> before = fixture.Server.Api.Sockets;
+				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveTree, null, new long[] { 3 }));
+				for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3") && !before.Contains(s)); i++)
+					await Task.Delay(100);
+
+				carts.SetCoefficient(53012, 2.45);
+
+				Assert.Same(applied.Task, await Task.WhenAny(applied.Task, Task.Delay(10000)));
+				Assert.Equal(2.45, home().Value);
+				Assert.Equal(3.9, live.NewOrModifiedItems[3].Championships[301].Events[3012].MainCoefficients[7].Rows["1"].Groups["2"].Coefficients["2.k"].Value);
+			}
+			finally
+			{
+				BetsManager.WebSocketMessageReceivedEvent -= handler;
+				BaseSource.CloseWebSocket(WebSocketType.LiveTree);
+				carts.SetCoefficient(53012, 2.2);
 			}
 		}
 

@@ -46,6 +46,25 @@ namespace Core.BL
         public int Order { get; set; }
 
         /// <summary>
+        /// The key the merge of pushed coefficients (SportTypePayloadCompletedEventArgs.MergeGroupsContainers) keys a
+        /// group's coefficients by: Key, as the parsers key them.
+        /// </summary>
+        public string BetKey { get { return Key; } }
+
+        /// <summary>
+        /// The odd type that merge drops Decimal ones by; no reply parsed here gives one.
+        /// </summary>
+        public BetCoefficientOddTypeEnum OddType { get; set; }
+
+        /// <summary>
+        /// Odd types; 0, none given, is none of them.
+        /// </summary>
+        public enum BetCoefficientOddTypeEnum
+        {
+            Decimal = 1
+        }
+
+        /// <summary>
         /// Only Common coefficients count toward a group's deleted state. The other types carry
         /// values such as handicap or total lines.
         /// </summary>

@@ -56,6 +56,11 @@ namespace Core.BL
         public long VisualGroupId { get; set; }
 
         /// <summary>
+        /// What the merge of pushed coefficients orders a row's groups by: Order, the template's order they were made in.
+        /// </summary>
+        public long LongKey { get { return Order; } }
+
+        /// <summary>
         /// The group does not add itself to the parent row's Groups. The caller has to insert it.
         /// </summary>
         public BetsGroup(long id, string name, string key, SportEvent.GroupsRow parent = null)

@@ -339,6 +339,30 @@ namespace Core.BL
             public GroupsContainer Parent;
 
             /// <summary>
+            /// The key the merge of pushed coefficients keys a container's rows by: Id, as the parsers key them.
+            /// </summary>
+            public string Key { get { return Id; } }
+
+            /// <summary>
+            /// What that merge orders rows by: Numeric and Simple rows (TypeValue) by Value, the others by RowOrder
+            /// (tabular), Lng and Lat. No reply parsed here gives them, so a merge keeps the rows in their order.
+            /// </summary>
+            public TypeValueEnum TypeValue { get; set; }
+            public double Value { get; set; }
+            public long RowOrder { get; set; }
+            public long Lng { get; set; }
+            public long Lat { get; set; }
+
+            /// <summary>
+            /// Row types; 0, none given, is none of them.
+            /// </summary>
+            public enum TypeValueEnum
+            {
+                Numeric = 1,
+                Simple = 2
+            }
+
+            /// <summary>
             /// Returns true if all groups in row is deleted
             /// </summary>
             public bool IsDeleted
@@ -426,6 +450,12 @@ namespace Core.BL
             public List<long> GroupIds { get { return VisualGroupIdsList; } }
 
             public SportEvent Parent;
+
+            /// <summary>
+            /// The sport of the container's event, by which GroupsRowsFiller reads its visual groups; 0 when not known
+            /// (the merge of pushed coefficients drops such containers).
+            /// </summary>
+            public long SportId { get { return Parent?.Parent?.Parent?.Id ?? 0; } }
 
             /// <summary>
             /// Unlike rows and events, the container does not add itself to its parent. The caller

@@ -14,9 +14,9 @@ namespace Core.BL
             try
             {
                 var events = from championship in from sportType in NewOrModifiedItems.Values
-                                                  from championship in sportType.Championships
+                                                  from championship in sportType.Championships.Values
                                                   select championship
-                             from eventFromChampionship in championship.Events
+                             from eventFromChampionship in championship.Events.Values
                              select eventFromChampionship;
 
                 // Event ids must be unique across all sport types and championships, or
@@ -29,7 +29,7 @@ namespace Core.BL
                     {
                         var groupsContainers = eventsDictionary[el.Key].MainCoefficients;
 
-                        AddCoefficientsToGroupsContainers(groupsContainers, el.Value);
+                        MergeGroupsContainers(groupsContainers, el.Value);
                     }
                     else
                     {
@@ -48,7 +48,7 @@ namespace Core.BL
                 // load fetches everything from scratch rather than applying a partial delta.
                 ResetSocketState();
                 HttpModifyDate = 0L;
-                Reload();
+                TryRequestSnapshotIfNecessary();
 
                 return;
             }
@@ -59,9 +59,9 @@ namespace Core.BL
             try
             {
                 var events = from championship in from sportType in NewOrModifiedItems.Values
-                                                  from championship in sportType.Championships
+                                                  from championship in sportType.Championships.Values
                                                   select championship
-                             from eventFromChampionship in championship.Events
+                             from eventFromChampionship in championship.Events.Values
                              select eventFromChampionship;
 
                 var eventsDictionary = events.ToDictionary(t => t.Id, t => t);
@@ -71,7 +71,7 @@ namespace Core.BL
                     if (eventsDictionary.ContainsKey(el.Key))
                     {
                         var groupsContainers = eventsDictionary[el.Key].ExtraCoefficients;
-                        AddCoefficientsToGroupsContainers(groupsContainers, el.Value);
+                        MergeGroupsContainers(groupsContainers, el.Value);
                         // Kept in step with the container count after merging, so the event's
                         // extras count reflects the merged total.
                         eventsDictionary[el.Key].ExtrasCount = eventsDictionary[el.Key].ExtraCoefficients.Count;
@@ -93,7 +93,7 @@ namespace Core.BL
                 Console.WriteLine(exc.StackTrace);
                 ResetSocketState();
                 HttpModifyDate = 0L;
-                Reload();
+                TryRequestSnapshotIfNecessary();
 
                 return;
             }
@@ -136,8 +136,8 @@ namespace Core.BL
             {
                 var bf = UnknownCoeffsBufferDictionary[eventId];
 
-                AddCoefficientsToGroupsContainers(bf.Mains, buffer.Mains);
-                AddCoefficientsToGroupsContainers(bf.Extras, buffer.Extras);
+                MergeGroupsContainers(bf.Mains, buffer.Mains);
+                MergeGroupsContainers(bf.Extras, buffer.Extras);
 
                 return;
             }

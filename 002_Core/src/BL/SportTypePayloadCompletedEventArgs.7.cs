@@ -33,7 +33,7 @@ namespace Core.BL
 		}
 
 		// The merges of coefficient containers. Their bodies, in SportTypePayloadCompletedEventArgs.Coefficients.cs, go
-		// through the pieces .4 and .5, which are left out (see the README); until they are built the calls do nothing.
+		// through the pieces .4 (by event) and .5 (MergeGroupsContainers).
 
 		partial void FillCoeffsBuffer(Dictionary<long, SportEvent.GroupsContainer> updateTo, Dictionary<long, SportEvent.GroupsContainer> updateFrom);
 

@@ -4,7 +4,7 @@ namespace Core.BL
 {
 	/// <summary>
 	/// Bodies of the coefficient merges declared in SportTypePayloadCompletedEventArgs.7.cs: the pieces .4
-	/// (AddCoefficientsToMains/Extras) and .5 (MergeGroupsContainers). Left out with them.
+	/// (AddCoefficientsToMains/Extras) and .5 (MergeGroupsContainers).
 	/// </summary>
 	public partial class SportTypePayloadCompletedEventArgs
 	{
