@@ -79,8 +79,8 @@ namespace GUI.Tests
 				Assert.Contains("emptyText \"No odds for this event\"", leeds);
 
 				// A goal on the server reaches the open event when it loads again.
-				Events.ChangeLiveEvent(1013, "1:0", 0);
-				Assert.Contains("eventWidgetTitleGameSubValue \"1:0\"", Phone.Run("tap swipe_container"));
+				Events.ChangeLiveEvent(1013, "2:1", 0);
+				Assert.Contains("eventWidgetTitleGameSubValue \"2:1\"", Phone.Run("tap swipe_container"));
 
 				Assert.Contains("quick_bet_min_bet \"Minimum stake: 2 €\"", Phone.Run("menu action_autoupdate"));
 				Phone.Run("type quick_bet_bid 5");
@@ -93,7 +93,9 @@ namespace GUI.Tests
 				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView");
 				Phone.Run("tap \"OK\"");
 				Phone.Run("back");
-				Assert.Contains("txtEventComment \"1:0\"", Phone.Run("back"));
+				Phone.Run("back");
+				// The list loaded before the goal shows it at its next load.
+				Assert.Contains("txtEventComment \"2:1\"", Phone.Run("tap Refresher"));
 			}
 			finally
 			{

@@ -31,7 +31,7 @@ namespace Core.BL
                             .Select(item => item.BeginTime)
                             .Distinct()
                             .OrderBy(item => item)
-                            .ToList().Count != EventDatesCollection.Count)
+                            .ToList().Count != EventDatesCollection?.Count)
                             UpdateEventDateCollection();
                     }
 
