@@ -28,10 +28,25 @@ namespace GUI.Tests
 			fixture.Home();
 			try
 			{
-				fixture.Opens("tap \"Pre-match\"", "BetsSportTypesScreen", "textSportName \"Football\"", "textSportName \"Tennis\"");
+				string sports = fixture.Opens("tap \"Pre-match\"", "BetsSportTypesScreen", "textSportName \"Football\"", "textSportName \"Tennis\"");
+				// The lists come without their events: counts and date filters follow the server's. Rune - Fritz begins within the hour.
+				Assert.Matches("textSportName \"Football\"\\s+TextView textEventsCount \"5\"", sports);
+				Phone.Run("menu selectType");
+				sports = Phone.Run("item beginDateFilterList 1");
+				Assert.Matches("textSportName \"Tennis\"\\s+TextView textEventsCount \"1\"", sports);
+				Assert.DoesNotContain("Football", sports);
+				Phone.Run("menu selectType");
+				Phone.Run("item beginDateFilterList 0");
 				Phone.Run("menu selectAllTypes");
 				string championships = fixture.Opens("tap goWindowButton", "BetsChampionshipsScreen", "ChampionshipName \"Premier League\"", "ChampionshipName \"ATP Vienna\"");
 				Assert.Contains("SportTypeName \"Ice Hockey\"", championships);
+				Assert.Matches("ChampionshipName \"Premier League\"\\s+TextView ChampionshipEventCount \"2\"", championships);
+				Phone.Run("menu settings_timer_menu_item");
+				championships = Phone.Run("item beginDateFilterList 1");
+				Assert.Contains("ChampionshipName \"ATP Vienna\"", championships);
+				Assert.DoesNotContain("Premier League", championships);
+				Phone.Run("menu settings_timer_menu_item");
+				Phone.Run("item beginDateFilterList 0");
 				Phone.Run("back");
 				Phone.Run("menu deselectType");
 

@@ -220,6 +220,24 @@ namespace Core.DAL
 										// successfully.
 										Ch.SortEvents();
 										Ch.EventsCount = Ch.Events.Count;
+										// A list sent without its events (the sports and championships
+										// lists) gives the championship's count, its closest event and its
+										// counts by period of the date filters.
+										if (BaseParser.HasOptionalAttribute(Championship.Value, "eventsCount", typeof(Int64), SectionCheckParam))
+										{
+											Ch.EventsCount = (Int64)(Championship.Value as Dictionary<string, object>)["eventsCount"];
+										}
+										if (BaseParser.HasOptionalAttribute(Championship.Value, "closestEventDate", typeof(string), SectionCheckParam))
+										{
+											Ch.ClosestEvent = DateTime.ParseExact(Convert.ToString((Championship.Value as Dictionary<string, object>)["closestEventDate"]), "yyyy-MM-ddTHH:mm:ss.fffffff+00:00", Localization);
+										}
+										if (BaseParser.HasOptionalAttribute(Championship.Value, "eventsCountByPeriods", typeof(Dictionary<string, object>), SectionCheckParam))
+										{
+											foreach (var Period in ((Championship.Value as Dictionary<string, object>)["eventsCountByPeriods"] as Dictionary<string, object>))
+											{
+												Ch.EventsCountByPeriod.Add(Period.Key, (Int64)Period.Value);
+											}
+										}
 									}
 									catch (Exception E)
 									{
@@ -232,6 +250,22 @@ namespace Core.DAL
 								// The sport total is the sum of its championships' counts, so
 								// skipped championships and events are left out.
 								Sp.EventsCount = Sp.Championships.Sum(C => C.Value.EventsCount);
+								// The same for the sport: its count, its closest event and its counts by period.
+								if (BaseParser.HasOptionalAttribute(Sport.Value, "eventsCount", typeof(Int64), CheckParam))
+								{
+									Sp.EventsCount = (Int64)(Sport.Value as Dictionary<string, object>)["eventsCount"];
+								}
+								if (BaseParser.HasOptionalAttribute(Sport.Value, ".MIT", typeof(string), CheckParam))
+								{
+									Sp.ClosestEvent = DateTime.ParseExact(Convert.ToString((Sport.Value as Dictionary<string, object>)[".MIT"]), "yyyy-MM-ddTHH:mm:ss.fff", Localization);
+								}
+								if (BaseParser.HasOptionalAttribute(Sport.Value, ".VC", typeof(Dictionary<string, object>), CheckParam))
+								{
+									foreach (var Period in ((Sport.Value as Dictionary<string, object>)[".VC"] as Dictionary<string, object>))
+									{
+										Sp.EventsCountByPeriod.Add(Period.Key, (Int64)Period.Value);
+									}
+								}
 							}
 							catch (Exception E)
 							{

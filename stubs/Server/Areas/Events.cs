@@ -145,25 +145,57 @@ namespace Server.Areas
 					if (championshipWanted != null)
 						foreach (Championship championship in championships.Where(c => c.SportId == sport.Id && championshipWanted(c) && line.Any(e => e.ChampionshipId == c.Id)))
 							sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture),
-								Section(championship, eventWanted == null ? new Event[0] : line.Where(e => e.ChampionshipId == championship.Id)));
-					tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections));
+								Section(championship, eventWanted == null ? new Event[0] : line.Where(e => e.ChampionshipId == championship.Id), line));
+					tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections, line));
 				}
 				return Reply.Ok(new Dictionary<string, object> { { "sports", tree }, { "ntime", templatesTime } });
 			}
 		}
 
-		static Dictionary<string, object> SportNode(Sport sport, Dictionary<string, object> sections)
+		/// <summary>
+		/// A sport with its sections; its counts are those of the events it holds of "held" (the line's or the live's).
+		/// </summary>
+		static Dictionary<string, object> SportNode(Sport sport, Dictionary<string, object> sections, IEnumerable<Event> held)
 		{
-			return new Dictionary<string, object> { { "id", sport.Id }, { "name", sport.Name }, { "order", sport.Order }, { "section", sections } };
+			var node = new Dictionary<string, object> { { "id", sport.Id }, { "name", sport.Name }, { "order", sport.Order }, { "section", sections } };
+			Counts(node, held.Where(e => e.SportId == sport.Id).ToList(), SportPeriods, ".MIT", "yyyy-MM-dd'T'HH:mm:ss.fff", ".VC");
+			return node;
 		}
 
-		static Dictionary<string, object> Section(Championship championship, IEnumerable<Event> list)
+		static Dictionary<string, object> Section(Championship championship, IEnumerable<Event> list, IEnumerable<Event> held)
 		{
-			return new Dictionary<string, object>
+			var node = new Dictionary<string, object>
 			{
 				{ "title", championship.Id }, { "name", championship.Name }, { "is_longterm", championship.LongTerm ? 1L : 0L },
 				{ "event", list.ToDictionary(e => e.Id.ToString(CultureInfo.InvariantCulture), e => (object)EventNode(e)) }
 			};
+			Counts(node, held.Where(e => e.ChampionshipId == championship.Id).ToList(), ChampionshipPeriods, "closestEventDate", "yyyy-MM-dd'T'HH:mm:ss.fffffff'+00:00'",
+				"eventsCountByPeriods");
+			return node;
+		}
+
+		/// <summary>
+		/// The hours of the client's date filters, and the keys it reads their counts under: the sports list's, the
+		/// championships list's.
+		/// </summary>
+		static readonly int[] PeriodHours = { 1, 2, 4, 6, 12, 24, 48 };
+		static readonly string[] SportPeriods = { "Tr_FirstHour", "Tr_First2Hours", "Tr_First4Hours", "Tr_First6Hours", "Tr_First12Hours", "Tr_FirstDay", "Tr_FirstTwoDays" };
+		static readonly string[] ChampionshipPeriods = { "filter_period_1_hour", "filter_period_2_hours", "filter_period_4_hours", "filter_period_6_hours",
+			"filter_period_12_hours", "filter_period_24_hours", "filter_period_48_hours" };
+
+		/// <summary>
+		/// How many events a sport or championship holds, the start of the closest (in UTC, as the client reads it) and
+		/// how many begin within each period of the date filters: what the client counts and filters by when a list
+		/// goes out without its events.
+		/// </summary>
+		static void Counts(Dictionary<string, object> node, List<Event> held, string[] periods, string closestKey, string closestFormat, string periodsKey)
+		{
+			DateTime now = ServerNow;
+			node.Add("eventsCount", (long)held.Count);
+			if (held.Count > 0)
+				node.Add(closestKey, held.Min(e => e.Start).AddHours(-3).ToString(closestFormat, CultureInfo.InvariantCulture));
+			node.Add(periodsKey, periods.Select((key, i) => new { key, hours = PeriodHours[i] })
+				.ToDictionary(p => p.key, p => (object)(long)held.Count(e => e.Start < now.AddHours(p.hours))));
 		}
 
 		/// <summary>
@@ -241,10 +273,10 @@ namespace Server.Areas
 						{
 							List<Event> changed = live.Where(e => e.ChampionshipId == championship.Id && e.LastChange > since).ToList();
 							if (changed.Count > 0)
-								sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, changed));
+								sections.Add(championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, changed, live));
 						}
 					if (!withEvents || sections.Count > 0)
-						tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections));
+						tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, sections, live));
 				}
 				List<object> ended = since == 0 ? new List<object>()
 					: events.Where(e => e.Finished && e.LastChange > since).Select(e => (object)e.Id).ToList();
@@ -270,7 +302,7 @@ namespace Server.Areas
 				foreach (Sport sport in sports.Where(s => future.Any(e => e.SportId == s.Id)))
 					tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, championships.Where(c => future.Any(e => e.ChampionshipId == c.Id))
 						.Where(c => c.SportId == sport.Id)
-						.ToDictionary(c => c.Id.ToString(CultureInfo.InvariantCulture), c => (object)Section(c, future.Where(e => e.ChampionshipId == c.Id)))));
+						.ToDictionary(c => c.Id.ToString(CultureInfo.InvariantCulture), c => (object)Section(c, future.Where(e => e.ChampionshipId == c.Id), future)), future));
 				return Reply.Ok(new Dictionary<string, object> { { "sports", tree } });
 			}
 		}
@@ -321,11 +353,12 @@ namespace Server.Areas
 				date = ++modifyDate;
 				changed.LastChange = date;
 				Sport sport = sports.Single(s => s.Id == changed.SportId);
+				List<Event> live = events.Where(e => e.Live && !e.Finished).ToList();
 				Championship championship = championships.Single(c => c.Id == changed.ChampionshipId);
 				data = new Dictionary<string, object>
 				{
 					{ "sports", new Dictionary<string, object> { { sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, new Dictionary<string, object>
-						{ { championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, new[] { changed }) } }) } } }
+						{ { championship.Id.ToString(CultureInfo.InvariantCulture), Section(championship, new[] { changed }, live) } }, live) } } }
 				};
 			}
 			foreach (ChannelSocket socket in api.Sockets.Where(s => s.Channel == "lanleza" && Watches(s.Path, changed)))
