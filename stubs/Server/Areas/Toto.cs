@@ -13,7 +13,7 @@ namespace Server.Areas
 		/// <summary>
 		/// Answers of a checkout ("response"), as the client's TotoCheckoutCompletedEventArgs.Status numbers them.
 		/// </summary>
-		public const long Ok = 0, TechnicalError = 1, BettingStopped = 3, BetsCountLessThanEvents = 4, SumUnderflow = 5, GuestAccount = 6;
+		public const long Ok = 0, TechnicalError = 1, BalanceExceeded = 2, BettingStopped = 3, BetsCountLessThanEvents = 4, SumUnderflow = 5, GuestAccount = 6;
 
 		const string ListDateFormat = "yyyy-MM-dd'T'HH:mm:ss", ProgramDateFormat = "yyyy-MM-dd HH:mm:ss";
 		static readonly string[] Symbols = { "1", "X", "2" };
@@ -89,7 +89,10 @@ namespace Server.Areas
 			api.Get("getTotoCurrentList", request => List(request, false));
 			api.Get("getTotoArchiveList", request => List(request, true));
 			api.Get("getCalculatedTotoBetViews", Program);
-			api.Post("addToStackTotoBetCreate", Checkout);
+			// A bettor's token goes through the account area (an unknown or expired one is refused there), which keeps the
+			// balance the stake is taken from.
+			api.Post("addToStackTotoBetCreate", request => string.IsNullOrEmpty(request.Form("authorization")) ? Checkout(request, null)
+				: api.Areas.OfType<Account>().Single().WithToken(request.Form("authorization"), user => Checkout(request, user)));
 			api.Get("getTotoBets", Bets);
 			api.Get("getTotoWinBets", WinBets);
 		}
@@ -188,9 +191,10 @@ namespace Server.Areas
 		/// <summary>
 		/// Places a bet: sum and hash in the form, the bettor's token in "authorization", the picks as
 		/// bets[event][slot]=1 (slot 0 home, 1 draw, 2 away; 3 names the event). Every event needs a pick, the stake
-		/// must cover the least stake of each line, the draw must not have started and the hash must be the draw's.
+		/// must cover the least stake of each line and be no more than the bettor's balance, the draw must not have
+		/// started and the hash must be the draw's. A placed bet's stake is taken from the balance.
 		/// </summary>
-		Reply Checkout(ApiRequest request)
+		Reply Checkout(ApiRequest request, Account.User user)
 		{
 			lock (sync)
 			{
@@ -209,7 +213,8 @@ namespace Server.Areas
 					if (index >= 0 && field.Value == "1")
 						picks[index].Add(long.Parse(pick.Groups[2].Value) + 1);
 				}
-				if (string.IsNullOrEmpty(request.Form("authorization")))
+				var balance = user == null ? null : (Dictionary<string, object>)user.Data["Balance"];
+				if (user == null)
 					status = GuestAccount;
 				else if (draw.Finished || draw.Start <= ServerNow)
 					status = BettingStopped;
@@ -219,8 +224,14 @@ namespace Server.Areas
 					status = BetsCountLessThanEvents;
 				else if (sum < draw.MinBet * picks.Aggregate(1L, (lines, p) => lines * p.Count))
 					status = SumUnderflow;
+				else if (sum > Convert.ToDouble(balance["Available"]))
+					status = BalanceExceeded;
 				if (status == Ok)
+				{
+					balance["Available"] = Convert.ToDouble(balance["Available"]) - sum;
+					balance["CurrentBets"] = Convert.ToDouble(balance["CurrentBets"]) + sum;
 					draw.Bets.Add(new Bet { Mark = draw.Id + "/" + (draw.Bets.Count + 1), Bettor = request.Form("authorization"), Sum = sum, Date = ServerNow, Picks = picks });
+				}
 				return Reply.Ok(new Dictionary<string, object> { { "response", status }, { "hash", draw.Hash } });
 			}
 		}
