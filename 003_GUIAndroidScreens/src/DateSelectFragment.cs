@@ -159,10 +159,6 @@ namespace GUIAndroid.Screens
                     date = date.AddMonths(-1);
                 }
 
-                // initialDate follows the displayed month, so the month/year dialog and a saved
-                // state reopen on it.
-                initialDate = date;
-
                 DateTime firstDate = new DateTime(date.Year, date.Month, 1);
                 // Same range rule as the first display: the month plus 7 days, capped at maxDate.
                 DateTime lastDate = firstDate.AddDays(DateTime.DaysInMonth(date.Year, date.Month) + 7);
@@ -172,6 +168,14 @@ namespace GUIAndroid.Screens
                     if (this.maxDate.Value < lastDate)
                         lastDate = this.maxDate.Value;
                 }
+
+                // A month that begins at or after maxDate has no day to show: the calendar stays on its month.
+                if (lastDate <= firstDate)
+                    return;
+
+                // initialDate follows the displayed month, so the month/year dialog and a saved
+                // state reopen on it.
+                initialDate = date;
 
                 calendar.Init(firstDate, lastDate, itemsCount);
             };
@@ -220,8 +224,6 @@ namespace GUIAndroid.Screens
 
         void Dlg_DateSelected(object sender, DateTime e)
         {
-            initialDate = e;
-
             DateTime minDate = new DateTime(e.Year, e.Month, 1);
             // Same range rule: the chosen month plus 7 days, capped at maxDate.
             DateTime maxDate = minDate.AddDays(DateTime.DaysInMonth(e.Year, e.Month) + 7);
@@ -231,6 +233,12 @@ namespace GUIAndroid.Screens
                 if (this.maxDate.Value < maxDate)
                     maxDate = this.maxDate.Value;
             }
+
+            // As for the arrows, a month after maxDate leaves the calendar on its month.
+            if (maxDate <= e)
+                return;
+
+            initialDate = e;
 
             // The picked date itself, not the first of its month, becomes the active month.
             calendar.Init(e, maxDate, itemsCount);
