@@ -15,7 +15,8 @@ namespace Core.BL.Managers
 
         /// <summary>
         /// The parsers and the app name some states under a second name: unknown (a reply that could not be read)
-        /// is NA, Required is CreateNeeded, OnReset is ResetPending, NotCreated is PasswordNotSet.
+        /// is NA, Required is CreateNeeded, OnReset is ResetPending, NotCreated is PasswordNotSet, and a payment
+        /// password in use is Accepted, Active or New.
         /// </summary>
         public enum PaypassStatus
         {
@@ -25,8 +26,8 @@ namespace Core.BL.Managers
             ResetCompleted,
             PasswordNotSet,
             Accepted,
-            Active,
-            New,
+            Active = Accepted,
+            New = Accepted,
             Rejected,
             Temporary,
             unknown = NA,
