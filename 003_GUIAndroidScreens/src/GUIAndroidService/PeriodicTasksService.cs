@@ -496,7 +496,8 @@ namespace GUIAndroidService
             if (success)
                 return;
 
-            if (updateAvailability == UpdateManager.UpdateAvailabilityEnum.Unavailable)
+            // A notice only of a newer version: none when the check failed or found the app up to date.
+            if (updateAvailability == UpdateManager.UpdateAvailabilityEnum.Unavailable || updateAvailability == UpdateManager.UpdateAvailabilityEnum.None)
                 return;
 
             Intent intent = new Intent(ApplicationContext, typeof(MainScreen));
