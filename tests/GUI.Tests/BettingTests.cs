@@ -120,13 +120,16 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job11_TheLiveCalendarListsTheComingEventsByDayAndFiltersThemBySport()
+		public void Job11_TheLiveCalendarListsTheComingEventsByDayOpensTheirLineOddsAndFiltersThemBySport()
 		{
 			fixture.Home();
 			try
 			{
 				string calendar = fixture.Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "eventTitle \"Arsenal - Chelsea\"", "eventTitle \"Rune - Fritz\"");
 				Assert.Contains("champOrSportMarker \"ATP Vienna\"", calendar);
+				// The line holds the calendar's events: the first, Rune - Fritz, opens its line odds.
+				fixture.Opens("tap addEvent", "BetsEventValuesScreen", "tvEventName \"Rune - Fritz\"");
+				Phone.Run("back");
 				Assert.Contains("lblListSportTypeHeader \"Tennis\"", Phone.Run("menu FilterItem"));
 				calendar = Phone.Run("item filterSportTypesList 0");
 				Assert.StartsWith("== LiveEventsCalendarScreen", calendar);

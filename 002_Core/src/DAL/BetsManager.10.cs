@@ -111,6 +111,10 @@ namespace Core.DAL
 												{
 													Event.StatLink = Convert.ToString((EventKeyValue.Value as Dictionary<string, object>)["stat_link"]);
 												}
+												if (BaseParser.HasOptionalAttribute(EventKeyValue.Value, StringTable.Get(29041), typeof(Int64), EventCheckParam))
+												{
+													Event.IsExistsInOfflineEvents = (Int64)(EventKeyValue.Value as Dictionary<string, object>)[StringTable.Get(29041)] == 1;
+												}
 												if (BaseParser.HasOptionalAttribute(EventKeyValue.Value, "more", typeof(Int64), EventCheckParam))
 												{
 													var More = (Int64)(EventKeyValue.Value as Dictionary<string, object>)["more"];

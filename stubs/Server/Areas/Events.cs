@@ -303,6 +303,12 @@ namespace Server.Areas
 					tree.Add(sport.Id.ToString(CultureInfo.InvariantCulture), SportNode(sport, championships.Where(c => future.Any(e => e.ChampionshipId == c.Id))
 						.Where(c => c.SportId == sport.Id)
 						.ToDictionary(c => c.Id.ToString(CultureInfo.InvariantCulture), c => (object)Section(c, future.Where(e => e.ChampionshipId == c.Id), future)), future));
+				// Each of these events is on the line (not begun): marked so under the key the client's sports tree parse
+				// reads, so that the calendar opens its line odds.
+				foreach (Dictionary<string, object> sport in tree.Values)
+					foreach (Dictionary<string, object> section in ((Dictionary<string, object>)sport["section"]).Values)
+						foreach (Dictionary<string, object> node in ((Dictionary<string, object>)section["event"]).Values)
+							node.Add(Core.StringTable.Get(29041), 1L);
 				return Reply.Ok(new Dictionary<string, object> { { "sports", tree } });
 			}
 		}
