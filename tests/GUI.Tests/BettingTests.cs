@@ -120,7 +120,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job11_TheLiveCalendarListsTheComingEventsByDayOpensTheirLineOddsAndFiltersThemBySport()
+		public void Job11_TheLiveCalendarListsTheComingEventsByDayAndFiltersThemBySport()
 		{
 			fixture.Home();
 			try
