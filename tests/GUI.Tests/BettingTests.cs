@@ -31,10 +31,25 @@ namespace GUI.Tests
 			{
 				fixture.LogIn("inplay@test.example", "inplay-pass");
 				fixture.Home();
-				fixture.Opens("tap \"Pre-match\"", "BetsSportTypesScreen", "textSportName \"Football\"", "textSportName \"Tennis\"");
+				string sports = fixture.Opens("tap \"Pre-match\"", "BetsSportTypesScreen", "textSportName \"Football\"", "textSportName \"Tennis\"");
+				// The lists come without their events: counts and date filters follow the server's. Rune - Fritz begins within the hour.
+				Assert.Matches("textSportName \"Football\"\\s+TextView textEventsCount \"5\"", sports);
+				Phone.Run("menu selectType");
+				sports = Phone.Run("item beginDateFilterList 1");
+				Assert.Matches("textSportName \"Tennis\"\\s+TextView textEventsCount \"1\"", sports);
+				Assert.DoesNotContain("Football", sports);
+				Phone.Run("menu selectType");
+				Phone.Run("item beginDateFilterList 0");
 				Phone.Run("menu selectAllTypes");
 				string championships = fixture.Opens("tap goWindowButton", "BetsChampionshipsScreen", "ChampionshipName \"Premier League\"", "ChampionshipName \"ATP Vienna\"");
 				Assert.Contains("SportTypeName \"Ice Hockey\"", championships);
+				Assert.Matches("ChampionshipName \"Premier League\"\\s+TextView ChampionshipEventCount \"2\"", championships);
+				Phone.Run("menu settings_timer_menu_item");
+				championships = Phone.Run("item beginDateFilterList 1");
+				Assert.Contains("ChampionshipName \"ATP Vienna\"", championships);
+				Assert.DoesNotContain("Premier League", championships);
+				Phone.Run("menu settings_timer_menu_item");
+				Phone.Run("item beginDateFilterList 0");
 				Phone.Run("back");
 				Phone.Run("menu deselectType");
 
@@ -106,9 +121,9 @@ namespace GUI.Tests
 				Assert.Contains("Match result - 1 at 2.6 added to the cart", Phone.Run("item BetItemListView1 0") + Phone.Run("tap \"2.6\""));
 
 				// A goal and a moved coefficient on the server reach the open event when it loads again.
-				Events.ChangeLiveEvent(1013, "1:0", 0);
+				Events.ChangeLiveEvent(1013, "2:1", 0);
 				Carts.SetCoefficient(51303, 3.1);
-				Assert.Contains("eventWidgetTitleGameSubValue \"1:0\"", Phone.Run("tap swipe_container"));
+				Assert.Contains("eventWidgetTitleGameSubValue \"2:1\"", Phone.Run("tap swipe_container"));
 				Assert.Contains("coefficientHeaderCell \"2\"\n              TextView coefficientCell \"3.1\"", Phone.Run("item BetItemListView1 0"));
 
 				double before = Balance(Phone.Run("menu home"));
@@ -133,7 +148,9 @@ namespace GUI.Tests
 				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView");
 				Phone.Run("tap \"OK\"");
 				Phone.Run("back");
-				Assert.Contains("txtEventComment \"1:0\"", Phone.Run("back"));
+				Phone.Run("back");
+				// The list loaded before the goal shows it at its next load.
+				Assert.Contains("txtEventComment \"2:1\"", Phone.Run("tap Refresher"));
 			}
 			finally
 			{
@@ -156,6 +173,9 @@ namespace GUI.Tests
 			{
 				string calendar = fixture.Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "eventTitle \"Arsenal - Chelsea\"", "eventTitle \"Rune - Fritz\"");
 				Assert.Contains("champOrSportMarker \"ATP Vienna\"", calendar);
+				// The line holds the calendar's events: the first, Rune - Fritz, opens its line odds.
+				fixture.Opens("tap addEvent", "BetsEventValuesScreen", "tvEventName \"Rune - Fritz\"");
+				Phone.Run("back");
 				Assert.Contains("lblListSportTypeHeader \"Tennis\"", Phone.Run("menu FilterItem"));
 				calendar = Phone.Run("item filterSportTypesList 0");
 				Assert.StartsWith("== LiveEventsCalendarScreen", calendar);
