@@ -1,6 +1,7 @@
 // Stand-in for Android.Preferences: a PreferenceActivity lists the preferences of a Resources/xml file (categories,
-// check boxes, lists); a tap on a check box toggles it and a tap on a list opens its choices, and the value is kept in
-// the default shared preferences (PACKAGE_preferences.xml in the device's data folder).
+// check boxes, lists, edit texts); a tap on a check box toggles it, a tap on a list opens its choices and a tap on an
+// edit text opens a dialog with its text (OK keeps it), and the value is kept in the default shared preferences
+// (PACKAGE_preferences.xml in the device's data folder).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -177,6 +178,36 @@ namespace Android.Preferences
 		}
 	}
 
+	public class EditTextPreference : Preference
+	{
+		public string Text
+		{
+			get => Store.GetString(Key, DefaultValue);
+			set => Store.Edit().PutString(Key, value).Commit();
+		}
+
+		internal override View MakeView(Context context)
+		{
+			var row = new LinearLayout(context) { Orientation = Orientation.Vertical };
+			row.AddView(new TextView(context) { Text = Title });
+			row.AddView(new TextView(context) { Text = Summary ?? Text });
+			return row;
+		}
+
+		internal override void Tap(Activity activity)
+		{
+			var edit = new EditText(activity) { Id = Android.Resource.Id.Edit, Text = Text };
+			new AlertDialog.Builder(activity).SetTitle(Title).SetView(edit)
+				.SetPositiveButton(Android.Resource.String.Ok, (s, e) =>
+				{
+					if (ChangeRequested(edit.Text))
+						Text = edit.Text;
+					(activity as PreferenceActivity)?.Refresh();
+				})
+				.SetNegativeButton(Android.Resource.String.Cancel, null).Show();
+		}
+	}
+
 	public class PreferenceActivity : Activity
 	{
 		ListView list;
@@ -222,14 +253,15 @@ namespace Android.Preferences
 				"PreferenceCategory" => new PreferenceCategory(),
 				"CheckBoxPreference" => new CheckBoxPreference(),
 				"ListPreference" => new ListPreference(),
+				"EditTextPreference" => new EditTextPreference(),
 				_ => new Preference(),
 			};
 			var a = new XmlAttributeSet(e);
 			p.Context = this;
-			p.Key = a.Get("key");
+			p.Key = ResourceTable.Text(a.Get("key"), Resources);
 			p.Title = ResourceTable.Text(a.Get("title"), Resources);
 			p.Summary = ResourceTable.Text(a.Get("summary"), Resources);
-			p.DefaultValue = a.Get("defaultValue");
+			p.DefaultValue = ResourceTable.Text(a.Get("defaultValue"), Resources);
 			if (p is ListPreference lp)
 			{
 				if (ResourceTable.ParseReference(a.Get("entries")) is { } en && ResourceTable.IdOf("array", en.name) is var eid && eid != 0)

@@ -21,6 +21,7 @@ namespace Android
 			public const int Text1 = 16908308;
 			public const int Home = 16908332;
 			public const int Content = 16908290;
+			public const int Edit = 16908291;
 		}
 
 		public sealed class Layout

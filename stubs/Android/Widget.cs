@@ -4,7 +4,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
@@ -256,7 +258,17 @@ namespace Android.Widget
 
 		public void SetImageResource(int resId) => ImageName = ResourceTable.NameOf(resId)?.name ?? $"0x{resId:x8}";
 
-		public void SetImageBitmap(Bitmap bm) => ImageName = bm == null ? null : "bitmap";
+		/// <summary>The device shows a bitmap as a PNG file in its folder (images/, named by the bytes, which are kept as
+		/// the app handed them) and the screen gives its path.</summary>
+		public void SetImageBitmap(Bitmap bm)
+		{
+			ImageName = null;
+			if (bm == null)
+				return;
+			var folder = Directory.CreateDirectory(Path.Combine(ActivityThread.Home, "images")).FullName;
+			ImageName = Path.Combine(folder, System.Convert.ToHexString(SHA256.HashData(bm.Data), 0, 8).ToLowerInvariant() + ".png");
+			File.WriteAllBytes(ImageName, bm.Data);
+		}
 
 		internal override IEnumerable<string> ShownState()
 		{

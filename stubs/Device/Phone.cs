@@ -96,8 +96,8 @@ namespace Device
 		}
 
 		public const string Help =
-			"commands: screen | tap ID|\"text\" | type ID|\"label\" text | item ID N[.M] | menu ID|\"title\" | back | wait MS | notes | open N | alarm N |\n" +
-			"          push key=value... | link URL | quit";
+			"commands: screen | tap ID|\"text\" | type ID|\"label\" text | item ID|\"label\" N[.M] |\n" +
+			"          menu ID|\"title\" | back | wait MS | notes | open N | alarm N | push key=value... | link URL | quit";
 
 		static string Need(List<string> args, int n) => args.Count < n ? "missing argument\n" + Help : null;
 
@@ -365,6 +365,12 @@ namespace Device
 			var parts = position.Split('.');
 			if (!int.TryParse(parts[0], out var n) || (parts.Length > 1 && !int.TryParse(parts[1], out _)))
 				return "item needs a position N or N.M";
+			if (IsQuoted(target) && view != null && !(view is AdapterView) && !(view is RecyclerView))
+			{
+				// A list without an id is found by its label or hint: the first list or spinner shown after it.
+				var views = Roots().SelectMany(Shown).ToList();
+				view = views.Skip(views.IndexOf(view) + 1).FirstOrDefault(v => v is AdapterView || v is RecyclerView) ?? view;
+			}
 			switch (view)
 			{
 				case null:

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -62,6 +63,7 @@ namespace GUI.Tests
 			Run("type \"E-mail\" gui-new@test.example");
 			Run("type \"Password\" gui-new-pass");
 			Run("type \"Phone\" +375291112233");
+			Run("item \"Country\" 1");
 			var payments = Area<Payments>();
 			Run("type \"Code from the picture\" " + payments.CaptchaCode(payments.LastCaptcha));
 			string registered = Run("tap btnLogin");
@@ -70,11 +72,18 @@ namespace GUI.Tests
 			string loggedIn = fixture.LogIn("gui-new@test.example", "gui-new-pass");
 			string drawer = Run("menu home");
 			Run("back");
+			long country = 0;
+			Area<Account>().WithToken(Core.BL.Managers.AuthorizationManager.AuthorizationToken, user =>
+			{
+				country = Convert.ToInt64(((Dictionary<string, object>)user.Data["details"])["id_country"]);
+				return null;
+			});
 			fixture.LogOut();
 
 			Assert.Contains("-- AlertDialog \"Registration accepted\"", registered);
 			Assert.StartsWith("== MainScreen", loggedIn);
 			Assert.Contains("tvAccountLogin \"gui-new@test.example\"", drawer);
+			Assert.Equal(2, country);
 		}
 
 		[Fact]
@@ -131,8 +140,21 @@ namespace GUI.Tests
 			Assert.StartsWith("== MainScreen", opened);
 		}
 
+		/// <summary>Types the live events' refresh interval in Settings, from the dashboard; gives the Settings screen.</summary>
+		string SetLiveEventsRefreshInterval(string seconds)
+		{
+			fixture.Home();
+			Run("menu home");
+			Run("menu settingsMenuItem");
+			Run("tap \"Live events refresh interval, seconds\"");
+			Run("type edit " + seconds);
+			string preferences = Run("tap \"OK\"");
+			Run("back");
+			return preferences;
+		}
+
 		[Fact]
-		public void PreferencesKeepTheScreenOn()
+		public void PreferencesKeepTheScreenOnAndSetTheLiveRefreshInterval()
 		{
 			fixture.Home();
 			Run("menu home");
@@ -142,11 +164,28 @@ namespace GUI.Tests
 			Run("menu settingsMenuItem");
 			Run("tap \"Keep the screen on\"");
 			string off = Run("back");
+			bool everyThreeSeconds;
+			string interval;
+			try
+			{
+				interval = SetLiveEventsRefreshInterval("3");
+				Run("tap \"Live\"");
+				Run("item lvSportTypes 0");
+				// A tick a second: a third of the countdown after the first.
+				everyThreeSeconds = fixture.Phone.WaitForText("toolbar_progress [progress 3333/10000]", 3000);
+			}
+			finally
+			{
+				SetLiveEventsRefreshInterval("10");
+			}
 
 			Assert.StartsWith("== PreferencesScreen \"Settings\"", preferences);
 			Assert.DoesNotContain("Segments", preferences);
+			Assert.Contains("TextView \"Live events refresh interval, seconds\"\n      TextView \"10\"", preferences);
 			Assert.StartsWith("== MainScreen  [1 in back stack] [screen kept on]", back);
 			Assert.DoesNotContain("[screen kept on]", off);
+			Assert.Contains("TextView \"Live events refresh interval, seconds\"\n      TextView \"3\"", interval);
+			Assert.True(everyThreeSeconds, "the live events list counts down from 3 seconds");
 		}
 
 		[Fact]
@@ -245,7 +284,7 @@ namespace GUI.Tests
 			Assert.StartsWith("== AuthorizationScreen", authorization);
 			Assert.Contains("EditText edtEmailOrPhone", authorization);
 			Assert.Contains("Button btnLogin \"Register\"", registration);
-			Assert.Contains("ImageView form_item_captcha_image [image=bitmap]", registration);
+			Assert.Contains("ImageView form_item_captcha_image [image=" + Path.Combine(fixture.Phone.Home, "images"), registration);
 			Assert.Contains("WebView webView \"Forgot your password?", recovery);
 			Assert.StartsWith("== PreferencesScreen", preferences);
 			Assert.StartsWith("== Notifications", notifications);
