@@ -135,6 +135,8 @@ namespace Core.Tests
 			Assert.Equal(2, offered.ExpressSize);
 			Assert.Equal((double)CoeffCalculator.CalculateSystemCoeff(2, 3, ks), offered.OverallCoefficientValue);
 			Assert.Equal("System 2/3", offered.Name);
+			Assert.Equal((double)CoeffCalculator.CalculateExpressCoeff(ks, false), express.OverallCoefficientValue);
+			Assert.Equal(250, express.MaximumBet);
 			Assert.Equal(CartManager.CartCheckoutCompletedEventArgs.ActionStatus.Success, checkout.Status);
 			Assert.Equal(new[] { CommonBet.BetTypes.Express, CommonBet.BetTypes.System }.OrderBy(t => t), open.Select(b => b.BetType).OrderBy(t => t));
 			Assert.Equal((double)CoeffCalculator.CalculateExpressCoeff(ks, false), open.Single(b => b.BetType == CommonBet.BetTypes.Express).Coefficient);

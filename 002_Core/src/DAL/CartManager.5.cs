@@ -210,7 +210,7 @@ namespace Core.DAL
             }
 
             // System options are read after the entries and go into their own dictionary keyed by
-            // SumTypeId, so repeated ids throw here as well.
+            // SumTypeId; the express (2), which every cart starts with, is the one the reply sends.
             bool containsSystems = BaseParser.HasOptionalAttribute(dataObj, ApiKeys.Systems, typeof(List<object>), name);
             if (containsSystems)
             {
@@ -253,9 +253,9 @@ namespace Core.DAL
                         sysItem.BetsCount = (long)(sdict[ApiKeys.StavsCount]);
                     }
 
-                    // idx advances only after a successful add, so it always equals the position
+                    // idx advances only after the system is stored, so it always equals the position
                     // of the element being parsed.
-                    cart.Systems.Add(sysItem.Id, sysItem);
+                    cart.Systems[sysItem.Id] = sysItem;
                     ++idx;
                 }
             }

@@ -228,11 +228,18 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The systems a line cart of this many events offers (the seed's ids and sizes), with their coefficients.
+		/// The systems a line cart of this many events offers: from 2 events the express (system 2: the product of the
+		/// coefficients, the least maximum stake), and the seed's systems (ids and sizes), with their coefficients.
 		/// </summary>
 		List<object> Systems(List<Bet> cartBets)
 		{
 			var list = new List<object>();
+			if (cartBets.Count >= 2)
+				list.Add(new Dictionary<string, object>
+				{
+					{ "SumTypeId", (long)CartManager.BetSystemType.Express }, { "M2StavOneFormat", "express" }, { "MaximumBet", cartBets.Min(b => b.Max) },
+					{ "EventCV", Math.Round(Product(cartBets.Select(b => b.K)), 4) }, { "VariantsCount", 1L }, { "MultCount", (long)cartBets.Count }, { "StavsCount", 1L }
+				});
 			object forCount;
 			if (!systems.TryGetValue(cartBets.Count.ToString(CultureInfo.InvariantCulture), out forCount))
 				return list;
