@@ -47,12 +47,12 @@ namespace GUIAndroid.Screens
             SetSlidingMenuView(Resource.Layout.cart_checkout_completed_left);
             CreateSlidingMenu(Resource.String.checkout_completed);
 
-            // A fresh start reads the model from the launching intent; a recreated activity reads
-            // the copy written by OnSaveInstanceState under the same key, so both sides must keep
-            // using PARAM_MODEL.
+            // A fresh start reads the model from the launching intent, under the extra its senders
+            // (the cart screens, CheckoutService) put it; a recreated activity reads the copy
+            // written by OnSaveInstanceState under PARAM_MODEL.
             if (bundle == null)
                 cartCheckoutedItems = Core.Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(
-                    Intent.GetByteArrayExtra(Resources.GetString(Resource.String.PARAM_MODEL)));
+                    Intent.GetByteArrayExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS));
             else
                 cartCheckoutedItems = Core.Serializer.BinaryDeserializeObject<CommonCheckoutedItems>(
                     bundle.GetByteArray(Resources.GetString(Resource.String.PARAM_MODEL)));

@@ -186,6 +186,8 @@ namespace GUIAndroid.Screens {
             filter.AddAction(AppConst.INTENT_ACTION_CART_CLEAR);
             filter.AddAction(AppConst.INTENT_ACTION_CART_DELETED_ITEM);
             filter.AddAction(AppConst.INTENT_ACTION_CART_CHECKOUT);
+            // The line cart's checkout result (CheckoutService sends it under its own action).
+            filter.AddAction(ActionBroadcast.CHECKOUT_CANCELLED);
             // The receiver is registered here and unregistered in OnPause, so checkout broadcasts
             // reach only a resumed screen.
             LocalBroadcastManager.GetInstance(this).RegisterReceiver(this.checkoutResultReceiver, filter);

@@ -56,7 +56,7 @@ namespace GUIAndroid.Screens
 	{
 		public const string sportEvent = "sportEvent";
 		// Read by the checkout result screens, as CheckoutService puts the items it reports.
-		public const string CheckoutedItems = CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS;
+		public static readonly string CheckoutedItems = CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS;
 		public const string statLink = "statLink";
 		public const string AVAILABLE_SPORT_TYPES_IDS = "AVAILABLE_SPORT_TYPES_IDS";
 		public const string AVAILABLE_SPORT_TYPES_NAMES = "AVAILABLE_SPORT_TYPES_NAMES";

@@ -36,25 +36,63 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void LineCartListsTheSeedItemsAndTakesStakesUpToTheBlockedCheckout()
+		public void LineCartCheckoutOfSinglesExpressAndSystemShowsTheResultAndLowersTheBalance()
 		{
 			var phone = fixture.Phone;
 			try
 			{
 				string dashboard = fixture.LogIn("linecart@test.example", "linecart-pass");
 				Assert.Contains("cart_line_counter \"3\"", dashboard);
+				double before = Balance(phone.Run("menu home"));
+				phone.Run("back");
 
 				fixture.Opens("tap layout_cart_line", "CartListItems", "listViewCart [3 items]", "SelectionName_TextView \"Arsenal - Chelsea\"", "Symbol_TextView \"SKA\"");
-				string singles = fixture.Opens("tap buttonAddSlip", "CartEditCheckout", "TextView \"SINGLES\" [selected]", "tvAcceptanceMode \"1 - 500 €\"", "btnCheckout", "chbxClearCartAfterCheckout");
-				Assert.Contains("[disabled]", singles.Split('\n').Single(l => l.Contains("btnCheckout")));
-				string staked = phone.Run("type etSum 10");
-				Assert.DoesNotContain("[disabled]", staked.Split('\n').Single(l => l.Contains("btnCheckout")));
-				Assert.Contains("tv_single_amount_value", phone.Run("item pager 1"));
-				string systems = phone.Run("item pager 2");
-				Assert.Contains("items: [0] System 2/3", systems);
-				Assert.Contains("tvSystemCoef \"4.455\"", systems);
-				// Placing the bets is where the line checkout stops: its request to CheckoutService is named by a hidden
-				// string (d.a(15114)), which the service's actions don't match.
+				fixture.Opens("tap buttonAddSlip", "CartEditCheckout", "TextView \"SINGLES\" [selected]", "tvAcceptanceMode \"1 - 500 €\"", "chbxClearCartAfterCheckout");
+				phone.Run("type etSum 10");
+				fixture.Opens("tap btnCheckout", "CartCheckoutCompleted", "tv_item_counter_verified \"1\"", "lv_cart_checkouted_items [1 items]", "SelectionName_TextView \"Arsenal - Chelsea\"",
+					"SelectionAmountLabel_TextView \"10 €\"");
+
+				fixture.Opens("tap btn_cart", "MainScreen");
+				phone.Run("tap layout_cart_line");
+				phone.Run("tap buttonAddSlip");
+				// The express: the product of the three coefficients, up to the least maximum stake.
+				Assert.Contains("tv_single_amount_value \"Stake from 1 to 250 €\"", phone.Run("item pager 1"));
+				phone.Run("type et_single_sum 5");
+				fixture.Opens("tap btn_checkout", "CartCheckoutCompleted", "tv_checkouted_total_coefficient \"9.324\"", "tv_checkouted_total_sum \"5 €\"", "lv_cart_checkouted_items [3 items]");
+
+				phone.Run("tap btn_cart");
+				phone.Run("tap layout_cart_line");
+				phone.Run("tap buttonAddSlip");
+				Assert.Contains("tvSystemCoef \"4.455\"", phone.Run("item pager 2"));
+				phone.Run("type etSum 6");
+				fixture.Opens("tap btnCheckout", "CartCheckoutCompleted", "tv_checkouted_type_sum \"System 2/3\"", "tv_checkouted_total_sum \"6 €\"");
+
+				phone.Run("tap btn_cart");
+				string drawer = phone.Run("menu home");
+				Assert.Equal(before - 21, Balance(drawer));
+				Assert.Contains("Open bets: 21.00 €", drawer);
+				fixture.Opens("item listViewMenu 0.0", "CurrentBets", "current_bets_list [3 items]");
+
+				// A checkout that ends while no cart screen is open (the user left it) is told by a notification.
+				phone.Run("tap layout_cart_line");
+				fixture.Home();
+				var activity = phone.CurrentActivity;
+				activity.RunOnUiThread(() => activity.StartService(new Intent(activity, typeof(CheckoutService)).SetAction(CheckoutService.ACTION_CHECKOUT_OFFLINE_CART)
+					.PutExtra(CheckoutService.EXTRA_CHECKOUT_PARAMS, Core.Serializer.BinarySerializeObject(new CheckoutOfflineArgs { checkoutMode = CheckoutMode.Express, complexSum = 4 }))));
+				phone.Run("wait 100");
+				string placed = Regex.Match(phone.Run("notes"), @"\[(\d+)\] ""Bets placed""").Groups[1].Value;
+				fixture.Opens("open " + placed, "CartCheckoutCompleted", "tv_checkouted_total_sum \"4 €\"", "lv_cart_checkouted_items [3 items]");
+
+				phone.Run("tap btn_cart");
+				phone.Run("tap layout_cart_line");
+				phone.Run("tap buttonAddSlip");
+				phone.Run("type etSum 490");
+				string refused = phone.Run("tap btnCheckout");
+				Assert.StartsWith("== CartEditCheckout ", refused);
+				Assert.Contains("Checkout error\\nNot enough money on your account", refused);
+				Assert.DoesNotContain("ProgressDialog", refused);
+				phone.Run("tap \"OK\"");
+				Assert.Equal(before - 25, Balance(phone.Run("menu home")));
 			}
 			finally
 			{
@@ -121,32 +159,6 @@ namespace GUI.Tests
 				Assert.Contains("prizeDistributionTextCountSuccess \"3\"", prizes);
 				phone.Run("tap \"OK\"");
 				fixture.Opens("tap bti_coupon_info_repeat", "CompletedTotoWonBets", "tvName \"11\"", "lvWonBets [1 items]", "toto_champname \"11/1\"", "sum_to_pay \"4000\"");
-			}
-			finally
-			{
-				Done();
-			}
-		}
-
-		/// <summary>
-		/// The line checkout's result screen: only the line checkout opens it (blocked by a hidden string), so it is
-		/// started here as CheckoutService's notification starts it, with the checked-out items under their extra.
-		/// </summary>
-		[Fact]
-		public void TheLineCheckoutResultScreenOpensWithTheItemsItIsGiven()
-		{
-			var phone = fixture.Phone;
-			try
-			{
-				fixture.LogIn("linecart@test.example", "linecart-pass");
-				var item = new Cart.CartItem { Id = 50101, Name = "Arsenal - Chelsea", Symbol = "Arsenal", CoefficientValue = 1.85, Sum = 5, CheckoutInfo = CheckoutState.Accepted };
-				var items = new CommonCheckoutedItems { CheckoutMode = CheckoutMode.Odinar, SuccessCart = new CommonCart() };
-				items.SuccessCart.Items.Add(item.Id, item);
-				items.SingleItems.Add(item.Id, item);
-				var activity = phone.CurrentActivity;
-				activity.RunOnUiThread(() => activity.StartActivity(new Intent(activity, typeof(CartCheckoutCompleted))
-					.PutExtra(CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS, Core.Serializer.BinarySerializeObject(items))));
-				fixture.Opens("wait 100", "CartCheckoutCompleted", "tv_item_counter_verified \"1\"", "SelectionName_TextView \"Arsenal - Chelsea\"", "btn_cart");
 			}
 			finally
 			{

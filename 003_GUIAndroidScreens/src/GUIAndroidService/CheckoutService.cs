@@ -33,9 +33,9 @@ namespace GUIAndroidService
     public class CheckoutService : IntentService
     {
         // Request actions. OnHandleIntent compares intent.Action against these three exactly, so
-        // any other action is ignored silently.
+        // any other action is ignored silently. The line cart's is the one CartEditCheckout sends.
         public const string ACTION_CHECKOUT_LIVE_CART = "com.beltetra.full.checkout.LIVE";
-        public const string ACTION_CHECKOUT_OFFLINE_CART = "com.beltetra.full.checkout.OFFLINE";
+        public static readonly string ACTION_CHECKOUT_OFFLINE_CART = d.a(15114);
         public const string ACTION_CHECKOUT_QUICK_BET = "com.beltetra.full.checkout.QUICK";
 
         // Progress broadcasts go out on these actions while the server call runs. Each one carries
@@ -66,12 +66,13 @@ namespace GUIAndroidService
         public const string ACTION_SHOW_ERROR_MESSAGE = "com.beltetra.full.checkout.SHOW_ERROR_MESSAGE";
 
         // The request payload. It holds bytes produced by Serializer.BinarySerializeObject from
-        // CheckoutLiveArgs, CheckoutOfflineArgs or CheckoutQuickArgs, matching the action.
-        public const string EXTRA_CHECKOUT_PARAMS = "CHECKOUT_PARAMS";
+        // CheckoutLiveArgs, CheckoutOfflineArgs or CheckoutQuickArgs, matching the action. It and
+        // the result items are named as CartEditCheckout names them.
+        public static readonly string EXTRA_CHECKOUT_PARAMS = d.a(13463);
         // The name the quick bet request uses for it.
-        public const string CheckoutQuickArgs = EXTRA_CHECKOUT_PARAMS;
+        public static readonly string CheckoutQuickArgs = EXTRA_CHECKOUT_PARAMS;
         public const string EXTRA_CHECKOUT_RESULT = "CHECKOUT_RESULT";
-        public const string EXTRA_CHECKOUT_RESULT_ITEMS = "CHECKOUT_RESULT_ITEMS";
+        public static readonly string EXTRA_CHECKOUT_RESULT_ITEMS = d.a(14899);
         public const string EXTRA_CHECKOUT_PROGRESS = "CHECKOUT_PROGRESS";
         public const string EXTRA_CHECKOUT_RESULT_MESSAGE = "CHECKOUT_RESULT_MESSAGE";
         // Receivers read this key by its exact string value, so the spelling of the value must
@@ -1274,10 +1275,6 @@ namespace GUIAndroidService
                         {
                             var notifyIntent = new Intent(this, typeof(CartCheckoutCompleted));
 
-                            CreateCheckoutNotification(notifyIntent, GetString(Resource.String.checkoutServiceCompletedTitle),
-                                                       GetString(Resource.String.checkoutServiceCompletedMessage),
-                                                       OFFLINE_CHECKOUTED_NOTIFICATION_ID);
-
                             CheckoutService.SaveResult(CheckoutService.ResultSection.OfflineCart, new CheckoutService.CommonCheckoutResult()
                                                                                                            {
                                                                                                                result = true,
@@ -1294,6 +1291,11 @@ namespace GUIAndroidService
                                 EXTRA_CHECKOUT_RESULT_ITEMS,
                                 resultData
                                 );
+
+                            // The notification takes the intent as it stands, so its extras go in first.
+                            CreateCheckoutNotification(notifyIntent, GetString(Resource.String.checkoutServiceCompletedTitle),
+                                                       GetString(Resource.String.checkoutServiceCompletedMessage),
+                                                       OFFLINE_CHECKOUTED_NOTIFICATION_ID);
                         }
                         else
                         {

@@ -511,7 +511,7 @@ namespace Server.Areas
 			if (status == CartCheckout.ActionStatus.OK)
 			{
 				Place(user, placements, false);
-				placed = coupons.Select(b => (object)SuccessItem(b)).ToList();
+				placed = placements.SelectMany(p => p.Bets).Distinct().Select(b => (object)SuccessItem(b)).ToList();
 				if (checkout.ClearCart)
 					c.Line.Clear();
 				c.LineStamp = ++stamp;
