@@ -57,7 +57,8 @@ namespace GUIAndroid.Screens
 		public const string sportEvent = "sportEvent";
 		// Read by the checkout result screens, as CheckoutService puts the items it reports.
 		public static readonly string CheckoutedItems = CheckoutService.EXTRA_CHECKOUT_RESULT_ITEMS;
-		public const string statLink = "statLink";
+		// The statistics link, as StatisticsScreen reads it.
+		public static readonly string statLink = d.a(0x2e8a);
 		public const string AVAILABLE_SPORT_TYPES_IDS = "AVAILABLE_SPORT_TYPES_IDS";
 		public const string AVAILABLE_SPORT_TYPES_NAMES = "AVAILABLE_SPORT_TYPES_NAMES";
 	}

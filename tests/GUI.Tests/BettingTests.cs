@@ -89,9 +89,8 @@ namespace GUI.Tests
 				Phone.Run("menu action_autoupdate");
 				Assert.Contains("Quick bet is off", string.Join("|", Phone.ToastsShown));
 
-				// The statistics screen opens; the link it reads is a hidden string, so the server knows no such page.
-				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView");
-				Phone.Run("tap \"OK\"");
+				// The statistics the server holds for the event's link.
+				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView \"Leeds - Wolves\\n\\nLeeds - Wolves\\n\\nPremier League\"");
 				Phone.Run("back");
 				Assert.Contains("txtEventComment \"1:0\"", Phone.Run("back"));
 			}
@@ -139,7 +138,6 @@ namespace GUI.Tests
 				fixture.Opens("item lvSportTypes 0", "LanleZaEventsListScreen", "toolbar_title \"Live events\"", "ExpandableList");
 				fixture.Opens("item ExpandableList 1.0", "LanleZaEventValuesScreen", "toolbar_title \"Live event\"", "scorebordBG", "BetItemListView1");
 				fixture.Opens("tap ButtonStat", "StatisticsScreen", "toolbar_title \"Statistics\"", "statisticsWebView");
-				Phone.Run("tap \"OK\"");
 
 				Phone.Run("menu home");
 				fixture.Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "toolbar_title \"Live calendar\"", "EventsList");
