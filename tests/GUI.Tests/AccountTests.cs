@@ -161,10 +161,8 @@ namespace GUI.Tests
 				Run("menu menu_update");
 				fixture.Phone.WaitForText("Update required", 5000);
 				dialog = fixture.Phone.Screen();
-				Run("tap \"Update\"");
-				Run("menu home");
-				Run("menu settingsMenuItem");
-				installer = Run("back");
+				// The download's progress and its end reach the dashboard, which asks the installer at once.
+				installer = Run("tap \"Update\"");
 			}
 			finally
 			{
@@ -177,6 +175,8 @@ namespace GUI.Tests
 			Assert.Contains("-- AlertDialog \"Update required\"", dialog);
 			Assert.Contains("Button \"Exit\"", dialog);
 			Assert.Contains(">> intent for another app: Intent { action=android.intent.action.VIEW data=file://", installer);
+			Assert.Contains("== MainScreen ", installer);
+			Assert.DoesNotContain("ProgressDialog", installer);
 			Assert.Contains("update.apk type=application/vnd.android.package-archive", installer);
 			Assert.Equal("client build 1700", File.ReadAllText(Path.Combine(fixture.Phone.Home, "sdcard", "update.apk")));
 		}

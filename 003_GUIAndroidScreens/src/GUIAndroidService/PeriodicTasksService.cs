@@ -51,8 +51,8 @@ namespace GUIAndroidService
         public const string ACTION_UPDATE_APP                              = ACTION_DOWNLOAD_NEW_VERSION;
         public const string ACTION_CANCEL_UPDATE                           = ACTION_CANCEL_NEW_VERSION_DOWNLOAD;
         public const string ACTION_CHECK_UPDATES                           = ACTION_CHECK_VERSION;
-        public const string ACTION_INIT_COMPLETED                          = BroadcastsConstants.DOWNLOADER_STATE_CHANGED;
-        public const string ACTION_UPDATE_DOWNLOAD_PROGRESS                = BroadcastsConstants.DOWNLOAD_PROGRESS_CHANGED;
+        public static readonly string ACTION_INIT_COMPLETED                = BroadcastsConstants.DOWNLOADER_STATE_CHANGED;
+        public static readonly string ACTION_UPDATE_DOWNLOAD_PROGRESS      = BroadcastsConstants.DOWNLOAD_PROGRESS_CHANGED;
 
         #endregion
         
@@ -83,10 +83,11 @@ namespace GUIAndroidService
         public const string EXTRA_PREV_DELAY                        = "PREV_DELAY";
         public const string EXTRA_VERSION_CHECK_RESULT              = "VERSION_CHECK_RESULT";
         public const string EXTRA_VERSION_CHECK_COMPLETED           = "VERSION_CHECK_COMPLETED";
-        public const string EXTRA_VERSION_TOTAL_SIZE                = "TOTAL";
-        public const string EXTRA_VERSION_COMPLETED_SIZE            = "COMPLETED";
-        public const string EXTRA_STATE                             = "STATE";
-        public const string EXTRA_MESSAGE                           = "MESSAGE";
+        // The download's extras, as PeriodicTasksServiceReceiver reads them.
+        public static readonly string EXTRA_VERSION_TOTAL_SIZE      = CI.F.a.a(15410);
+        public static readonly string EXTRA_VERSION_COMPLETED_SIZE  = CI.F.a.a(15416);
+        public static readonly string EXTRA_STATE                   = CI.F.a.a(15437);
+        public static readonly string EXTRA_MESSAGE                 = CI.F.a.a(15435);
         public const string EXTRA_LATEST_VERSION_URLS               = "VERSION_URLS";
         public const string EXTRA_LATEST_VERSION_NUMBER             = "LATEST_VERSION";
         public const string EXTRA_MINIMAL_VERSION_NUMBER            = "MINIMAL_VERSION";

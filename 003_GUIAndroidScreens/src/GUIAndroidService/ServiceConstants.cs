@@ -34,8 +34,9 @@ namespace GUIAndroidService
 	/// <summary>What PeriodicTasksService broadcasts to the screens.</summary>
 	public static class BroadcastsConstants
 	{
-		public const string DOWNLOAD_PROGRESS_CHANGED = "com.beltetra.full.periodic.DOWNLOAD_PROGRESS_CHANGED";
-		public const string DOWNLOADER_STATE_CHANGED = "com.beltetra.full.periodic.DOWNLOADER_STATE_CHANGED";
+		// The download's progress and state, as PeriodicTasksServiceReceiver tells them.
+		public static readonly string DOWNLOAD_PROGRESS_CHANGED = CI.F.a.a(15601);
+		public static readonly string DOWNLOADER_STATE_CHANGED = CI.F.a.a(15368);
 		public const string SHOW_PAYPASS_WARNING_DIALOG = PeriodicTasksService.ACTION_PAYPASS_WARNING;
 		// The update check result the sliding menu screens listen for.
 		public const string VERSION_CHECK_COMPLETED = UpdateManager.UPDATES_CHECKED;
