@@ -218,8 +218,9 @@ namespace GUIAndroid.Screens
                         else
                         {
                             var depositRequestCreated = new Intent(this, typeof(DepositRequestCreated));
-                            depositRequestCreated.PutExtra("amount", paymentFormBuilder.GetAmount());
-                            depositRequestCreated.PutExtra("paymentName", paymentSystem.Name);
+                            // The amount and the payment system's name, under the extras DepositRequestCreated reads.
+                            depositRequestCreated.PutExtra(d.a(10290), paymentFormBuilder.GetAmount());
+                            depositRequestCreated.PutExtra(d.a(10899), paymentSystem.Name);
                             StartActivityForResult(depositRequestCreated, 0);
                         }
                     }

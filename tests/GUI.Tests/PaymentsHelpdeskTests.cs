@@ -35,7 +35,7 @@ namespace GUI.Tests
 				Phone.Run("item recycler 0");
 				Phone.Run("type \"Amount\" 50");
 				Phone.Run("type \"Card number\" 1234567812345678");
-				fixture.Opens("tap uiProceedButton", "DepositRequestCreated", "buttonOk \"OK\"");
+				fixture.Opens("tap uiProceedButton", "DepositRequestCreated", "textСaption \"Bank card\"", "buttonOk \"OK\"");
 				Assert.StartsWith("== DepositSystemSelect", Phone.Run("tap buttonOk"));
 
 				Phone.Run("menu home");
