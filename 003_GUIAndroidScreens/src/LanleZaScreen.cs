@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Android.Content.PM;
 using Android.Views;
 using Android.Support.V4.App;
@@ -40,6 +41,14 @@ namespace GUIAndroid.Screens
 
         private void EventSelected (long eventId)
         {
+            // The chosen event opens in its screen, as the live events list opens its events.
+            Core.BL.SportEvent sportEvent = SupportFragmentManager.Fragments.OfType<LiveEventSelectFragment>().Select(f => f.GetEvent(eventId)).FirstOrDefault(e => e != null);
+            if (sportEvent == null)
+                return;
+            Android.Content.Intent newIntent = new Android.Content.Intent(this, typeof(LanleZaEventValuesScreen));
+            newIntent.PutExtra(LanleZaEventValuesScreen.EXRTA_EVENT, Core.Serializer.BinarySerializeObject(sportEvent));
+            this.StartActivity(newIntent);
+            this.OverridePendingTransition(Resource.Animation.activity_enter, Resource.Animation.activity_exit);
         }
 
         /// <summary>

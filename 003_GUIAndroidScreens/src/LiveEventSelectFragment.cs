@@ -191,6 +191,14 @@ namespace GUIAndroid.Screens
             await saveData();
         }
 
+        /// <summary>
+        /// The listed event of this id, null when the list holds none; the host opens it.
+        /// </summary>
+        public SportEvent GetEvent(long eventId)
+        {
+            return cache.Values.SelectMany(s => s.Championships.Values).SelectMany(c => c.Events.Values).FirstOrDefault(e => e.Id == eventId);
+        }
+
         public void OnEventsReceived(BetsManager.GetSportsCompletedEventArgs res)
         {
             var activity = Activity as SlidingMenuActivity;

@@ -146,6 +146,7 @@ namespace GUI.Tests
 				fixture.Opens("tap llLanleZa", "LanleZaScreen", "SportTypeList", "textSportName \"Football\"");
 				string chooser = fixture.Opens("item SportTypeList 0", "LanleZaScreen", "lvLiveChooser", "txtEventTitle \"Leeds - Wolves\"");
 				Assert.DoesNotContain("Rune", chooser);
+				fixture.Opens("item lvLiveChooser 1.0", "LanleZaEventValuesScreen", "titleNameSportGames \"Premier League\"", "eventWidgetTitleHomeTextValue \"Leeds\"");
 			}
 			finally
 			{
