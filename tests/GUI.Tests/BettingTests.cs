@@ -147,6 +147,7 @@ namespace GUI.Tests
 				string chooser = fixture.Opens("item SportTypeList 0", "LanleZaScreen", "lvLiveChooser", "txtEventTitle \"Leeds - Wolves\"");
 				Assert.DoesNotContain("Rune", chooser);
 				fixture.Opens("item lvLiveChooser 1.0", "LanleZaEventValuesScreen", "titleNameSportGames \"Premier League\"", "eventWidgetTitleHomeTextValue \"Leeds\"");
+				Phone.Run("back");
 			}
 			finally
 			{
