@@ -144,9 +144,8 @@ namespace GUI.Tests
 				Phone.Run("menu action_autoupdate");
 				Assert.Contains("Quick bet is off", string.Join("|", Phone.ToastsShown));
 
-				// The statistics screen opens; the link it reads is a hidden string, so the server knows no such page.
-				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView");
-				Phone.Run("tap \"OK\"");
+				// The statistics the server holds for the event's link.
+				fixture.Opens("tap ButtonStat", "StatisticsScreen", "statisticsWebView \"Leeds - Wolves\\n\\nLeeds - Wolves\\n\\nPremier League\"");
 				Phone.Run("back");
 				Phone.Run("back");
 				// The list loaded before the goal shows it at its next load.
@@ -205,7 +204,6 @@ namespace GUI.Tests
 				fixture.Opens("item lvSportTypes 0", "LanleZaEventsListScreen", "toolbar_title \"Live events\"", "ExpandableList");
 				fixture.Opens("item ExpandableList 1.0", "LanleZaEventValuesScreen", "toolbar_title \"Live event\"", "scorebordBG", "BetItemListView1");
 				fixture.Opens("tap ButtonStat", "StatisticsScreen", "toolbar_title \"Statistics\"", "statisticsWebView");
-				Phone.Run("tap \"OK\"");
 
 				Phone.Run("menu home");
 				fixture.Opens("tap \"Live calendar\"", "LiveEventsCalendarScreen", "toolbar_title \"Live calendar\"", "EventsList");
@@ -214,6 +212,8 @@ namespace GUI.Tests
 				fixture.Opens("tap llLanleZa", "LanleZaScreen", "SportTypeList", "textSportName \"Football\"");
 				string chooser = fixture.Opens("item SportTypeList 0", "LanleZaScreen", "lvLiveChooser", "txtEventTitle \"Leeds - Wolves\"");
 				Assert.DoesNotContain("Rune", chooser);
+				fixture.Opens("item lvLiveChooser 1.0", "LanleZaEventValuesScreen", "titleNameSportGames \"Premier League\"", "eventWidgetTitleHomeTextValue \"Leeds\"");
+				Phone.Run("back");
 			}
 			finally
 			{
