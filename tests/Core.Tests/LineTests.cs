@@ -61,6 +61,18 @@ namespace Core.Tests
 			Assert.Equal("0:0", live.NewOrModifiedItems[1].Championships[101].Events[1013].Comment);
 		}
 
+		/// <summary>
+		/// Opens the live channel of sport 3 and waits for the server to hold it (the socket of an earlier test may still
+		/// be closing: this one is the socket that was not there before).
+		/// </summary>
+		async Task OpenLiveSocketOfSport3()
+		{
+			List<Server.ChannelSocket> before = fixture.Server.Api.Sockets;
+			Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveTree, null, new long[] { 3 }));
+			for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3") && !before.Contains(s)); i++)
+				await Task.Delay(100);
+		}
+
 		[Fact]
 		public async Task ChangePushedOverTheWebSocketReachesTheLiveEventLoaded()
 		{
@@ -80,11 +92,7 @@ namespace Core.Tests
 			BetsManager.WebSocketMessageReceivedEvent += handler;
 			try
 			{
-				// The socket of an earlier test may still be closing: this one is the socket that was not there before.
-				List<Server.ChannelSocket> before = fixture.Server.Api.Sockets;
-				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveTree, null, new long[] { 3 }));
-				for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3") && !before.Contains(s)); i++)
-					await Task.Delay(100);
+				await OpenLiveSocketOfSport3();
 
 				fixture.Server.Api.Areas.OfType<Server.Areas.Events>().Single().ChangeLiveEvent(3012, "2:1", 0);
 
@@ -120,11 +128,7 @@ namespace Core.Tests
 			BetsManager.WebSocketMessageReceivedEvent += handler;
 			try
 			{
-				// The socket of an earlier test may still be closing: this one is the socket that was not there before.
-				List<Server.ChannelSocket> before = fixture.Server.Api.Sockets;
-				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveTree, null, new long[] { 3 }));
-				for (int i = 0; i < 100 && !fixture.Server.Api.Sockets.Any(s => s.Channel == "lanleza" && s.Path.EndsWith("sports/3") && !before.Contains(s)); i++)
-					await Task.Delay(100);
+				await OpenLiveSocketOfSport3();
 
 				carts.SetCoefficient(53012, 2.45);
 
