@@ -87,6 +87,7 @@ namespace GUIAndroid.Screens
             // Refreshes the cached event from the hosting screen each time the fragment comes
             // back, so the header uses the screen's current SportEvent.
             SportEvent = (Activity as LanleZaEventValuesScreen).SportEvent;
+            Core.BL.Managers.CartManager.LiveCartChanged += HandleCartChanged;
             // Registered here and unregistered in OnPause, so the receiver is only active between
             // resume and pause; it takes the quick bet's result, progress and errors, which
             // CheckoutService sends.

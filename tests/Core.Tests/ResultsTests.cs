@@ -18,8 +18,11 @@ namespace Core.Tests
 		/// <summary>The server's day (its zone is UTC+3) before today.</summary>
 		static DateTime Yesterday { get { return DateTime.UtcNow.AddHours(3).Date.AddDays(-1); } }
 
+		readonly ServerFixture fixture;
+
 		public ResultsTests(ServerFixture fixture)
 		{
+			this.fixture = fixture;
 			BaseSource.CoreIPs = new[] { fixture.Live };
 		}
 
@@ -44,17 +47,34 @@ namespace Core.Tests
 			Assert.Equal(2000, scores.ScoresModifyDate1);
 		}
 
+		/// <summary>
+		/// The live scores are the live events' scores and states: a change of a live event comes in the next request,
+		/// made from the modify date of the one before, alone.
+		/// </summary>
 		[Fact]
-		public async Task LiveScores()
+		public async Task LiveScoresFollowTheLiveEvents()
 		{
+			Server.Areas.Events events = fixture.Server.Api.Areas.OfType<Server.Areas.Events>().Single();
 			ScoresManager.GetScoresCompletedEventArgs scores = await ScoresManager.GetLiveScoresTaskAsync(CancellationToken.None, 0, "eng");
+			try
+			{
+				events.ChangeLiveEvent(3012, "2:2", 12);
+				ScoresManager.GetScoresCompletedEventArgs changes = await ScoresManager.GetLiveScoresTaskAsync(CancellationToken.None, scores.ScoresModifyDate1, "eng");
 
-			Assert.Null(scores.Error);
-			Assert.True(scores.IsSnapshot);
-			SportEvent leeds = scores.NewOrModifiedItems[1].Championships[101].Events[1013];
-			Assert.Equal(SportEvent.EventStatus.Running, leeds.Status);
-			Assert.Equal("fb-1013", leeds.StatLink);
-			Assert.Equal(SportEvent.EventStatus.Paused, scores.NewOrModifiedItems[3].Championships[301].Events[3012].Status);
+				Assert.Null(scores.Error);
+				Assert.True(scores.IsSnapshot);
+				SportEvent leeds = scores.NewOrModifiedItems[1].Championships[101].Events[1013];
+				Assert.Equal(SportEvent.EventStatus.Running, leeds.Status);
+				Assert.Equal("fb-1013", leeds.StatLink);
+				Assert.Equal(new long[] { 3 }, changes.NewOrModifiedItems.Keys);
+				SportEvent akBars = changes.NewOrModifiedItems[3].Championships[301].Events[3012];
+				Assert.Equal(SportEvent.EventStatus.Paused, akBars.Status);
+				Assert.Equal("2:2", akBars.Score);
+			}
+			finally
+			{
+				events.ChangeLiveEvent(3012, "1:1", 0);
+			}
 		}
 
 		/// <summary>
@@ -70,7 +90,7 @@ namespace Core.Tests
 			await payload.ApplyChanges(scores);
 
 			Assert.Null(first.Error);
-			Assert.Equal(new long[] { 1, 3 }, payload.NewOrModifiedItems.Keys.OrderBy(k => k));
+			Assert.Equal(new long[] { 1, 2, 3 }, payload.NewOrModifiedItems.Keys.OrderBy(k => k));
 			Assert.Equal("Leeds - Wolves", payload.NewOrModifiedItems[1].Championships[101].Events[1013].Name);
 		}
 	}

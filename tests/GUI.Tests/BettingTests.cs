@@ -118,7 +118,9 @@ namespace GUI.Tests
 				Assert.Contains("containerName \"Match result\"", leeds);
 				Assert.Contains("containerName \"Total goals\"", leeds);
 				Assert.DoesNotContain("No odds", leeds);
-				Assert.Contains("Match result - 1 at 2.6 added to the cart", Phone.Run("item BetItemListView1 0") + Phone.Run("tap \"2.6\""));
+				string added = Phone.Run("item BetItemListView1 0") + Phone.Run("tap \"2.6\"");
+				Assert.Contains("Match result - 1 at 2.6 added to the cart", added);
+				Assert.Contains("action_cart \"Cart\" {\"1\"}", added);
 
 				// A goal and a moved coefficient on the server reach the open event when it loads again.
 				Events.ChangeLiveEvent(1013, "2:1", 0);

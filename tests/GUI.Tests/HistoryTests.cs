@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Xunit;
 
 namespace GUI.Tests
@@ -58,22 +59,44 @@ namespace GUI.Tests
 			Assert.DoesNotContain("!!", tennis + chosen);
 		}
 
+		/// <summary>
+		/// The live scores show a change of a live event on the server at their next load: through the Refresh item, and
+		/// when the screen opens again.
+		/// </summary>
 		[Fact]
-		public void LiveScoresOpenWithTheLiveEventsAndFilterBySport()
+		public void LiveScoresOpenWithTheLiveEventsFilterBySportAndShowTheirChanges()
 		{
 			var phone = fixture.Phone;
+			Server.Areas.Events events = fixture.Server.Api.Areas.OfType<Server.Areas.Events>().Single();
 			fixture.Home();
-			phone.Run("tap \"Live scores\"");
-			Assert.True(phone.WaitForText("Leeds - Wolves", 5000));
-			string all = phone.Screen();
-			phone.Run("menu action_filter_scores");
-			string hockey = phone.Run("tap \"Ice Hockey\"");
-			phone.Run("back");
+			try
+			{
+				phone.Run("tap \"Live scores\"");
+				Assert.True(phone.WaitForText("action_refresh_scores \"Refresh\" |", 5000));
+				string all = phone.Screen();
+				events.ChangeLiveEvent(1013, "2:1", 0);
+				string goal = phone.Run("menu action_refresh_scores");
+				phone.Run("menu action_filter_scores");
+				string hockey = phone.Run("tap \"Ice Hockey\"");
+				phone.Run("back");
+				events.ChangeLiveEvent(3012, "3:1", 0);
+				phone.Run("tap \"Live scores\"");
+				Assert.True(phone.WaitForText("Ak Bars - Avangard", 5000));
+				string reopened = phone.Screen();
+				phone.Run("back");
 
-			Assert.DoesNotContain("-- AlertDialog", all);
-			Assert.Contains("txtEventName \"Ak Bars - Avangard\"", all);
-			Assert.Contains("lblListHeader \"KHL\"", hockey);
-			Assert.DoesNotContain("Leeds - Wolves", hockey);
+				Assert.DoesNotContain("-- AlertDialog", all);
+				Assert.Contains("txtEventName \"Ak Bars - Avangard\"", all);
+				Assert.Matches("\"Leeds - Wolves\"\\s+TextView txtEventScore \"2:1\"", goal);
+				Assert.Contains("lblListHeader \"KHL\"", hockey);
+				Assert.DoesNotContain("Leeds - Wolves", hockey);
+				Assert.Matches("\"Ak Bars - Avangard\"\\s+TextView txtEventScore \"3:1\"", reopened);
+			}
+			finally
+			{
+				events.ChangeLiveEvent(1013, "0:0", 0);
+				events.ChangeLiveEvent(3012, "1:1", 0);
+			}
 		}
 
 		[Fact]

@@ -390,6 +390,20 @@ namespace Server.Areas
 		}
 
 		/// <summary>
+		/// The live events under way, each with its sport's and championship's names (the results area's live scores
+		/// follow them); date is the modify date now.
+		/// </summary>
+		public List<Tuple<Event, string, string>> LiveEvents(out long date)
+		{
+			lock (sync)
+			{
+				date = modifyDate;
+				return events.Where(e => e.Live && !e.Finished).Select(e => Tuple.Create(e, sports.Single(s => s.Id == e.SportId).Name,
+					championships.Single(c => c.Id == e.ChampionshipId).Name)).ToList();
+			}
+		}
+
+		/// <summary>
 		/// Changes a live event (its comment, which carries the score, and its state) and pushes it to the sockets of
 		/// channel "lanleza" that watch its sport or the event. Returns the new modify date.
 		/// </summary>

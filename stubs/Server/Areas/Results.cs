@@ -1,5 +1,5 @@
-// Stand-in for the betting server: the results area (scores of the events of a date, live scores). Seed:
-// data/results.json.
+// Stand-in for the betting server: the results area (scores of the events of a date, live scores: those of the events
+// area's live events). Seed: data/results.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,11 +21,12 @@ namespace Server.Areas
 
 		readonly object sync = new object();
 		readonly List<Scored> results = new List<Scored>();
-		readonly List<Scored> live = new List<Scored>();
 		long modifyDate;
+		Api api;
 
 		public void Map(Api api)
 		{
+			this.api = api;
 			Dictionary<string, object> seed = api.Seed.Load("results.json");
 			modifyDate = (long)seed["modifyDate"];
 			DateTime today = DateTime.UtcNow.AddHours(3).Date;
@@ -34,12 +35,6 @@ namespace Server.Areas
 					foreach (Dictionary<string, object> e in (List<object>)championship["events"])
 						results.Add(Read(e, (long)sport["id"], (string)sport["title"], (long)championship["id"], (string)championship["title"],
 							today.AddDays(-(long)e["daysAgo"]).Add(TimeSpan.ParseExact((string)e["time"], @"hh\:mm", CultureInfo.InvariantCulture))));
-			foreach (Dictionary<string, object> e in (List<object>)seed["live"])
-			{
-				Scored scored = Read(e, (long)e["sportId"], (string)e["sport"], (long)e["championshipId"], (string)e["championship"], today);
-				scored.State = (long)e["state"];
-				live.Add(scored);
-			}
 
 			api.Get("getOfflineEventScores", Scores);
 			api.Get("getLifeEventScores", LiveScores);
@@ -106,17 +101,24 @@ namespace Server.Areas
 		}
 
 		/// <summary>
-		/// The live scores changed since ref-date, and the events the client is subscribed to.
+		/// The scores of the live events changed since ref-date (their comment, and their state: 0 paused, 1 under way, 2
+		/// finished, from the events area's level), the events the client is subscribed to and the events area's modify date.
 		/// </summary>
 		Reply LiveScores(ApiRequest request)
 		{
-			long since;
+			long since, date;
 			long.TryParse(request.Query("ref-date"), out since);
-			lock (sync)
-				return Reply.Ok(new Dictionary<string, object>
-				{
-					{ "sports", Tree(live.Where(e => modifyDate > since), true) }, { "subscribes", live.Select(e => (object)e.Id).ToList() }, { "modifyDate", modifyDate }
-				});
+			List<Tuple<Events.Event, string, string>> live = api.Areas.OfType<Events>().Single().LiveEvents(out date);
+			return Reply.Ok(new Dictionary<string, object>
+			{
+				{ "sports", Tree(live.Where(e => e.Item1.LastChange > since).Select(e => new Scored
+					{
+						Id = e.Item1.Id, SportId = e.Item1.SportId, Sport = e.Item2, ChampionshipId = e.Item1.ChampionshipId, Championship = e.Item3,
+						Home = e.Item1.Home, Away = e.Item1.Away, Score = e.Item1.Comment, StatLink = e.Item1.StatLink, Start = e.Item1.Start,
+						State = e.Item1.Status == 12 ? 0 : e.Item1.Status == 10 ? 2 : 1
+					}), true) },
+				{ "subscribes", live.Select(e => (object)e.Item1.Id).ToList() }, { "modifyDate", date }
+			});
 		}
 	}
 }
