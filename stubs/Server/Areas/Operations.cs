@@ -269,16 +269,23 @@ namespace Server.Areas
 		/// </summary>
 		public long PlaceBet(Account.User user, Dictionary<string, object> bet)
 		{
-			double stake = Convert.ToDouble(bet["Amount"]);
-			var balance = (Dictionary<string, object>)user.Data["Balance"];
-			balance["Available"] = Convert.ToDouble(balance["Available"]) - stake;
-			balance["CurrentBets"] = Convert.ToDouble(balance["CurrentBets"]) + stake;
+			Stake(user, Convert.ToDouble(bet["Amount"]));
 			bet["BetId"] = ++lastId;
 			bet["Number"] = lastId;
 			bet["State"] = OpenBet;
 			bet["DateCreated"] = Now();
 			Of(user).Bets.Add(bet);
 			return lastId;
+		}
+
+		/// <summary>
+		/// A stake placed: it leaves the available balance for the current bets. Call under the account lock.
+		/// </summary>
+		public static void Stake(Account.User user, double stake)
+		{
+			var balance = (Dictionary<string, object>)user.Data["Balance"];
+			balance["Available"] = Convert.ToDouble(balance["Available"]) - stake;
+			balance["CurrentBets"] = Convert.ToDouble(balance["CurrentBets"]) + stake;
 		}
 	}
 }

@@ -213,7 +213,6 @@ namespace Server.Areas
 					if (index >= 0 && field.Value == "1")
 						picks[index].Add(long.Parse(pick.Groups[2].Value) + 1);
 				}
-				var balance = user == null ? null : (Dictionary<string, object>)user.Data["Balance"];
 				if (user == null)
 					status = GuestAccount;
 				else if (draw.Finished || draw.Start <= ServerNow)
@@ -224,12 +223,11 @@ namespace Server.Areas
 					status = BetsCountLessThanEvents;
 				else if (sum < draw.MinBet * picks.Aggregate(1L, (lines, p) => lines * p.Count))
 					status = SumUnderflow;
-				else if (sum > Convert.ToDouble(balance["Available"]))
+				else if (sum > Convert.ToDouble(((Dictionary<string, object>)user.Data["Balance"])["Available"]))
 					status = BalanceExceeded;
 				if (status == Ok)
 				{
-					balance["Available"] = Convert.ToDouble(balance["Available"]) - sum;
-					balance["CurrentBets"] = Convert.ToDouble(balance["CurrentBets"]) + sum;
+					Operations.Stake(user, sum);
 					draw.Bets.Add(new Bet { Mark = draw.Id + "/" + (draw.Bets.Count + 1), Bettor = request.Form("authorization"), Sum = sum, Date = ServerNow, Picks = picks });
 				}
 				return Reply.Ok(new Dictionary<string, object> { { "response", status }, { "hash", draw.Hash } });
