@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Core.BL;
 
 namespace Server.Areas
 {
@@ -115,7 +116,7 @@ namespace Server.Areas
 					{
 						Id = e.Item1.Id, SportId = e.Item1.SportId, Sport = e.Item2, ChampionshipId = e.Item1.ChampionshipId, Championship = e.Item3,
 						Home = e.Item1.Home, Away = e.Item1.Away, Score = e.Item1.Comment, StatLink = e.Item1.StatLink, Start = e.Item1.Start,
-						State = e.Item1.Status == 12 ? 0 : e.Item1.Status == 10 ? 2 : 1
+						State = e.Item1.Status == (long)SportEvent.EventStatus.Paused ? 0 : e.Item1.Status == (long)SportEvent.EventStatus.Finished ? 2 : 1
 					}), true) },
 				{ "subscribes", live.Select(e => (object)e.Item1.Id).ToList() }, { "modifyDate", date }
 			});
