@@ -97,14 +97,15 @@ namespace Core.BL
 		public static async Task<bool> SendPayloadErrorReports() 
 		{   
 			var Continue = false; 
+			var Sending = UnsentNotifications.ToArray();
 			// When there is nothing unsent, no request is made and false is returned.
-			if (HasUnsentNotifications) { 
-				Continue = await ErrorReportingManager.SendErrorReport (CancellationToken.None, UnsentNotifications.Select (a => a.ToString ()).ToArray ()); 
+			if (Sending.Length > 0) { 
+				Continue = await ErrorReportingManager.SendErrorReport (CancellationToken.None, Sending.Select (a => a.ToString ()).ToArray ()); 
 			}
 			if (Continue) { 
-				// UnsentNotifications is read again here, so a report added during the await is
-				// also marked sent even though it was not in the request.
-				ProcessSendedNotifications (UnsentNotifications.ToArray()); 
+				// Only the reports that were in the request are marked sent; a report added during
+				// the await stays unsent for the next attempt.
+				ProcessSendedNotifications (Sending); 
 			}
 			return Continue;
 		}
