@@ -50,9 +50,8 @@ namespace Core.BL
 				if (this.checkoutInfo != value)
 				{
 					this.checkoutInfo = value;
-					// An empty name is dropped by OnPropertyChanged, so a checkout state change
-					// raises no event at all.
-					this.OnPropertyChanged(string.Empty);
+					// Raised by name so bound views see the new checkout state.
+					this.OnPropertyChanged("CheckoutInfo");
 				}
 			}
 		}
