@@ -386,9 +386,9 @@ namespace Core.BL
                 if (Sum == null)
                     return 0;
                 if (Bonus == null)
-                    return 0;
+                    return Sum.Value;
 
-                // Null Sum or Bonus yields 0 rather than the other operand alone.
+                // A null Sum yields 0; a null Bonus counts as no bonus.
                 return Sum.Value - Bonus.Value;
             }
         }
@@ -423,7 +423,10 @@ namespace Core.BL
                 {
                     isBonusEnabled = value;
                     if (!CommonCart.IsRaiseItemChangesEnabled)
+                    {
                         RaisePropertyChanged("IsBonusEnabled");
+                        RaisePropertyChanged("PotentialWin");
+                    }
                 }
             }
         }
@@ -523,7 +526,7 @@ namespace Core.BL
         public double PotentialWin
         {
             // Winnings use the total with the enabled bonus, so toggling IsBonusEnabled changes
-            // this value but raises no PotentialWin notification.
+            // this value and announces PotentialWin too.
             get { return TotalSum * CoefficientValue; }
         }
 
