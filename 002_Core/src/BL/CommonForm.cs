@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Linq;
+using System.Globalization;
 using Core.DL;
 using Core.DAL;
 
@@ -604,7 +605,13 @@ namespace Core.BL
 				(retItem as CommonInputItem).RegularExpression = regularExpression;
 				(retItem as CommonInputItem).HiddenParams = hiddenParams;
 
-				(retItem as CommonInputItem).SetParamValue(defaultValue);
+				object initialValue = defaultValue;
+				if (defaultValue != null && (retItem as CommonInputItem)._getValueType() == typeof(decimal))
+				{
+					decimal parsedAmount;
+					initialValue = decimal.TryParse((string)defaultValue, NumberStyles.Number, CultureInfo.InvariantCulture, out parsedAmount) ? (object)parsedAmount : null;
+				}
+				(retItem as CommonInputItem).SetParamValue(initialValue);
 				(retItem as CommonInputItem).InputHint = inputHint;
 
 				return retItem;
