@@ -25,11 +25,11 @@ namespace Core.BL.Managers {
 			GetLiveEventsResponse result = null;
 			BettingErrorConverter converter = new BettingErrorConverter();
 			// Success needs a SportType payload and ResultCode 0. Otherwise the server code is
-			// mapped to a typed error response. If e.Value itself is null, reading
-			// e.Value.ResultCode here throws.
+			// mapped to a typed error response. If e.Value itself is null, the result
+			// stays null.
 			if (e.Value != null && e.Value.Data != null && e.Value.Data is SportType && e.Value.ResultCode == 0)
 				result = new GetLiveEventsResponse((SportType)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetLiveEventsResponse>(e.Value.ResultCode);
 			return new GetSportsCompletedEventArgs(result, e.Error, e.Cancelled, null);
 		}
@@ -42,7 +42,7 @@ namespace Core.BL.Managers {
 			// The unfiltered overload also requires ResultCode 0.
 			if (e.Value != null && e.Value.Data != null && e.Value.Data is SportType)
 				result = new GetLiveEventsResponse((SportType)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetLiveEventsResponse>(e.Value.ResultCode);
 			return new GetSportsCompletedEventArgs(result, e.Error, e.Cancelled, null);
 		}
@@ -57,7 +57,7 @@ namespace Core.BL.Managers {
 			BettingErrorConverter converter = new BettingErrorConverter();
 			if (e.Value != null && e.Value.Data != null && e.Value.Data is SportType && e.Value.ResultCode == 0)
 				result = new GetLiveEventsResponse((SportType)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetLiveEventsResponse>(e.Value.ResultCode);
 			return new GetSportsCompletedEventArgs(result, e.Error, e.Cancelled, null);
 
@@ -71,7 +71,7 @@ namespace Core.BL.Managers {
 			BettingErrorConverter converter = new BettingErrorConverter();
 			if (e.Value != null && e.Value.Data != null && e.Value.Data is SportType)
 				result = new GetLiveEventsResponse((SportType)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetLiveEventsResponse>(e.Value.ResultCode);
 			return new GetSportsCompletedEventArgs(result, e.Error, e.Cancelled, null);
 		}
@@ -161,11 +161,11 @@ namespace Core.BL.Managers {
 			Got__MARKER__Args<JSONResponse<Totoes>> e = await src.GetTotoesTaskAsync(archive,page, perPage, LangConverter.LangTo2tolLower(LangIso3), token);
 			GetTotoListResponse result = null;
 			BettingErrorConverter converter = new BettingErrorConverter();
-			// Only ResultCode is checked, so e.Value must be non-null. A zero code with a
+			// Only ResultCode is checked, and a null e.Value leaves the result null. A zero code with a
 			// non-Totoes payload makes the cast throw.
-			if (e.Value.ResultCode == 0)
+			if (e.Value != null && e.Value.ResultCode == 0)
 				result = new GetTotoListResponse((Totoes)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetTotoListResponse>(e.Value.ResultCode);
 			return new GetTotoListCompletedEventArgs(result, e.Error, e.Cancelled, null);
 
@@ -178,9 +178,9 @@ namespace Core.BL.Managers {
 			Got__MARKER__Args<JSONResponse<Totoes>> e = await src.GetTotoBetSfTaskAsync(Id, authToken, LangConverter.LangTo2tolLower(LangIso3), token);
 			GetTotoListResponse result = null;
 			BettingErrorConverter converter = new BettingErrorConverter();
-			if (e.Value.ResultCode == 0)
+			if (e.Value != null && e.Value.ResultCode == 0)
 				result = new GetTotoListResponse((Totoes)e.Value.Data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetTotoListResponse>(e.Value.ResultCode);
 			return new GetTotoListCompletedEventArgs(result, e.Error, e.Cancelled, null);
 
@@ -217,9 +217,9 @@ namespace Core.BL.Managers {
 			BettingErrorConverter converter = new BettingErrorConverter();
 			// Success is decided by DoWeHaveSettleableEvents == 1, not by ResultCode. Any other
 			// value, including 0, is converted from ResultCode as an error.
-			if (e.Value.DoWeHaveSettleableEvents == 1)
+			if (e.Value != null && e.Value.DoWeHaveSettleableEvents == 1)
 				result = new TotoCheckoutResponse(e.Value.DoWeHaveSettleableEvents);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<TotoCheckoutResponse>((int)e.Value.ResultCode);
 
 			return new TotoCheckoutCompletedEventArgs(result, e.Error, e.Cancelled, null);
@@ -250,9 +250,9 @@ namespace Core.BL.Managers {
 			BettingErrorConverter converter = new BettingErrorConverter();
 			// Success is inferred from a non-null data array alone. ResultCode is consulted only
 			// when data is null.
-			if (e.Value.data != null)
+			if (e.Value != null && e.Value.data != null)
 				result = new GetTotoBetsResponse((ResultData[])e.Value.data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<GetTotoBetsResponse>((int)e.Value.ResultCode);
 
 			return new GetTotoBetsCompletedEventArgs(result, e.Error, e.Cancelled, null);
@@ -279,9 +279,9 @@ namespace Core.BL.Managers {
 			BettingErrorConverter converter = new BettingErrorConverter();
 			// Same rule as GetTotoBetsTaskAsync: non-null data means success, whatever ResultCode
 			// says.
-			if (e.Value.data != null)
+			if (e.Value != null && e.Value.data != null)
 				result = new PlayerPayments((ResultData[])e.Value.data);
-			else
+			else if (e.Value != null)
 				result = converter.ConvertTo<PlayerPayments>((int)e.Value.ResultCode);
 			return new GetTotoWinBetsCompletedEventArgs(result, e.Error, e.Cancelled, null);
 
