@@ -241,12 +241,11 @@ namespace Core.BL.Managers
                     if (BetData == null || BetData.Count < 1)
                         return null;
                     string value = "";
-                    // Any element whose symbol equals the last symbol also gets no separator, so
-                    // with symbols "1", "X", "1" the result is "1" + Separator + "X1", not a fully
-                    // separated list.
-                    string lastValue = BetData[BetData.Count - 1].Symbol;
-                    foreach (BetItemElement betItemElement in BetData)
-                        value += betItemElement.Symbol == lastValue ? betItemElement.Symbol : betItemElement.Symbol + Settings.Separator;
+                    // Only the final element gets no separator, so with symbols "1", "X", "1" the
+                    // result is "1" + Separator + "X" + Separator + "1".
+                    int lastIndex = BetData.Count - 1;
+                    for (int i = 0; i < BetData.Count; i++)
+                        value += i == lastIndex ? BetData[i].Symbol : BetData[i].Symbol + Settings.Separator;
                     return value;
                 }
                 #endregion
