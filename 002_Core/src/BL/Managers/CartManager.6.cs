@@ -35,7 +35,7 @@ namespace Core.BL.Managers
 
             #region устаревшие состояния ставок
 
-            var betIds = (from ci in c.Items.Values select ci.Id).ToList();
+            var betIds = (from ci in c.Items.Values select ci.EventId).ToList();
 
             var events = from st in d.Values from ch in st.Championships.Values from ev in ch.Events.Values where betIds.Contains(ev.Id) select ev;
 
