@@ -211,10 +211,16 @@ namespace Core.BL.Managers
                         {
                             HelpdeskManager.lastMessageTimestamp = current.CreationTimestamp;
                         }
-                        // Messages from this reply are appended without an id check and without
-                        // raising MessagesChanged.
-                        HelpdeskManager.Messages.Add(current);
+                        // Messages already in the list are skipped by id, as in ListMessagesTaskAsync.
+                        if (HelpdeskManager.Messages.Where((HelpdeskMessage a) => a.Id == current.Id).FirstOrDefault<HelpdeskMessage>() == null)
+                        {
+                            HelpdeskManager.Messages.Add(current);
+                        }
                     }
+                }
+                if (addMessageCompletedEventArg.Messages.Count > 0)
+                {
+                    HelpdeskManager.messagesChanged();
                 }
             }
             HelpdeskManager.UpdateBannedState(addMessageCompletedEventArg);
