@@ -35,6 +35,7 @@ namespace Core.BL.Managers
 
     public static void UpdateGeneralSettings(GeneralSettings NewSettings)
     {
+      currentUserSettings = NewSettings;
       if (GeneralSettingsChangedEvent != null)
         GeneralSettingsChangedEvent(CurrentUserSettings);
     }
