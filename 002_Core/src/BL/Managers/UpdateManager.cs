@@ -418,12 +418,13 @@ namespace Core.BL.Managers
                     // Completion is judged only by byte count against Content-Length; an empty
                     // body (0 of 0) never counts as completed. If neither branch matches after a
                     // normal exit, e.g. the stream ended early without cancellation, the state
-                    // stays Downloading, which blocks further downloads and ResetState until
-                    // something else changes it.
+                    // becomes DownloadError so that later downloads and ResetState are not blocked.
                     if (_completed > 0 && _completed == _total)
                         SetState(StateEnum.DownloadCompleted, "");
                     else if (token.IsCancellationRequested)
                         SetState(StateEnum.DownloadCanceled, f.a(28490));
+                    else if (state == StateEnum.Downloading)
+                        SetState(StateEnum.DownloadError, "");
                 }
 
             }
