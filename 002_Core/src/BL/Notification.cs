@@ -79,12 +79,12 @@ namespace Core.BL
 		}
 
 		/// <summary>
-		/// This hash is per instance, not per Id, so equal notifications can hash differently and
-		/// hashed sets or dictionary keys may hold duplicates.
+		/// This hash is derived from the Id, so equal notifications hash alike in
+		/// hashed sets and dictionary keys.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Id.GetHashCode();
 		}
 
 		public override string ToString()
