@@ -62,6 +62,11 @@ namespace Core.BL
 			}
 		}
 
+		public override int GetHashCode ()
+		{
+			return Id.GetHashCode ();
+		}
+
 		/// <summary>
 		/// Keys match the ones FromJSON reads, so the output can be parsed back.
 		/// </summary>
