@@ -131,5 +131,21 @@ namespace Core.Tests
 			Assert.Equal(new long[] { 1031 }, after.Reply.Values.SelectMany(s => s.Championships.Values).SelectMany(c => c.Events.Keys));
 			Assert.Empty(sameDay.Reply);
 		}
+
+		[Fact]
+		public void AnEventOpenedFromTheListKeepsItsKickOffTimeOutsideTheServersZone()
+		{
+			Core.BL.Managers.TimeZoneManager.CurrentTimeZone = Core.BL.Managers.TimeZoneManager.TimeZonesList.First(zone => zone.ZoneTotalMinutes == 0);
+			try
+			{
+				var listed = new SportEvent(1, "Home", "Away") { BeginTime = new DateTime(2024, 5, 1, 18, 0, 0) };
+
+				Assert.Equal(listed.BeginTime, ((SportEvent)listed.Clone()).BeginTime);
+			}
+			finally
+			{
+				Core.BL.Managers.TimeZoneManager.ResetTimeZone();
+			}
+		}
 	}
 }

@@ -246,9 +246,8 @@ namespace Core.BL
 
         /// <summary>
         /// The clone gets no parent, so it is not registered in any championship. It gets empty
-        /// odds collections and copies only the listed fields. BeginTime is copied through its
-        /// shifting getter and setter, so the clone's BeginTime differs from the source's by the
-        /// zone adjustment.
+        /// odds collections and copies only the listed fields. BeginTime is copied from the stored
+        /// field, so the clone's BeginTime matches the source's.
         /// </summary>
         public object Clone()
         {
@@ -261,7 +260,7 @@ namespace Core.BL
                 IntermediateScores = IntermediateScores,
                 AdditionalScore = AdditionalScore,
                 AdditionalTime = AdditionalTime,
-                BeginTime = BeginTime,
+                BeginTime = beginTime,
                 Status = Status,
                 BettingStatus = BettingStatus,
                 TvChannel = TvChannel
