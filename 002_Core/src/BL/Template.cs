@@ -255,11 +255,8 @@ namespace Core.BL
 					string labelPart = part.FillByData(jsonObject, out labelNumericValue);
 					if (labelPart == null)
 					{
-						// A part whose tag cannot be resolved nulls the whole name, and later
-						// parts append to null, which becomes "", so the item is dropped by the
-						// empty-name check below.
-						name = null;
-						continue;
+						// A part whose tag cannot be resolved drops the whole item.
+						return null;
 					}
 					if (labelNumericValue != null)
 					{
