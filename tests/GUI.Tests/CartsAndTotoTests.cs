@@ -205,18 +205,14 @@ namespace GUI.Tests
 				fixture.LogIn("toto@test.example", "toto-pass");
 				phone.Run("tap layout_menu_toto");
 				phone.Run("item toto_types_list 0");
-				// All three outcomes of the first event and none of the other two: as many picks as events, so the
-				// button lets the slip through (3 lines, least stake 30) and the screen itself must refuse it.
+				// All three outcomes of the first event and none of the other two: as many picks as events, but two
+				// events have none, so the slip counts no selection (3 lines, least stake 30) and can't be paid.
 				phone.Run("tap first_checkbox");
 				phone.Run("tap draw_checkbox");
 				phone.Run("tap second_checkbox");
 				Assert.Contains("toto_min_bet_value \"30 €\"", phone.Run("type fragment_checkout_bottom__edit_text 30"));
 
-				string refused = phone.Run("tap activity_current_toto_items__btn_checkout");
-
-				Assert.StartsWith("== CurrentTotoItems ", refused);
-				Assert.Contains("The bet was not placed", refused);
-				phone.Run("tap \"OK\"");
+				Assert.Contains(" is disabled", phone.Run("tap activity_current_toto_items__btn_checkout"));
 			}
 			finally
 			{

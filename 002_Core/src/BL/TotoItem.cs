@@ -204,12 +204,12 @@ namespace Core.BL
                     else
                         continue;
 
-                    CheckedBets += CheckedVariants;
+                    CheckedBets++;
                 }
             }
 
-            // CheckedBets sums picks rather than counting matches, so this test can pass while
-            // some match has no pick. One match with three picks and two empty ones gives 3 ≥ 3.
+            // CheckedBets counts matches that have at least one pick, so this test passes only
+            // when every match has a pick.
             if (CheckedBets > 0 && CheckedBets >= BetChampsList.Values.SelectMany(c => c.BetsList.Values).ToList().Count)
                 SelectedVariantsCount = (int)Count;
             else
