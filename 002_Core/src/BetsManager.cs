@@ -69,7 +69,8 @@ BL.Managers
 					{
 						// For a Plus reference, the coefficient's own name (added first) is
 						// replaced by the reference's name and value.
-						result.RemoveAt(0);
+						if (result.Count > 0)
+							result.RemoveAt(0);
 						if (reference.Value > 0)
 							result.Add(string.Format("{0} / {1}", reference.Name, reference.Value.ToString()));
 						else
