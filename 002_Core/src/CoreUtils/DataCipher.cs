@@ -72,7 +72,9 @@ namespace Core.CoreUtils
                 using (CryptoStream cs = new CryptoStream(ms, cryptoTransform, CryptoStreamMode.Read))
                 {
                     var decrypted = new Byte[data.Length];
-                    cs.Read(decrypted, 0, decrypted.Length);
+                    int total = 0, read;
+                    while (total < decrypted.Length && (read = cs.Read(decrypted, total, decrypted.Length - total)) > 0)
+                        total += read;
 
                     ms.Close();
                     cs.Close();
