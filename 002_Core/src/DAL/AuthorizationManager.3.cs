@@ -110,7 +110,7 @@ namespace Core.DAL
                     if (HasOptionalAttribute(data, "last_name", typeof(string), "get_account_details_root_details"))
                         result.LastName = Convert.ToString((data as Dictionary<string, object>)["last_name"]);
                     if (HasOptionalAttribute(data, "id_сurrency", typeof(string), "get_account_details_root_details"))
-                        result.IdCurrency = (long)(data as Dictionary<string, object>)["id_сurrency"];
+                        result.IdCurrency = Convert.ToInt64((data as Dictionary<string, object>)["id_сurrency"], culture);
                     if (HasOptionalAttribute(data, "email", typeof(string), "get_account_details_root_details"))
                         result.Email = Convert.ToString((data as Dictionary<string, object>)["email"]);
                     if (HasOptionalAttribute(data, "id_country", typeof(long), "get_account_details_root_details"))
@@ -124,7 +124,7 @@ namespace Core.DAL
                     if (HasOptionalAttribute(data, "subscribed_to_news", typeof(long), "get_account_details_root_details"))
                         result.SubscribedToNews = ((long)(data as Dictionary<string, object>)["subscribed_to_news"] == 1);
                     if (HasOptionalAttribute(data, "id_lang", typeof(string), "get_account_details_root_details"))
-                        result.IdLang = (long)(data as Dictionary<string, object>)["id_lang"];
+                        result.IdLang = Convert.ToInt64((data as Dictionary<string, object>)["id_lang"], culture);
                     if (HasOptionalAttribute(data, "phone_pass", typeof(string), "get_account_details_root_details"))
                         result.PhonePass = Convert.ToString((data as Dictionary<string, object>)["phone_pass"]);
                     if (HasOptionalAttribute(data, "phone", typeof(string), "get_account_details_root_details"))
