@@ -127,11 +127,11 @@ public partial class BetsManager
                                 bet.PDraw = Convert.ToDouble(t1["pdraw"]);
                             if (BaseParser.HasOptionalAttribute(t1, "psecond", typeof(double), prefixbet))
                                 bet.PSecond = Convert.ToDouble(t1["psecond"]);
-                            // "win" is optional for setting the checked flags above but required
-                            // here, so a bet with no "win" reaches the catch and is dropped.
+                            // "win" is optional here as above, so a bet with no "win" keeps its
+                            // default Win.
                             // Values other than 1, 2 or 3 set no flag.
-                            BaseParser.CheckAttribute(t1, "win", typeof(long), prefixbet);
-                            bet.Win = (long)t1["win"];
+                            if (BaseParser.HasOptionalAttribute(t1, "win", typeof(long), prefixbet))
+                                bet.Win = (long)t1["win"];
                             BaseParser.CheckAttribute(t1, "sportIdS", typeof(long), prefixbet);
                             bet.IdSport = (long)t1["sportIdS"];
                             BaseParser.CheckAttribute(t1, "cIdS", typeof(long), prefixbet);
