@@ -38,12 +38,14 @@ namespace Core.DAL
 						long order = 0L;
 						if (BaseParser.HasOptionalAttribute (pair.Value, global::f.a(30501), typeof(long), rowPath))
 							order = (long)((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(30501)]);
-						// name and orderPriority are fields, not locals, so a value read from one
-						// row carries over to later rows that omit the attribute.
+						// Each row starts from the name and orderPriority passed in, so a value read
+						// from one row does not carry over to later rows that omit the attribute.
+						string rowName = name;
+						long? rowOrderPriority = orderPriority;
 						if (BaseParser.HasOptionalAttribute (pair.Value, global::f.a(19122), typeof(string), rowPath))
-							name = global::System.Convert.ToString ((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(19122)]);
+							rowName = global::System.Convert.ToString ((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(19122)]);
 						if (BaseParser.HasOptionalAttribute (pair.Value, global::f.a(32481), typeof(string), rowPath))
-							orderPriority = new long? ((long)((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32481)]));
+							rowOrderPriority = new long? ((long)((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32481)]));
 						long key;
 						// Row keys must be numeric because they become group keys and Id parts.
 						if (!global::System.Int64.TryParse (pair.Key, out key))
@@ -67,7 +69,7 @@ namespace Core.DAL
 							parentKey,
 							global::f.a(22492),
 							key.ToString ()
-						}) : key.ToString (), name, order, parentId, orderPriority, null);
+						}) : key.ToString (), rowName, order, parentId, rowOrderPriority, null);
 						if (BetsManager._me.Templates.ContainsKey (groupTypeId)) {
 							List<global::Core.BL.BetsGroup> groups = BetsManager._me.Templates[groupTypeId].FillByData (key, (pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32486)] as global::System.Collections.Generic.Dictionary<string, object>);
 							try {
@@ -91,7 +93,7 @@ namespace Core.DAL
 								if (groupTypeId == 69L) {
 									if (!global::System.String.IsNullOrEmpty (betsGroup.Name))
 										container.Name = betsGroup.Name;
-								} else if (global::System.String.IsNullOrWhiteSpace (name) && !global::System.String.IsNullOrEmpty (betsGroup.Name)) {
+								} else if (global::System.String.IsNullOrWhiteSpace (rowName) && !global::System.String.IsNullOrEmpty (betsGroup.Name)) {
 									row.Name = betsGroup.Name;
 								}
 								betsGroup.Parent = row;
