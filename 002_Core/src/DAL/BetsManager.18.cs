@@ -60,7 +60,7 @@ namespace Core.DAL
                                     long? optionalId = null;
                                     if (BaseParser.HasOptionalAttribute(item.Value, global::f.a(32481), typeof(string), context))
                                     {
-                                        optionalId = new long?((long)(item.Value as Dictionary<string, object>)[global::f.a(32481)]);
+                                        optionalId = new long?(long.Parse(Convert.ToString((item.Value as Dictionary<string, object>)[global::f.a(32481)])));
                                     }
                                     // Rows are awaited one at a time, so they are handed on in the
                                     // order of the dictionary.
