@@ -8,7 +8,7 @@ using GetSportsCompletedEventArgs = Core.BL.Managers.BetsManager.GetSportsComple
 
 namespace Core.DAL
 {
-    public class BetsManager
+    public partial class BetsManager
     {
         public async Task<GetSportsCompletedEventArgs> GetSports(ApiCallCompletedEventArgs r)
         {
