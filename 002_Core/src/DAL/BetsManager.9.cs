@@ -82,9 +82,9 @@ namespace Core.DAL
             // Необязательный параметр
             if (json.HasOptionalAttribute("updated", typeof (Dictionary<string, object>)))
             {
-                // Entries under "updated" go into the same index as the main templates, so an id
-                // that appears in both throws on Add; the catch reports it and keeps the first
-                // entry.
+                // Entries under "updated" go into the same index as the main templates; an id that
+                // appears in both replaces the main entry, keeping its visual groups and name
+                // translations with the updated output translations.
                 foreach (var template in json["updated"] as Dictionary<string, object>)
                 {
                     try
@@ -95,12 +95,27 @@ namespace Core.DAL
                             typeof (Dictionary<string, object>), pref))
                         {
                             // These entries carry only output translations, so the visual groups
-                            // and name translations are null.
-                            var tpl = new Template(long.Parse(template.Key), null, null,
+                            // and name translations come from the main template, or are null.
+                            long id = long.Parse(template.Key);
+                            List<object> groups = null;
+                            Dictionary<string, object> names = null;
+                            object baseValue;
+                            var baseTpl = (json["templates"] as Dictionary<string, object>).TryGetValue(template.Key, out baseValue)
+                                ? baseValue as Dictionary<string, object>
+                                : null;
+                            if (templateIndex.ContainsKey(id) && baseTpl != null)
+                            {
+                                object v;
+                                if (baseTpl.TryGetValue("visual_groups", out v))
+                                    groups = v as List<object>;
+                                if (baseTpl.TryGetValue("name_translates", out v))
+                                    names = v as Dictionary<string, object>;
+                            }
+                            var tpl = new Template(id, groups, names,
                                 (template.Value as Dictionary<string, object>)["output_template_translates"]
                                     as Dictionary
                                         <string, object>);
-                            templateIndex.Add(tpl.Id, tpl);
+                            templateIndex[tpl.Id] = tpl;
                         }
                     }
                     catch (Exception ex)
