@@ -501,15 +501,15 @@ namespace Core.DAL
 
 			if (CacheResult)
 			{
-				// Caching is skipped when nothing new or modified arrived. NewOrModifiedItems must
-				// not be null here, which holds only while parsing succeeded, because a parse
-				// failure sets SportsList to null.
-				if (tasks.Count > 0 && tasks[0].Result.NewOrModifiedItems.Count > 0)
+				// Caching is skipped when nothing new or modified arrived. NewOrModifiedItems is
+				// null when a request or its parsing failed, because a parse failure sets
+				// SportsList to null, so such a result is not cached.
+				if (tasks.Count > 0 && tasks[0].Result.NewOrModifiedItems != null && tasks[0].Result.NewOrModifiedItems.Count > 0)
 				{
 					CachingManager.CacheScoresToDataBase(tasks[0].Result, date, LanguageMapper.CurrentLanguage);
 				}
 
-				if (tasks.Count > 1 && tasks[1].Result.NewOrModifiedItems.Count > 0)
+				if (tasks.Count > 1 && tasks[1].Result.NewOrModifiedItems != null && tasks[1].Result.NewOrModifiedItems.Count > 0)
 				{
 					// The neighbour result is cached under its own server day, date plus the
 					// shift, not under date, so each cached row keeps the day it was requested
@@ -562,14 +562,18 @@ namespace Core.DAL
 							}
 							else
 							{
-								storage[sportType.Id].Championships.Add(championship.Id, new Championship(championship.Id, championship.Name, sportType));
+								Championship created = new Championship(championship.Id, championship.Name, storage[sportType.Id]);
+								if (!storage[sportType.Id].Championships.ContainsKey(championship.Id))
+									storage[sportType.Id].Championships.Add(championship.Id, created);
 								storage[sportType.Id].Championships[championship.Id].Events.Add(sportEvent.Id, sportEvent);
 							}
 						}
 						else
 						{
 							storage.Add(sportType.Id, new SportType(sportType.Id, sportType.Name));
-							storage[sportType.Id].Championships.Add(championship.Id, new Championship(championship.Id, championship.Name, sportType));
+							Championship created = new Championship(championship.Id, championship.Name, storage[sportType.Id]);
+							if (!storage[sportType.Id].Championships.ContainsKey(championship.Id))
+								storage[sportType.Id].Championships.Add(championship.Id, created);
 							storage[sportType.Id].Championships[championship.Id].Events.Add(sportEvent.Id, sportEvent);
 						}
 					}
@@ -601,7 +605,18 @@ namespace Core.DAL
 				storage.Clear();
 
 				foreach (var sport in sortedSports)
+				{
+					foreach (var sChamp in sport.Championships.Values)
+						sChamp.Events = (from sEvent in sChamp.Events.Values
+														orderby sEvent.BeginTime
+														select sEvent).ToDictionary(k => k.Id);
+
+					sport.Championships = (from sChampionship in sport.Championships.Values
+																	orderby sChampionship.Name
+																	select sChampionship).ToDictionary(k => k.Id);
+
 					storage.Add(sport.Id, sport);
+				}
 			}
 		}
 
