@@ -169,7 +169,7 @@ namespace Core.DAL
             {
                 if (args.Error == null)
                 {
-                    BaseParser.CheckAttribute(args.Reply, "status", typeof (string));
+                    BaseParser.CheckAttribute(args.Reply, "status", typeof (long));
                     // The numeric status is cast through long and then int to map it onto
                     // UpdateStatus.
                     userSettingEventArgs.Status = (Core.BL.Managers.SettingsManager.UpdateUserSettingEventArgs.UpdateStatus) (int) (long) args.Reply["status"];
