@@ -112,7 +112,7 @@ namespace Core.DL
             }
             else if(authorizationMode == AuthorizationManager.AuthorizationModeEnum.LOGIN)
             {
-                uri += "&Login=" + 1;
+                uri += "&Login=" + 1 + "&username=";
             }
 
             // The card number is appended directly after whatever key the mode branch wrote.
