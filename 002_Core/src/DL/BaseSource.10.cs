@@ -68,8 +68,8 @@ namespace Core.DL
                     semaphoreEntered = true;
 
                     int attempt = 0;
-                    // The body is built once, before the retry loop, and the same HttpContent
-                    // instance is attached to the request for every server tried.
+                    // The body is built once, before the retry loop, and each request for a
+                    // server gets a new HttpContent holding a copy of the built bytes.
                     HttpContent content = null;
                     if (files != null)
                     {
@@ -96,6 +96,8 @@ namespace Core.DL
                         content = new FormUrlEncodedContent(parameters);
                     }
 
+                    byte[] contentBytes = content != null ? await content.ReadAsByteArrayAsync() : null;
+
                     // The loop allows one attempt more than the number of CoreIPs. With 3
                     // addresses, at most 4 attempts are made, unless TakeServer returns null
                     // first.
@@ -112,7 +114,10 @@ namespace Core.DL
                             HttpRequestMessage request = new HttpRequestMessage(method, requestUrl);
                             _addHeadersToHttpRequest(request, UserAgent, authToken, sessionId);
                             if (content != null)
-                                request.Content = content;
+                            {
+                                request.Content = new ByteArrayContent(contentBytes);
+                                request.Content.Headers.ContentType = content.Headers.ContentType;
+                            }
 
                             using (HttpResponseMessage response = await HttpClientInstance.SendAsync(request, requestToken))
                             {
