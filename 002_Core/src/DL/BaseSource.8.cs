@@ -68,23 +68,19 @@ namespace Core.DL
 						List<Task<Tuple<List<CoreServer>, List<CoreWebsocketServer>, List<string>>>> runningPings =
 							CoreSources.Select(server => GetSourcesCoreServersFromSingle(server, client, cts.Token)).ToList();
 
-						int taskIndex = 0;
-
 						// WhenAny over the shrinking list visits each source once in completion
-						// order. Each finished result is merged as it arrives, and the last one
-						// decides sourcesUpdated.
-						while (taskIndex < runningPings.Count)
+						// order. Each finished result is merged as it arrives, and any merge that
+						// reports a change sets sourcesUpdated.
+						while (runningPings.Count > 0)
 						{
 							Task<Tuple<List<CoreServer>, List<CoreWebsocketServer>, List<string>>> active = 
 								await Task.WhenAny(runningPings);
 
 							if (active != null)
 							{
-								sourcesUpdated = UpdateSources(active.Result);
+								sourcesUpdated |= UpdateSources(active.Result);
 								runningPings.Remove(active);
 							}
-
-							taskIndex++;
 						}
 					}
 				}
