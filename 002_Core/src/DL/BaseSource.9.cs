@@ -82,6 +82,7 @@ namespace Core.DL
 			{
 				while (true)
 				{
+					var retryAfterError = false;
 					try
 					{
 						var result = await ApiCheckTask(System.Threading.CancellationToken.None);
@@ -95,9 +96,14 @@ namespace Core.DL
 					}
 					catch (Exception e)
 					{
-						// An exception here does not end the loop; the next check starts at once,
-						// with no wait.
+						// An exception here does not end the loop; the next check starts after
+						// the same wait.
 						Logging.Error(e.Message);
+						retryAfterError = true;
+					}
+					if (retryAfterError)
+					{
+						await System.Threading.Tasks.Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(TimeSpan.FromSeconds(45)); });
 					}
 				}
 			}
