@@ -147,7 +147,7 @@ namespace Core.DL
 		/// <param name="sslPolicyErrors">Ssl policy errors.</param>
 		private static bool ValidateServerCertificate(object message,System.Security.Cryptography.X509Certificates.X509Certificate cert,System.Security.Cryptography.X509Certificates.X509Chain chain,System.Net.Security.SslPolicyErrors sslPolicyErrors)
 		{
-			return (sslPolicyErrors & ~System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch) == System.Net.Security.SslPolicyErrors.None;
+			return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
 		}
 
 		/// <summary>
