@@ -184,9 +184,9 @@ namespace Core.DL
                 {
 
 					// The "&" is added only when there is at least one id, so the next field joins
-					// cleanly. With no ids, the result begins with "ids=" and has nothing after
-					// it.
-					var ids = "ids={0}" + (eventIds.Count() > 0 ? "&" : "");
+					// cleanly. With no ids, the result is "ids=&include_parts=1" with nothing
+					// after it.
+					var ids = "ids={0}&include_parts=1" + (eventIds.Count() > 0 ? "&" : "");
 					string url = string.Format(ids, string.Join(",", eventIds.OrderBy(a => a).ToArray()));
                     url += GetModifyDateParam(md);
 					// Here the test suffix is appended before the base address and method are put
