@@ -428,10 +428,9 @@ namespace Core.DL
                 Uri.EscapeDataString(accessToken),
                 id,
                 pos);
-            // The linked value here is not passed through DOUBLE_FORMAT, so its text follows the
-            // current culture, unlike the live calls.
+            // The linked value uses the same format as the live calls.
             if (linkedValue != null)
-                param += String.Format(LINKED_VALUE_PART, linkedValue.Value);
+                param += String.Format(LINKED_VALUE_PART, linkedValue.Value.ToString(DOUBLE_FORMAT));
             param += GetLangUrlParam(LangIso3, false);
             return GetApiRequestTask(param, token);
         }
