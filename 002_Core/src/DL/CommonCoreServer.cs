@@ -87,7 +87,7 @@ namespace Core.DL
 
 		public object Clone()
 		{
-			return new CommonCoreServer(Ip, Scheme, Port, Weight, Priority);
+			return MemberwiseClone();
 		}
 
 		/// static methods
@@ -154,8 +154,8 @@ namespace Core.DL
 		}
 			
 		/// <summary>
-		/// Also hides the base method; ICloneable.Clone on a CoreServer still returns a plain
-		/// CommonCoreServer.
+		/// Also hides the base method; ICloneable.Clone on a CoreServer also returns a
+		/// CoreServer.
 		/// </summary>
 		public new object Clone()
 		{
@@ -189,7 +189,7 @@ namespace Core.DL
 		}
 
 		/// <summary>
-		/// Hides the base method; ICloneable.Clone still builds a base CommonCoreServer.
+		/// Hides the base method; ICloneable.Clone also returns a CoreWebsocketServer.
 		/// </summary>
 		public new object Clone()
 		{
