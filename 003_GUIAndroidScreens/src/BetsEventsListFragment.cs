@@ -27,6 +27,7 @@ namespace GUIAndroid.Screens
     List<long> lstCollapsedGroups = new List<long>();
     long[] lChampionshipIds = new long[] { };
     DateTime? lastCachingDate;
+    DateTime? lastFetchDate;
     Dictionary<long, Championship> championships = new Dictionary<long, Championship>();
     int iFilterDateBeginIndex;
     #region ViewControls
@@ -169,6 +170,7 @@ namespace GUIAndroid.Screens
           {
             dctSourceSports = eventsChampsTaskResult.Reply;
             lastCachingDate = DateTime.UtcNow;
+            lastFetchDate = lastCachingDate;
           }
           AdjustRefreshMenuItem();
           if (!token.IsCancellationRequested)
@@ -233,7 +235,7 @@ namespace GUIAndroid.Screens
           // A championship passes this step only if at least one of its events begins before the
           // cutoff. The next step keeps only those events.
           Dictionary<long, Championship> dictionary1 = sport.Championships
-             .Where(c => c.Value.Events.Count(champEvent =>
+             .Where(c => lChampionshipIds.Contains(c.Value.Id) && c.Value.Events.Count(champEvent =>
              champEvent.Value.BeginTime < beginTimeRestriction) > 0)
              .ToDictionary(c => c.Value.Id, c => c.Value);
           foreach (Championship championship in dictionary1.Values)
@@ -251,7 +253,8 @@ namespace GUIAndroid.Screens
         else
         {
           foreach (var championship in sport.Championships)
-            dctFilteredSource.Add(championship.Key, championship.Value);
+            if (lChampionshipIds.Contains(championship.Value.Id))
+              dctFilteredSource.Add(championship.Key, championship.Value);
         }
         if (sportType.Championships.Count > 0) tmp.Add(sportType.Id, sportType);
       }
@@ -308,7 +311,7 @@ namespace GUIAndroid.Screens
     {
       try
       {
-        var championship = championships.ElementAt(q.GroupPosition).Value;
+        var championship = dctFilteredSource.ElementAt(q.GroupPosition).Value;
         var champEvent = (championship.Events.ElementAt(q.ChildPosition)).Value;
         ((IEventSelectionListener)Activity).EventSelected(champEvent);
       }
@@ -345,10 +348,10 @@ namespace GUIAndroid.Screens
       // only while the fragment is resumed.
       CartManager.CartChanged += handleCartChanged;
       handleCartChanged();
-      // Data is reloaded when nothing is in memory, or when the last network fetch is older than
-      // dataExpirationTime seconds (600 s, ten minutes).
+      // Data is reloaded when nothing is in memory, when no network fetch is recorded, or when the
+      // last network fetch is older than dataExpirationTime seconds (600 s, ten minutes).
       if (dctSourceSports.Count < 1 ||
-          (lastCachingDate.HasValue && lastCachingDate.Value < DateTime.UtcNow.AddSeconds(-dataExpirationTime)))
+          (!lastFetchDate.HasValue || lastFetchDate.Value < DateTime.UtcNow.AddSeconds(-dataExpirationTime)))
       {
         await loadBetsSources();
         if (dctSourceSports.Count > 0)
