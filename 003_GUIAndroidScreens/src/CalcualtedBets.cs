@@ -329,15 +329,17 @@ namespace GUIAndroid.Screens
 		async void DecreaseDaybutton_Click (object sender, EventArgs e)
 		{
 			// IndexOf returns -1 when the selected day is no longer among the known days, and the
-			// click then does nothing. Unlike NextDayButton_Click, this method does not reset
-			// pageIndex before loading.
+			// click then does nothing. Like NextDayButton_Click, this method resets pageIndex
+			// before loading.
 			var selected = availableDates.Keys.ToList ().IndexOf(selectedDateTime.Value);
 
 			if (selected > -1) {
 				selected--;
 
-				if (selected > -1)
+				if (selected > -1) {
+					pageIndex = 1;
 					await LoadData(availableDates.Keys.ElementAt (selected), true);
+				}
 			}
 		}
 
