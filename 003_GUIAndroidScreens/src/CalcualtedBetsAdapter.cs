@@ -64,6 +64,7 @@ namespace GUIAndroid.Screens
 					tvName.Text = item.Name;
 					break;
 				case CommonBet.BetTypes.TextDescriptionBet:
+					tvName.Text = "";
 					break;
 				case CommonBet.BetTypes.ValueBet:
 					tvName.Text = item.Name;
