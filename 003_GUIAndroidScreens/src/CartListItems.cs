@@ -279,8 +279,9 @@ namespace GUIAndroid.Screens
 
             SetAnalyticsScreen("");
             HighlightItem(MenuItemId.Cart);
-            // This subscription is paired with the unsubscribe in OnStop. Each resume adds a
-            // handler, which is removed only when the screen stops.
+            // This subscription is paired with the unsubscribe in OnStop. Any handler left from
+            // an earlier resume is removed first, so only one stays subscribed until the screen stops.
+            CartManager.CartChanged -= FillListItems;
             CartManager.CartChanged += FillListItems;
 
             if (AuthorizationManager.IsAuthorized)
