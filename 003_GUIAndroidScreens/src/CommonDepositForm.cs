@@ -76,7 +76,7 @@ namespace GUIAndroid.Screens
             FindViewById<TextView>(Resource.Id.headerText).SetText(Resource.String.financesDeposit);
 
             // The button stays usable until CreateForm disables it; a click before the form exists
-            // would call SubmitForm on a null paymentFormBuilder.
+            // is ignored by the click handler.
             proceedButton.Click += proceedButton_Click;
         }
 
@@ -188,6 +188,9 @@ namespace GUIAndroid.Screens
 
         async void proceedButton_Click(object sender, EventArgs e)
         {
+            if (paymentFormBuilder == null)
+                return;
+
             var progressDialog = ProgressDialog.Show(this, this.GetString (Resource.String.pleaseWait), GetString (Resource.String.sendingCommonDepositRequest), true);
 
 
