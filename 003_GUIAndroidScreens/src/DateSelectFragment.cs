@@ -240,8 +240,8 @@ namespace GUIAndroid.Screens
 
             initialDate = e;
 
-            // The picked date itself, not the first of its month, becomes the active month.
-            calendar.Init(e, maxDate, itemsCount);
+            // The first of the picked month becomes the active month.
+            calendar.Init(minDate, maxDate, itemsCount);
         }
 
         public override void OnAttach(Context context)
