@@ -139,7 +139,9 @@ namespace GUIAndroid.Screens
                     // Details are appended on a new line only when they hold non-whitespace text.
                     if (!string.IsNullOrWhiteSpace(detailsErrorDescription))
                     {
-                        builder.SetMessage(string.Format("{0}\n{1}", generalErrorDescription, detailsErrorDescription));
+                        var message = new Android.Text.SpannableStringBuilder(generalErrorDescription + "\n");
+                        message.Append(detailsErrorDescription.StartsWith("<html>", StringComparison.Ordinal) ? Android.Text.Html.FromHtml(detailsErrorDescription) : new Android.Text.SpannableString(detailsErrorDescription));
+                        builder.SetMessage(message);
                     }
                     else
                     {
@@ -164,9 +166,16 @@ namespace GUIAndroid.Screens
                         // the send completes without throwing.
                         builder.SetNeutralButton(GetString(Resource.String.send_error_report), async (a, l) =>
                         {
-                            await ErrorReportingManager.SendErrorReport(CancellationToken.None, errorReport);
+                            try
+                            {
+                                await ErrorReportingManager.SendErrorReport(CancellationToken.None, errorReport);
 
-                            TriggerAnalyticsEvent(GAService.GAEventCategory.ErrorMessage, SettingsActivity.AnalyticsSentErrorReport);
+                                TriggerAnalyticsEvent(GAService.GAEventCategory.ErrorMessage, SettingsActivity.AnalyticsSentErrorReport);
+                            }
+                            catch (Exception ex)
+                            {
+                                LogAnalyticsException(ex);
+                            }
                         });
                     }
                     alertDialog = builder.Create();
@@ -176,9 +185,13 @@ namespace GUIAndroid.Screens
 
                 // Clearing the field on dismiss lets the next call build a fresh dialog even when
                 // its texts match the previous ones. This handler is subscribed only after Show.
-                alertDialog.DismissEvent += delegate
+                var shownDialog = alertDialog;
+                shownDialog.DismissEvent += delegate
                 {
-                    alertDialog = null;
+                    if (alertDialog == shownDialog)
+                    {
+                        alertDialog = null;
+                    }
                     TriggerAnalyticsEvent(GAService.GAEventCategory.ErrorMessage, SettingsActivity.AnalyticsDismissErrorMessage);
                 };
 

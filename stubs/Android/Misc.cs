@@ -93,6 +93,17 @@ namespace Android.Text
 		public override string ToString() => text;
 	}
 
+	/// <summary>Text built from pieces; only the text is shown.</summary>
+	public class SpannableStringBuilder : Java.Lang.Object, ISpanned
+	{
+		readonly System.Text.StringBuilder text;
+
+		public SpannableStringBuilder(string text) { this.text = new System.Text.StringBuilder(text); }
+
+		public SpannableStringBuilder Append(ICharSequence text) { this.text.Append(text?.ToString()); return this; }
+		public override string ToString() => text.ToString();
+	}
+
 	internal sealed class Spanned : Java.Lang.Object, ISpanned
 	{
 		readonly string text;

@@ -247,6 +247,7 @@ namespace GUI.Tests
 			Run("back");
 
 			Assert.Contains("The service is unavailable (code 5).", error);
+			Assert.DoesNotContain("<html>", error);
 			Assert.Contains(Area<Transport>().Reports, report => report.Contains("getTokenEx") && report.Contains("The account is blocked"));
 		}
 
