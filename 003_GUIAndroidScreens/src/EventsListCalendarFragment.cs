@@ -200,7 +200,7 @@ namespace GUIAndroid.Screens
 			Dictionary<DateTime, List<SportEvent>> tmpGamesList = new Dictionary<DateTime, List<SportEvent>>();
 			if (selectedIds != null)
 			{
-				filterMenuItem.SetIcon(Resource.Drawable.filter_enabled);
+				if (filterMenuItem != null) filterMenuItem.SetIcon(Resource.Drawable.filter_enabled);
 				// The filter keeps only events whose sport id is selected, and it drops days that
 				// are left with no events.
 				tmpGamesList =
@@ -210,7 +210,7 @@ namespace GUIAndroid.Screens
 			}
 			else
 			{
-				filterMenuItem.SetIcon(Resource.Drawable.filter);
+				if (filterMenuItem != null) filterMenuItem.SetIcon(Resource.Drawable.filter);
 				tmpGamesList = gamesList.ToDictionary(a => a.Key, a => a.Value);
 			}
 
