@@ -106,12 +106,12 @@ namespace GUIAndroid.Screens
             double expressSum;
             if (IsVip)
             {
-                // A VIP stake must be strictly above MaximumBet, so a stake equal to it leaves the
-                // button disabled.
+                // A VIP stake must be at least MaximumBet, so a stake equal to it enables the
+                // button.
                 btnCheckout.Enabled = expressSystem != null
                     && Utils.CurrencyStringToDouble(etExpressSum.Text, out expressSum)
                     && expressSum > 0
-                    && expressSum > expressSystem.MaximumBet
+                    && expressSum >= expressSystem.MaximumBet
                     && containsOrdinar == false;
             }
             else
