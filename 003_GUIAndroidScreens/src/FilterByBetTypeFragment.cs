@@ -54,7 +54,7 @@ namespace GUIAndroid.Screens
             base.OnSaveInstanceState(outState);
 
             outState.PutByteArray(EXTRA_ITEMS, Serializer.BinarySerializeObject(vGroups));
-            outState.PutLongArray(EXTRA_SELECTED, selectedItems);
+            outState.PutLongArray(EXTRA_SELECTED, adapter != null ? adapter.GetCheckedItemIds() : selectedItems);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
