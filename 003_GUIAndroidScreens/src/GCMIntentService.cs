@@ -39,7 +39,7 @@ namespace GUIAndroid.Screens
                 // in this process.
                 lock (locker)
                 {
-                    string token = InstanceID.GetInstance(this).GetToken("YOUR_GCM_SENDER_ID", "YOUR_GCM_TOKEN_SCOPE", null);
+                    string token = InstanceID.GetInstance(this).GetToken("YOUR_GCM_SENDER_ID", GoogleCloudMessaging.InstanceIdScope, null);
                     Log.Info("GCMIntentService", "GCM Registration Token: " + token);
                     this.SendRegistrationToServer(token);
                     // Topic subscription is tied to the token, so each new token must be

@@ -34,6 +34,11 @@ namespace Android.Gms.Gcm
 		}
 	}
 
+	public static class GoogleCloudMessaging
+	{
+		public const string InstanceIdScope = "GCM";
+	}
+
 	public class GcmPubSub : Java.Lang.Object
 	{
 		static GcmPubSub instance;
