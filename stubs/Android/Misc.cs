@@ -32,8 +32,8 @@ namespace Android.Text
 	[Flags]
 	public enum InputTypes
 	{
-		ClassText = 1, ClassNumber = 2, ClassPhone = 3, NumberFlagDecimal = 8192,
-		TextVariationEmailAddress = 32, TextVariationPassword = 128,
+		ClassText = 1, ClassNumber = 2, ClassPhone = 3, MaskClass = 15, NumberFlagDecimal = 8192,
+		TextVariationEmailAddress = 32, TextVariationPassword = 128, NumberVariationPassword = 16,
 	}
 
 	public enum SpanTypes { ExclusiveExclusive = 33, InclusiveExclusive = 17 }

@@ -322,9 +322,9 @@ namespace GUIAndroid
             }
             if (item.IsPassword)
             {
-                // OR-ing in the password variation keeps whatever input class was set above,
-                // including the numeric one.
-                txtTextInput.InputType |= InputTypes.TextVariationPassword;
+                // The password variation follows the input class set above: the number one for a
+                // numeric field, else the text one.
+                txtTextInput.InputType |= (txtTextInput.InputType & InputTypes.MaskClass) == InputTypes.ClassNumber ? InputTypes.NumberVariationPassword : InputTypes.TextVariationPassword;
             }
 
             // Input ids are taken from a counter reset on each CreateForm, so they are unique only
