@@ -159,7 +159,7 @@ initial:
 					.PutExtra(Core.Constants.IntentExtraPassword, SettingsManager.localSettings.GetString(Core.Constants.SettingKeyUserPassword, null))
 					.PutExtra(Core.Constants.IntentExtraSession, SettingsManager.localSettings.GetString(Core.Constants.SettingKeySession, null));
 				StartService(serviceIntent);
-				serviceIntent = new Intent(this.ApplicationContext, typeof(PeriodicTasksService));
+				serviceIntent = new Intent(serviceIntent);
 				serviceIntent.SetAction(Core.Constants.IntentActionLogin);
 				StartService(serviceIntent);
 			}
