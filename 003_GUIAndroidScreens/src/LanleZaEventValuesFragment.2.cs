@@ -38,6 +38,7 @@ namespace GUIAndroid.Screens
                 try
                 {
                     ((LanleZaEventValuesScreen)Activity).RunOnUiThread(() => {
+                        if (!(Activity is LanleZaEventValuesScreen)) return;
 
                         // Counting events show the minute and the "min" label on two lines; every
                         // other time type shows TimeName, which the Clock branch below then
