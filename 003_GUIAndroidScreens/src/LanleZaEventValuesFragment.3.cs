@@ -162,7 +162,8 @@ namespace GUIAndroid.Screens
                     var visualGroup = Template.VisualGroupsData.ContainsKey(groupId) ? Template.VisualGroupsData[groupId].Order : 0;
                     // The value is the number of bet containers that include this group. For
                     // example, if 3 of 10 containers list the id, the group maps to 3.
-                    visualGroups.Add(Template.VisualGroupsData[groupId], probableBets.Count(o => o.VisualGroupIdsList.Contains(groupId)));
+                    if (Template.VisualGroupsData.ContainsKey(groupId))
+                        visualGroups.Add(Template.VisualGroupsData[groupId], probableBets.Count(o => o.VisualGroupIdsList.Contains(groupId)));
                 }
 
                 ((IFilterableByBetTypes)Activity).ShowFilterRequested(visualGroups, ((LanleZaEventValuesScreen)Activity).selectedVisualGroups);
@@ -319,6 +320,8 @@ namespace GUIAndroid.Screens
 
         private async void DataSourceLocalProccessing()
         {
+            try
+            {
             await Task.Factory.StartNew(() =>
             {
                 switch (SettingsManager.LanleZaSortMode)
@@ -348,6 +351,11 @@ namespace GUIAndroid.Screens
                         break;
                 }
             });
+            }
+            catch (Exception ex)
+            {
+                LogAnalyticsException(ex);
+            }
         }
 
         private bool compareGroups(IParentObject v1)
