@@ -62,7 +62,7 @@ namespace GUIAndroid.Screens
 			}
 			catch (Exception ex)
 			{
-				throw new Exception(string.Format(Resources.GetString(Resource.String.errorIssue), ex.Message, ex.StackTrace));
+				LogAnalyticsException(ex);
 			}
 		}
 
