@@ -326,11 +326,12 @@ namespace GUIAndroid.Screens
 
                     if (!cancelAllActivityTasks.IsCancellationRequested)
                     {
-                        if (data != null)
+                        bool alreadyMerged = data != null;
+                        if (alreadyMerged)
                         {
                             await data.ApplyChanges(snapshotData3, null);
                         }
-                        await OnEventsReceived(snapshotData3);
+                        await OnEventsReceived(snapshotData3, alreadyMerged);
                     }
 
                     ToggleWebsocketIfNecesary();
