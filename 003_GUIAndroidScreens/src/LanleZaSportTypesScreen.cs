@@ -117,7 +117,7 @@ namespace GUIAndroid.Screens
 
 			// The preference holds seconds as a string; int.Parse throws if it is not numeric.
 			// Values below 30 are raised to 30, so "10" gives a 30 s interval.
-			dataAutorefreshInterval = int.Parse(PreferenceManager.GetDefaultSharedPreferences(this).GetString("autorefresh", AnalyticsConstants.LiveScreen));
+			dataAutorefreshInterval = int.Parse(PreferenceManager.GetDefaultSharedPreferences(this).GetString("autorefresh", AUTOREFRESH_INTERVAL.ToString()));
 			if (dataAutorefreshInterval < 30)
 				dataAutorefreshInterval = 30;
 

@@ -94,8 +94,6 @@ namespace GUIAndroid.Screens
 	public static class AnalyticsConstants
 	{
 		public const string LiveSportTypesScreen = "LiveSportTypes";
-		/// <summary>Default of the "autorefresh" preference: seconds between refreshes.</summary>
-		public const string LiveScreen = "1";
 		public const string ButtonRefresh = "ButtonRefresh";
 		public const string ButtonDeselectAll = "ButtonDeselectAll";
 		public const string ButtonSelectAll = "ButtonSelectAll";
