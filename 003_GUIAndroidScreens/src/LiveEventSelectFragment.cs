@@ -31,6 +31,7 @@ namespace GUIAndroid.Screens
         private ExpandableListView ExpandableListView;
         private LanleZaChampionshipsExpandableListAdapter ExpandableListViewAdapter;
         private long[] selectedSports;
+        private System.Timers.Timer listRedrawTimer;
 
         public static LiveEventSelectFragment NewInstance(long[] selectedSports)
         {
@@ -74,16 +75,19 @@ namespace GUIAndroid.Screens
 
             ExpandableListView.ChildClick += ExpandableListView_ChildClick;
 
-            // This local timer ticks every second only to redraw the list while visible; it is
+            // This view-scoped timer ticks every second only to redraw the list while visible; it is
             // separate from the inherited autorefreshTimer field that drives the countdown.
-            var autorefreshTimer = new System.Timers.Timer()
+            listRedrawTimer = new System.Timers.Timer()
             {
                 Interval = 1000,
                 Enabled = true
             };
-            autorefreshTimer.Elapsed += delegate
+            listRedrawTimer.Elapsed += delegate
             {
-                Activity.RunOnUiThread(delegate
+                var activity = Activity;
+                if (activity == null)
+                    return;
+                activity.RunOnUiThread(delegate
                 {
                     if (isVisible)
                         ExpandableListViewAdapter.NotifyDataSetChanged();
@@ -189,6 +193,17 @@ namespace GUIAndroid.Screens
         {
             base.OnStop();
             await saveData();
+        }
+
+        public override void OnDestroyView()
+        {
+            if (listRedrawTimer != null)
+            {
+                listRedrawTimer.Stop();
+                listRedrawTimer.Dispose();
+                listRedrawTimer = null;
+            }
+            base.OnDestroyView();
         }
 
         /// <summary>
