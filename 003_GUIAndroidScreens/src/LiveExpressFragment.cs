@@ -75,7 +75,7 @@ namespace GUIAndroid.Screens
                 double complexSum;
 
                 if (Utils.CurrencyStringToDouble(etExpressSum.Text, out complexSum))
-                    tvExpressMaxBetValue.Selected = complexSum > (GetExpress().MaximumBet) || (complexSum < AuthorizationManager.accountInfo.MinBetLive && complexSum > 0);
+                    tvExpressMaxBetValue.Selected = complexSum > (GetExpress()?.MaximumBet) || (complexSum < AuthorizationManager.accountInfo.MinBetLive && complexSum > 0);
                 else
                     tvExpressMaxBetValue.Selected = false;
 
