@@ -151,7 +151,11 @@ namespace GUIAndroid.Screens {
         // add an event handler for when automated data refresh periods elapse
         protected override void OnAutorefresh(object sender, System.Timers.ElapsedEventArgs args)
         {
-            Activity.RunOnUiThread(async () =>
+            var activity = Activity;
+            if (activity == null)
+                return;
+
+            activity.RunOnUiThread(async () =>
             {
                 // advance the autorefresh progress
                 autorefreshProgress++;
