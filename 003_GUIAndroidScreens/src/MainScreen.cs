@@ -174,7 +174,7 @@ namespace GUIAndroid.Screens
                     var serviceIntent = new Intent(this, typeof(PeriodicTasksService));
                     serviceIntent.SetAction(PeriodicTasksService.ACTION_CANCEL_UPDATE);
                     StartService(serviceIntent);
-                    isCheckforUpdateWhenLoad = false;
+                    isCheckforUpdateWhenLoad = true;
                 });
                 // The field is cleared on every dismissal, including the one done by the button,
                 // so ShowProgress builds a fresh dialog next time.
