@@ -25,14 +25,27 @@ namespace GUIAndroid.Screens
         /// </summary>
         public event EventHandler<DateTime> DateSelected = delegate { };
 
+        public MonthYearDialogFragment()
+        {
+        }
+
         public MonthYearDialogFragment(string title, DateTime initialDate)
         {
             this.mTitle = title;
             this.time = initialDate;
+            var args = new Bundle();
+            args.PutString("title", title);
+            args.PutLong("time", initialDate.Ticks);
+            this.Arguments = args;
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            if (this.Arguments != null)
+            {
+                this.mTitle = this.Arguments.GetString("title");
+                this.time = new DateTime(this.Arguments.GetLong("time"));
+            }
             var view = this.Activity.LayoutInflater.Inflate(Resource.Layout.month_year_picker, null);
 
             List<String> months;
