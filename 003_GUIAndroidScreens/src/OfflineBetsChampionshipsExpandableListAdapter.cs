@@ -177,16 +177,19 @@ namespace GUIAndroid.Screens
             {
                 var jo = results.Values;
 
-                using (jo)
-                {
-                    var o = jo.ToArray<Object>();
-                    // Rebuilt keyed by Id; two championships with the same Id would throw here.
-                    rialc.championships = o.Select(item => item.ToNetObject<Championship>()).ToDictionary(c => c.Id);
-                }
+                if (jo == null)
+                    rialc.championships = rialc.m_initial_championships;
+                else
+                    using (jo)
+                    {
+                        var o = jo.ToArray<Object>();
+                        // Rebuilt keyed by Id; two championships with the same Id would throw here.
+                        rialc.championships = o.Select(item => item.ToNetObject<Championship>()).ToDictionary(c => c.Id);
+                    }
 
                 rialc.NotifyDataSetChanged();
 
-                constraint.Dispose();
+                constraint?.Dispose();
                 results.Dispose();
             }
         }
