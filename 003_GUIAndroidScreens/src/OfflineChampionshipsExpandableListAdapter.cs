@@ -117,8 +117,8 @@ namespace GUIAndroid.Screens
                     {
 
                         // An id in longTextViewList skips rebuilding the extra-score text and only
-                        // makes the view visible.
-                        if (!longTextViewList.Contains(currentEvent.Id))
+                        // makes the view visible, when the view already holds this event's text.
+                        if (!longTextViewList.Contains(currentEvent.Id) || Convert.ToString(convertView.FindViewById(Resource.Id.ExtraScoreTextView).Tag) != currentEvent.Id.ToString())
                         {
                             
                             shortImageView.Visibility = ViewStates.Visible;
@@ -190,6 +190,7 @@ namespace GUIAndroid.Screens
                                 addSpacerInsteadNL = false;
                             }
                             nameTextView.TextFormatted = Html.FromHtml(extraScores.ToString());
+                            nameTextView.Tag = currentEvent.Id;
                         }
                         else
                         {
