@@ -135,11 +135,11 @@ namespace GUIAndroid.Screens
             etName.Enabled = false;
             etSubj.Enabled = false;
             HelpdeskManager.AuthorizeCompletedEventArgs res = await AuthorizeTask();
-            // A null result or a result without an error both count as success here and notify the
-            // listener.
+            // A result without an error counts as success here and notifies the listener; a null
+            // result notifies nothing.
             if (res != null && res.Error != null)
 				((this.Activity as SlidingMenuActivity)).ShowErrorDetails(Resource.String.unable_to_send_message, res.Error);
-            else
+            else if (res != null)
                 (this.Activity as IHelpdeskAuthorizationListener).AuthorizationCompleted();
             // The inputs are re-enabled even after an error, so the user can edit and retry.
             etSubj.Enabled = true;
