@@ -21,6 +21,10 @@ namespace GUIAndroid.Screens
         private AlertDialog alertDialog;
         private List<WinList> mPrizeList;
 
+        public PrizeDistributionDialogFragment()
+        {
+        }
+
         /// <summary>
         /// Title and list are kept only in fields, not in arguments, so they are not restored if
         /// Android recreates the fragment.
@@ -40,8 +44,8 @@ namespace GUIAndroid.Screens
             // SetView.
             View v = ((Activity)this.Activity).LayoutInflater.Inflate(Resource.Layout.PrizeDistributionDialog, null);
             listView = v.FindViewById<ListView>(Resource.Id.ListViewPrizeDistribution);
-            // The list is handed over as is; null or empty input reaches the adapter unchanged.
-            listView.Adapter = new PrizeDistributionAdapter(this.Activity, mPrizeList);
+            // A fragment recreated by Android has no list (it is kept only in a field), so it shows an empty one.
+            listView.Adapter = new PrizeDistributionAdapter(this.Activity, mPrizeList ?? new List<WinList>());
             
             builder.SetView(v);
 
