@@ -191,6 +191,12 @@ namespace GUIAndroid.Screens
 		    var result = await Core.BL.Managers.AuthorizationManager.GetRegistrationFormTaskAsync(cts.Token);
 
 		    ctsList.Remove(cts);
+
+		    if (View == null)
+		    {
+		        return false;
+		    }
+
 		    AdjustRefreshMenuItem();
 		    HideLoading();
 		    HideGeneralError();
