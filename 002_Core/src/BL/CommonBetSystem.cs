@@ -177,11 +177,8 @@ namespace Core.BL
 					return 0.0;
 				}
 
-				// A null Bonus makes the difference null, which maps to 0 rather than to the stake
-				// alone.
-				var rez = this.Sum.Value - b;
-
-				return rez == null ? 0.0 : rez.Value;
+				// A null Bonus counts as no bonus.
+				return this.Sum.Value - (b ?? 0.0);
 			}
 		}
 
@@ -226,6 +223,7 @@ namespace Core.BL
 					if (CommonCart.IsRaiseItemChangesEnabled)
 					{
 						this.OnPropertyChanged("IsBonusEnabled");
+						this.OnPropertyChanged("PotentialWin");
 					}
 				}
 			}
