@@ -275,8 +275,8 @@ namespace Core.BL.Managers
                 // server. Existing messages are kept and merged below.
                 HelpdeskManager.userInfo = new UserInfo(authorizeCompletedEventArg.Id, login, authorizeCompletedEventArg.State);
                 HelpdeskManager.sessionToken = authorizeCompletedEventArg.Token;
-                // Same timestamp tracking and id-based de-duplication as ListMessagesTaskAsync,
-                // but no MessagesChanged event is raised.
+                // Same timestamp tracking, id-based de-duplication and MessagesChanged event as
+                // ListMessagesTaskAsync.
                 using (Dictionary<long, HelpdeskMessage>.ValueCollection.Enumerator enumerator = authorizeCompletedEventArg.Messages.Values.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -291,6 +291,10 @@ namespace Core.BL.Managers
                             HelpdeskManager.Messages.Add(current);
                         }
                     }
+                }
+                if (authorizeCompletedEventArg.Messages.Count > 0)
+                {
+                    HelpdeskManager.messagesChanged();
                 }
             }
             // Runs on both success and failure; failures are ignored inside.
