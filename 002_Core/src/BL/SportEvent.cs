@@ -276,12 +276,11 @@ namespace Core.BL
         }
 
         /// <summary>
-        /// Equals is by Id, but the hash comes from the base class. Hash-based collections work as
-        /// expected only if the base hash also depends on Id alone.
+        /// The hash is derived from the Id, like Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public override string ToString()

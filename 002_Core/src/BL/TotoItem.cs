@@ -124,12 +124,11 @@ namespace Core.BL
         }
 		
         /// <summary>
-        /// This uses the base hash and not Id. Whether it agrees with Equals depends on
-        /// SportEntity.
+        /// The hash is derived from the Id, like Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         /// <summary>
