@@ -45,7 +45,7 @@ namespace Core.DAL
 						if (BaseParser.HasOptionalAttribute (pair.Value, global::f.a(19122), typeof(string), rowPath))
 							rowName = global::System.Convert.ToString ((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(19122)]);
 						if (BaseParser.HasOptionalAttribute (pair.Value, global::f.a(32481), typeof(string), rowPath))
-							rowOrderPriority = new long? ((long)((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32481)]));
+							rowOrderPriority = new long? (global::System.Int64.Parse (global::System.Convert.ToString ((pair.Value as global::System.Collections.Generic.Dictionary<string, object>) [global::f.a(32481)])));
 						long key;
 						// Row keys must be numeric because they become group keys and Id parts.
 						if (!global::System.Int64.TryParse (pair.Key, out key))
