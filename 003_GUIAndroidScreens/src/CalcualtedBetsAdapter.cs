@@ -70,6 +70,7 @@ namespace GUIAndroid.Screens
 					tvName.Text = item.Name;
 					break;
 				default:
+					tvName.Text = "";
 					break;
 			}
 
