@@ -211,6 +211,7 @@ namespace GUIAndroid.Screens
 			// The index picks the period in UpdateAdapterData. A value of 0, or anything outside 1
 			// to 7, means no date limit.
 			filterByDatesPool = (int)SettingsManager.localSettings.GetLong ("Events.FilterIndex", 0L);
+			CartManager.CartChanged -= HandleCartChanged;
 			CartManager.CartChanged += HandleCartChanged; 
 			HandleCartChanged ();
 

@@ -128,6 +128,7 @@ namespace GUIAndroid.Screens
 
             SetAnalyticsScreen("BetsLive");
             timer.Enabled = true;
+            CartManager.LiveCartChanged -= AdjustCartItem;
             CartManager.LiveCartChanged += AdjustCartItem;
             AdjustCartItem();
 

@@ -112,6 +112,7 @@ namespace GUIAndroid.Screens
 			HighlightItem(MenuItemId.LanleZa);
 			SetAnalyticsScreen(AnalyticsConstants.LiveSportTypesScreen);
 
+			CartManager.LiveCartChanged -= OnCartChanged;
 			CartManager.LiveCartChanged += OnCartChanged;
 			OnCartChanged();
 
