@@ -115,6 +115,9 @@ namespace GUIAndroid.Screens
 
         private async void SubmitForm(object a, EventArgs e)
         {
+            if (formBuilder == null)
+                return;
+
             submitButton.Enabled = false;
             ProgressDialog waitDialog = null;
             try
