@@ -249,7 +249,11 @@ namespace GUIAndroid.Screens
         private void handleAutorefreshTimerElapsed(object sender, ElapsedEventArgs e)
         {
             // Timer events arrive off the UI thread, so view work is marshalled back to it.
-            Activity.RunOnUiThread(handleAutorefreshTick);
+            var activity = Activity;
+            if (activity == null)
+                return;
+
+            activity.RunOnUiThread(handleAutorefreshTick);
         }
 
         async void handleAutorefreshTick()
