@@ -27,7 +27,7 @@ namespace GUIAndroid.Screens
             intent1.AddFlags(ActivityFlags.ClearTop);
             // OneShot means the pending intent can fire only once.
             PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
-            Notification.Builder builder1 = new Notification.Builder(this).SetSmallIcon(0x7f020129).SetContentTitle("Online Kheti - New Bids").SetContentText(message).SetAutoCancel(true).SetContentIntent(pendingIntent);
+            Notification.Builder builder1 = new Notification.Builder(this).SetSmallIcon(Resource.Drawable.launcher_logo_beltetra).SetContentTitle("Online Kheti - New Bids").SetContentText(message).SetAutoCancel(true).SetContentIntent(pendingIntent);
             ((NotificationManager) this.GetSystemService("notification")).Notify(0, builder1.Build());
         }
     }
