@@ -25,7 +25,7 @@ namespace GUI.Tests
 		Server.Areas.Carts Carts => fixture.Server.Api.Areas.OfType<Server.Areas.Carts>().Single();
 
 		[Fact]
-		public void Job5_TheLineGoesFromTheSportsToAnEventsOddsThroughItsSportDateAndBetTypeFiltersAndTwoOddsGoToTheCart()
+		public void TheLineGoesFromTheSportsToAnEventsOddsThroughItsSportDateAndBetTypeFiltersAndTwoOddsGoToTheCart()
 		{
 			try
 			{
@@ -101,7 +101,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job7_ALiveEventOpensWithItsScoreAndOddsFollowsTheServerAddsToTheLiveCartPlacesAQuickBetAndOpensItsStatistics()
+		public void ALiveEventOpensWithItsScoreAndOddsFollowsTheServerAddsToTheLiveCartPlacesAQuickBetAndOpensItsStatistics()
 		{
 			try
 			{
@@ -167,7 +167,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job11_TheLiveCalendarListsTheComingEventsByDayAndFiltersThemBySport()
+		public void TheLiveCalendarListsTheComingEventsByDayAndFiltersThemBySport()
 		{
 			fixture.Home();
 			try

@@ -23,7 +23,7 @@ namespace GUI.Tests
 		Server.Areas.Helpdesk Helpdesk => fixture.Server.Api.Areas.OfType<Server.Areas.Helpdesk>().Single();
 
 		[Fact]
-		public void Job17_ADepositThroughAPaymentSystemsFormIsCreditedAndItsLinkNeedsALogIn()
+		public void ADepositThroughAPaymentSystemsFormIsCreditedAndItsLinkNeedsALogIn()
 		{
 			fixture.Home();
 			Assert.StartsWith("== MainScreen", Phone.Run("link bcapp://payment/success"));
@@ -51,7 +51,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job18_AWithdrawalThroughAPaymentSystemsFormBecomesARequestAndTheRulesOpenBesideTheSystems()
+		public void AWithdrawalThroughAPaymentSystemsFormBecomesARequestAndTheRulesOpenBesideTheSystems()
 		{
 			try
 			{
@@ -105,7 +105,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job19_TheHelpdeskFindsOperatorsSignsInToTheChatAndSendsMessages()
+		public void TheHelpdeskFindsOperatorsSignsInToTheChatAndSendsMessages()
 		{
 			string signIn = OpenHelpdesk();
 			Assert.Contains("Spinner spinner [selected item 0]", signIn);
@@ -138,7 +138,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job19_WithNoOperatorOnlineTheHelpdeskTakesAnOfflineMessage()
+		public void WithNoOperatorOnlineTheHelpdeskTakesAnOfflineMessage()
 		{
 			Helpdesk.SetOperatorsOnline(false);
 			try
@@ -157,7 +157,7 @@ namespace GUI.Tests
 		}
 
 		[Fact]
-		public void Job19_ABannedWordBringsTheBanNoticeWhichStaysUntilTheBanIsLifted()
+		public void ABannedWordBringsTheBanNoticeWhichStaysUntilTheBanIsLifted()
 		{
 			try
 			{
