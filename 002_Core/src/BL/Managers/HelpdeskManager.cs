@@ -58,7 +58,6 @@ namespace Core.BL.Managers
         {
             add
             {
-                MessagesChangedHandler num;
                 MessagesChangedHandler messagesChangedHandler;
                 MessagesChangedHandler actualMessagesChangedHandler = messagesChanged;
                 do
@@ -68,14 +67,12 @@ namespace Core.BL.Managers
                     // CompareExchange stores it only if the field still holds that snapshot.
                     // Otherwise the loop retries with the value another thread stored, so no
                     // concurrent add is lost.
-                    num = Interlocked.CompareExchange<MessagesChangedHandler>(ref messagesChanged, (MessagesChangedHandler)Delegate.Combine(messagesChangedHandler, value), messagesChangedHandler);
-                    actualMessagesChangedHandler = num;
+                    actualMessagesChangedHandler = Interlocked.CompareExchange<MessagesChangedHandler>(ref messagesChanged, (MessagesChangedHandler)Delegate.Combine(messagesChangedHandler, value), messagesChangedHandler);
                 }
                 while (actualMessagesChangedHandler != messagesChangedHandler);
             }
             remove
             {
-                MessagesChangedHandler num;
                 MessagesChangedHandler messagesChangedHandler;
                 MessagesChangedHandler actualMessagesChangedHandler = messagesChanged;
                 do
@@ -84,8 +81,7 @@ namespace Core.BL.Managers
                     // Same compare-and-retry loop as add, using Delegate.Remove. Removing a
                     // handler that was never added leaves the list unchanged and the loop ends
                     // after one pass.
-                    num = Interlocked.CompareExchange<MessagesChangedHandler>(ref messagesChanged, (MessagesChangedHandler)Delegate.Remove(messagesChangedHandler, value), messagesChangedHandler);
-                    actualMessagesChangedHandler = num;
+                    actualMessagesChangedHandler = Interlocked.CompareExchange<MessagesChangedHandler>(ref messagesChanged, (MessagesChangedHandler)Delegate.Remove(messagesChangedHandler, value), messagesChangedHandler);
                 }
                 while (actualMessagesChangedHandler != messagesChangedHandler);
             }
@@ -96,7 +92,6 @@ namespace Core.BL.Managers
         {
             add
             {
-                BannedStateChangedHandler num;
                 BannedStateChangedHandler bannedStateChangedHandler;
                 BannedStateChangedHandler actualBannedStateChangedHandler = bannedStateChanged;
                 do
@@ -104,21 +99,18 @@ namespace Core.BL.Managers
                     bannedStateChangedHandler = actualBannedStateChangedHandler;
                     // Same lock-free compare-and-retry pattern as MessagesChanged, applied to the
                     // banned-state list.
-                    num = Interlocked.CompareExchange<BannedStateChangedHandler>(ref bannedStateChanged, (BannedStateChangedHandler)Delegate.Combine(bannedStateChangedHandler, value), bannedStateChangedHandler);
-                    actualBannedStateChangedHandler = num;
+                    actualBannedStateChangedHandler = Interlocked.CompareExchange<BannedStateChangedHandler>(ref bannedStateChanged, (BannedStateChangedHandler)Delegate.Combine(bannedStateChangedHandler, value), bannedStateChangedHandler);
                 }
                 while (actualBannedStateChangedHandler != bannedStateChangedHandler);
             }
             remove
             {
-                BannedStateChangedHandler num;
                 BannedStateChangedHandler bannedStateChangedHandler;
                 BannedStateChangedHandler actualBannedStateChangedHandler = bannedStateChanged;
                 do
                 {
                     bannedStateChangedHandler = actualBannedStateChangedHandler;
-                    num = Interlocked.CompareExchange<BannedStateChangedHandler>(ref bannedStateChanged, (BannedStateChangedHandler)Delegate.Remove(bannedStateChangedHandler, value), bannedStateChangedHandler);
-                    actualBannedStateChangedHandler = num;
+                    actualBannedStateChangedHandler = Interlocked.CompareExchange<BannedStateChangedHandler>(ref bannedStateChanged, (BannedStateChangedHandler)Delegate.Remove(bannedStateChangedHandler, value), bannedStateChangedHandler);
                 }
                 while (actualBannedStateChangedHandler != bannedStateChangedHandler);
             }
@@ -305,19 +297,19 @@ namespace Core.BL.Managers
         public static async Task<CloseDialogCompletedEventArgs> CloseDialogTaskAsync(CancellationToken token, string LangIso3)
         {
             long id;
-            long num;
+            long sessionToken;
             if (!HelpdeskManager.IsAuthorized())
             {
                 return new CloseDialogCompletedEventArgs(new CallError(CallError.ErrorTypes.BL, 0L, null, null, null, null));
             }
             id = HelpdeskManager.userInfo.Id;
-            num = HelpdeskManager.sessionToken;
+            sessionToken = HelpdeskManager.sessionToken;
             // The id and token are copied before ResetState so the close request still carries the
             // old session, while local state is already cleared and IsAuthorized turns false
             // before the await returns.
             HelpdeskManager.ResetState();
             // The close result is returned without touching ban state.
-            CloseDialogCompletedEventArgs closeDialogCompletedEventArg = await Core.DAL.HelpdeskManager.CloseDialogTaskAsync(token, id, num, HelpdeskManager.deviceId, LangIso3);
+            CloseDialogCompletedEventArgs closeDialogCompletedEventArg = await Core.DAL.HelpdeskManager.CloseDialogTaskAsync(token, id, sessionToken, HelpdeskManager.deviceId, LangIso3);
             return closeDialogCompletedEventArg;
         }
 
