@@ -234,11 +234,11 @@ namespace GUIAndroid.Screens
         {
           // A championship passes this step only if at least one of its events begins before the
           // cutoff. The next step keeps only those events.
-          Dictionary<long, Championship> dictionary1 = sport.Championships
+          Dictionary<long, Championship> championshipsBeforeCutoff = sport.Championships
              .Where(c => lChampionshipIds.Contains(c.Value.Id) && c.Value.Events.Count(champEvent =>
              champEvent.Value.BeginTime < beginTimeRestriction) > 0)
              .ToDictionary(c => c.Value.Id, c => c.Value);
-          foreach (Championship championship in dictionary1.Values)
+          foreach (Championship championship in championshipsBeforeCutoff.Values)
           {
             var c = championship;
             var lChampionship = (Championship)c.Clone();

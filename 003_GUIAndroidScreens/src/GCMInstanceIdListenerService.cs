@@ -10,8 +10,8 @@ namespace GUIAndroid.Screens
         // A refreshed token drops the old topic subscription, so the full registration runs again.
         public override void OnTokenRefresh()
         {
-            Intent intent1 = new Intent(this, typeof(GCMIntentService));
-            this.StartService(intent1);
+            Intent intent = new Intent(this, typeof(GCMIntentService));
+            this.StartService(intent);
         }
     }
 }

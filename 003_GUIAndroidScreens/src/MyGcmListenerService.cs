@@ -22,13 +22,13 @@ namespace GUIAndroid.Screens
 
         private void SendNotification(string message)
         {
-            Intent intent1 = new Intent(this, typeof(MainScreen));
+            Intent intent = new Intent(this, typeof(MainScreen));
             // ClearTop reuses an existing MainScreen and closes any activities above it.
-            intent1.AddFlags(ActivityFlags.ClearTop);
+            intent.AddFlags(ActivityFlags.ClearTop);
             // OneShot means the pending intent can fire only once.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
-            Notification.Builder builder1 = new Notification.Builder(this).SetSmallIcon(Resource.Drawable.launcher_logo_beltetra).SetContentTitle("Online Kheti - New Bids").SetContentText(message).SetAutoCancel(true).SetContentIntent(pendingIntent);
-            ((NotificationManager) this.GetSystemService("notification")).Notify(0, builder1.Build());
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
+            Notification.Builder builder = new Notification.Builder(this).SetSmallIcon(Resource.Drawable.launcher_logo_beltetra).SetContentTitle("Online Kheti - New Bids").SetContentText(message).SetAutoCancel(true).SetContentIntent(pendingIntent);
+            ((NotificationManager) this.GetSystemService("notification")).Notify(0, builder.Build());
         }
     }
 }
