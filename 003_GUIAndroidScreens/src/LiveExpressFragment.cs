@@ -83,7 +83,7 @@ namespace GUIAndroid.Screens
 
                 AdjustCheckoutButtonAvailability();
             };
-			((View)btnCheckout).Click += (object a, EventArgs b) =>
+			btnCheckout.Click += (object a, EventArgs b) =>
 			{
 				// Only parsing and the maximum are checked here; the minimum is applied through
 				// the button state from AdjustCheckoutButtonAvailability.
@@ -120,7 +120,7 @@ namespace GUIAndroid.Screens
             // selection is marked IsOnlyOrdinar.
             double complexSum = 0;
 
-            ((View)btnCheckout).Enabled = CartManager.liveCart.Items.Count > 0 && Utils.CurrencyStringToDouble(etExpressSum.Text, out complexSum) && complexSum >= (AuthorizationManager.accountInfo.MinBetLive) && complexSum <= CartManager.liveCart.Systems.First(s => s.Value.Id == 2).Value.MaximumBet && CartManager.liveCart.Items.Where(item => item.Value.IsOnlyOrdinar).Count() < 1;
+            btnCheckout.Enabled = CartManager.liveCart.Items.Count > 0 && Utils.CurrencyStringToDouble(etExpressSum.Text, out complexSum) && complexSum >= (AuthorizationManager.accountInfo.MinBetLive) && complexSum <= CartManager.liveCart.Systems.First(s => s.Value.Id == 2).Value.MaximumBet && CartManager.liveCart.Items.Where(item => item.Value.IsOnlyOrdinar).Count() < 1;
         }
         public LiveExpressFragment()
         {

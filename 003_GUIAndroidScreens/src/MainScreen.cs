@@ -529,7 +529,7 @@ namespace GUIAndroid.Screens
 
             // The counters panel starts hidden. RefreshAccountInfo shows it only for an authorized
             // user.
-            var layoutCounter = ((View)_viewContent).FindViewById<LinearLayout>(Resource.Id.layout_network_error);
+            var layoutCounter = _viewContent.FindViewById<LinearLayout>(Resource.Id.layout_network_error);
 
             if (layoutCounter != null)
             {
@@ -702,7 +702,7 @@ namespace GUIAndroid.Screens
 
         private void RefreshAccountInfo()
         {
-            LinearLayout layoutCounter = ((View)_viewContent).FindViewById<LinearLayout>(Resource.Id.layout_network_error);
+            LinearLayout layoutCounter = _viewContent.FindViewById<LinearLayout>(Resource.Id.layout_network_error);
 
             // This assumes the counters layout exists in _viewContent. OnCreate null-checks it,
             // but this method does not.

@@ -134,7 +134,7 @@ namespace GUIAndroid.Screens
 		    if(IsVip)
                 ((TextView)btnCheckout).Text = Activity.GetString(Resource.String.go_to_checkout);
 
-            ((View)btnCheckout).Click += delegate { (Activity as CommonCartEditCheckout).DoCartCheckout(new CheckoutOfflineArgs { checkoutMode = CheckoutMode.Odinar }); };
+            btnCheckout.Click += delegate { (Activity as CommonCartEditCheckout).DoCartCheckout(new CheckoutOfflineArgs { checkoutMode = CheckoutMode.Odinar }); };
 
 			return v;
 		}

@@ -82,7 +82,7 @@ namespace GUIAndroid.Screens
             var toggler = a as ImageButton;
             // The tag holds the championship id that GetChildView set on this button, which stays
             // correct when a row view is recycled.
-            var id = (long)((View)toggler).Tag;
+            var id = (long)toggler.Tag;
             
             toggler.Selected = !toggler.Selected;
 
