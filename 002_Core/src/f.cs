@@ -18,7 +18,7 @@ public static class f
 		return "#" + key;
 	}
 
-	// Named accessors (DAL/BetsManager.5.cs).
+	// Named accessors (DAL/BetsManager.SocketMarkets.cs).
 	public static string point_id { get { return a("point_id"); } }
 	public static string parent_id { get { return a("parent_id"); } }
 	public static string value { get { return a("value"); } }

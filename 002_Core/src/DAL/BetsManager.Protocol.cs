@@ -8,7 +8,7 @@ namespace Core.DAL
 	/// <summary>
 	/// The socket-message handler moved here from BetsManager.cs: it reads messages through a transform
 	/// (BetsSource.DoTheTransformAsync, LaunchArgs, MesageArgs, JSONEngine, GetOddTypesAsync) that exists nowhere, so this
-	/// piece is left out; ProcessWebSocketMessageRawData (BetsManager.6.cs) handles the socket messages.
+	/// piece is left out; ProcessWebSocketMessageRawData (BetsManager.SocketMessages.cs) handles the socket messages.
 	/// </summary>
 	public partial class BetsManager
 	{

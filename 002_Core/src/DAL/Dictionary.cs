@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Core.DAL
 {
 	/// <summary>
-	/// Texts of the parsers' error contexts by key; the first commit calls it (DAL/BetsManager.15.cs) and does not
+	/// Texts of the parsers' error contexts by key; the first commit calls it (DAL/BetsManager.TotoDrawsAndBets.cs) and does not
 	/// contain it.
 	/// </summary>
 	public static class Dictionary

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Core.DAL
 {
 	/// <summary>
-	/// Value readers of the parsers that the first commit calls (DAL/BetsManager.13.cs) and does not contain.
+	/// Value readers of the parsers that the first commit calls (DAL/BetsManager.FlatSportsAndExtras.cs) and does not contain.
 	/// </summary>
 	public static class Parse
 	{

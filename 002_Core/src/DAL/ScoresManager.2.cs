@@ -2,7 +2,7 @@ namespace Core.DAL
 {
 	/// <summary>
 	/// Reply keys, date format and node paths that the scores parsers name and none of the pieces declares. The keys are
-	/// the ones the live events parser of the first commit (BetsManager.12.cs) reads for the same things: sports,
+	/// the ones the live events parser of the first commit (BetsManager.LiveSportsFill.cs) reads for the same things: sports,
 	/// championships and events under "sports", "championships", "events", each with "id" and "title", the sides "p1" and
 	/// "p2", "score", "additionalScore", "currentText", "comment", "stat" and the start "timeBeginNoTZ".
 	/// </summary>

@@ -3,9 +3,9 @@
 namespace Core.DAL
 {
 	/// <summary>
-	/// Two decompiled async state machines moved here from BetsManager.17.cs: "an" (the toto checkout parse, whose source
-	/// form is TotoClientBetCheckoutAsync in BetsManager.16.cs) lacks its fields and the closure class "am", and "aq.he"
-	/// (with aq.a(), the state machine of aq.ParseGroups in BetsManager.18.cs) lacks MoveNext; neither compiles, so this
+	/// Two decompiled async state machines moved here from BetsManager.MarketRows.cs: "an" (the toto checkout parse, whose source
+	/// form is TotoClientBetCheckoutAsync in BetsManager.TotoProgramAndCheckout.cs) lacks its fields and the closure class "am", and "aq.he"
+	/// (with aq.a(), the state machine of aq.ParseGroups in BetsManager.MarketGroups.cs) lacks MoveNext; neither compiles, so this
 	/// piece is left out.
 	/// </summary>
 	public partial class BetsManager

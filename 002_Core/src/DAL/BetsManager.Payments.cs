@@ -5,7 +5,7 @@ using Core.DL;
 namespace Core.DAL
 {
     /// <summary>
-    /// GetLiveSports, moved here from BetsManager.21.cs: between its requests it awaits PaymentSystemsManager.t(), which
+    /// GetLiveSports, moved here from BetsManager.LiveEventRequests.cs: between its requests it awaits PaymentSystemsManager.t(), which
     /// exists nowhere, so this piece is left out. Nothing calls GetLiveSports.
     /// </summary>
     public partial class BetsManager

@@ -213,9 +213,9 @@ namespace Core.DAL
 
 		#endregion
 
-		#region Callback calls of BetsManager.4
+		#region Callback calls of BetsManager.CallbackTasks
 
-		// BetsManager.4 wraps each of these in a task; they make the call through the wrapper of the other pieces (or,
+		// BetsManager.CallbackTasks wraps each of these in a task; they make the call through the wrapper of the other pieces (or,
 		// for toto checkout, bets and winning bets, which have none, through the DL source call and the parser) and
 		// give the result to the callback.
 
