@@ -155,7 +155,7 @@ namespace Core.DAL
 
 		#endregion
 
-		#region Live events (the BL's BetsManager.6 and .7)
+		#region Live events (the BL's BetsManager.LiveEventsCalls and .LiveAndTotoListCalls)
 
 		static async Task<BLBetsManager.GetSportsCompletedEventArgs> ParseLiveEvents(ApiCallCompletedEventArgs reply, string LangIso3)
 		{
