@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 namespace Core.BL.Managers
 {
     /// <summary>
-    /// The registration form call, moved here from piece .6: its reply type and parser are in PaymentSystemsManager
+    /// The registration form call, moved here from piece .RenewTokenAndDocs: its reply type and parser are in PaymentSystemsManager
     /// (payment forms), so this piece is left out until that area is built.
     /// </summary>
     public static partial class AuthorizationManager
