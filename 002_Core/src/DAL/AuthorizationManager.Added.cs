@@ -10,7 +10,7 @@ namespace Core.DAL
 {
 	/// <summary>
 	/// Members that the other pieces of AuthorizationManager call and none of them declares: the state machines
-	/// that the starters in piece .4 create (ff, fg, fh, p, q, r) and the steps of et, the CartInit hook, and the
+	/// that the starters in piece .DocsParsersAndStarters create (ff, fg, fh, p, q, r) and the steps of et, the CartInit hook, and the
 	/// static calls that BL makes (GetAccountDetailsTaskAsync, CheckTokenTaskAsync, GetRegistrationFormTaskAsync).
 	/// </summary>
 	public partial class AuthorizationManager
