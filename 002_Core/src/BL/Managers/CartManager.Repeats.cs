@@ -10,10 +10,10 @@ namespace Core.BL.Managers
 {
     /// <summary>
     /// Members of CartManager that repeat others under the same name or role, moved here from their pieces: the
-    /// delegates of piece .2 (the app subscribes the parameterless ones of .10), the four event-args types of piece
-    /// .7 (.4 declares them with the base the parsers build on), .7's LiveCartChangeAcceptAny4MoreMarketsAsync (no
-    /// source call, reply or LiveCart member for it exists) and .9's CartAddItem (its DAL call with nine arguments
-    /// exists nowhere; the call is .10's CartAddItemAsync).
+    /// delegates of piece .CartMerge (the app subscribes the parameterless ones of .LineAddAndListCalls), the four event-args types of piece
+    /// .AddAndClearCalls (.CompletedEventArgs declares them with the base the parsers build on), .AddAndClearCalls's LiveCartChangeAcceptAny4MoreMarketsAsync (no
+    /// source call, reply or LiveCart member for it exists) and .LineCheckoutCalls's CartAddItem (its DAL call with nine arguments
+    /// exists nowhere; the call is .LineAddAndListCalls's CartAddItemAsync).
     /// </summary>
     public static partial class CartManager
     {
@@ -158,7 +158,7 @@ namespace Core.BL.Managers
 
         #endregion
 
-        // From the static constructor of piece .2: three handlers that save the carts through savers that exist
+        // From the static constructor of piece .CartMerge: three handlers that save the carts through savers that exist
         // nowhere (SaveLiliveCartItemsAsync, SaveCartItemsAsync); no field holds them and nothing raises them.
         static CartManager()
         {

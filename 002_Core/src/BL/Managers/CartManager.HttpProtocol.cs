@@ -13,9 +13,9 @@ using System.Net.Http;
 namespace Core.BL.Managers
 {
 	/// <summary>
-	/// The cart calls of piece .4, moved here: their bodies run on an HTTP API that exists nowhere (LoginManager,
-	/// ApiHelper, HttpHelper, Api, JSON.Instance, TaskRun). The calls are built under these names in pieces .8, .9 and
-	/// .10 (CartAddItemTaskAsync as .10's CartAddItemAsync, GetCheckoutStatus as .10's GetCheckoutStatusAsync).
+	/// The cart calls of piece .CompletedEventArgs, moved here: their bodies run on an HTTP API that exists nowhere (LoginManager,
+	/// ApiHelper, HttpHelper, Api, JSON.Instance, TaskRun). The calls are built under these names in pieces .RemoveAndLiveCheckoutCalls, .LineCheckoutCalls and
+	/// .LineAddAndListCalls (CartAddItemTaskAsync as .LineAddAndListCalls's CartAddItemAsync, GetCheckoutStatus as .LineAddAndListCalls's GetCheckoutStatusAsync).
 	/// </summary>
 	public static partial class CartManager
 	{

@@ -8,9 +8,9 @@ using System.Threading;
 namespace Core.BL.Managers
 {
     /// <summary>
-    /// The cart calls of piece .3 (the names the app calls), moved here: their bodies run on a protocol that exists
+    /// The cart calls of piece .SavedState (the names the app calls), moved here: their bodies run on a protocol that exists
     /// nowhere (TaskEx, RsProtocol, LiveCartParser, CartParser, ErrorCodes). The calls are built under these names
-    /// in pieces .7 and .8.
+    /// in pieces .AddAndClearCalls and .RemoveAndLiveCheckoutCalls.
     /// </summary>
     public static partial class CartManager
     {
