@@ -2,7 +2,7 @@ namespace Core.DAL
 {
 	/// <summary>
 	/// Keys of the line cart's replies (the items of a cart list and check list, their systems, the checkout states)
-	/// that DAL/CartManager.5.cs reads through this class; each is the member's own name.
+	/// that DAL/CartManager.LineItemsAndStatusParsers.cs reads through this class; each is the member's own name.
 	/// </summary>
 	public static class ApiKeys
 	{

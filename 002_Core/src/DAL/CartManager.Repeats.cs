@@ -10,10 +10,10 @@ namespace Core.DAL
 {
     /// <summary>
     /// Members of the DAL CartManager that repeat others with the same signature or role, moved here from their
-    /// pieces: .6's GetCheckoutStatus and LiveCartRemoveItem (built in .9 and .7 over CartSource), .7's
-    /// LiveCartClearItems (built in .6; this one parses the reply as a line cart's), and .8's wrappers of checkout,
-    /// list and check list (built in .6 as CartCheckout, CartListItems, CartCheckList) with its five parsers, which
-    /// hand the reply to constructors that don't exist (the parsers are .3's and .4's: CartClearItemsCompleted,
+    /// pieces: .LineCheckoutAndLiveAddCalls's GetCheckoutStatus and LiveCartRemoveItem (built in .CheckoutStatusCall and .LineAddAndLiveCheckoutCalls over CartSource), .LineAddAndLiveCheckoutCalls's
+    /// LiveCartClearItems (built in .LineCheckoutAndLiveAddCalls; this one parses the reply as a line cart's), and .ClearAndRemoveCalls's wrappers of checkout,
+    /// list and check list (built in .LineCheckoutAndLiveAddCalls as CartCheckout, CartListItems, CartCheckList) with its five parsers, which
+    /// hand the reply to constructors that don't exist (the parsers are .LiveListAndLineCartParsers's and .CheckoutParsers's: CartClearItemsCompleted,
     /// CartRemoveItemCompleted, CartCalculateCompleted, ParseCartListItemsCompleted, CartCheckListCompleted).
     /// </summary>
     public partial class CartManager

@@ -9,9 +9,9 @@ using Core.BL.Managers;
 namespace Core.DAL
 {
     /// <summary>
-    /// The cart calls of piece .3, moved here: they run on an API-call layer that exists nowhere (ApiCall,
+    /// The cart calls of piece .LiveListAndLineCartParsers, moved here: they run on an API-call layer that exists nowhere (ApiCall,
     /// ApiNamedParam, and completions such as LiveCartAddItemCompleted). The same calls, with these signatures, are
-    /// built in pieces .6 and .7 over CartSource.
+    /// built in pieces .LineCheckoutAndLiveAddCalls and .LineAddAndLiveCheckoutCalls over CartSource.
     /// </summary>
     public partial class CartManager
     {
