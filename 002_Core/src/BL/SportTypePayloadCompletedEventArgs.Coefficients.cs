@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace Core.BL
 {
 	/// <summary>
-	/// Bodies of the coefficient merges declared in SportTypePayloadCompletedEventArgs.7.cs: the pieces .4
-	/// (AddCoefficientsToMains/Extras) and .5 (MergeGroupsContainers).
+	/// Bodies of the coefficient merges declared in SportTypePayloadCompletedEventArgs.Added.cs: the pieces .MarketsMerge
+	/// (AddCoefficientsToMains/Extras) and .GroupsContainersMerge (MergeGroupsContainers).
 	/// </summary>
 	public partial class SportTypePayloadCompletedEventArgs
 	{

@@ -2,7 +2,7 @@ using System;
 
 namespace Core.BL {
     /// <summary>
-    /// ApplyWebSocketChanges, moved here from SportTypePayloadCompletedEventArgs.2.cs: it reads messages as the IXROTIA
+    /// ApplyWebSocketChanges, moved here from SportTypePayloadCompletedEventArgs.SnapshotAndLookupChecks.cs: it reads messages as the IXROTIA
     /// protocol's DataMember items (with SelfID, currentTemaplate and the base's InnerLockObject), none of which exists,
     /// so this piece is left out; WebSocketMessageReceived (Entities.cs) applies the socket messages.
     /// </summary>

@@ -25,7 +25,7 @@ namespace Core.BL
 
 		/// <summary>
 		/// The name the app applies a socket message by (BasePayloadCompletedEventArgs' virtual); the message is applied
-		/// by WebSocketMessageReceived (Entities.cs). The override in .2 reads another protocol and is left out.
+		/// by WebSocketMessageReceived (Entities.cs). The override in .Protocol reads another protocol and is left out.
 		/// </summary>
 		public override System.Threading.Tasks.Task ApplyWebSocketChanges(Managers.BetsManager.WebSocketMessageReceivedEventArgs WebSocketMessage)
 		{
@@ -33,7 +33,7 @@ namespace Core.BL
 		}
 
 		// The merges of coefficient containers. Their bodies, in SportTypePayloadCompletedEventArgs.Coefficients.cs, go
-		// through the pieces .4 (by event) and .5 (MergeGroupsContainers).
+		// through the pieces .MarketsMerge (by event) and .GroupsContainersMerge (MergeGroupsContainers).
 
 		partial void FillCoeffsBuffer(Dictionary<long, SportEvent.GroupsContainer> updateTo, Dictionary<long, SportEvent.GroupsContainer> updateFrom);
 
