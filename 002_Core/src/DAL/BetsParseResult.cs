@@ -5,7 +5,7 @@ using Core.DL;
 namespace Core.DAL
 {
 	/// <summary>
-	/// What a DAL list call gives the BL loaders (src/BetsManager.cs): the parsed items keyed by id, the exception of a
+	/// What a DAL list call gives the BL loaders (BL/Managers/BetsManager.LineLoadersAndSymbols.cs): the parsed items keyed by id, the exception of a
 	/// failed call or parse (null on success), and how long the web call and the parse took. Written from those
 	/// callers; the first commit names it and does not contain it.
 	/// </summary>
