@@ -562,40 +562,25 @@ namespace Core.DAL
 							}
 							else
 							{
-								Championship created = new Championship(championship.Id, championship.Name, storage[sportType.Id]);
-								if (!storage[sportType.Id].Championships.ContainsKey(championship.Id))
-									storage[sportType.Id].Championships.Add(championship.Id, created);
+								// The constructor registers the championship with its storage sport.
+								new Championship(championship.Id, championship.Name, storage[sportType.Id]);
 								storage[sportType.Id].Championships[championship.Id].Events.Add(sportEvent.Id, sportEvent);
 							}
 						}
 						else
 						{
 							storage.Add(sportType.Id, new SportType(sportType.Id, sportType.Name));
-							Championship created = new Championship(championship.Id, championship.Name, storage[sportType.Id]);
-							if (!storage[sportType.Id].Championships.ContainsKey(championship.Id))
-								storage[sportType.Id].Championships.Add(championship.Id, created);
+							new Championship(championship.Id, championship.Name, storage[sportType.Id]);
 							storage[sportType.Id].Championships[championship.Id].Events.Add(sportEvent.Id, sportEvent);
 						}
 					}
-
-					// Sorting runs only on the second call, which sets adjacent, so the order is
-					// built once after both replies have been added. It reorders the source
-					// objects from the result, relying on a Dictionary keeping insertion order
-					// when nothing is removed.
-					if (adjacent)
-						championship.Events = (from sEvent in championship.Events.Values
-																		orderby sEvent.BeginTime
-																		select sEvent).ToDictionary(k => k.Id);
 				}
-
-				if (adjacent)
-					sportType.Championships = (from sChampionship in sportType.Championships.Values
-																			orderby sChampionship.Name
-																			select sChampionship).ToDictionary(k => k.Id);
 			}
 
-			// storage is rebuilt in name order for the same reason; Clear followed by Add in
-			// sorted order yields sorted enumeration.
+			// Sorting runs only on the second call, which sets adjacent, so the order is built
+			// once after both replies have been added. storage is rebuilt in name order, each
+			// championship's events by begin time and each sport's championships by name,
+			// relying on a Dictionary keeping insertion order when nothing is removed.
 			if (adjacent)
 			{
 				List<SportType> sortedSports = (from sport in storage.Values
