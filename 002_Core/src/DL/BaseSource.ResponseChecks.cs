@@ -82,7 +82,6 @@ namespace Core.DL
 			{
 				while (true)
 				{
-					var retryAfterError = false;
 					try
 					{
 						var result = await ApiCheckTask(System.Threading.CancellationToken.None);
@@ -90,21 +89,16 @@ namespace Core.DL
 						{
 							break;
 						}
-						// Thread.Sleep runs on a pool thread so the caller's thread is not blocked
-						// during the wait.
-						await System.Threading.Tasks.Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(TimeSpan.FromSeconds(45)); });
 					}
 					catch (Exception e)
 					{
 						// An exception here does not end the loop; the next check starts after
 						// the same wait.
 						Logging.Error(e.Message);
-						retryAfterError = true;
 					}
-					if (retryAfterError)
-					{
-						await System.Threading.Tasks.Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(TimeSpan.FromSeconds(45)); });
-					}
+					// Thread.Sleep runs on a pool thread so the caller's thread is not blocked
+					// during the wait.
+					await System.Threading.Tasks.Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(TimeSpan.FromSeconds(45)); });
 				}
 			}
 			catch (Exception e)
