@@ -191,32 +191,37 @@ namespace Core.BL.Managers
             AddMessageCompletedEventArgs addMessageCompletedEventArg = await Core.DAL.HelpdeskManager.AddMessageTaskAsync(token, HelpdeskManager.userInfo.Id, HelpdeskManager.sessionToken, message, HelpdeskManager.lastMessageTimestamp, HelpdeskManager.deviceId, LangIso3);
             if (addMessageCompletedEventArg.Error == null)
             {
-                using (Dictionary<long, HelpdeskMessage>.ValueCollection.Enumerator enumerator = addMessageCompletedEventArg.Messages.Values.GetEnumerator())
-                {
-                    while (enumerator.MoveNext())
-                    {
-                        HelpdeskMessage current = enumerator.Current;
-                        // Keeps the newest creation time seen so far. For example, with a stored
-                        // 100 and replies at 90 and 120, the stored value becomes 120. It is sent
-                        // back on the next request as the lower bound.
-                        if (current.CreationTimestamp > HelpdeskManager.lastMessageTimestamp)
-                        {
-                            HelpdeskManager.lastMessageTimestamp = current.CreationTimestamp;
-                        }
-                        // Messages already in the list are skipped by id, as in ListMessagesTaskAsync.
-                        if (HelpdeskManager.Messages.Where((HelpdeskMessage a) => a.Id == current.Id).FirstOrDefault<HelpdeskMessage>() == null)
-                        {
-                            HelpdeskManager.Messages.Add(current);
-                        }
-                    }
-                }
-                if (addMessageCompletedEventArg.Messages.Count > 0)
-                {
-                    HelpdeskManager.messagesChanged();
-                }
+                HelpdeskManager.AddReplyMessages(addMessageCompletedEventArg.Messages);
             }
             HelpdeskManager.UpdateBannedState(addMessageCompletedEventArg);
             return addMessageCompletedEventArg;
+        }
+
+        /// <summary>
+        /// Adds a reply's messages to Messages and announces them. Keeps the newest creation time
+        /// seen so far (with a stored 100 and replies at 90 and 120, it becomes 120), which is sent
+        /// back on the next request as the lower bound. Skips any message whose id is already in
+        /// the list, so replies that overlap earlier ones add no duplicates; each check scans the
+        /// whole list. MessagesChanged fires when the reply held any messages, even if all of them
+        /// were duplicates that were skipped.
+        /// </summary>
+        static void AddReplyMessages(Dictionary<long, HelpdeskMessage> replyMessages)
+        {
+            foreach (HelpdeskMessage current in replyMessages.Values)
+            {
+                if (current.CreationTimestamp > HelpdeskManager.lastMessageTimestamp)
+                {
+                    HelpdeskManager.lastMessageTimestamp = current.CreationTimestamp;
+                }
+                if (HelpdeskManager.Messages.Where((HelpdeskMessage a) => a.Id == current.Id).FirstOrDefault<HelpdeskMessage>() == null)
+                {
+                    HelpdeskManager.Messages.Add(current);
+                }
+            }
+            if (replyMessages.Count > 0)
+            {
+                HelpdeskManager.messagesChanged();
+            }
         }
 
         public static async Task<ListMessagesCompletedEventArgs> ListMessagesTaskAsync(CancellationToken token, string LangIso3)
@@ -229,29 +234,7 @@ namespace Core.BL.Managers
             ListMessagesCompletedEventArgs listMessagesCompletedEventArg = await Core.DAL.HelpdeskManager.ListMessagesTaskAsync(token, HelpdeskManager.userInfo.Id, HelpdeskManager.sessionToken, HelpdeskManager.lastMessageTimestamp, HelpdeskManager.deviceId, LangIso3);
             if (listMessagesCompletedEventArg.Error == null)
             {
-                using (Dictionary<long, HelpdeskMessage>.ValueCollection.Enumerator enumerator = listMessagesCompletedEventArg.Messages.Values.GetEnumerator())
-                {
-                    while (enumerator.MoveNext())
-                    {
-                        HelpdeskMessage current = enumerator.Current;
-                        if (current.CreationTimestamp > HelpdeskManager.lastMessageTimestamp)
-                        {
-                            HelpdeskManager.lastMessageTimestamp = current.CreationTimestamp;
-                        }
-                        // Skips any message whose id is already in the list, so replies that
-                        // overlap earlier ones add no duplicates. Each check scans the whole list.
-                        if (HelpdeskManager.Messages.Where((HelpdeskMessage a) => a.Id == current.Id).FirstOrDefault<HelpdeskMessage>() == null)
-                        {
-                            HelpdeskManager.Messages.Add(current);
-                        }
-                    }
-                }
-                // Fires when the reply held any messages, even if all of them were duplicates that
-                // were skipped.
-                if (listMessagesCompletedEventArg.Messages.Count > 0)
-                {
-                    HelpdeskManager.messagesChanged();
-                }
+                HelpdeskManager.AddReplyMessages(listMessagesCompletedEventArg.Messages);
             }
             // Called outside the Error check, but UpdateBannedState itself ignores failed replies.
             HelpdeskManager.UpdateBannedState(listMessagesCompletedEventArg);
@@ -267,27 +250,7 @@ namespace Core.BL.Managers
                 // server. Existing messages are kept and merged below.
                 HelpdeskManager.userInfo = new UserInfo(authorizeCompletedEventArg.Id, login, authorizeCompletedEventArg.State);
                 HelpdeskManager.sessionToken = authorizeCompletedEventArg.Token;
-                // Same timestamp tracking, id-based de-duplication and MessagesChanged event as
-                // ListMessagesTaskAsync.
-                using (Dictionary<long, HelpdeskMessage>.ValueCollection.Enumerator enumerator = authorizeCompletedEventArg.Messages.Values.GetEnumerator())
-                {
-                    while (enumerator.MoveNext())
-                    {
-                        HelpdeskMessage current = enumerator.Current;
-                        if (current.CreationTimestamp > HelpdeskManager.lastMessageTimestamp)
-                        {
-                            HelpdeskManager.lastMessageTimestamp = current.CreationTimestamp;
-                        }
-                        if (HelpdeskManager.Messages.Where((HelpdeskMessage a) => a.Id == current.Id).FirstOrDefault<HelpdeskMessage>() == null)
-                        {
-                            HelpdeskManager.Messages.Add(current);
-                        }
-                    }
-                }
-                if (authorizeCompletedEventArg.Messages.Count > 0)
-                {
-                    HelpdeskManager.messagesChanged();
-                }
+                HelpdeskManager.AddReplyMessages(authorizeCompletedEventArg.Messages);
             }
             // Runs on both success and failure; failures are ignored inside.
             HelpdeskManager.UpdateBannedState(authorizeCompletedEventArg);
