@@ -109,7 +109,7 @@ namespace Core.BL.Managers
 			if ((SettingsManager.IsSettingEnabled("EXPERIMENTAL_StaySameCartLivecart") && OldCart == liveCart)
 			    || (SettingsManager.IsSettingEnabled("OneCartUseAlways") && OldCart == cart))
 			{
-				if (NewCart.Items.Count > 0)
+				if (NewCart != null && NewCart.Items.Count > 0)
 				{
 					var curNewItem = NewCart.Items.Values.Where(v => v.EventId == EventId).FirstOrDefault();
 					if (curNewItem != null)
