@@ -178,7 +178,7 @@ namespace Core.BL.Managers
 											// taken from loginReply.
 											var getSatusTask = await GetCheckoutStatus( token, LoginManager.LoginReply.access.token, true, null );
 
-											while( getSatusTask.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
+											while( getSatusTask?.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
 											{
 												// Sleep blocks a thread-pool thread for half a
 												// second between polls. The pre-match loop waits
@@ -649,7 +649,8 @@ namespace Core.BL.Managers
 
 						var callError = ApiHelper.GetError( msg );
 
-						// A body that does not parse completes with null. The polling loops then
+						// A body that does not parse completes with null. The live polling loop
+						// then stops as on any stage other than InProgress; the pre-match loops
 						// dereference .Status on that null.
 						completionSource.SetResult( checkoutResult );
 
