@@ -396,7 +396,7 @@ namespace Core.BL.Managers
 											var getSatusTask = await GetCheckoutStatus( token, LoginManager.LoginReply.access.token, false, null );
 
 
-											while( getSatusTask.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
+											while( getSatusTask?.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
 											{
 												// Pre-match polling waits one second between stage
 												// requests and passes false as the live flag.
@@ -430,7 +430,7 @@ namespace Core.BL.Managers
 									var initStatus = new CommonCheckoutCompletedEventArgs( successCart, null );
 
 
-									while( getSatusTask.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
+									while( getSatusTask?.Status == GetCheckoutStatusCompletedEventArgs.CheckoutStates.InProgress )
 									{
 										Thread.Sleep( 1000 );
 
@@ -649,9 +649,8 @@ namespace Core.BL.Managers
 
 						var callError = ApiHelper.GetError( msg );
 
-						// A body that does not parse completes with null. The live polling loop
-						// then stops as on any stage other than InProgress; the pre-match loops
-						// dereference .Status on that null.
+						// A body that does not parse completes with null. The polling loops then
+						// stop as on any stage other than InProgress.
 						completionSource.SetResult( checkoutResult );
 
 						return true;
