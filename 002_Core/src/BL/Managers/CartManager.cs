@@ -121,7 +121,7 @@ namespace Core.BL.Managers
 							// the highlight from flipping direction on an odds change.
 							curNewItem.FirstCoefficientValue = CoeffValue;
 						}
-						curNewItem.SymbolChange =  curNewItem.LinkedValue != LinkedValue ? ChangeDirection.Down : ChangeDirection.Equals;
+						curNewItem.SymbolChange =  curNewItem.LinkedValue != LinkedValue ? ChangeDirection.Up : ChangeDirection.Equals;
 					}
 				}
 			}
