@@ -28,7 +28,7 @@ namespace Core.DAL
 
         /// <summary>
         /// A reply that already carries an error comes back with no segments and that error. Any
-        /// parse failure is logged and recorded on reply.Error as a Parse error.
+        /// parse failure is logged and recorded on the returned args' Error as a Parse error.
         /// </summary>
         private Core.BL.Managers.SegmentsManager.SyncronizeSegmentsCompletedEventArgs ParseSegments(ApiCallCompletedEventArgs reply)
         {
@@ -80,7 +80,7 @@ namespace Core.DAL
             catch (Exception error)
             {
                 Logging.Error(error.Message);
-                reply.Error = new CallError(CallError.ErrorTypes.Parse, 2L, reply.Url, error.Message, null, null);
+                args.Error = new CallError(CallError.ErrorTypes.Parse, 2L, reply.Url, error.Message, null, null);
             }
             return args;
         }
