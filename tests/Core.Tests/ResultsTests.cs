@@ -93,5 +93,17 @@ namespace Core.Tests
 			Assert.Equal(new long[] { 1, 2, 3 }, payload.NewOrModifiedItems.Keys.OrderBy(k => k));
 			Assert.Equal("Leeds - Wolves", payload.NewOrModifiedItems[1].Championships[101].Events[1013].Name);
 		}
+
+		/// <summary>
+		/// The sport types the results screen keeps for a date are there as soon as storing them is done.
+		/// </summary>
+		[Fact]
+		public async Task StoredSportTypesAreReadBackOnceStored()
+		{
+			string section = "sporttypes-" + Guid.NewGuid();
+			await CachingManager.PutPersistentData(new System.Collections.Generic.Dictionary<long, string> { { 1, "Football" } }, section, Yesterday);
+
+			Assert.Equal("Football", (await CachingManager.GetPersistentData<System.Collections.Generic.Dictionary<long, string>>(section, Yesterday))[1]);
+		}
 	}
 }

@@ -149,7 +149,7 @@ namespace Core.BL.Managers
                 return;
             if (Data == null)
                 return;
-            var CacheTask = new Task(async () =>
+            var CacheTask = new Task<Task>(async () =>
             {
                 var NewData = new SectionCover<T>(Data, Section, Timestamp);
                 var OldData = await GetPersistentData<T>(Section, Timestamp);
@@ -161,7 +161,7 @@ namespace Core.BL.Managers
                     db.Insert(NewData);
             });
             CacheTask.Start();
-            await CacheTask;
+            await CacheTask.Unwrap();
         }
 
         public static async Task LimitSectionSize<T>(string Section,int MaxRecordsCount)
