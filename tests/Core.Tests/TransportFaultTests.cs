@@ -125,5 +125,27 @@ namespace Core.Tests
 				BaseSource.CloseWebSocket(type);
 			}
 		}
+
+		[Fact]
+		public async Task WebSocketSetUpAgainWhileConnectingLeavesOnlyTheNewOne()
+		{
+			BaseSource.CoreWebsocketIPs = new[] { new CoreWebsocketServer("127.0.0.1", "wss", fixture.Server.Port) };
+			var opened = new System.Collections.Concurrent.ConcurrentQueue<WebSocketType>();
+			BaseSource.WebSocketEventHandler handler = (sender, args) => opened.Enqueue(args);
+			BaseSource.WebSocketConnectionSetEvent += handler;
+			try
+			{
+				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveScores, null, new long[] { 3 }));
+				Assert.True(BaseSource.InitializeWebSocket(WebSocketType.LiveScores, null, new long[] { 4 }));
+				await Task.Delay(3000);
+
+				Assert.Equal(new[] { WebSocketType.LiveScores }, opened);
+			}
+			finally
+			{
+				BaseSource.WebSocketConnectionSetEvent -= handler;
+				BaseSource.CloseWebSocket(WebSocketType.LiveScores);
+			}
+		}
 	}
 }

@@ -42,7 +42,7 @@ namespace Core.DL
             try
             {
                 // Any socket of this type is closed first, so each type holds at most one live
-                // instance. That socket's handlers are detached only if it is still open.
+                // instance. That socket's handlers are detached only if it is still open or connecting.
                 CloseWebSocket(SocketType);
 
                 lock (_websocketLock)
@@ -148,7 +148,7 @@ namespace Core.DL
 
                 if (CurrentWebSocketType == null)
                     return;
-                if (CurrentWebSocketType.State != WebSocketState.Open)
+                if (CurrentWebSocketType.State != WebSocketState.Open && CurrentWebSocketType.State != WebSocketState.Connecting)
                     return;
                 // A new delegate for the same static method compares equal, so this removes the
                 // handler that was added earlier.
