@@ -192,9 +192,9 @@ namespace Core.DL
 
             switch (WType)
             {
-                // LanleZa and LineBets both land here and restart _timer1, so traffic on
-                // either one keeps the lanleza watchdog alive.
-                default:
+                // Only LanleZa restarts _timer1; LineBets has no timer of its own, so its
+                // traffic leaves the lanleza watchdog alone.
+                case WebSocketType.LanleZa:
                     _timer1.Stop();
                     _timer1.Start();
                     return;
