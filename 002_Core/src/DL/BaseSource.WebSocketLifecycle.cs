@@ -214,9 +214,9 @@ namespace Core.DL
             {
                 if (_websocketIndex > 0)
                 {
-                    // The current index is used and then advanced. Right after the first setup at
-                    // index 0, this picks server 0 again and moves the index to 1.
-                    _currentWebsocketServer = CoreWebsocketIPs[_coreWebsocketServerIndex++];
+                    // The index is advanced and then used. Right after the first setup at index 0,
+                    // this moves the index to 1 and picks server 1.
+                    _currentWebsocketServer = CoreWebsocketIPs[++_coreWebsocketServerIndex];
                     _websocketIndex--;
                 }
                 else
