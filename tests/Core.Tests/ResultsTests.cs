@@ -104,6 +104,9 @@ namespace Core.Tests
 			await CachingManager.PutPersistentData(new System.Collections.Generic.Dictionary<long, string> { { 1, "Football" } }, section, Yesterday);
 
 			Assert.Equal("Football", (await CachingManager.GetPersistentData<System.Collections.Generic.Dictionary<long, string>>(section, Yesterday))[1]);
+
+			await CachingManager.PutPersistentData(new System.Collections.Generic.Dictionary<long, string> { { 1, "Hockey" } }, section, Yesterday);
+			Assert.Equal("Hockey", (await CachingManager.GetPersistentData<System.Collections.Generic.Dictionary<long, string>>(section, Yesterday))[1]);
 		}
 	}
 }

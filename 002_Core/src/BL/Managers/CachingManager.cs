@@ -153,6 +153,8 @@ namespace Core.BL.Managers
             {
                 var NewData = new SectionCover<T>(Data, Section, Timestamp);
                 var OldData = await GetPersistentData<T>(Section, Timestamp);
+                // Update matches rows by Id, so the new cover takes the existing row's Id.
+                NewData.Id = db.Table<SectionCover<T>>().Where(s => s.Section == Section && s.Timestamp == Timestamp).FirstOrDefault()?.Id ?? 0;
                 // An existing row with the same section and timestamp is updated; otherwise a new
                 // row is inserted.
                 if (OldData != null)
