@@ -66,13 +66,13 @@ namespace GUIAndroid.Screens
 
             FindViewById<Button>(Resource.Id.btn_details).Click += delegate
             {
-                CloseActivity(true);
+                CloseActivity(false);
 
             };
 
             FindViewById<Button>(Resource.Id.btn_cart).Click += delegate
             {
-                CloseActivity(false);
+                CloseActivity(true);
             };
 
             string currency = String.Empty;
@@ -295,8 +295,8 @@ namespace GUIAndroid.Screens
 
         protected void CloseActivity(bool backToCart)
         {
-            // PARAM_GO_TO_CART carries the flag exactly as passed: the details button passes true
-            // and the cart button passes false.
+            // PARAM_GO_TO_CART carries the flag exactly as passed: the cart button passes true
+            // and the details button passes false.
             Intent intent = new Intent(this, typeof(CartEditCheckout)).PutExtra(Resources.GetString(Resource.String.PARAM_GO_TO_CART), backToCart);
             SetResult(Result.Ok, intent);
 
