@@ -136,11 +136,12 @@ namespace GUIAndroid.Screens
 
         protected async override void bettingPointsButton_Click(object sender, EventArgs e)
         {
-            await refreshEvents();
-            // The autorefresh timer is stopped only after the awaited reload finishes.
+            // The autorefresh timer is stopped and the progress shown before the reload, so the
+            // countdown or progress the finished reload leaves stays on screen.
             autorefreshTimer.Stop();
             (Activity as SlidingMenuActivity).SetSupportProgressBarIndeterminate(true);
             (Activity as SlidingMenuActivity).SetSupportProgressBarIndeterminateVisibility(true);
+            await refreshEvents();
         }
 
         private async void ReloadEvents()
