@@ -93,6 +93,7 @@ namespace GUIAndroid.Screens
         public Boolean IsProgressBarIndeterminateVisible { get { return _isProgressBarIndeterminateVisible; } }
 
         protected ViewPropertyAnimator refreshEnableAnimator;
+        protected ObjectAnimator liveIndicatorAnimator, cartIndicatorAnimator;
 
         protected VersionCheckReceiver versionCheckReceiver;
         protected PaypassWarningReceiver paypassWarningReceiver;
@@ -908,15 +909,17 @@ namespace GUIAndroid.Screens
 
             if ((int)Android.OS.Build.VERSION.SdkInt >= 11)
             {
-				// The infinite animators start again on every rebuild. Older animators keep
-				// running on the same views alongside the new ones.
-				var alphaAnimation = ObjectAnimator.OfFloat(ivLiveIndicator, "alpha", new[] { 1.0f, 0.75f });
+				// The infinite animators start again on every rebuild, so those of the last rebuild
+				// are cancelled first; OnPause cancels them and the rebuild in OnResume starts them.
+				this.liveIndicatorAnimator?.Cancel();
+				var alphaAnimation = this.liveIndicatorAnimator = ObjectAnimator.OfFloat(ivLiveIndicator, "alpha", new[] { 1.0f, 0.75f });
 				alphaAnimation.SetDuration(1000);
 				alphaAnimation.RepeatCount = ValueAnimator.Infinite;
 				alphaAnimation.RepeatMode = ValueAnimatorRepeatMode.Reverse;
 				alphaAnimation.Start();
 
-                var animation = ObjectAnimator.OfFloat(ivCartIndicator, "alpha", new[] { 1.0f, 0.25f });
+                this.cartIndicatorAnimator?.Cancel();
+                var animation = this.cartIndicatorAnimator = ObjectAnimator.OfFloat(ivCartIndicator, "alpha", new[] { 1.0f, 0.25f });
                 animation.SetDuration(750);
                 animation.RepeatCount = ValueAnimator.Infinite;
                 animation.RepeatMode = ValueAnimatorRepeatMode.Reverse;
@@ -1051,6 +1054,8 @@ namespace GUIAndroid.Screens
             // foreground time.
             ClearAsyncOperations();
             CartManager.LiveCartChanged -= CartManager_LiveCartChanged;
+            this.liveIndicatorAnimator?.Cancel();
+            this.cartIndicatorAnimator?.Cancel();
 
             // The dialog's DismissEvent clears the field, so it can be shown again on resume.
             if (this.paypassWarningDialog != null)
