@@ -234,16 +234,15 @@ namespace GUIAndroid.Screens
                 data = new Dictionary<long, SportType>();
             }
 
-            // Runs before the new data is set, so it reflects the checks made on the previous
-            // list.
-            adjustOkButtonVisibility();
-
             // Checked ids are kept across the data swap; ids missing from the new list cannot be
             // shown as checked.
             selected = sportTypesAdapter.GetCheckedItemIds();
             sportTypesAdapter.SetData(data);
             sportTypesAdapter.SetCheckedItemIds(selected);
             ((BaseAdapter)sportTypesAdapter).NotifyDataSetChanged();
+
+            // Runs after the new data is set, so it reflects the checks that are left.
+            adjustOkButtonVisibility();
         }
         
         private void handleAutorefreshTimerElapsed(object sender, ElapsedEventArgs e)

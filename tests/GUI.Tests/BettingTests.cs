@@ -222,5 +222,31 @@ namespace GUI.Tests
 				fixture.Home();
 			}
 		}
+
+		[Fact]
+		public void TheLiveSportsOkButtonHidesWhenTheCheckedSportIsNoLongerLive()
+		{
+			fixture.Home();
+			var football = new[] { 1023L, 1013L }.Select(id => Events.Find(id, out _, out _)).ToList();
+			try
+			{
+				fixture.Opens("tap llLanleZa", "LanleZaScreen", "textSportName \"Football\"");
+				Assert.Contains("ButtonOk", Phone.Run("tap imageCheckbox"));
+
+				// Football's live events end; the list comes again when the screen resumes.
+				football.ForEach(e => e.Finished = true);
+				Phone.Run("menu home");
+				Phone.Run("tap \"Live calendar\"");
+				string sports = Phone.Run("back");
+				Assert.StartsWith("== LanleZaScreen", sports);
+				Assert.DoesNotContain("Football", sports);
+				Assert.DoesNotContain("ButtonOk", sports);
+			}
+			finally
+			{
+				football.ForEach(e => e.Finished = false);
+				fixture.Home();
+			}
+		}
 	}
 }
