@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Android.Content;
 using Device;
+using GUIAndroidService;
 using Xunit;
 
 namespace GUI.Tests
@@ -152,6 +154,15 @@ namespace GUI.Tests
 				Phone.Run("back");
 				// The list loaded before the goal shows it at its next load.
 				Assert.Contains("txtEventComment \"2:1\"", Phone.Run("tap Refresher"));
+
+				// A quick bet that ends while no event screen is open is told by a notification that opens its result.
+				fixture.Home();
+				var activity = Phone.CurrentActivity;
+				activity.RunOnUiThread(() => activity.StartService(new Intent(activity, typeof(CheckoutService)).SetAction(CheckoutService.ACTION_CHECKOUT_QUICK_BET)
+					.PutExtra(CheckoutService.EXTRA_CHECKOUT_PARAMS, Core.Serializer.BinarySerializeObject(new CheckoutQuickArgs { idBet = 51302, position = 2, value = 2.9, sum = 5, champName = "Premier League" }))));
+				Phone.Run("wait 100");
+				string note = Regex.Match(Phone.Run("notes"), @"\[(\d+)\] ""Bets placed""").Groups[1].Value;
+				fixture.Opens("open " + note, "LiveCartCheckoutCompleted", "lv_cart_checkouted_items [1 items]", "SelectionAmountLabel_TextView \"5 €\"");
 			}
 			finally
 			{

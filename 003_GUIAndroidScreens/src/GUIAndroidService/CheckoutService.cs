@@ -846,10 +846,6 @@ namespace GUIAndroidService
                                     {
                                         var notifyIntent = new Intent(this, typeof(LiveCartCheckoutCompleted));
 
-                                        CreateCheckoutNotification(notifyIntent, GetString(Resource.String.checkoutServiceCompletedTitle),
-                                                                   GetString(Resource.String.checkoutServiceCompletedMessage),
-                                                                   LIVE_CHECKOUTED_NOTIFICATION_ID);
-
                                         CheckoutService.SaveResult(CheckoutService.ResultSection.LiveCart, new CheckoutService.CommonCheckoutResult()
                                                                                                            {
                                                                                                                result = true,
@@ -866,6 +862,10 @@ namespace GUIAndroidService
                                             EXTRA_CHECKOUT_RESULT,
                                             true
                                             );
+
+                                        CreateCheckoutNotification(notifyIntent, GetString(Resource.String.checkoutServiceCompletedTitle),
+                                                                   GetString(Resource.String.checkoutServiceCompletedMessage),
+                                                                   LIVE_CHECKOUTED_NOTIFICATION_ID);
                                     }
                                     else
                                     {
