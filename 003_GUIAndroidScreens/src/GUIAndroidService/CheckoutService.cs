@@ -192,19 +192,19 @@ namespace GUIAndroidService
             }
         }
 
-        // async void has no caller to observe exceptions, so everything is caught here; an unknown
-        // action or any thrown exception ends with no broadcast. Note that the method returns to
-        // IntentService at the first await.
-        protected override async void OnHandleIntent(Android.Content.Intent intent)
+        // Everything is caught here; an unknown action or any thrown exception ends with no
+        // broadcast. The method waits for the checkout to finish, so IntentService handles the
+        // intents one after another and stops only once the last checkout is done.
+        protected override void OnHandleIntent(Android.Content.Intent intent)
         {
             try
             {
                 if(intent.Action == ACTION_CHECKOUT_LIVE_CART)
-                    await CheckoutLiveCart(intent);
+                    CheckoutLiveCart(intent).Wait();
                 else if(intent.Action == ACTION_CHECKOUT_OFFLINE_CART)
-                    await CheckoutOfflineCart(intent);
+                    CheckoutOfflineCart(intent).Wait();
                 else if(intent.Action == ACTION_CHECKOUT_QUICK_BET)
-                    await CheckoutQuickBet(intent);
+                    CheckoutQuickBet(intent).Wait();
             }
             catch(Exception)
             {
