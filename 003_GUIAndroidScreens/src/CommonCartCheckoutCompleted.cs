@@ -116,7 +116,10 @@ namespace GUIAndroid.Screens
             {
                 pbLoading.Visibility = ViewStates.Invisible;
 
-                if (error.ErrorType == CallError.ErrorTypes.GeneralServerError && error.Code == 7)
+                // A message sent without a call error (the rules-violated reply) shows its own details.
+                if (error == null)
+                    ShowErrorDetails(message, details);
+                else if (error.ErrorType == CallError.ErrorTypes.GeneralServerError && error.Code == 7)
                     ShowErrorDetails(Resource.String.ERROR_BETTYPE_NOT_AVAILABLE_TITLE, Resource.String.ERROR_BETTYPE_NOT_AVAILABLE, (Action)null);
                 else
                     ShowErrorDetails(message, error, (Action)null);

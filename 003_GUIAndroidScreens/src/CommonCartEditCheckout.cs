@@ -31,6 +31,11 @@ namespace GUIAndroid.Screens {
         #region Checkout
         public virtual void OnCheckoutError(string title, string details, CallError error) {
             HideProgress();
+            // A message sent without a call error (the rules-violated reply) shows its own details.
+            if (error == null) {
+                ShowErrorDetails(title, details);
+                return;
+            }
             switch (error.ErrorType) {
                 case CallError.ErrorTypes.KeyExpired:
                     switch (error.Code) {
